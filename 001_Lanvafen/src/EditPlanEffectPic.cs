@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Lanvafen.MelvoVio.Caches;
+
+public class EditPlanEffectPic : MonoBehaviour {
+
+    public RawImage rawimage;
+    public GameObject panorama;
+    public GameObject noneEffectPic;
+    /// <summary>
+    /// Hides the image and shows the placeholder for a plan with no effect picture.
+    /// </summary>
+    public void ShowNoneEffectPic()
+    {
+        rawimage.enabled = false;
+        noneEffectPic.SetActive(true);
+    }
+}

@@ -1,0 +1,11 @@
+using MaxyGames;
+using Model;
+using UnityEngine;
+
+/// <summary>
+/// A decor item with no added state; it uses the DecorateBase fields.
+/// </summary>
+public class FittingsItem : DecorateBase
+{
+    public FittingsItem() { }
+}

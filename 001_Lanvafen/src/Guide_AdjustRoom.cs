@@ -1,0 +1,10 @@
+using UnityEngine;
+using UI;
+/// <summary>
+/// Adds no behaviour of its own; everything comes from GuideListener.
+/// </summary>
+public class Guide_AdjustRoom : GuideListener
+{
+
+  
+}

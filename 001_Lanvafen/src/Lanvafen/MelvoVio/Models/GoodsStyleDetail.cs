@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+namespace Lanvafen.MelvoVio.Models
+{
+    /// <summary>
+    /// Same fields as GoodsStyle, but Parts holds full GoodsItem records instead of PartInfo.
+    /// </summary>
+    public class GoodsStyleDetail
+    {
+        private string id;
+        public string Id { get { return id; } set { id = value; } }
+
+        private string name;
+        public string Name { get { return name; } set { name = value; } }
+
+        private int styletypeid;
+        public int StyleTypeId { get { return styletypeid; } set { styletypeid = value; } }
+
+        private int colortypeid;
+        public int ColorTypeId { get { return colortypeid; } set { colortypeid = value; } }
+
+        private string sku;
+        public string SKU { get { return sku; } set { sku = value; } }
+
+        private string thumb;
+        public string Thumb { get { return thumb; } set { thumb = value; } }
+
+        private float price;
+        public float Price { get { return price; } set { price = value; } }
+
+        private List<GoodsItem> parts;
+        public List<GoodsItem> Parts { get { return parts; } set { parts = value; } }
+
+    }
+}

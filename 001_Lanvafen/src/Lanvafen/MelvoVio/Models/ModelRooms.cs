@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System;
+
+namespace Lanvafen.MelvoVio.Models
+{
+    /// <summary>
+    /// Paged list of rooms; Count is stored separately from Items.
+    /// </summary>
+    public class ModelRooms
+    {
+        private Int32 count;
+
+        public Int32 Count
+        {
+            get
+            {
+                return this.count;
+            }
+
+            set
+            {
+                this.count = value;
+            }
+        }
+
+        private List<ModelRoom> items;
+
+        public List<ModelRoom> Items
+        {
+            get
+            {
+                return this.items;
+            }
+
+            set
+            {
+                this.items = value;
+            }
+        }
+    }
+}
