@@ -1,0 +1,199 @@
+// Stand-in for Unity's player loop: the host (the Player program, a test) drives the frames.
+//
+// Host API:
+//   EngineLoop.RunFrame()             runs one frame of EngineLoop.FrameSeconds (default 1/60 s) of game time;
+//   EngineLoop.RunFrame(seconds)      runs one frame of the given length;
+//   EngineLoop.RunFrames(count)       runs that many frames of FrameSeconds.
+// One frame: Time advances, Input takes the state the host set since the last frame, FixedUpdate steps
+// (Time.fixedDeltaTime each) with WaitForFixedUpdate, Start of behaviours not yet started, Update, coroutines
+// waiting on null / WaitForSeconds / WaitUntil / another Coroutine, due Invokes, LateUpdate, destruction of
+// objects that Destroy was called on, WaitForEndOfFrame coroutines, and destruction again.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        private sealed class InvokeCall
+        {
+            internal MonoBehaviour owner;
+            internal string methodName;
+            internal float dueTime;
+            internal float repeatRate;
+        }
+
+        private sealed class PendingDestroy
+        {
+            internal Object target;
+            internal float dueTime;
+        }
+
+        private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        private static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        private static readonly List<InvokeCall> invokes = new List<InvokeCall>();
+        private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
+        private static float fixedTime;
+
+        /// <summary>Seconds of game time that RunFrame() advances.</summary>
+        public static float FrameSeconds = 1f / 60f;
+
+        public static void RunFrames(int count)
+        {
+            for (int i = 0; i < count; i++) RunFrame();
+        }
+
+        public static void RunFrame() { RunFrame(FrameSeconds); }
+
+        public static void RunFrame(float deltaSeconds)
+        {
+            Time.BeginFrame(deltaSeconds);
+            Input.BeginFrame();
+            while (fixedTime + Time.fixedDeltaTime <= Time.time)
+            {
+                fixedTime += Time.fixedDeltaTime;
+                foreach (MonoBehaviour behaviour in Running()) if (behaviour.started) behaviour.CallMessage("FixedUpdate");
+                ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForFixedUpdate);
+            }
+            foreach (MonoBehaviour behaviour in Running()) if (!behaviour.started && behaviour.isRunning) behaviour.RunStart();
+            foreach (MonoBehaviour behaviour in Running()) if (behaviour.started && behaviour.isRunning) behaviour.CallMessage("Update");
+            ResumeCoroutines(IsDueAfterUpdate);
+            RunDueInvokes();
+            foreach (MonoBehaviour behaviour in Running()) if (behaviour.started && behaviour.isRunning) behaviour.CallMessage("LateUpdate");
+            DestroyDue();
+            ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForEndOfFrame);
+            DestroyDue();
+        }
+
+        private static MonoBehaviour[] Running()
+        {
+            behaviours.RemoveAll(behaviour => behaviour.destroyed);
+            return behaviours.ToArray();
+        }
+
+        internal static void Register(MonoBehaviour behaviour) { behaviours.Add(behaviour); }
+
+        internal static void ScheduleDestroy(Object target, float delay)
+        {
+            pendingDestroys.Add(new PendingDestroy { target = target, dueTime = Time.time + delay });
+        }
+
+        private static void DestroyDue()
+        {
+            foreach (PendingDestroy pending in pendingDestroys.ToArray())
+            {
+                if (pending.dueTime > Time.time) continue;
+                pendingDestroys.Remove(pending);
+                if (pending.target) pending.target.DestroyNow();
+            }
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            if (!owner.owner.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            Coroutine coroutine = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            coroutine.stack.Push(routine);
+            coroutines.Add(coroutine);
+            Advance(coroutine);
+            return coroutine;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> match)
+        {
+            foreach (Coroutine coroutine in coroutines.ToArray())
+                if (coroutine.owner == (object)owner && match(coroutine)) Finish(coroutine);
+        }
+
+        private static void Finish(Coroutine coroutine)
+        {
+            coroutine.finished = true;
+            coroutine.stack.Clear();
+            coroutines.Remove(coroutine);
+        }
+
+        /// <summary>Runs the routine until it yields something to wait for, or ends. A yielded IEnumerator runs nested.</summary>
+        private static void Advance(Coroutine coroutine)
+        {
+            while (coroutine.stack.Count > 0 && !coroutine.finished)
+            {
+                IEnumerator top = coroutine.stack.Peek();
+                bool moved;
+                try
+                {
+                    moved = top.MoveNext();
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogError(exception);
+                    Finish(coroutine);
+                    return;
+                }
+                if (coroutine.finished) return;
+                if (!moved)
+                {
+                    coroutine.stack.Pop();
+                    continue;
+                }
+                object current = top.Current;
+                if (current is IEnumerator nested)
+                {
+                    coroutine.stack.Push(nested);
+                    continue;
+                }
+                coroutine.waitingFor = current;
+                coroutine.yieldFrame = Time.frameCount;
+                if (current is WaitForSeconds wait) coroutine.resumeTime = Time.time + wait.seconds;
+                return;
+            }
+            if (!coroutine.finished) Finish(coroutine);
+        }
+
+        private static bool IsDueAfterUpdate(Coroutine coroutine)
+        {
+            object waitingFor = coroutine.waitingFor;
+            if (waitingFor is WaitForEndOfFrame || waitingFor is WaitForFixedUpdate) return false;
+            if (coroutine.yieldFrame >= Time.frameCount) return false;
+            if (waitingFor is WaitForSeconds) return Time.time >= coroutine.resumeTime;
+            if (waitingFor is YieldInstruction instruction) return !instruction.keepWaiting;
+            return true;
+        }
+
+        private static void ResumeCoroutines(Func<Coroutine, bool> isDue)
+        {
+            foreach (Coroutine coroutine in coroutines.ToArray())
+            {
+                if (coroutine.finished || !isDue(coroutine)) continue;
+                coroutine.waitingFor = null;
+                Advance(coroutine);
+            }
+        }
+
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float delay, float repeatRate)
+        {
+            invokes.Add(new InvokeCall { owner = owner, methodName = methodName, dueTime = Time.time + delay, repeatRate = repeatRate });
+        }
+
+        internal static void CancelInvokes(MonoBehaviour owner, string methodName)
+        {
+            invokes.RemoveAll(call => call.owner == (object)owner && (methodName == null || call.methodName == methodName));
+        }
+
+        private static void RunDueInvokes()
+        {
+            foreach (InvokeCall call in invokes.ToArray())
+            {
+                if (call.dueTime > Time.time || !invokes.Contains(call)) continue;
+                if (call.repeatRate > 0f) call.dueTime += call.repeatRate;
+                else invokes.Remove(call);
+                if (call.owner.destroyed) { invokes.Remove(call); continue; }
+                call.owner.CallMessage(call.methodName);
+            }
+        }
+    }
+}

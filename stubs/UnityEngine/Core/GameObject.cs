@@ -1,0 +1,237 @@
+// Stand-in for Unity's UnityEngine.GameObject: a named object in the scene with a Transform and components.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeState = true;
+        /// <summary>False for objects that Resources.Load built (assets): they run no lifecycle and Find does not see them.</summary>
+        internal bool inScene = true;
+        internal bool dontDestroyOnLoad;
+        private string tagName = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, true) { }
+
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            foreach (Type type in components) AddComponent(type);
+        }
+
+        internal GameObject(string name, bool inScene)
+        {
+            this.name = name;
+            this.inScene = inScene;
+            Transform newTransform = new Transform();
+            newTransform.owner = this;
+            components.Add(newTransform);
+            if (inScene) SceneObjects.Add(this);
+        }
+
+        public Transform transform { get { ThrowIfDestroyed(); return (Transform)components[0]; } }
+
+        public GameObject gameObject { get { return this; } }
+
+        public int layer { get; set; }
+
+        public string tag
+        {
+            get { return tagName; }
+            set { tagName = value; }
+        }
+
+        public bool CompareTag(string tag) { return tagName == tag; }
+
+        public bool activeSelf { get { return activeState; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (destroyed || !activeState) return false;
+                Transform parent = transform.parentTransform;
+                return parent == null || parent.owner.activeInHierarchy;
+            }
+        }
+
+        /// <summary>True when the object is active in a scene, so its behaviours run.</summary>
+        internal bool isLive { get { return inScene && activeInHierarchy; } }
+
+        public void SetActive(bool value)
+        {
+            if (activeState == value) return;
+            bool wasLive = isLive;
+            activeState = value;
+            if (wasLive != isLive) PropagateLiveChange(isLive);
+        }
+
+        /// <summary>Tells every component below (self included) whose liveness follows this object that it started or stopped running.</summary>
+        internal void PropagateLiveChange(bool live)
+        {
+            if (!activeState) return;
+            foreach (Component component in components.ToArray())
+                if (!component.destroyed) component.OnLiveChanged(live);
+            foreach (Transform child in transform.children.ToArray())
+                child.owner.PropagateLiveChange(live);
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type componentType)
+        {
+            ThrowIfDestroyed();
+            if (typeof(Transform).IsAssignableFrom(componentType))
+            {
+                if (componentType.IsInstanceOfType(transform)) return transform;
+                return ReplaceTransform(componentType);
+            }
+            Component component = CreateComponent(componentType);
+            component.name = name;
+            components.Add(component);
+            AddRequiredComponents(componentType);
+            if (isLive) component.OnLiveChanged(true);
+            return component;
+        }
+
+        internal static Component CreateComponent(Type componentType)
+        {
+            return (Component)Activator.CreateInstance(componentType, true);
+        }
+
+        private void AddRequiredComponents(Type componentType)
+        {
+            foreach (RequireComponent require in componentType.GetCustomAttributes<RequireComponent>(true))
+                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                    if (required != null && GetComponent(required) == null) AddComponent(required);
+        }
+
+        /// <summary>Puts a Transform of a derived type (RectTransform) in place of the current one, keeping its place and values.</summary>
+        private Transform ReplaceTransform(Type transformType)
+        {
+            Transform old = transform;
+            Transform replacement = (Transform)CreateComponent(transformType);
+            replacement.owner = this;
+            replacement.name = name;
+            replacement.TakePlaceOf(old);
+            components[0] = replacement;
+            old.destroyed = true;
+            return replacement;
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component component in components)
+                if (type.IsInstanceOfType(component)) return component;
+            return null;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component component in components)
+                if (component.GetType().Name == type || component.GetType().FullName == type) return component;
+            return null;
+        }
+
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+
+        public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        {
+            return ComponentsInChildren(type, includeInactive).FirstOrDefault();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            return ComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+        {
+            result.Clear();
+            result.AddRange(GetComponentsInChildren<T>(includeInactive));
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            return ComponentsInChildren(type, includeInactive).ToArray();
+        }
+
+        private IEnumerable<Component> ComponentsInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) yield break;
+            foreach (Component component in components.ToArray())
+                if (type.IsInstanceOfType(component)) yield return component;
+            foreach (Transform child in transform.children.ToArray())
+                foreach (Component component in child.owner.ComponentsInChildren(type, includeInactive))
+                    yield return component;
+        }
+
+        public T GetComponentInParent<T>() { return GetComponentsInParent<T>().FirstOrDefault(); }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            List<T> found = new List<T>();
+            for (Transform current = transform; current != null; current = current.parentTransform)
+                if (includeInactive || current.owner.activeInHierarchy) found.AddRange(current.owner.GetComponents<T>());
+            return found.ToArray();
+        }
+
+
+        /// <summary>Finds an active scene object by name, or by path ("Parent/Child", "/Root/Child").</summary>
+        public static GameObject Find(string name)
+        {
+            string[] path = name.Split('/');
+            bool fromRoot = name.StartsWith("/");
+            if (fromRoot) path = path.Skip(1).ToArray();
+            foreach (GameObject candidate in SceneObjects.All())
+                if (candidate.activeInHierarchy && MatchesPath(candidate.transform, path, fromRoot)) return candidate;
+            return null;
+        }
+
+        private static bool MatchesPath(Transform candidate, string[] path, bool fromRoot)
+        {
+            Transform current = candidate;
+            for (int i = path.Length - 1; i >= 0; i--)
+            {
+                if (current == null || current.owner.name != path[i]) return false;
+                current = current.parentTransform;
+            }
+            return !fromRoot || current == null;
+        }
+
+        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+
+        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return SceneObjects.All().Where(gameObject => gameObject.activeInHierarchy && gameObject.tagName == tag).ToArray();
+        }
+
+        internal override void DestroyNow()
+        {
+            if (destroyed) return;
+            if (isLive) PropagateLiveChange(false);
+            foreach (Transform child in transform.children.ToArray()) child.owner.DestroyNow();
+            foreach (Component component in components.ToArray())
+            {
+                component.OnDestroying();
+                component.destroyed = true;
+            }
+            transform.RemoveFromParent();
+            SceneObjects.Remove(this);
+            destroyed = true;
+        }
+    }
+}
