@@ -8,6 +8,163 @@ namespace UnityEngine
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
+        internal Vector3 localPositionValue = Vector3.zero;
+        internal Quaternion localRotationValue = Quaternion.identity;
+        internal Vector3 localScaleValue = Vector3.one;
+
+        public Vector3 localPosition
+        {
+            get { return localPositionValue; }
+            set { localPositionValue = value; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return localRotationValue; }
+            set { localRotationValue = value; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return localScaleValue; }
+            set { localScaleValue = value; }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return localRotationValue.eulerAngles; }
+            set { localRotationValue = Quaternion.Euler(value); }
+        }
+
+        public Vector3 position
+        {
+            get { return parentTransform == null ? localPositionValue : parentTransform.TransformPoint(localPositionValue); }
+            set { localPositionValue = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return parentTransform == null ? localRotationValue : parentTransform.rotation * localRotationValue; }
+            set { localRotationValue = parentTransform == null ? value : Inverse(parentTransform.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return parentTransform == null ? localScaleValue : Multiply(parentTransform.lossyScale, localScaleValue); }
+        }
+
+        /// <summary>The matrix from local to world space (without the skew that non-uniform scales of parents would give).</summary>
+        public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
+
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = LookRotation(value, Vector3.up); }
+        }
+
+        public Vector3 up
+        {
+            get { return rotation * Vector3.up; }
+            set { rotation = FromToRotation(Vector3.up, value); }
+        }
+
+        public Vector3 right { get { return rotation * Vector3.right; } }
+
+        public Vector3 TransformPoint(Vector3 position)
+        {
+            Vector3 inParent = localPositionValue + localRotationValue * Multiply(localScaleValue, position);
+            return parentTransform == null ? inParent : parentTransform.TransformPoint(inParent);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 position)
+        {
+            Vector3 inParent = parentTransform == null ? position : parentTransform.InverseTransformPoint(position);
+            return Divide(Inverse(localRotationValue) * (inParent - localPositionValue), localScaleValue);
+        }
+
+        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
+
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        {
+            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+        }
+
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+
+        public void Translate(float x, float y, float z, Transform relativeTo)
+        {
+            Vector3 translation = new Vector3(x, y, z);
+            position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
+        }
+
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { Rotate(Quaternion.Euler(eulers), relativeTo); }
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Rotate(Quaternion.AngleAxis(angle, axis), relativeTo); }
+
+        private void Rotate(Quaternion turn, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) localRotationValue = localRotationValue * turn;
+            else rotation = turn * rotation;
+        }
+
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion turn = Quaternion.AngleAxis(angle, axis);
+            position = point + turn * (position - point);
+            rotation = turn * rotation;
+        }
+
+        public void LookAt(Vector3 worldPosition) { rotation = LookRotation(worldPosition - position, Vector3.up); }
+
+        private static Vector3 Multiply(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+
+        private static Vector3 Divide(Vector3 a, Vector3 b)
+        {
+            return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
+        }
+
+        private static Quaternion Inverse(Quaternion rotation) { return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w); }
+
+        /// <summary>The rotation whose forward axis points along forward with its up axis towards up.</summary>
+        private static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        {
+            Vector3 z = forward.normalized;
+            if (z == Vector3.zero) return Quaternion.identity;
+            Vector3 x = Vector3.Cross(upwards, z).normalized;
+            if (x == Vector3.zero) x = Vector3.Cross(Vector3.forward, z).normalized;
+            Vector3 y = Vector3.Cross(z, x);
+            float trace = x.x + y.y + z.z;
+            if (trace > 0f)
+            {
+                float s = (float)System.Math.Sqrt(trace + 1f) * 2f;
+                return new Quaternion((y.z - z.y) / s, (z.x - x.z) / s, (x.y - y.x) / s, 0.25f * s);
+            }
+            if (x.x > y.y && x.x > z.z)
+            {
+                float s = (float)System.Math.Sqrt(1f + x.x - y.y - z.z) * 2f;
+                return new Quaternion(0.25f * s, (y.x + x.y) / s, (z.x + x.z) / s, (y.z - z.y) / s);
+            }
+            if (y.y > z.z)
+            {
+                float s = (float)System.Math.Sqrt(1f + y.y - x.x - z.z) * 2f;
+                return new Quaternion((y.x + x.y) / s, 0.25f * s, (z.y + y.z) / s, (z.x - x.z) / s);
+            }
+            float t = (float)System.Math.Sqrt(1f + z.z - x.x - y.y) * 2f;
+            return new Quaternion((z.x + x.z) / t, (z.y + y.z) / t, 0.25f * t, (x.y - y.x) / t);
+        }
+
+        private static Quaternion FromToRotation(Vector3 from, Vector3 to)
+        {
+            Vector3 axis = Vector3.Cross(from, to);
+            if (axis == Vector3.zero) axis = Vector3.Cross(from, Vector3.right) == Vector3.zero ? Vector3.up : Vector3.Cross(from, Vector3.right);
+            return Quaternion.AngleAxis(Vector3.Angle(from, to), axis);
+        }
 
         public Transform parent
         {
@@ -21,15 +178,29 @@ namespace UnityEngine
         {
             if (parent == parentTransform) return;
             bool wasLive = owner.isLive;
+            Vector3 worldPosition = position;
+            Quaternion worldRotation = rotation;
+            Vector3 worldScale = lossyScale;
             RemoveFromParent();
             parentTransform = parent;
             if (parent != null) parent.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                rotation = worldRotation;
+                localScaleValue = parent == null ? worldScale : Divide(worldScale, parent.lossyScale);
+            }
             if (wasLive != owner.isLive) owner.PropagateLiveChange(owner.isLive);
         }
 
         /// <summary>Puts a copy that Instantiate made under its parent, as Unity places it.</summary>
         internal void PlaceClone(Transform source, Transform parent, bool worldPositionStays)
         {
+            if (parent == null || worldPositionStays)
+            {
+                localPositionValue = source.position;
+                localRotationValue = source.rotation;
+            }
             if (parent != null) SetParent(parent, worldPositionStays);
         }
 
@@ -42,6 +213,9 @@ namespace UnityEngine
         /// <summary>Takes over the place, children and values of the Transform it replaces on the same GameObject.</summary>
         internal void TakePlaceOf(Transform old)
         {
+            localPositionValue = old.localPositionValue;
+            localRotationValue = old.localRotationValue;
+            localScaleValue = old.localScaleValue;
             parentTransform = old.parentTransform;
             if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(old)] = this;
             children.AddRange(old.children);
