@@ -58,6 +58,8 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj, t);
         }
 
+        public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
+
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
         {
             if (obj == null) return;
@@ -96,6 +98,10 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)ObjectCopier.Instantiate(original, parent, false); }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)ObjectCopier.Instantiate(original, parent, worldPositionStays); }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)ObjectCopier.Instantiate(original, null, false, position, rotation); }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return ObjectCopier.Instantiate(original, null, false, position, rotation); }
 
         public static Object Instantiate(Object original) { return ObjectCopier.Instantiate(original, null, false); }
 

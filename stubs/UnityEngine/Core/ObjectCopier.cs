@@ -18,6 +18,11 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
         {
+            return Instantiate(original, parent, worldPositionStays, null, null);
+        }
+
+        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject sourceRoot = original as GameObject ?? (original as Component)?.gameObject;
             Dictionary<object, object> copies = new Dictionary<object, object>();
@@ -33,6 +38,8 @@ namespace UnityEngine
             foreach (KeyValuePair<object, object> pair in copies)
                 if (pair.Key is Component component) CopyFields(component, pair.Value, copies, 0);
             cloneRoot.transform.PlaceClone(sourceRoot.transform, parent, worldPositionStays);
+            if (position.HasValue) cloneRoot.transform.position = position.Value;
+            if (rotation.HasValue) cloneRoot.transform.rotation = rotation.Value;
             EnterScene(cloneRoot);
             if (cloneRoot.isLive) cloneRoot.PropagateLiveChange(true);
             return (Object)copies[original];

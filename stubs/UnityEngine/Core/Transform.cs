@@ -178,6 +178,7 @@ namespace UnityEngine
         {
             if (parent == parentTransform) return;
             bool wasLive = owner.isLive;
+            Transform oldParent = parentTransform;
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
@@ -190,6 +191,7 @@ namespace UnityEngine
                 rotation = worldRotation;
                 localScaleValue = parent == null ? worldScale : Divide(worldScale, parent.lossyScale);
             }
+            OnParentChanged(oldParent, worldPositionStays);
             if (wasLive != owner.isLive) owner.PropagateLiveChange(owner.isLive);
         }
 
@@ -203,6 +205,9 @@ namespace UnityEngine
             }
             if (parent != null) SetParent(parent, worldPositionStays);
         }
+
+        /// <summary>Lets a derived Transform (RectTransform) adjust itself after SetParent placed it.</summary>
+        internal virtual void OnParentChanged(Transform oldParent, bool worldPositionStays) { }
 
         internal void RemoveFromParent()
         {
