@@ -48,7 +48,56 @@ namespace UnityEngine
             return new Quaternion(unitAxis.x * sine, unitAxis.y * sine, unitAxis.z * sine, (float)Math.Cos(halfAngle));
         }
 
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+        /// <summary>The rotation that turns the rotation given back; for the unit quaternions of rotations, its conjugate.</summary>
+        public static Quaternion Inverse(Quaternion rotation)
+        {
+            return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
+        }
+
+        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
+
+        /// <summary>The rotation whose Z axis points along forward and whose Y axis leans toward upwards.</summary>
+        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        {
+            Vector3 axisZ = forward.normalized;
+            if (axisZ == Vector3.zero)
+                return identity;
+            Vector3 axisX = Vector3.Cross(upwards, axisZ).normalized;
+            if (axisX == Vector3.zero)
+                // forward runs along upwards: the X axis stays the world's right.
+                axisX = Vector3.right;
+            Vector3 axisY = Vector3.Cross(axisZ, axisX);
+            return FromAxes(axisX, axisY, axisZ);
+        }
+
+        /// <summary>The rotation of the matrix whose columns are the three unit axes.</summary>
+        private static Quaternion FromAxes(Vector3 axisX, Vector3 axisY, Vector3 axisZ)
+        {
+            float m00 = axisX.x, m10 = axisX.y, m20 = axisX.z;
+            float m01 = axisY.x, m11 = axisY.y, m21 = axisY.z;
+            float m02 = axisZ.x, m12 = axisZ.y, m22 = axisZ.z;
+            float trace = m00 + m11 + m22;
+            float s;
+            if (trace > 0f)
+            {
+                s = (float)Math.Sqrt(trace + 1f) * 2f;
+                return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+            }
+            if (m00 > m11 && m00 > m22)
+            {
+                s = (float)Math.Sqrt(1f + m00 - m11 - m22) * 2f;
+                return new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+            }
+            if (m11 > m22)
+            {
+                s = (float)Math.Sqrt(1f + m11 - m00 - m22) * 2f;
+                return new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+            }
+            s = (float)Math.Sqrt(1f + m22 - m00 - m11) * 2f;
+            return new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
+        }
+
+        private static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
@@ -75,40 +124,43 @@ namespace UnityEngine
         private static Vector3 ToEuler(Quaternion q)
         {
             // Elements of the rotation matrix R = Ry * Rx * Rz that the angles are read from.
-            float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-            float m02 = 2f * (q.x * q.z + q.w * q.y);
-            float m10 = 2f * (q.x * q.y + q.w * q.z);
-            float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
-            float m12 = 2f * (q.y * q.z - q.w * q.x);
-            float m20 = 2f * (q.x * q.z - q.w * q.y);
-            float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
+            double x = q.x, y = q.y, z = q.z, w = q.w;
+            double m00 = 1.0 - 2.0 * (y * y + z * z);
+            double m02 = 2.0 * (x * z + w * y);
+            double m10 = 2.0 * (x * y + w * z);
+            double m11 = 1.0 - 2.0 * (x * x + z * z);
+            double m12 = 2.0 * (y * z - w * x);
+            double m20 = 2.0 * (x * z - w * y);
+            double m22 = 1.0 - 2.0 * (x * x + y * y);
 
-            float sineX = Mathf.Clamp(-m12, -1f, 1f);
-            float angleX = (float)Math.Asin(sineX);
-            float angleY;
-            float angleZ;
-            if (Math.Abs(sineX) < 0.9999f)
+            double cosineX = Math.Sqrt(m02 * m02 + m22 * m22);
+            double angleX = Math.Atan2(-m12, cosineX);
+            double angleY;
+            double angleZ;
+            if (cosineX > 0.0001)
             {
-                angleY = (float)Math.Atan2(m02, m22);
-                angleZ = (float)Math.Atan2(m10, m11);
+                angleY = Math.Atan2(m02, m22);
+                angleZ = Math.Atan2(m10, m11);
             }
             else
             {
                 // Gimbal lock: Y and Z turn about the same axis, so Z is taken as 0.
-                angleY = (float)Math.Atan2(-m20, m00);
-                angleZ = 0f;
+                angleY = Math.Atan2(-m20, m00);
+                angleZ = 0.0;
             }
-            return new Vector3(NormalizeAngle(angleX * Mathf.Rad2Deg), NormalizeAngle(angleY * Mathf.Rad2Deg), NormalizeAngle(angleZ * Mathf.Rad2Deg));
+            return new Vector3(NormalizeAngle(angleX), NormalizeAngle(angleY), NormalizeAngle(angleZ));
         }
 
-        private static float NormalizeAngle(float angle)
+        /// <summary>Radians to degrees in [0, 360).</summary>
+        private static float NormalizeAngle(double radians)
         {
-            angle %= 360f;
+            float angle = (float)(radians * 180.0 / Math.PI) % 360f;
             if (angle < 0f)
                 angle += 360f;
             if (angle >= 360f)
                 angle -= 360f;
-            return angle;
+            // Adding zero turns a negative zero into zero.
+            return angle + 0f;
         }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)

@@ -1,0 +1,68 @@
+// Stand-in for Unity's engine type UnityEngine.Matrix4x4: a 4x4 transformation matrix, element mRC at row R, column C,
+// applied to column vectors.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Matrix4x4
+    {
+        public float m00;
+        public float m10;
+        public float m20;
+        public float m30;
+        public float m01;
+        public float m11;
+        public float m21;
+        public float m31;
+        public float m02;
+        public float m12;
+        public float m22;
+        public float m32;
+        public float m03;
+        public float m13;
+        public float m23;
+        public float m33;
+
+        /// <summary>The matrix that scales, then rotates, then moves a point.</summary>
+        public static Matrix4x4 TRS(Vector3 position, Quaternion rotation, Vector3 scale)
+        {
+            Vector3 axisX = rotation * Vector3.right * scale.x;
+            Vector3 axisY = rotation * Vector3.up * scale.y;
+            Vector3 axisZ = rotation * Vector3.forward * scale.z;
+            Matrix4x4 matrix = new Matrix4x4();
+            matrix.m00 = axisX.x;
+            matrix.m10 = axisX.y;
+            matrix.m20 = axisX.z;
+            matrix.m01 = axisY.x;
+            matrix.m11 = axisY.y;
+            matrix.m21 = axisY.z;
+            matrix.m02 = axisZ.x;
+            matrix.m12 = axisZ.y;
+            matrix.m22 = axisZ.z;
+            matrix.m03 = position.x;
+            matrix.m13 = position.y;
+            matrix.m23 = position.z;
+            matrix.m33 = 1f;
+            return matrix;
+        }
+
+        /// <summary>Transforms a point, dividing by w as a projective matrix needs.</summary>
+        public Vector3 MultiplyPoint(Vector3 point)
+        {
+            Vector3 result = new Vector3(
+                m00 * point.x + m01 * point.y + m02 * point.z + m03,
+                m10 * point.x + m11 * point.y + m12 * point.z + m13,
+                m20 * point.x + m21 * point.y + m22 * point.z + m23);
+            float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
+            return result / w;
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture.NumberFormat,
+                "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
+                m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
+        }
+    }
+}
