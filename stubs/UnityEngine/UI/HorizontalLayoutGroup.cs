@@ -1,0 +1,7 @@
+// Stand-in for Unity's engine UI: UnityEngine.UI.HorizontalLayoutGroup, children in a row.
+namespace UnityEngine.UI
+{
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+}

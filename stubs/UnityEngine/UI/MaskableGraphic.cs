@@ -1,0 +1,14 @@
+// Stand-in for Unity's engine UI: UnityEngine.UI.MaskableGraphic, a Graphic that a Mask above it can clip.
+namespace UnityEngine.UI
+{
+    public abstract class MaskableGraphic : Graphic
+    {
+        [SerializeField] private bool m_Maskable = true;
+
+        public bool maskable
+        {
+            get { return m_Maskable; }
+            set { m_Maskable = value; }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for Unity's engine UI: UnityEngine.UI.VerticalLayoutGroup, children in a column.
+namespace UnityEngine.UI
+{
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+}
