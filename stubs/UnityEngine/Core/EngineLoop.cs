@@ -8,6 +8,8 @@
 // (Time.fixedDeltaTime each) with WaitForFixedUpdate, Start of behaviours not yet started, Update, coroutines
 // waiting on null / WaitForSeconds / WaitUntil / another Coroutine, due Invokes, LateUpdate, destruction of
 // objects that Destroy was called on, WaitForEndOfFrame coroutines, and destruction again.
+//   EngineLoop.QuitRequested          turns true when the application quits (Application.Quit, not cancelled);
+//   EngineLoop.OpenedUrls             the addresses Application.OpenURL was asked to open.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,6 +38,10 @@ namespace UnityEngine
         private static readonly List<InvokeCall> invokes = new List<InvokeCall>();
         private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
         private static float fixedTime;
+
+        public static bool QuitRequested { get; internal set; }
+
+        public static readonly List<string> OpenedUrls = new List<string>();
 
         /// <summary>Seconds of game time that RunFrame() advances.</summary>
         public static float FrameSeconds = 1f / 60f;

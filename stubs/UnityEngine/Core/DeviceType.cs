@@ -1,0 +1,11 @@
+// Stand-in for Unity's UnityEngine.DeviceType: the kind of device the player runs on.
+namespace UnityEngine
+{
+    public enum DeviceType
+    {
+        Unknown = 0,
+        Handheld = 1,
+        Console = 2,
+        Desktop = 3
+    }
+}
