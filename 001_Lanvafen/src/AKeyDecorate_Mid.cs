@@ -1,4 +1,3 @@
-using MaxyGames;
 // 自动摆放 中间版本
 using UnityEngine;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Lanvafen.MelvoVio.Models;
-using EnumExtension;
 
 /// <summary>
 /// A dropdown button with a popup list. The list lives under the sibling "SelectItemGroup/Grid",

@@ -5,7 +5,6 @@ using DG.Tweening;
 using UnityEngine.XR;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityStandardAssets.ImageEffects;
 
 public delegate void SwitchCameraView(CameraView lastView, CameraView currentView);
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Driver;
 
 /// <summary>
 /// Chat page on the forward layer, drawn at the last depth.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using X_UI_WebGL;
 using WELDAREX.Extand;
 
 public class CollisionTest : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using X_UI_WebGL;
 using WELDAREX.Extand;
 using System.Collections.Generic;
 

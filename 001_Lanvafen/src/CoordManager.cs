@@ -1,6 +1,5 @@
 using XM;
 using UnityEngine;
-using com.ootii.Messages;
 using WELDAREX.Extand;
 using LanvafenLib.VR;
 

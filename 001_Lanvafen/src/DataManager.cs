@@ -1,10 +1,7 @@
 using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
-using MaxyGames;
-using Model;
 using System;
 using System.Collections.Generic;
-using Boolean.Serialize;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Mathd;
 using UnityEngine.EventSystems;
 
 public struct DecoData

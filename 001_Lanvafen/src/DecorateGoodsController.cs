@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 using DG.Tweening;
-using EnumExtension;
 
 public class DecorateGoodsController : UIController
 {

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using House;
 using House.Wall;
-using Lanvafen.MelvoVio.Commands;
 using Lanvafen.MelvoVio.Models;
-using Lanvafen.MelvoVio.Views;
 using UnityEngine;
 using WELDAREX.Extand;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using WELDAREX.Extand;
 using DG.Tweening;
-using XM;
-using Lanvafen.NetworkLib;
 using Lanvafen.MelvoVio.Models;
 using System.Linq;
 using Random = UnityEngine.Random;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using XM;
 using House.Wall;
-using XM.Contour;
 using WELDAREX.Extand;
 using System.Linq;
 using Lanvafen.MelvoVio.Models;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Lanvafen.Helper;
 using Lanvafen.MelvoVio.Models;
 using Lanvafen.MelvoVio;
 

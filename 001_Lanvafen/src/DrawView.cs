@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using System;
-using Lanvafen.MelvoVio.Caches;
 
 public delegate void DrawDoneCallback(GameObject gobj);
 public delegate void SelectObj(GameObject obj);

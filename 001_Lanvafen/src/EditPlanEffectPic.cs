@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Lanvafen.MelvoVio.Caches;
 
 public class EditPlanEffectPic : MonoBehaviour {
 

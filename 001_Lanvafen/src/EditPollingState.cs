@@ -1,7 +1,5 @@
-using ConfigUtility;
 using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
-using Lanvafen.MelvoVio.Views;
 using UnityEngine;
 
 public class EditPollingState : MonoBehaviour

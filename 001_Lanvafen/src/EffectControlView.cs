@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.PostProcessing;
-using Coolape;
 using Lanvafen.MelvoVio.Models;
 
 /// <summary>

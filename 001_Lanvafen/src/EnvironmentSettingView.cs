@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Lanvafen.Common.Manager;
 using Lanvafen.MelvoVio.Models;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
-using Lanvafen.Common.Manager;
 using Lanvafen.MelvoVio;
-using Lanvafen.MelvoVio.Delegate;
 using Lanvafen.MelvoVio.Models;
 using System.Collections.Generic;
 using UnityEngine;

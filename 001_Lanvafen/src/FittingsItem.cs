@@ -1,5 +1,3 @@
-using MaxyGames;
-using Model;
 using UnityEngine;
 
 /// <summary>

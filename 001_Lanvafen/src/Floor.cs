@@ -1,5 +1,4 @@
 using UnityEngine;
-using HouseTool;
 using WELDAREX.Extand;
 /// <summary>
 /// floor is static, so each constructor rebinds the parent shared by every floor.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.ootii.Messages;
 using DG.Tweening;
 using Lanvafen.MelvoVio.Models;
 using LanvafenLib.VR;

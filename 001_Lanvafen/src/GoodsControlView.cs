@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Coolape;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 /// <summary>
 /// Adds no behaviour of its own; everything comes from GuideListener.
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 public class Guide_Direction : GuideListener
 {
 	public override void CheckComplete()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using UI;
 public class Guide_Good : GuideListener
 {
 	private Transform item;

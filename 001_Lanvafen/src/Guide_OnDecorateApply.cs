@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Lanvafen.MelvoVio;
 using UnityEngine.UI;
-using UI;
 public class Guide_OnDecorateApply : GuideClickListener
 {
     private Transform item;

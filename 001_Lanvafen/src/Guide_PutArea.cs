@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Lanvafen.MelvoVio.Models;
-using UI;
 using Lanvafen.MelvoVio;
 public class Guide_PutArea : GuideListener
 {

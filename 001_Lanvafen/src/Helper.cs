@@ -1,5 +1,5 @@
 using UnityEngine;
-using GarreLia;
+using MJLitJson;
 
 public class Helper
 {

@@ -6,7 +6,6 @@ using UnityEngine;
 using WELDAREX.Extand;
 using Doorway = Lanvafen.MelvoVio.Models.Doorway;
 using HousePlan = Lanvafen.MelvoVio.Models.HousePlan;
-using UnityXM;
 using Lanvafen.MelvoVio.Models;
 
 public class HouseType

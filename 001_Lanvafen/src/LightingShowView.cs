@@ -1,12 +1,10 @@
 using DG.Tweening;
 using Lanvafen.MelvoVio.Models;
-using Lanvafen.MelvoVio.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Video;
 
 /// <summary>
 /// Panel that lists a plan's rooms and, for the selected room, one row per light; rows are reused,

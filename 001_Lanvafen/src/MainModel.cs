@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Lanvafen.MelvoVio.Models;
-using Lanvafen.MelvoVio.Copyright;
 
 public class MainModel : Singleton<MainModel> {
     public const int PlanCount = 3;

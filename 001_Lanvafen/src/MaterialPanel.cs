@@ -1,5 +1,4 @@
 using Lanvafen.MelvoVio.Models;
-using Lanvafen.MelvoVio.Views;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Lanvafen.MelvoVio.Commands;
 using Lanvafen.MelvoVio.Models;
 using System;
 using System.Collections;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Lanvafen.MelvoVio.Models;
-using Pathfinding;
 using UnityEngine;
 using UnityEngine.Events;
 using Room = Lanvafen.MelvoVio.Models.Room;

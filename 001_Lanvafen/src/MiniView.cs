@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Lanvafen.MelvoVio.Models;
-using OpenSource.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using DTextButton = OpenSource.UI.DToggle;
 
 public class MiniView : ViewPresenter
 {

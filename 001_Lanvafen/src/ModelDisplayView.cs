@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Plugins.Core.PathCore;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using ConfigUtility;
 using Lanvafen.MelvoVio.Models;
 using System.Collections.Generic;
 using UnityEngine;

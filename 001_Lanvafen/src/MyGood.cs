@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lanvafen.MelvoVio;
 using System;
-using Vectrosity;
 using DG.Tweening;
 
 /// <summary>

@@ -1,11 +1,8 @@
 using Lanvafen.MelvoVio.Models;
-using Lanvafen.MelvoVio.UI;
 using System.Collections.Generic;
 using UnityEngine;
-using uWebKit;
 using Lanvafen.MelvoVio;
 using System;
-using Lanvafen.MelvoVio.Graphics;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -1,5 +1,4 @@
 using Lanvafen.MelvoVio;
-using Lanvafen.MelvoVio.Analytics;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

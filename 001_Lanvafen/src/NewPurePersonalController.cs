@@ -1,11 +1,9 @@
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Lanvafen.MelvoVio;
 using System;
 using Lanvafen.UGUI;
-using Lanvafen.MelvoVio.Content;
 
 /// <summary>
 /// Top-bar controller: owns the tab strip, the avatar and name, and the help, settings, menu and

@@ -1,4 +1,3 @@
-using JH.Listeners;
 using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 using System;

@@ -1,4 +1,3 @@
-using OpenSource.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using boolean;
 using Lanvafen.MelvoVio.Models;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Driver;
-using Driver.Framework;
 
 /// <summary>
 /// Personal home page on the top layer, shown at the last depth.

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Lanvafen.MelvoVio;
-using Lanvafen.MelvoVio.Extensions;
 using Lanvafen.MelvoVio.Models;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using Lanvafen.MelvoVio.Models;
 using Lanvafen.MelvoVio;
 using System.IO;
 using UnityEngine;
-using Lanvafen.MelvoVio.CampareToBKQGame;
 
 /// <summary>
 /// Shared state for both picture screens: the plan, its pictures, the current one, and for a fresh

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Lanvafen.MelvoVio.APIs;
 using Lanvafen.MelvoVio.Models;
 using System.Collections.Generic;
 using System.Collections;

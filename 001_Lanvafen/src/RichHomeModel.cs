@@ -1,5 +1,4 @@
 using Lanvafen.MelvoVio;
-using Lanvafen.MelvoVio.APIs;
 using Lanvafen.MelvoVio.Models;
 using System;
 using System.Collections.Generic;

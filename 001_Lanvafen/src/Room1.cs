@@ -6,7 +6,6 @@ using DG.Tweening;
 using XM;
 using WELDAREX.Extand;
 using XM.AutoUV;
-using SimpleJSON;
 
 public class Room {
     public enum RoomType {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Lanvafen.MelvoVio.Models;
-using XM;
 using System;
 
 /// <summary>

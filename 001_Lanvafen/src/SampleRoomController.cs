@@ -1,4 +1,3 @@
-using Lanvafen.MelvoVio.APIs;
 using Lanvafen.MelvoVio.Models;
 using UnityEngine;
 using UnityEngine.Events;

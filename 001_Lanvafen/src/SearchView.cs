@@ -1,5 +1,4 @@
 using System;
-using UGUI_DoTween;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

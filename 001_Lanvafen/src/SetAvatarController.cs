@@ -2,7 +2,6 @@ using System;
 using Lanvafen.MelvoVio;
 using UnityEngine;
 using Lanvafen.MelvoVio.Models;
-using UGUI_DoTween;
 
 /// <summary>
 /// Lets the user pick a local picture and upload it as the avatar.

@@ -1,4 +1,3 @@
-using UGUI_DoTween;
 using UnityEngine.Events;
 using UnityEngine.UI;
 

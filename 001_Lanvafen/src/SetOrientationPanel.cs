@@ -1,5 +1,4 @@
 using System;
-using PG;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 
 using Lanvafen.MelvoVio.Models;
-using Lanvafen.MelvoVio.Requests;
 
 /// <summary>
 /// Imports a floor-plan image, either picked from disk or downloaded, shows it on this object's

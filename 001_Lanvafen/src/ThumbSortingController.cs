@@ -1,6 +1,4 @@
 using System;
-using Lanvafen.IO.Config;
-using Lanvafen.PelbeMex.MJLog;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,7 +6,6 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
-using Lanvafen.PelbeMex.MJLanguage;
 
 public class ThumbSortingController : UIController
 {

@@ -1,6 +1,4 @@
 using System;
-using Lanvafen.IO.Config;
-using Lanvafen.PelbeMex.MJLog;
 using DG.Tweening;
 using UnityEngine;
 using System.Collections.Generic;
@@ -8,7 +6,6 @@ using UnityEngine.UI;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using Lanvafen.MelvoVio.Models;
-using Lanvafen.PelbeMex.MJLanguage;
 using Lanvafen.MelvoVio;
 
     public class ThumbSortingView : PersonalNextView

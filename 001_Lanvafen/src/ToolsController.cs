@@ -1,4 +1,3 @@
-using Lanvafen.MelvoVio.CrossPlatform.Core;
 using UnityEngine;
 /// <summary>
 /// Controller for the toolbar view, registered as the back layer at the last depth; static helpers

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
-using Lanvafen.MelvoVio.CrossPlatform.Core;
 
 /// <summary>
 /// Toolbar view: traced-drawing panel, floor height input, unit dropdown, room area, menu buttons

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Lanvafen.MelvoVio.Business;
 using Lanvafen.MelvoVio.Models;
 using UnityEngine;
 

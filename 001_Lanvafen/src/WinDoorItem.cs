@@ -2,7 +2,6 @@ using Lanvafen.MelvoVio.Models;
 using DG.Tweening;
 using UnityEngine;
 using WELDAREX.Extand;
-using Zodiac;
 
 /// <summary>
 /// 门窗

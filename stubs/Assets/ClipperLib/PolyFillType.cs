@@ -1,0 +1,8 @@
+// Stand-in for ClipperLib.PolyFillType (Clipper1).
+namespace ClipperLib
+{
+    public enum PolyFillType
+    {
+        pftNonZero
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for DOTween's DG.Tweening.TweenExtensions: Play, Kill and IsActive on a tween.
+namespace DG.Tweening
+{
+    public static class TweenExtensions
+    {
+        public static T Play<T>(this T tween) where T : Tween
+        {
+            if (tween.active && !tween.inSequence)
+            {
+                tween.isPlaying = true;
+            }
+            return tween;
+        }
+
+        /// <summary>Stops the tween for good; with complete, it first goes to its end and calls OnComplete.</summary>
+        public static void Kill(this Tween tween, bool complete = false)
+        {
+            if (!tween.active)
+            {
+                return;
+            }
+            if (complete)
+            {
+                tween.Complete();
+            }
+            tween.active = false;
+        }
+
+        public static bool IsActive(this Tween tween)
+        {
+            return tween.active;
+        }
+    }
+}
