@@ -45,7 +45,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentTransform == null ? localRotationValue : parentTransform.rotation * localRotationValue; }
-            set { localRotationValue = parentTransform == null ? value : Inverse(parentTransform.rotation) * value; }
+            set { localRotationValue = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
         public Vector3 eulerAngles
@@ -65,7 +65,7 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = LookRotation(value, Vector3.up); }
+            set { rotation = Quaternion.LookRotation(value, Vector3.up); }
         }
 
         public Vector3 up
@@ -85,7 +85,7 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 inParent = parentTransform == null ? position : parentTransform.InverseTransformPoint(position);
-            return Divide(Inverse(localRotationValue) * (inParent - localPositionValue), localScaleValue);
+            return Divide(Quaternion.Inverse(localRotationValue) * (inParent - localPositionValue), localScaleValue);
         }
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
@@ -120,43 +120,13 @@ namespace UnityEngine
             rotation = turn * rotation;
         }
 
-        public void LookAt(Vector3 worldPosition) { rotation = LookRotation(worldPosition - position, Vector3.up); }
+        public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up); }
 
         private static Vector3 Multiply(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         private static Vector3 Divide(Vector3 a, Vector3 b)
         {
             return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
-        }
-
-        private static Quaternion Inverse(Quaternion rotation) { return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w); }
-
-        /// <summary>The rotation whose forward axis points along forward with its up axis towards up.</summary>
-        private static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-        {
-            Vector3 z = forward.normalized;
-            if (z == Vector3.zero) return Quaternion.identity;
-            Vector3 x = Vector3.Cross(upwards, z).normalized;
-            if (x == Vector3.zero) x = Vector3.Cross(Vector3.forward, z).normalized;
-            Vector3 y = Vector3.Cross(z, x);
-            float trace = x.x + y.y + z.z;
-            if (trace > 0f)
-            {
-                float s = (float)System.Math.Sqrt(trace + 1f) * 2f;
-                return new Quaternion((y.z - z.y) / s, (z.x - x.z) / s, (x.y - y.x) / s, 0.25f * s);
-            }
-            if (x.x > y.y && x.x > z.z)
-            {
-                float s = (float)System.Math.Sqrt(1f + x.x - y.y - z.z) * 2f;
-                return new Quaternion(0.25f * s, (y.x + x.y) / s, (z.x + x.z) / s, (y.z - z.y) / s);
-            }
-            if (y.y > z.z)
-            {
-                float s = (float)System.Math.Sqrt(1f + y.y - x.x - z.z) * 2f;
-                return new Quaternion((y.x + x.y) / s, 0.25f * s, (z.y + y.z) / s, (z.x - x.z) / s);
-            }
-            float t = (float)System.Math.Sqrt(1f + z.z - x.x - y.y) * 2f;
-            return new Quaternion((z.x + x.z) / t, (z.y + y.z) / t, 0.25f * t, (x.y - y.x) / t);
         }
 
         private static Quaternion FromToRotation(Vector3 from, Vector3 to)
