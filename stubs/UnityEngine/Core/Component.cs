@@ -12,27 +12,15 @@ namespace UnityEngine
 
         public Transform transform { get { ThrowIfDestroyed(); return owner.transform; } }
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
-        public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
-
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-
-        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentInChildren(type, includeInactive); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { gameObject.GetComponentsInChildren(includeInactive, result); }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
 

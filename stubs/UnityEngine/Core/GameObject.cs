@@ -46,8 +46,6 @@ namespace UnityEngine
             set { tagName = value; }
         }
 
-        public bool CompareTag(string tag) { return tagName == tag; }
-
         public bool activeSelf { get { return activeState; } }
 
         public bool activeInHierarchy
@@ -133,16 +131,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component component in components)
-                if (component.GetType().Name == type || component.GetType().FullName == type) return component;
-            return null;
-        }
-
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-        public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
@@ -154,12 +143,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return ComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            result.AddRange(GetComponentsInChildren<T>(includeInactive));
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
@@ -208,15 +191,6 @@ namespace UnityEngine
                 current = current.parentTransform;
             }
             return !fromRoot || current == null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return SceneObjects.All().Where(gameObject => gameObject.activeInHierarchy && gameObject.tagName == tag).ToArray();
         }
 
         internal override void DestroyNow()
