@@ -69,14 +69,13 @@ namespace UnityEngine
             if (wasLive != isLive) PropagateLiveChange(isLive);
         }
 
-        /// <summary>Tells every component below (self included) whose liveness follows this object that it started or stopped running.</summary>
+        /// <summary>Tells the components of this object and of the active objects below it that they started or stopped running.</summary>
         internal void PropagateLiveChange(bool live)
         {
-            if (!activeState) return;
             foreach (Component component in components.ToArray())
                 if (!component.destroyed) component.OnLiveChanged(live);
             foreach (Transform child in transform.children.ToArray())
-                child.owner.PropagateLiveChange(live);
+                if (child.owner.activeState) child.owner.PropagateLiveChange(live);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -90,7 +89,7 @@ namespace UnityEngine
                 return ReplaceTransform(componentType);
             }
             Component component = CreateComponent(componentType);
-            component.name = name;
+            component.owner = this;
             components.Add(component);
             AddRequiredComponents(componentType);
             if (isLive) component.OnLiveChanged(true);
@@ -115,7 +114,6 @@ namespace UnityEngine
             Transform old = transform;
             Transform replacement = (Transform)CreateComponent(transformType);
             replacement.owner = this;
-            replacement.name = name;
             replacement.TakePlaceOf(old);
             components[0] = replacement;
             old.destroyed = true;

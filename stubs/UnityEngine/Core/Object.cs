@@ -12,10 +12,20 @@ namespace UnityEngine
         private string objectName = string.Empty;
         internal bool destroyed;
 
+        /// <summary>A component's name is its GameObject's.</summary>
         public string name
         {
-            get { ThrowIfDestroyed(); return objectName; }
-            set { ThrowIfDestroyed(); objectName = value; }
+            get
+            {
+                ThrowIfDestroyed();
+                return this is Component component && component.owner != null ? component.owner.name : objectName;
+            }
+            set
+            {
+                ThrowIfDestroyed();
+                if (this is Component component && component.owner != null) component.owner.name = value;
+                else objectName = value;
+            }
         }
 
         public HideFlags hideFlags { get; set; }
@@ -24,7 +34,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return destroyed ? "null" : objectName + " (" + GetType().FullName + ")";
+            return destroyed ? "null" : name + " (" + GetType().FullName + ")";
         }
 
         public override bool Equals(object other)

@@ -57,7 +57,6 @@ namespace UnityEngine
             {
                 Component component = GameObject.CreateComponent(source.components[i].GetType());
                 component.owner = clone;
-                component.name = clone.name;
                 clone.components.Add(component);
                 copies[source.components[i]] = component;
             }
@@ -84,7 +83,7 @@ namespace UnityEngine
                 bool engineType = type.Assembly == engineAssembly;
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsInitOnly || field.IsNotSerialized || IsEngineState(field)) continue;
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute)) || IsEngineState(field)) continue;
                     if (!engineType && !field.IsPublic && !field.IsDefined(typeof(SerializeField))) continue;
                     if (!engineType && (field.FieldType.IsInterface || field.FieldType == typeof(object))) continue;
                     if (TryCopyValue(field.GetValue(source), engineType, copies, depth, out object value)) field.SetValue(target, value);
@@ -130,7 +129,7 @@ namespace UnityEngine
                 return true;
             }
             bool systemType = type.Assembly == typeof(object).Assembly || type.Namespace != null && type.Namespace.StartsWith("System");
-            if (systemType || !(engineType || type.IsSerializable) || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+            if (systemType || !(engineType || type.IsDefined(typeof(SerializableAttribute), false)) || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
                 return engineType;
             copy = Activator.CreateInstance(type, true);
             CopyFields(value, copy, copies, depth + 1);
