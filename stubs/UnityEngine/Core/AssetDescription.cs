@@ -18,7 +18,8 @@
 // struct whose fields take the numbers in their order (a Vector3 [x, y, z], a Color [r, g, b, a]); an object for a
 // class or struct by field names; {"ref": "Path/From/Root"} for the GameObject there or its component of the field's
 // type ("" is the root; "component" names another type); {"resource": "Asset/Path"} for Resources.Load of that path.
-// An asset (NAME.asset.json) is {"type": "TypeName", "fields": {...}} with the same values, its type made with new().
+// An asset (NAME.asset.json) is {"type": "TypeName", "fields": {...}} with the same values, its type made with new(),
+// or with the constructor that takes "arguments" when given: {"type": "Texture2D", "arguments": [64, 64]}.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -52,11 +53,22 @@ namespace UnityEngine
             {
                 JsonElement description = document.RootElement;
                 Type type = description.TryGetProperty("type", out JsonElement typeName) ? FindType(typeName.GetString(), typeof(Object)) : requestedType;
-                Object asset = (Object)Activator.CreateInstance(type, true);
+                Object asset = description.TryGetProperty("arguments", out JsonElement arguments) ? Construct(type, arguments) : (Object)Activator.CreateInstance(type, true);
                 asset.name = assetName;
                 if (description.TryGetProperty("fields", out JsonElement fields)) SetMembers(asset, fields, null);
                 return asset;
             }
+        }
+
+        /// <summary>Makes an asset with the first constructor that takes as many arguments as the description gives.</summary>
+        private static Object Construct(Type type, JsonElement arguments)
+        {
+            JsonElement[] values = arguments.EnumerateArray().ToArray();
+            ConstructorInfo constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(candidate => candidate.GetParameters().Length == values.Length);
+            if (constructor == null) throw new UnityException(type.Name + " has no constructor of " + values.Length + " arguments");
+            ParameterInfo[] parameters = constructor.GetParameters();
+            return (Object)constructor.Invoke(values.Select((value, i) => ConvertValue(value, parameters[i].ParameterType, null)).ToArray());
         }
 
         private static GameObject BuildObject(JsonElement description, string defaultName, List<KeyValuePair<Component, JsonElement>> fieldsToSet)

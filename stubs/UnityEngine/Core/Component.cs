@@ -12,6 +12,8 @@ namespace UnityEngine
 
         public Transform transform { get { ThrowIfDestroyed(); return owner.transform; } }
 
+        public bool CompareTag(string tag) { return gameObject.tag == tag; }
+
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
