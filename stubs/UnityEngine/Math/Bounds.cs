@@ -36,16 +36,14 @@ namespace UnityEngine
         public Vector3 min
         {
             get { return m_Center - m_Extents; }
-            set { SetMinMax(value, max); }
         }
 
         public Vector3 max
         {
             get { return m_Center + m_Extents; }
-            set { SetMinMax(min, value); }
         }
 
-        public void SetMinMax(Vector3 min, Vector3 max)
+        private void SetMinMax(Vector3 min, Vector3 max)
         {
             m_Extents = (max - min) * 0.5f;
             m_Center = min + m_Extents;
@@ -74,16 +72,6 @@ namespace UnityEngine
                 && point.y >= low.y && point.y <= high.y
                 && point.z >= low.z && point.z <= high.z;
         }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.m_Center == rhs.m_Center && lhs.m_Extents == rhs.m_Extents; }
-        public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
-
-        public override bool Equals(object other)
-        {
-            return other is Bounds && m_Center.Equals(((Bounds)other).m_Center) && m_Extents.Equals(((Bounds)other).m_Extents);
-        }
-
-        public override int GetHashCode() { return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2); }
 
         public override string ToString()
         {

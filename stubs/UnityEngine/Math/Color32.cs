@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine type UnityEngine.Color32: an RGBA colour with byte channels from 0 to 255.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -32,11 +31,6 @@ namespace UnityEngine
         private static byte ToByte(float channel)
         {
             return (byte)Math.Round(Mathf.Clamp01(channel) * 255f);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture.NumberFormat, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
         }
     }
 }

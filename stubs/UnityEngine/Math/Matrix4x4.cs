@@ -1,7 +1,6 @@
 // Stand-in for Unity's engine type UnityEngine.Matrix4x4: a 4x4 transformation matrix, element mRC at row R, column C,
 // applied to column vectors.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -56,13 +55,6 @@ namespace UnityEngine
                 m20 * point.x + m21 * point.y + m22 * point.z + m23);
             float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
             return result / w;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture.NumberFormat,
-                "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
-                m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
         }
     }
 }

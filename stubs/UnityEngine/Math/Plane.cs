@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine type UnityEngine.Plane: a unit normal and the signed distance of the origin from the plane.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -20,16 +19,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, a);
         }
 
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
-        }
-
         /// <summary>Signed distance: positive on the side the normal points to.</summary>
         public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_Normal, point) + m_Distance; }
 
@@ -46,11 +35,6 @@ namespace UnityEngine
             }
             enter = originDot / directionDot;
             return enter > 0f;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture.NumberFormat, "(normal:{0}, distance:{1:F1})", m_Normal, m_Distance);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public struct Quaternion : IEquatable<Quaternion>
     {
-        public const float kEpsilon = 0.000001f;
+        private const float kEpsilon = 0.000001f;
 
         public float x;
         public float y;
@@ -53,8 +53,6 @@ namespace UnityEngine
         {
             return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
         }
-
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
         /// <summary>The rotation whose Z axis points along forward and whose Y axis leans toward upwards.</summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)

@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine type UnityEngine.Ray: an origin and a unit direction.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -25,10 +24,5 @@ namespace UnityEngine
         }
 
         public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture.NumberFormat, "Origin: {0}, Dir: {1}", m_Origin, m_Direction);
-        }
     }
 }

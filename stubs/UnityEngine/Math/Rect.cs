@@ -1,10 +1,9 @@
 // Stand-in for Unity's engine type UnityEngine.Rect: a 2D rectangle from its corner (x, y) with a width and a height.
-using System;
 using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
         private float m_XMin;
         private float m_YMin;
@@ -69,6 +68,16 @@ namespace UnityEngine
             set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
         }
 
+        public Vector2 min
+        {
+            get { return new Vector2(xMin, yMin); }
+        }
+
+        public Vector2 max
+        {
+            get { return new Vector2(xMax, yMax); }
+        }
+
         /// <summary>Setting a side moves that side only; the opposite side stays.</summary>
         public float xMin
         {
@@ -99,22 +108,6 @@ namespace UnityEngine
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
-
-        public static bool operator ==(Rect lhs, Rect rhs)
-        {
-            return lhs.m_XMin == rhs.m_XMin && lhs.m_YMin == rhs.m_YMin && lhs.m_Width == rhs.m_Width && lhs.m_Height == rhs.m_Height;
-        }
-
-        public static bool operator !=(Rect lhs, Rect rhs) { return !(lhs == rhs); }
-
-        public override bool Equals(object other)
-        {
-            return other is Rect && Equals((Rect)other);
-        }
-
-        public bool Equals(Rect other) { return this == other; }
-
-        public override int GetHashCode() { return m_XMin.GetHashCode() ^ (m_Width.GetHashCode() << 2) ^ (m_YMin.GetHashCode() >> 2) ^ (m_Height.GetHashCode() >> 1); }
 
         public override string ToString()
         {

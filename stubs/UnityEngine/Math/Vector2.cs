@@ -6,8 +6,8 @@ namespace UnityEngine
 {
     public struct Vector2 : IEquatable<Vector2>
     {
-        public const float kEpsilon = 0.00001f;
-        public const float kEpsilonNormalSqrt = 1e-15f;
+        internal const float kEpsilon = 0.00001f;
+        private const float kEpsilonNormalSqrt = 1e-15f;
 
         public float x;
         public float y;
@@ -30,19 +30,11 @@ namespace UnityEngine
         {
             get
             {
-                Vector2 result = new Vector2(x, y);
-                result.Normalize();
-                return result;
+                float length = magnitude;
+                if (length > kEpsilon)
+                    return this / length;
+                return zero;
             }
-        }
-
-        public void Normalize()
-        {
-            float length = magnitude;
-            if (length > kEpsilon)
-                this = this / length;
-            else
-                this = zero;
         }
 
         public static float Dot(Vector2 lhs, Vector2 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y; }
@@ -74,7 +66,6 @@ namespace UnityEngine
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-        public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.x / b.x, a.y / b.y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
@@ -101,13 +92,9 @@ namespace UnityEngine
 
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 
-        public override string ToString() { return ToString("F1"); }
-
-        public string ToString(string format)
+        public override string ToString()
         {
-            return string.Format(CultureInfo.InvariantCulture.NumberFormat, "({0}, {1})",
-                x.ToString(format, CultureInfo.InvariantCulture.NumberFormat),
-                y.ToString(format, CultureInfo.InvariantCulture.NumberFormat));
+            return string.Format(CultureInfo.InvariantCulture.NumberFormat, "({0:F1}, {1:F1})", x, y);
         }
     }
 }

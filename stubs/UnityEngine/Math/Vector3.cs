@@ -6,8 +6,8 @@ namespace UnityEngine
 {
     public struct Vector3 : IEquatable<Vector3>
     {
-        public const float kEpsilon = 0.00001f;
-        public const float kEpsilonNormalSqrt = 1e-15f;
+        internal const float kEpsilon = 0.00001f;
+        private const float kEpsilonNormalSqrt = 1e-15f;
 
         public float x;
         public float y;
@@ -39,11 +39,6 @@ namespace UnityEngine
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { return Normalize(this); } }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
 
         public static Vector3 Normalize(Vector3 value)
         {
@@ -129,14 +124,9 @@ namespace UnityEngine
 
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 
-        public override string ToString() { return ToString("F1"); }
-
-        public string ToString(string format)
+        public override string ToString()
         {
-            return string.Format(CultureInfo.InvariantCulture.NumberFormat, "({0}, {1}, {2})",
-                x.ToString(format, CultureInfo.InvariantCulture.NumberFormat),
-                y.ToString(format, CultureInfo.InvariantCulture.NumberFormat),
-                z.ToString(format, CultureInfo.InvariantCulture.NumberFormat));
+            return string.Format(CultureInfo.InvariantCulture.NumberFormat, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
         }
     }
 }
