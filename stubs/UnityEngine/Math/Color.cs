@@ -38,6 +38,8 @@ namespace UnityEngine
         public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
         public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
 
+        public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
+
         public static bool operator ==(Color lhs, Color rhs)
         {
             float diffR = lhs.r - rhs.r;
