@@ -1,0 +1,46 @@
+// Stand-in for Unity's engine: UnityEngine.LineRenderer, a line through points, kept as data.
+namespace UnityEngine
+{
+    public class LineRenderer : Renderer
+    {
+        private Vector3[] points = new Vector3[0];
+
+        public float startWidth = 1f;
+        public float endWidth = 1f;
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
+        public bool useWorldSpace = true;
+
+        public int positionCount
+        {
+            get { return points.Length; }
+            set { System.Array.Resize(ref points, Mathf.Max(value, 0)); }
+        }
+
+        public void SetPosition(int index, Vector3 position) { points[index] = position; }
+
+        public void SetPositions(Vector3[] positions)
+        {
+            System.Array.Copy(positions, points, Mathf.Min(positions.Length, points.Length));
+        }
+
+        public int GetPositions(Vector3[] positions)
+        {
+            int count = Mathf.Min(positions.Length, points.Length);
+            System.Array.Copy(points, positions, count);
+            return count;
+        }
+
+        internal override Bounds WorldBounds()
+        {
+            if (!useWorldSpace || points.Length == 0) return base.WorldBounds();
+            return BoundsMath.Around(points);
+        }
+
+        internal override Bounds? LocalBounds()
+        {
+            if (points.Length == 0) return null;
+            return BoundsMath.Around(points);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's engine: UnityEngine.AI.NavMeshPath, the corners of a path that NavMesh.CalculatePath found.
+namespace UnityEngine.AI
+{
+    public sealed class NavMeshPath
+    {
+        internal Vector3[] pathCorners = new Vector3[0];
+
+        public Vector3[] corners { get { return (Vector3[])pathCorners.Clone(); } }
+    }
+}
