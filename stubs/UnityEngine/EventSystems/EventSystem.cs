@@ -81,8 +81,8 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            foreach (Transform root in SceneObjects.Roots())
-                CollectHits(root, eventData.position, raycastResults);
+            foreach (GameObject root in SceneObjects.Roots())
+                CollectHits(root.transform, eventData.position, raycastResults);
             raycastResults.Reverse();
         }
 

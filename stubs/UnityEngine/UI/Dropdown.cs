@@ -31,7 +31,7 @@ namespace UnityEngine.UI
         [SerializeField] private Text m_ItemText;
         [SerializeField] private int m_Value;
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
-        private DropdownEvent m_OnValueChanged = new DropdownEvent();
+        private readonly DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public Text captionText
         {
@@ -58,7 +58,6 @@ namespace UnityEngine.UI
         public DropdownEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         public int value
@@ -88,7 +87,7 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
-        public void RefreshShownValue()
+        private void RefreshShownValue()
         {
             if (m_CaptionText != null)
                 m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text : string.Empty;

@@ -34,12 +34,11 @@ namespace UnityEngine.UI
         [SerializeField] protected Text m_TextComponent;
         [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] private ContentType m_ContentType = ContentType.Standard;
-        [SerializeField] private int m_CharacterLimit;
         [SerializeField] protected string m_Text = string.Empty;
-        private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        private bool m_AllowInput;
-        private bool m_TextSelected;
+        private readonly SubmitEvent m_OnEndEdit = new SubmitEvent();
+        private readonly OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [NonSerialized] private bool m_AllowInput;
+        [NonSerialized] private bool m_TextSelected;
 
         public string text
         {
@@ -50,25 +49,17 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         public SubmitEvent onEndEdit
         {
             get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
         }
 
         public ContentType contentType
         {
             get { return m_ContentType; }
             set { m_ContentType = value; }
-        }
-
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set { m_CharacterLimit = Math.Max(0, value); }
         }
 
         public Text textComponent
@@ -101,7 +92,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// A text set by code goes through the same validation as typed characters and the character limit.
+        /// A text set by code goes through the same validation as typed characters.
         /// </summary>
         private void SetText(string value)
         {
@@ -111,8 +102,6 @@ namespace UnityEngine.UI
             m_Text = string.Empty;
             foreach (char character in newText)
             {
-                if (m_CharacterLimit > 0 && m_Text.Length >= m_CharacterLimit)
-                    break;
                 char validated = Validate(m_Text, m_Text.Length, character);
                 if (validated != 0)
                     m_Text += validated;
@@ -143,8 +132,6 @@ namespace UnityEngine.UI
             string kept = m_TextSelected ? string.Empty : m_Text;
             char validated = Validate(kept, kept.Length, input);
             if (validated == 0)
-                return;
-            if (m_CharacterLimit > 0 && kept.Length >= m_CharacterLimit)
                 return;
             m_Text = kept + validated;
             m_TextSelected = false;
@@ -196,7 +183,7 @@ namespace UnityEngine.UI
             UpdateLabel();
         }
 
-        public void DeactivateInputField()
+        internal void DeactivateInputField()
         {
             if (!m_AllowInput)
                 return;

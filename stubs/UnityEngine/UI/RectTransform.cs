@@ -56,28 +56,28 @@ namespace UnityEngine
 
         public Vector2 offsetMin
         {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
+            get { return anchoredPosition - m_SizeDelta * m_Pivot; }
             set
             {
                 Vector2 offset = value - offsetMin;
                 ChangeLayout(() =>
                 {
                     m_SizeDelta -= offset;
-                    m_AnchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
+                    m_AnchoredPosition += offset * (Vector2.one - m_Pivot);
                 });
             }
         }
 
         public Vector2 offsetMax
         {
-            get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
+            get { return anchoredPosition + m_SizeDelta * (Vector2.one - m_Pivot); }
             set
             {
                 Vector2 offset = value - offsetMax;
                 ChangeLayout(() =>
                 {
                     m_SizeDelta += offset;
-                    m_AnchoredPosition += Vector2.Scale(offset, m_Pivot);
+                    m_AnchoredPosition += offset * m_Pivot;
                 });
             }
         }
@@ -91,10 +91,10 @@ namespace UnityEngine
             {
                 Vector2 size = m_SizeDelta;
                 if (parentTransform is RectTransform parentRect)
-                    size += Vector2.Scale(parentRect.rect.size, m_AnchorMax - m_AnchorMin);
+                    size += parentRect.rect.size * (m_AnchorMax - m_AnchorMin);
                 else if (GetComponent<Canvas>() != null)
                     size = new Vector2(Screen.width, Screen.height);
-                return new Rect(-Vector2.Scale(m_Pivot, size), size);
+                return new Rect(-m_Pivot * size, size);
             }
         }
 
@@ -106,8 +106,8 @@ namespace UnityEngine
             if (!(parent is RectTransform parentRectTransform))
                 return Vector2.zero;
             Rect parentRect = parentRectTransform.rect;
-            Vector2 anchorPivot = m_AnchorMin + Vector2.Scale(m_AnchorMax - m_AnchorMin, m_Pivot);
-            return parentRect.position + Vector2.Scale(anchorPivot, parentRect.size);
+            Vector2 anchorPivot = m_AnchorMin + (m_AnchorMax - m_AnchorMin) * m_Pivot;
+            return parentRect.position + anchorPivot * parentRect.size;
         }
 
         private void Sync()

@@ -14,25 +14,18 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private RectTransform m_Content;
-        [SerializeField] private RectTransform m_Viewport;
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
         [SerializeField] private float m_ScrollSensitivity = 1f;
-        private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        private Vector2 m_PointerStartLocalCursor;
-        private Vector2 m_ContentStartPosition;
-        private bool m_Dragging;
+        private readonly ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+        [NonSerialized] private Vector2 m_PointerStartLocalCursor;
+        [NonSerialized] private Vector2 m_ContentStartPosition;
+        [NonSerialized] private bool m_Dragging;
 
         public RectTransform content
         {
             get { return m_Content; }
             set { m_Content = value; }
-        }
-
-        public RectTransform viewport
-        {
-            get { return m_Viewport; }
-            set { m_Viewport = value; }
         }
 
         public bool horizontal
@@ -56,24 +49,16 @@ namespace UnityEngine.UI
         public Vector2 velocity
         {
             get { return Vector2.zero; }
-            set { }
         }
 
         public ScrollRectEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
-        public Vector2 normalizedPosition
+        private Vector2 normalizedPosition
         {
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                bool movedHorizontally = SetNormalizedPosition(value.x, 0);
-                if (SetNormalizedPosition(value.y, 1) || movedHorizontally)
-                    m_OnValueChanged.Invoke(normalizedPosition);
-            }
         }
 
         public float horizontalNormalizedPosition
@@ -98,7 +83,7 @@ namespace UnityEngine.UI
 
         private RectTransform viewRect
         {
-            get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; }
+            get { return (RectTransform)transform; }
         }
 
         /// <summary>
@@ -108,12 +93,12 @@ namespace UnityEngine.UI
         {
             if (m_Content == null)
                 return 0f;
-            Rect view = viewRect.rect;
-            Rect contentBounds = ContentBounds();
-            float hiddenLength = contentBounds.size[axis] - view.size[axis];
+            float viewMin, viewSize, contentMin, contentSize;
+            Measure(axis, out viewMin, out viewSize, out contentMin, out contentSize);
+            float hiddenLength = contentSize - viewSize;
             if (hiddenLength <= 0f || Mathf.Approximately(hiddenLength, 0f))
-                return view.min[axis] > contentBounds.min[axis] ? 1f : 0f;
-            return (view.min[axis] - contentBounds.min[axis]) / hiddenLength;
+                return viewMin > contentMin ? 1f : 0f;
+            return (viewMin - contentMin) / hiddenLength;
         }
 
         /// <summary>
@@ -123,28 +108,33 @@ namespace UnityEngine.UI
         {
             if (m_Content == null)
                 return false;
-            Rect view = viewRect.rect;
-            Rect contentBounds = ContentBounds();
-            float hiddenLength = contentBounds.size[axis] - view.size[axis];
-            float contentMin = view.min[axis] - Mathf.Clamp01(value) * hiddenLength;
-            Vector3 localPosition = m_Content.localPosition;
-            float newPosition = localPosition[axis] + contentMin - contentBounds.min[axis];
-            if (Mathf.Abs(localPosition[axis] - newPosition) <= 0.01f)
+            float viewMin, viewSize, contentMin, contentSize;
+            Measure(axis, out viewMin, out viewSize, out contentMin, out contentSize);
+            float offset = viewMin - Mathf.Clamp01(value) * (contentSize - viewSize) - contentMin;
+            if (Mathf.Abs(offset) <= 0.01f)
                 return false;
-            localPosition[axis] = newPosition;
+            Vector3 localPosition = m_Content.localPosition;
+            if (axis == 0)
+                localPosition.x += offset;
+            else
+                localPosition.y += offset;
             m_Content.localPosition = localPosition;
             return true;
         }
 
         /// <summary>
-        /// The content's rect in the viewport's local space.
+        /// The viewport's and the content's start and length along the axis (0 across, 1 up), in the viewport's local space.
         /// </summary>
-        private Rect ContentBounds()
+        private void Measure(int axis, out float viewMin, out float viewSize, out float contentMin, out float contentSize)
         {
+            Rect view = viewRect.rect;
             Rect contentRect = m_Content.rect;
-            Vector2 min = viewRect.InverseTransformPoint(m_Content.TransformPoint(contentRect.min));
-            Vector2 max = viewRect.InverseTransformPoint(m_Content.TransformPoint(contentRect.max));
-            return Rect.MinMaxRect(Math.Min(min.x, max.x), Math.Min(min.y, max.y), Math.Max(min.x, max.x), Math.Max(min.y, max.y));
+            Vector2 corner = viewRect.InverseTransformPoint(m_Content.TransformPoint(new Vector2(contentRect.xMin, contentRect.yMin)));
+            Vector2 oppositeCorner = viewRect.InverseTransformPoint(m_Content.TransformPoint(new Vector2(contentRect.xMax, contentRect.yMax)));
+            viewMin = axis == 0 ? view.xMin : view.yMin;
+            viewSize = axis == 0 ? view.width : view.height;
+            contentMin = axis == 0 ? Math.Min(corner.x, oppositeCorner.x) : Math.Min(corner.y, oppositeCorner.y);
+            contentSize = axis == 0 ? Math.Abs(oppositeCorner.x - corner.x) : Math.Abs(oppositeCorner.y - corner.y);
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, ISelectHandler, IDeselectHandler
     {
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Graphic m_TargetGraphic;
@@ -23,28 +23,19 @@ namespace UnityEngine.UI
         public Image image
         {
             get { return m_TargetGraphic as Image; }
-            set { m_TargetGraphic = value; }
         }
 
         /// <summary>
-        /// False when the control or a CanvasGroup above it (up to one that ignores its parents) turns interaction off.
+        /// False when the control or a CanvasGroup above it turns interaction off.
         /// </summary>
-        public virtual bool IsInteractable()
+        protected bool IsInteractable()
         {
             if (!m_Interactable)
                 return false;
             for (Transform current = transform; current != null; current = current.parent)
-            {
                 foreach (CanvasGroup group in current.GetComponents<CanvasGroup>())
-                {
-                    if (!group.enabled)
-                        continue;
-                    if (!group.interactable)
+                    if (group.enabled && !group.interactable)
                         return false;
-                    if (group.ignoreParentGroups)
-                        return true;
-                }
-            }
             return true;
         }
 
@@ -59,18 +50,6 @@ namespace UnityEngine.UI
         {
             if (IsInteractable() && EventSystem.current != null)
                 EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-        }
-
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnPointerExit(PointerEventData eventData)
-        {
         }
 
         public virtual void OnSelect(BaseEventData eventData)

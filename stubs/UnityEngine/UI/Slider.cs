@@ -16,7 +16,7 @@ namespace UnityEngine.UI
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
-        private SliderEvent m_OnValueChanged = new SliderEvent();
+        private readonly SliderEvent m_OnValueChanged = new SliderEvent();
 
         public RectTransform handleRect
         {
@@ -63,7 +63,6 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         private void Set(float input)

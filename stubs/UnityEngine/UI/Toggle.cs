@@ -14,12 +14,13 @@ namespace UnityEngine.UI
 
         [SerializeField] private bool m_IsOn;
         [SerializeField] private ToggleGroup m_Group;
-        private ToggleEvent m_OnValueChanged = new ToggleEvent();
+        private readonly ToggleEvent m_OnValueChanged = new ToggleEvent();
+        // The group this toggle is registered with while it is active.
+        [NonSerialized] private ToggleGroup m_RegisteredGroup;
 
         public ToggleEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         public bool isOn
@@ -49,8 +50,6 @@ namespace UnityEngine.UI
             SetToggleGroup(null);
             base.OnDisable();
         }
-
-        private ToggleGroup m_RegisteredGroup;
 
         private void SetToggleGroup(ToggleGroup newGroup)
         {

@@ -39,11 +39,6 @@ namespace UnityEngine.UI
             return m_Toggles.Any(toggle => toggle.isOn);
         }
 
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            return m_Toggles.Where(toggle => toggle.isOn);
-        }
-
         public void SetAllTogglesOff()
         {
             bool oldAllowSwitchOff = m_AllowSwitchOff;
