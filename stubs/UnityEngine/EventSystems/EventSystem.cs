@@ -82,20 +82,23 @@ namespace UnityEngine.EventSystems
         {
             raycastResults.Clear();
             foreach (GameObject root in SceneObjects.Roots())
-                CollectHits(root.transform, eventData.position, raycastResults);
+                CollectHits(root.transform, null, eventData.position, raycastResults);
             raycastResults.Reverse();
         }
 
-        private static void CollectHits(Transform current, Vector2 screenPoint, List<RaycastResult> raycastResults)
+        private static void CollectHits(Transform current, Canvas canvas, Vector2 screenPoint, List<RaycastResult> raycastResults)
         {
-            if (!current.gameObject.activeInHierarchy)
+            // The roots are walked down, so an active parent has been seen already.
+            if (!current.gameObject.activeSelf)
                 return;
-            Graphic graphic = current.GetComponent<Graphic>();
-            if (graphic != null && graphic.isActiveAndEnabled && graphic.raycastTarget && graphic.canvas != null
-                && graphic.Raycast(screenPoint, graphic.canvas.worldCamera))
+            Canvas ownCanvas = current.GetComponent<Canvas>();
+            if (ownCanvas != null)
+                canvas = ownCanvas;
+            Graphic graphic = canvas == null ? null : current.GetComponent<Graphic>();
+            if (graphic != null && graphic.isActiveAndEnabled && graphic.raycastTarget && graphic.Raycast(screenPoint, canvas.worldCamera))
                 raycastResults.Add(new RaycastResult { gameObject = current.gameObject });
             for (int i = 0; i < current.childCount; i++)
-                CollectHits(current.GetChild(i), screenPoint, raycastResults);
+                CollectHits(current.GetChild(i), canvas, screenPoint, raycastResults);
         }
 
         public bool Click(GameObject target)

@@ -5,11 +5,13 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
+        private static Material s_DefaultGraphicMaterial;
+
         protected static Texture2D s_WhiteTexture { get { return Texture2D.whiteTexture; } }
 
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
-        [SerializeField] protected Material m_Material;
+        [SerializeField] private Material m_Material;
 
         protected bool useLegacyMeshGeneration { get; set; }
 
@@ -36,14 +38,19 @@ namespace UnityEngine.UI
             get { return transform as RectTransform; }
         }
 
-        public Canvas canvas
-        {
-            get { return GetComponentInParent<Canvas>(); }
-        }
-
+        /// <summary>
+        /// Without a material of its own, a graphic uses the UI's shared default one.
+        /// </summary>
         public virtual Material material
         {
-            get { return m_Material; }
+            get
+            {
+                if (m_Material != null)
+                    return m_Material;
+                if (s_DefaultGraphicMaterial == null)
+                    s_DefaultGraphicMaterial = new Material(Shader.Find("UI/Default"));
+                return s_DefaultGraphicMaterial;
+            }
             set
             {
                 if (m_Material == value)
@@ -89,8 +96,8 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// True when the screen point falls in the rect and no raycast filter on the way up the hierarchy (CanvasGroup, Mask,
-        /// ICanvasRaycastFilter of the code) turns it down.
+        /// True when the screen point falls in the rect and no raycast filter on the way up the hierarchy (a CanvasGroup or
+        /// an ICanvasRaycastFilter of the code) turns it down.
         /// </summary>
         internal bool Raycast(Vector2 screenPoint, Camera eventCamera)
         {

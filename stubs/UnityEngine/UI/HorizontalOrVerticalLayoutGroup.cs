@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        [SerializeField] protected float m_Spacing;
+        [SerializeField] private float m_Spacing;
 
         public float spacing
         {

@@ -31,10 +31,10 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] protected Text m_TextComponent;
-        [SerializeField] protected Graphic m_Placeholder;
+        [SerializeField] private Text m_TextComponent;
+        [SerializeField] private Graphic m_Placeholder;
         [SerializeField] private ContentType m_ContentType = ContentType.Standard;
-        [SerializeField] protected string m_Text = string.Empty;
+        [SerializeField] private string m_Text = string.Empty;
         private readonly SubmitEvent m_OnEndEdit = new SubmitEvent();
         private readonly OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [NonSerialized] private bool m_AllowInput;

@@ -5,7 +5,7 @@ namespace UnityEngine.UI
 {
     public abstract class LayoutGroup : UIBehaviour
     {
-        [SerializeField] protected RectOffset m_Padding = new RectOffset();
+        [SerializeField] private RectOffset m_Padding = new RectOffset();
 
         public RectOffset padding
         {

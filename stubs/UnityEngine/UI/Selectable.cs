@@ -1,10 +1,13 @@
 // Stand-in for Unity's engine UI: UnityEngine.UI.Selectable, the base of the controls the pointer presses and the EventSystem selects.
+using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour, IPointerDownHandler, ISelectHandler, IDeselectHandler
     {
+        private static readonly List<Selectable> s_Selectables = new List<Selectable>();
+
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Graphic m_TargetGraphic;
 
@@ -23,6 +26,48 @@ namespace UnityEngine.UI
         public Image image
         {
             get { return m_TargetGraphic as Image; }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            s_Selectables.Add(this);
+        }
+
+        protected override void OnDisable()
+        {
+            s_Selectables.Remove(this);
+            base.OnDisable();
+        }
+
+        /// <summary>
+        /// The active interactable control that lies most nearly straight below this one's bottom edge, as Unity's automatic
+        /// navigation picks it: the largest distance along down over the squared distance.
+        /// </summary>
+        public Selectable FindSelectableOnDown()
+        {
+            RectTransform ownRect = transform as RectTransform;
+            Vector3 start = ownRect == null ? transform.position : transform.TransformPoint(new Vector2(ownRect.rect.center.x, ownRect.rect.yMin));
+            Selectable best = null;
+            float bestScore = float.NegativeInfinity;
+            foreach (Selectable selectable in s_Selectables)
+            {
+                if (selectable == this || !selectable.IsInteractable())
+                    continue;
+                RectTransform otherRect = selectable.transform as RectTransform;
+                Vector3 center = otherRect == null ? selectable.transform.position : selectable.transform.TransformPoint(otherRect.rect.center);
+                Vector3 toCenter = center - start;
+                float along = Vector3.Dot(Vector3.down, toCenter);
+                if (along <= 0f)
+                    continue;
+                float score = along / toCenter.sqrMagnitude;
+                if (score > bestScore)
+                {
+                    bestScore = score;
+                    best = selectable;
+                }
+            }
+            return best;
         }
 
         /// <summary>

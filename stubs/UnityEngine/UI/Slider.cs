@@ -15,7 +15,7 @@ namespace UnityEngine.UI
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private bool m_WholeNumbers;
-        [SerializeField] protected float m_Value;
+        [SerializeField] private float m_Value;
         private readonly SliderEvent m_OnValueChanged = new SliderEvent();
 
         public RectTransform handleRect

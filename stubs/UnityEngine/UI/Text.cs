@@ -5,7 +5,7 @@ namespace UnityEngine.UI
 {
     public class Text : MaskableGraphic
     {
-        [SerializeField] protected string m_Text = string.Empty;
+        [SerializeField] private string m_Text = string.Empty;
         [SerializeField] private int m_FontSize = 14;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
 
