@@ -9,7 +9,5 @@ namespace UnityEngine.EventSystems
         {
             m_EventSystem = eventSystem;
         }
-
-        internal EventSystem eventSystem { get { return m_EventSystem; } }
     }
 }

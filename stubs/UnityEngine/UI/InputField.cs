@@ -139,7 +139,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Number fields take digits, a minus sign in front and (decimal) one point; other content types take any character.
+        /// Number fields (and Pin) take digits, a minus sign in front and (decimal) one point; other content types take any character.
         /// </summary>
         private char Validate(string current, int position, char character)
         {
@@ -148,7 +148,7 @@ namespace UnityEngine.UI
             bool beforeMinus = position == 0 && current.Length > 0 && current[0] == '-';
             if (character >= '0' && character <= '9' && !beforeMinus)
                 return character;
-            if (character == '-' && position == 0 && !beforeMinus && m_ContentType != ContentType.Pin)
+            if (character == '-' && position == 0 && !beforeMinus)
                 return character;
             if (character == '.' && m_ContentType == ContentType.DecimalNumber && !current.Contains("."))
                 return character;
