@@ -26,9 +26,10 @@ namespace DG.Tweening
             return new ValueTweener<Color>(() => target.color, value => target.color = value, endValue, duration, Interpolation.Color);
         }
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
+        /// <summary>With snapping, the position takes whole numbers only; so in DOAnchorPosY and DOSizeDelta.</summary>
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
-            return DOTween.To(() => target.anchoredPosition, value => target.anchoredPosition = value, endValue, duration);
+            return DOTween.To(() => target.anchoredPosition, value => target.anchoredPosition = Snap(value, snapping), endValue, duration);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
@@ -36,18 +37,19 @@ namespace DG.Tweening
             return DOTween.To(() => target.anchoredPosition.x, value => target.anchoredPosition = new Vector2(value, target.anchoredPosition.y), endValue, duration);
         }
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.To(() => target.anchoredPosition.y, value => target.anchoredPosition = new Vector2(target.anchoredPosition.x, value), endValue, duration);
+            return DOTween.To(() => target.anchoredPosition.y, value => target.anchoredPosition = Snap(new Vector2(target.anchoredPosition.x, value), snapping), endValue, duration);
         }
 
-        /// <summary>With snapping, the size takes whole numbers only.</summary>
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
-            return DOTween.To(() => target.sizeDelta, value =>
-            {
-                target.sizeDelta = snapping ? new Vector2(Mathf.Round(value.x), Mathf.Round(value.y)) : value;
-            }, endValue, duration);
+            return DOTween.To(() => target.sizeDelta, value => target.sizeDelta = Snap(value, snapping), endValue, duration);
+        }
+
+        private static Vector2 Snap(Vector2 value, bool snapping)
+        {
+            return snapping ? new Vector2(Mathf.Round(value.x), Mathf.Round(value.y)) : value;
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)

@@ -6,12 +6,20 @@ public class HighlightableObject : MonoBehaviour
     public bool flashing;
     public Color flashingFromColor;
     public Color flashingToColor;
+    public float flashingFrequency = 2f;
 
     public void FlashingOn(Color color1, Color color2)
     {
         flashingFromColor = color1;
         flashingToColor = color2;
         flashing = true;
+    }
+
+    public void FlashingParams(Color color1, Color color2, float freq)
+    {
+        flashingFromColor = color1;
+        flashingToColor = color2;
+        flashingFrequency = freq;
     }
 
     public void FlashingOff()
