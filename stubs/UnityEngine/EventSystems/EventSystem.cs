@@ -76,7 +76,8 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// The graphics under the pointer that take raycasts, frontmost first: the one drawn last in hierarchy order leads.
+        /// The graphics under the pointer that take raycasts, below any Canvas (no GraphicRaycaster needed), frontmost first: the
+        /// one drawn last in hierarchy order leads.
         /// </summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
