@@ -169,6 +169,23 @@ namespace UnityEngine
         }
 
 
+        /// <summary>A cube of side 1 around its origin, with a mesh, a renderer and a box collider, as Unity makes it.</summary>
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject primitive = new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider));
+            Mesh mesh = new Mesh { name = type.ToString() };
+            mesh.vertices = new[]
+            {
+                new Vector3(-0.5f, -0.5f, -0.5f), new Vector3(0.5f, -0.5f, -0.5f), new Vector3(0.5f, 0.5f, -0.5f), new Vector3(-0.5f, 0.5f, -0.5f),
+                new Vector3(-0.5f, -0.5f, 0.5f), new Vector3(0.5f, -0.5f, 0.5f), new Vector3(0.5f, 0.5f, 0.5f), new Vector3(-0.5f, 0.5f, 0.5f)
+            };
+            mesh.triangles = new[] { 0, 2, 1, 0, 3, 2, 4, 5, 6, 4, 6, 7, 0, 1, 5, 0, 5, 4, 3, 7, 6, 3, 6, 2, 0, 4, 7, 0, 7, 3, 1, 2, 6, 1, 6, 5 };
+            mesh.RecalculateBounds();
+            mesh.RecalculateNormals();
+            primitive.GetComponent<MeshFilter>().sharedMesh = mesh;
+            return primitive;
+        }
+
         /// <summary>Finds an active scene object by name, or by path ("Parent/Child", "/Root/Child").</summary>
         public static GameObject Find(string name)
         {
