@@ -1,12 +1,10 @@
-// Stand-in for DOTween's DG.Tweening.Tween: a timed change that plays on the engine's frames, with delay, loops and OnComplete.
+// Stand-in for DOTween's DG.Tweening.Tween: a timed change that plays on the engine's frames from when it is made, with delay, loops and OnComplete.
 namespace DG.Tweening
 {
     public abstract class Tween
     {
         /// <summary>False once killed; a tween is killed when it completes.</summary>
         internal bool active = true;
-        /// <summary>Tweens play as soon as they are made.</summary>
-        internal bool isPlaying = true;
         /// <summary>A tween placed in a Sequence is moved by the Sequence only.</summary>
         internal bool inSequence;
         internal float delay;
@@ -58,7 +56,6 @@ namespace DG.Tweening
         internal void Complete()
         {
             GoTo(Duration);
-            isPlaying = false;
             active = false;
             if (onComplete != null)
             {

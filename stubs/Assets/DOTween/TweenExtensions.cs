@@ -3,12 +3,9 @@ namespace DG.Tweening
 {
     public static class TweenExtensions
     {
+        /// <summary>Tweens play from when they are made (nothing pauses them), so this only hands the tween on.</summary>
         public static T Play<T>(this T tween) where T : Tween
         {
-            if (tween.active && !tween.inSequence)
-            {
-                tween.isPlaying = true;
-            }
             return tween;
         }
 
@@ -22,6 +19,7 @@ namespace DG.Tweening
             if (complete)
             {
                 tween.Complete();
+                return;
             }
             tween.active = false;
         }

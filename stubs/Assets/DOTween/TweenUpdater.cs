@@ -29,7 +29,7 @@ namespace DG.Tweening
         {
             foreach (Tween tween in tweens.ToArray())
             {
-                if (!tween.active || tween.inSequence || !tween.isPlaying)
+                if (!tween.active || tween.inSequence)
                 {
                     continue;
                 }

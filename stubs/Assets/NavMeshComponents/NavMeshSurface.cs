@@ -1,21 +1,16 @@
-// Stand-in for the NavMeshComponents package's NavMeshSurface: bakes the walkable surface from the objects on its layers.
+// Stand-in for the NavMeshComponents package's NavMeshSurface: the component that bakes the walkable surface. The engine stand-in's NavMesh finds straight paths and keeps no baked data, so baking has nothing to store.
 namespace UnityEngine.AI
 {
     public class NavMeshSurface : MonoBehaviour
     {
         public LayerMask layerMask = -1;
 
-        /// <summary>True while baked data is there.</summary>
-        public bool hasData;
-
         public void BuildNavMesh()
         {
-            hasData = true;
         }
 
         public void RemoveData()
         {
-            hasData = false;
         }
     }
 }
