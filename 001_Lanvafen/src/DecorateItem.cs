@@ -710,7 +710,7 @@ public class DecorateItem : DecorateBase
         {     
             // For furniture, ceiling and wall decor, sizeB is the same rectangle rotated by the
             // angle, so a turned room swaps its width and depth.
-            sizeB =ExtVector3.Abs(sizeA.VectorRotate(A));
+            sizeB =ExVector.Abs(sizeA.VectorRotate(A));
         }  
 
         pos = KeepToTheSide(relative, pos, sizeA, sizeB, A);

@@ -116,7 +116,7 @@ public class EncircleFrame
             }
 
         }
-        return new Bound { boundpos = (s1 + s2) * 0.5f, boundsize = ExtVector3.Abs(s1 - s2) };
+        return new Bound { boundpos = (s1 + s2) * 0.5f, boundsize = ExVector.Abs(s1 - s2) };
     }
 
     /// <summary>

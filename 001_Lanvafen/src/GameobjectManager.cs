@@ -480,7 +480,7 @@ public partial class GameobjectManager : MonoBehaviour
                     var data = aligndata.Mul(alignaxis * i);
                     var position = gameObject.transform.GetChild(0).position;
                     data += position.Mul(alignaxis);
-                    var axis = ExtVector3.Abs(alignaxis - new Vector3(1, 0, 1));
+                    var axis = ExVector.Abs(alignaxis - new Vector3(1, 0, 1));
                     data += child.position.Mul(axis);
                     data.y = child.position.y;
                     child.position = data;
@@ -803,7 +803,7 @@ public partial class GameobjectManager : MonoBehaviour
                 if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
                     var axis = Common.CurPlan.decoratemanager.curhitpoint - Curpickedobj.transform.position;
-                    axis = ExtVector3.Abs(axis);
+                    axis = ExVector.Abs(axis);
                                 
                     // Holding Shift locks the copy to the dominant horizontal axis from the
                     // source. For example, an offset of (3,0,1) keeps the source's z, so the copy
