@@ -142,11 +142,11 @@ public class Driver : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (LineDraw.State != DrawState.None)
+            if (LineDraw.State != DrawState.none)
             {
                 GlobalValue._2DParent.GetComponent<LineDraw>().Close();
             }
-            else if (AreaDraw.State != DrawState.None)
+            else if (AreaDraw.State != DrawAreaState.none)
             {
                 (Singleton<UIManager>.Instance.GetController(UIType.JoinToolView) as JoinToolController).ExecuteClose();
             }

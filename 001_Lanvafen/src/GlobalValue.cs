@@ -53,6 +53,16 @@ public class GlobalValue
     public const float frenchWindow2floor = 0f;//落地窗离地高度
     #endregion
 
+    #region 构件类型(StructuralPart.Type)
+    public const int ColumnType = StructuralPartType.柱子;//柱子
+    public const int FlueType = StructuralPartType.烟道;//烟道
+    public const int BeamType = 3;//横梁
+    public const int RadiatorType = 4;//暖气片
+    public const int NormalWallType = (int)WallType.NormalWall + 5;//普通墙
+    public const int MainWallType = (int)WallType.BearingWall + 5;//承重墙
+    public const int LowWallType = (int)WallType.LowWall + 5;//矮墙
+    #endregion
+
     public const float pavingAreaOffset = .001f;//铺装区域，比墙内侧内缩区域
 
     #region 层级

@@ -215,7 +215,7 @@ public class MainController: UIController {
     }
 
     void Personal(GameObject go) {
-        if (LineDraw.State != LineDraw.DrawState.None) {
+        if (LineDraw.State != DrawState.none) {
             return;
         }
         if (CameraControl.Instance.CurrentView == CameraView.VRView) {
@@ -341,14 +341,14 @@ public class MainController: UIController {
     }
 
     public void PlanAdd(GameObject go) {
-        if (LineDraw.State != LineDraw.DrawState.None) {
+        if (LineDraw.State != DrawState.none) {
             return;
         }
         UIManager.Instance.ShowUI(UIType.SelectTypeView);
     }
 
     void SelectHousePlan(GameObject go) {
-        if (LineDraw.State != LineDraw.DrawState.None) {
+        if (LineDraw.State != DrawState.none) {
             return;
         }
         int index = go.GetComponent<ToggleButton>().index;
@@ -421,7 +421,7 @@ public class MainController: UIController {
         Singleton<WallManager>.Instance.CloseAB();
         UIManager.Instance.DestroyUI(UIType.PictureAdjustView);
 
-        if (LineDraw.State != LineDraw.DrawState.None) {
+        if (LineDraw.State != DrawState.none) {
             return;
         }
         // Only one delete animation runs at a time. A close clicked during the fade is ignored

@@ -312,7 +312,7 @@ public static class MenuBarBehaviour
     public static void CaptureCamera()
     {
         // Screenshots are ignored while a line is being drawn.
-        if (LineDraw.State != DrawState.None)
+        if (LineDraw.State != DrawState.none)
         {
             return;
         }

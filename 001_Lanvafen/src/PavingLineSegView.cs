@@ -17,13 +17,13 @@ public class PavingLineSegView : MonoBehaviour
     void OnMouseOver()
     {
         // A selected segment keeps its renderer state, so hovering neither shows nor hides it.
-        if (!selected && AreaDraw.State == DrawState.Waiting)
+        if (!selected && AreaDraw.State == DrawAreaState.none)
             m_render.enabled = true;
     }
 
     void OnMouseExit()
     {
-        if (!selected && AreaDraw.State == DrawState.Waiting)
+        if (!selected && AreaDraw.State == DrawAreaState.none)
             m_render.enabled = false;
     }
 }

@@ -14,13 +14,13 @@ public class PavingVertexView : MonoBehaviour {
 
     void OnMouseOver()
     {
-        if (!selected && AreaDraw.State == DrawState.Waiting)
+        if (!selected && AreaDraw.State == DrawAreaState.none)
             m_render.enabled = true;
     }
 
     void OnMouseExit()
     {
-        if (!selected && AreaDraw.State == DrawState.Waiting)
+        if (!selected && AreaDraw.State == DrawAreaState.none)
             m_render.enabled = false;
     }
 }

@@ -56,7 +56,7 @@ public class SetSunView : ViewPresenter,IPointerDownHandler{
 
     private void Update() {
         // Nothing moves while a line drawing is in progress.
-        if (LineDraw.State != DrawState.Normal) {
+        if (LineDraw.State != DrawState.none) {
             return;
         }
         // A drag only starts after the pointer moves more than one pixel from the press, so a
@@ -71,7 +71,7 @@ public class SetSunView : ViewPresenter,IPointerDownHandler{
             SetPostion(Input.mousePosition);
             lastMouseDownPos = Input.mousePosition;
             // UpdateSun is raised once on release rather than every frame of the drag.
-            if (Input.GetMouseButtonUp(0) && LineDraw.State == DrawState.Normal) {
+            if (Input.GetMouseButtonUp(0) && LineDraw.State == DrawState.none) {
                 drag = false;
                 EventDispatcher.TriggerEvent(MyEventType.UpdateSun, (Vector2)HousePlanHelper.Plan.SunLight.Position);
             }
@@ -110,7 +110,7 @@ public class SetSunView : ViewPresenter,IPointerDownHandler{
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        if (LineDraw.State != DrawState.Normal) {
+        if (LineDraw.State != DrawState.none) {
             return;
         }
         tipGroup.gameObject.SetActive(true);

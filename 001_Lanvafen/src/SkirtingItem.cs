@@ -65,7 +65,7 @@ class SkirtingItem : DecorateItem, IReplaceable
             }
             // A ceiling moulding skips short walls, and a skirting skips walls whose height is
             // exactly 0.01.
-            if (((wallface.ownwall.wpm.type == WallType.WallShort && layername == "DJ") || (wallface.ownwall.wpm.height == 0.01f && layername == "TJ")))
+            if (((wallface.ownwall.wpm.type == WallType.LowWall && layername == "DJ") || (wallface.ownwall.wpm.height == 0.01f && layername == "TJ")))
                 continue;
             House.Wall.WinDoorWall ownwall = (House.Wall.WinDoorWall)wallface.ownwall;
             List<House.Wall.DoorWay> doors = null;

@@ -17,9 +17,9 @@ public class VertexView : MonoBehaviour
     /// </summary>
     private void OnMouseOver()
     {
-        // Hover only shows or hides unselected points in the Normal line state, so selection and
+        // Hover only shows or hides unselected points while nothing is drawn or dragged, so selection and
         // wall drawing keep control of visibility.
-        if (!selected && LineDraw.State == LineStage.Normal)
+        if (!selected && LineDraw.State == DrawState.none)
         {
             this.m_render.enabled = true;
         }
@@ -30,7 +30,7 @@ public class VertexView : MonoBehaviour
     /// </summary>
     private void OnMouseExit()
     {
-        if (!selected && LineDraw.State == LineStage.Normal)
+        if (!selected && LineDraw.State == DrawState.none)
         {
             this.m_render.enabled = false;
         }

@@ -254,7 +254,7 @@ public class WallSurfacesController : ISelect
         float distance01 = 0;
         float distance23 = 0;
 
-        if (line.ClassifyPoint(p.Vec3ToVec2()) == EnumLinePointRelationship.Left)
+        if (line.ClassifyPoint(p.Vec3ToVec2()) == PointClassification.LEFT_SIDE)
         {
             distance01 = Vector3.Distance(p, Vert[0]);
 

@@ -45,7 +45,7 @@ public class Map_Side : BaseSide
         mapnode1.belongto = this; mapnode2.belongto = this;
         vertex1 = mapnode1.vertex; vertex2 = mapnode2.vertex;
         wpm = new WallParameter();
-        wpm.type = WallType.Wall;
+        wpm.type = WallType.NormalWall;
         wpm.angle = wp.angle;
         wpm.position = (vertex1 + vertex2) / 2;
         // Vertices live in x/y, but the wall position uses x/z with y as height, so the planar y

@@ -1,0 +1,7 @@
+/// <summary>
+/// 坐标轴的操作方式，按顺序：平移、旋转、缩放(CoordManager.ChangeSelector按0、1、2轮换)
+/// </summary>
+public enum SelectType
+{
+    move = 0//平移
+}
