@@ -495,6 +495,61 @@ public partial class GameobjectManager : MonoBehaviour
         DataManager.TriggerLightEvent(Furniture.decitem.itemid, 5);
     }
 
+    /// <summary>
+    /// Alignment data for OnAlignment, taken from the children's positions. Left, center and right
+    /// work on x, top, middle and bottom on z: alignaxis keeps the other components and the result
+    /// holds the aligned coordinate. Distributing sets alignaxis to right or forward and returns the
+    /// step from the first child to the last divided by the gaps. Fewer than two children give a
+    /// zero alignaxis.
+    /// </summary>
+    private static Vector3 AlignPram(AlignType type, Transform parent, ref Vector3 alignaxis)
+    {
+        var count = parent.childCount;
+        if (count < 2)
+        {
+            alignaxis = Vector3.zero;
+            return Vector3.zero;
+        }
+        var min = parent.GetChild(0).position;
+        var max = min;
+        for (var i = 1; i < count; i++)
+        {
+            var position = parent.GetChild(i).position;
+            min = new Vector3(Mathf.Min(min.x, position.x), 0, Mathf.Min(min.z, position.z));
+            max = new Vector3(Mathf.Max(max.x, position.x), 0, Mathf.Max(max.z, position.z));
+        }
+        var step = (parent.GetChild(count - 1).position - parent.GetChild(0).position) / (count - 1);
+        switch (type)
+        {
+            case AlignType.AlignLeft:
+                alignaxis = new Vector3(0, 1, 1);
+                return new Vector3(min.x, 0, 0);
+            case AlignType.AlignCenter:
+                alignaxis = new Vector3(0, 1, 1);
+                return new Vector3((min.x + max.x) * 0.5f, 0, 0);
+            case AlignType.AlignRight:
+                alignaxis = new Vector3(0, 1, 1);
+                return new Vector3(max.x, 0, 0);
+            case AlignType.AlignTop:
+                alignaxis = new Vector3(1, 1, 0);
+                return new Vector3(0, 0, max.z);
+            case AlignType.AlignMiddle:
+                alignaxis = new Vector3(1, 1, 0);
+                return new Vector3(0, 0, (min.z + max.z) * 0.5f);
+            case AlignType.AlignBottom:
+                alignaxis = new Vector3(1, 1, 0);
+                return new Vector3(0, 0, min.z);
+            case AlignType.DistributeHorizontally:
+                alignaxis = Vector3.right;
+                return step;
+            case AlignType.DistributeVertically:
+                alignaxis = Vector3.forward;
+                return step;
+        }
+        alignaxis = Vector3.zero;
+        return Vector3.zero;
+    }
+
     #region 家具,房间选中
 
     public void SwitchHightLight(bool enable)

@@ -1237,6 +1237,30 @@ public class LineDraw : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// 鼠标位置转为平面坐标，并吸附到DrawAlignCheck找到的对齐线
+    /// </summary>
+    private void AlignPoint(out Vector2 point, Vector3 mousePosition)
+    {
+        point = Helper.Vec3ToVec2(m_Camera.ScreenToWorldPoint(mousePosition));
+        if (displayAlignX)
+            point.x = align.x;
+        if (displayAlignY)
+            point.y = align.y;
+    }
+
+    /// <summary>
+    /// 十字线：终点只沿起点的水平或竖直方向，取鼠标偏离较大的方向
+    /// </summary>
+    private void AlignCrossPoint(out Vector2 point, Vector3 mousePosition, Vector2 start)
+    {
+        AlignPoint(out point, mousePosition);
+        if (Mathf.Abs(point.x - start.x) > Mathf.Abs(point.y - start.y))
+            point.y = start.y;
+        else
+            point.x = start.x;
+    }
+
     private void DragPointAlignCheck(Vector3 point, string vertexid)
     {
         if (GlobalValue.copySetting)
