@@ -46,8 +46,6 @@ namespace UnityEngine
             set { tagName = value; }
         }
 
-        public bool CompareTag(string tag) { return tagName == tag; }
-
         public bool activeSelf { get { return activeState; } }
 
         public bool activeInHierarchy
@@ -71,14 +69,13 @@ namespace UnityEngine
             if (wasLive != isLive) PropagateLiveChange(isLive);
         }
 
-        /// <summary>Tells every component below (self included) whose liveness follows this object that it started or stopped running.</summary>
+        /// <summary>Tells the components of this object and of the active objects below it that they started or stopped running.</summary>
         internal void PropagateLiveChange(bool live)
         {
-            if (!activeState) return;
             foreach (Component component in components.ToArray())
                 if (!component.destroyed) component.OnLiveChanged(live);
             foreach (Transform child in transform.children.ToArray())
-                child.owner.PropagateLiveChange(live);
+                if (child.owner.activeState) child.owner.PropagateLiveChange(live);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -92,7 +89,7 @@ namespace UnityEngine
                 return ReplaceTransform(componentType);
             }
             Component component = CreateComponent(componentType);
-            component.name = name;
+            component.owner = this;
             components.Add(component);
             AddRequiredComponents(componentType);
             if (isLive) component.OnLiveChanged(true);
@@ -117,7 +114,6 @@ namespace UnityEngine
             Transform old = transform;
             Transform replacement = (Transform)CreateComponent(transformType);
             replacement.owner = this;
-            replacement.name = name;
             replacement.TakePlaceOf(old);
             components[0] = replacement;
             old.destroyed = true;
@@ -133,16 +129,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component component in components)
-                if (component.GetType().Name == type || component.GetType().FullName == type) return component;
-            return null;
-        }
-
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-        public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
@@ -154,12 +141,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return ComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            result.AddRange(GetComponentsInChildren<T>(includeInactive));
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
@@ -208,15 +189,6 @@ namespace UnityEngine
                 current = current.parentTransform;
             }
             return !fromRoot || current == null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return SceneObjects.All().Where(gameObject => gameObject.activeInHierarchy && gameObject.tagName == tag).ToArray();
         }
 
         internal override void DestroyNow()
