@@ -1,0 +1,4 @@
+/// <summary>
+/// 全局回调, run by General one frame after Startd.
+/// </summary>
+public delegate void GlobleCallBack();
