@@ -1,0 +1,6 @@
+namespace Lanvafen.MelvoVio.Models
+{
+    public class OwnMaterialDetail
+    {
+    }
+}

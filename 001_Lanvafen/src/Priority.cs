@@ -1,0 +1,7 @@
+/// <summary>
+/// 贴图加载的优先级
+/// </summary>
+public enum Priority
+{
+    Normal
+}
