@@ -6,6 +6,8 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        private const float nearClipPlane = 0.3f;
+        private const float farClipPlane = 1000f;
         private bool hasCustomProjection;
         private Matrix4x4 customProjection;
         private bool hasCustomAspect;
@@ -14,10 +16,7 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        public float depth;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
@@ -105,10 +104,7 @@ namespace UnityEngine
             fieldOfView = other.fieldOfView;
             orthographic = other.orthographic;
             orthographicSize = other.orthographicSize;
-            nearClipPlane = other.nearClipPlane;
-            farClipPlane = other.farClipPlane;
             rect = other.rect;
-            depth = other.depth;
             cullingMask = other.cullingMask;
             clearFlags = other.clearFlags;
             backgroundColor = other.backgroundColor;
@@ -134,25 +130,25 @@ namespace UnityEngine
             return true;
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
+        private Vector3 ScreenToViewportPoint(Vector3 position)
         {
             Rect pixels = pixelRect;
             return new Vector3((position.x - pixels.x) / pixels.width, (position.y - pixels.y) / pixels.height, position.z);
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 position)
+        private Vector3 ViewportToScreenPoint(Vector3 position)
         {
             Rect pixels = pixelRect;
             return new Vector3(pixels.x + position.x * pixels.width, pixels.y + position.y * pixels.height, position.z);
         }
 
         /// <summary>The point at viewport (x, y) that lies z units in front of the camera.</summary>
-        public Vector3 ViewportToWorldPoint(Vector3 position)
+        private Vector3 ViewportToWorldPoint(Vector3 position)
         {
             return transform.position + transform.rotation * ViewportToLocal(position.x, position.y, position.z);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
+        private Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             Vector2 halfSize = HalfSizeAt(local.z);
@@ -164,7 +160,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 
         /// <summary>A ray from the near plane through viewport point (x, y).</summary>
-        public Ray ViewportPointToRay(Vector3 position)
+        private Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
             Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane + 1f));

@@ -9,7 +9,6 @@ namespace UnityEngine
         public float endWidth = 1f;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
-        public bool useWorldSpace = true;
 
         public int positionCount
         {
@@ -31,16 +30,10 @@ namespace UnityEngine
             return count;
         }
 
+        /// <summary>The box around the points, which are in world space.</summary>
         internal override Bounds WorldBounds()
         {
-            if (!useWorldSpace || points.Length == 0) return base.WorldBounds();
-            return BoundsMath.Around(points);
-        }
-
-        internal override Bounds? LocalBounds()
-        {
-            if (points.Length == 0) return null;
-            return BoundsMath.Around(points);
+            return points.Length == 0 ? base.WorldBounds() : BoundsMath.Around(points);
         }
     }
 }

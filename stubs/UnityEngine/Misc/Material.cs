@@ -8,6 +8,9 @@ namespace UnityEngine
         private Dictionary<string, object> properties = new Dictionary<string, object>();
         private List<string> keywords = new List<string>();
 
+        /// <summary>For assets that Resources builds and copies that Instantiate makes.</summary>
+        internal Material() { }
+
         public Material(Shader shader)
         {
             this.shader = shader;
@@ -62,6 +65,10 @@ namespace UnityEngine
 
         public void SetVector(string name, Vector4 value) { properties[name] = value; }
 
+        public void SetFloatArray(string name, float[] values) { properties[name] = (float[])values.Clone(); }
+
+        public void SetVectorArray(string name, Vector4[] values) { properties[name] = (Vector4[])values.Clone(); }
+
         public void SetTexture(string name, Texture value) { properties[name] = value; }
 
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
@@ -80,6 +87,16 @@ namespace UnityEngine
         }
 
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+
+        /// <summary>Takes the property values and keywords of another material; the shader stays.</summary>
+        public void CopyPropertiesFromMaterial(Material source)
+        {
+            properties = new Dictionary<string, object>(source.properties);
+            keywords = new List<string>(source.keywords);
+        }
+
+        /// <summary>No shader source is loaded, so no shader declares a tag.</summary>
+        public string GetTag(string tag, bool searchFallbacks) { return string.Empty; }
 
         /// <summary>Nothing is drawn, so a pass is always ready.</summary>
         public bool SetPass(int pass) { return true; }

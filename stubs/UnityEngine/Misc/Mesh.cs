@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: UnityEngine.Mesh, vertices, triangles (per sub-mesh), normals, uvs and colours kept in memory,
+// Stand-in for Unity's engine: UnityEngine.Mesh, vertices, triangles (per sub-mesh), normals and uvs kept in memory,
 // with bounds, normals and combining computed as Unity does.
 using System.Collections.Generic;
 
@@ -10,7 +10,6 @@ namespace UnityEngine
         private Vector3[] normalArray = new Vector3[0];
         private Vector2[] uvArray = new Vector2[0];
         private Vector2[] uv2Array = new Vector2[0];
-        private Color[] colorArray = new Color[0];
         private List<int[]> subMeshes = new List<int[]> { new int[0] };
         private Bounds meshBounds;
 
@@ -40,14 +39,6 @@ namespace UnityEngine
             set { uv2Array = Copy(value); }
         }
 
-        public Color[] colors
-        {
-            get { return (Color[])colorArray.Clone(); }
-            set { colorArray = Copy(value); }
-        }
-
-        public int vertexCount { get { return vertexArray.Length; } }
-
         /// <summary>The triangles of every sub-mesh, one after another; setting them leaves one sub-mesh.</summary>
         public int[] triangles
         {
@@ -65,30 +56,10 @@ namespace UnityEngine
             }
         }
 
-        public int subMeshCount
-        {
-            get { return subMeshes.Count; }
-            set
-            {
-                while (subMeshes.Count > value) subMeshes.RemoveAt(subMeshes.Count - 1);
-                while (subMeshes.Count < value) subMeshes.Add(new int[0]);
-            }
-        }
-
         public Bounds bounds
         {
             get { return meshBounds; }
             set { meshBounds = value; }
-        }
-
-        public int[] GetTriangles(int submesh) { return (int[])subMeshes[submesh].Clone(); }
-
-        public void SetTriangles(int[] triangles, int submesh)
-        {
-            if (!IndicesFit(triangles)) return;
-            if (submesh >= subMeshes.Count) subMeshCount = submesh + 1;
-            subMeshes[submesh] = Copy(triangles);
-            RecalculateBounds();
         }
 
         public void Clear()
@@ -97,7 +68,6 @@ namespace UnityEngine
             normalArray = new Vector3[0];
             uvArray = new Vector2[0];
             uv2Array = new Vector2[0];
-            colorArray = new Color[0];
             subMeshes = new List<int[]> { new int[0] };
             meshBounds = new Bounds(Vector3.zero, Vector3.zero);
         }
@@ -124,7 +94,7 @@ namespace UnityEngine
         /// <summary>Nothing is uploaded: the data in memory is the mesh.</summary>
         public void UploadMeshData(bool markNoLongerReadable) { }
 
-        /// <summary>Puts the meshes together: vertices (moved by each transform when useMatrices), normals, uvs, colours and triangles;
+        /// <summary>Puts the meshes together: vertices (moved by each transform when useMatrices), normals, uvs and triangles;
         /// into one sub-mesh when mergeSubMeshes, else one sub-mesh per instance.</summary>
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
         {
@@ -132,7 +102,6 @@ namespace UnityEngine
             List<Vector3> newNormals = new List<Vector3>();
             List<Vector2> newUv = new List<Vector2>();
             List<Vector2> newUv2 = new List<Vector2>();
-            List<Color> newColors = new List<Color>();
             List<int[]> newSubMeshes = new List<int[]>();
             List<int> merged = new List<int>();
             foreach (CombineInstance instance in combine)
@@ -146,7 +115,6 @@ namespace UnityEngine
                 foreach (Vector3 normal in source.normalArray) newNormals.Add(useMatrices ? (matrix.MultiplyPoint(normal) - origin).normalized : normal);
                 newUv.AddRange(source.uvArray);
                 newUv2.AddRange(source.uv2Array);
-                newColors.AddRange(source.colorArray);
                 int[] sourceTriangles = source.subMeshes[Mathf.Clamp(instance.subMeshIndex, 0, source.subMeshes.Count - 1)];
                 int[] shifted = new int[sourceTriangles.Length];
                 for (int i = 0; i < shifted.Length; i++) shifted[i] = sourceTriangles[i] + offset;
@@ -160,7 +128,6 @@ namespace UnityEngine
             normalArray = newNormals.Count == count ? newNormals.ToArray() : new Vector3[0];
             uvArray = newUv.Count == count ? newUv.ToArray() : new Vector2[0];
             uv2Array = newUv2.Count == count ? newUv2.ToArray() : new Vector2[0];
-            colorArray = newColors.Count == count ? newColors.ToArray() : new Color[0];
             subMeshes = newSubMeshes;
             RecalculateBounds();
         }
@@ -172,7 +139,6 @@ namespace UnityEngine
             normalArray = (Vector3[])source.normalArray.Clone();
             uvArray = (Vector2[])source.uvArray.Clone();
             uv2Array = (Vector2[])source.uv2Array.Clone();
-            colorArray = (Color[])source.colorArray.Clone();
             subMeshes = source.subMeshes.ConvertAll(subMesh => (int[])subMesh.Clone());
             meshBounds = source.meshBounds;
         }

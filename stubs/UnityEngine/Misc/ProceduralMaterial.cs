@@ -3,6 +3,6 @@ namespace UnityEngine
 {
     public sealed class ProceduralMaterial : Material
     {
-        private ProceduralMaterial() : base((Shader)null) { }
+        private ProceduralMaterial() { }
     }
 }

@@ -9,14 +9,11 @@ namespace UnityEngine
         {
             textureWidth = width;
             textureHeight = height;
-            this.depth = depth;
             pixels = PixelBuffer.Filled(width, height, new Color(0f, 0f, 0f, 0f));
         }
 
         /// <summary>The target that ReadPixels reads from; null is the screen.</summary>
         public static RenderTexture active { get; set; }
-
-        public int depth { get; set; }
 
         public int antiAliasing { get; set; } = 1;
 

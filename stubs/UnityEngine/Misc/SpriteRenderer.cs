@@ -5,11 +5,5 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-
-        internal override Bounds? LocalBounds()
-        {
-            if (sprite == null) return null;
-            return sprite.bounds;
-        }
     }
 }

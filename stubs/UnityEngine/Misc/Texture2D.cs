@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            format = textureFormat;
             mipmapCount = mipChain ? 1 + (int)Mathf.Log(Mathf.Max(Mathf.Max(width, height), 1), 2) : 1;
             SetSize(width, height, PixelBuffer.Filled(width, height, new Color(0f, 0f, 0f, 0f)));
         }
@@ -30,8 +29,6 @@ namespace UnityEngine
                 return white;
             }
         }
-
-        public TextureFormat format { get; private set; }
 
         public int mipmapCount { get; private set; }
 

@@ -3,15 +3,13 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : CustomYieldInstruction
     {
+        private readonly UnityWebRequest request;
+
         internal UnityWebRequestAsyncOperation(UnityWebRequest request)
         {
-            webRequest = request;
+            this.request = request;
         }
 
-        public UnityWebRequest webRequest { get; private set; }
-
-        public bool isDone { get { return webRequest.isDone; } }
-
-        public override bool keepWaiting { get { return !webRequest.isDone; } }
+        public override bool keepWaiting { get { return !request.isDone; } }
     }
 }
