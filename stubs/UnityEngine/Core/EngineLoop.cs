@@ -60,17 +60,22 @@ namespace UnityEngine
             while (fixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 fixedTime += Time.fixedDeltaTime;
-                foreach (MonoBehaviour behaviour in Running()) if (behaviour.started) behaviour.CallMessage("FixedUpdate");
+                SendToStarted("FixedUpdate");
                 ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForFixedUpdate);
             }
             foreach (MonoBehaviour behaviour in Running()) if (!behaviour.started && behaviour.isRunning) behaviour.RunStart();
-            foreach (MonoBehaviour behaviour in Running()) if (behaviour.started && behaviour.isRunning) behaviour.CallMessage("Update");
+            SendToStarted("Update");
             ResumeCoroutines(IsDueAfterUpdate);
             RunDueInvokes();
-            foreach (MonoBehaviour behaviour in Running()) if (behaviour.started && behaviour.isRunning) behaviour.CallMessage("LateUpdate");
+            SendToStarted("LateUpdate");
             DestroyDue();
             ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForEndOfFrame);
             DestroyDue();
+        }
+
+        private static void SendToStarted(string message)
+        {
+            foreach (MonoBehaviour behaviour in Running()) if (behaviour.started && behaviour.isRunning) behaviour.CallMessage(message);
         }
 
         private static MonoBehaviour[] Running()
@@ -100,7 +105,7 @@ namespace UnityEngine
         {
             if (!owner.owner.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             Coroutine coroutine = new Coroutine { owner = owner, routine = routine, methodName = methodName };
