@@ -13,6 +13,8 @@
 //     ],
 //     "children": [ { "name": "Panel", ... } ]
 //   }
+// A component may also name "contextMenu": ["auto populate widgets"]: once every field of the prefab is set, the
+// methods that carry [ContextMenu] with those names run, as the editor runs them before the prefab is saved.
 // A component type is named by its full name or its plain name. "fields" sets fields or properties (public or not)
 // by name. A value is a number, string (an enum by name), boolean or null; an array for an array or List, or for a
 // struct whose fields take the numbers in their order (a Vector3 [x, y, z], a Color [r, g, b, a]); an object for a
@@ -42,7 +44,14 @@ namespace UnityEngine
                 List<KeyValuePair<Component, JsonElement>> fieldsToSet = new List<KeyValuePair<Component, JsonElement>>();
                 GameObject prefab = BuildObject(document.RootElement, assetName, fieldsToSet);
                 foreach (KeyValuePair<Component, JsonElement> pending in fieldsToSet)
-                    SetMembers(pending.Key, pending.Value, prefab);
+                {
+                    if (pending.Value.TryGetProperty("fields", out JsonElement fields)) SetMembers(pending.Key, fields, prefab);
+                }
+                foreach (KeyValuePair<Component, JsonElement> pending in fieldsToSet)
+                {
+                    if (pending.Value.TryGetProperty("contextMenu", out JsonElement menuItems))
+                        foreach (JsonElement menuItem in menuItems.EnumerateArray()) RunContextMenu(pending.Key, menuItem.GetString());
+                }
                 return prefab;
             }
         }
@@ -89,13 +98,26 @@ namespace UnityEngine
                         ?? gameObject.AddComponent(type);
                     described.Add(component);
                     if (componentDescription.TryGetProperty("enabled", out JsonElement enabled)) ((Behaviour)component).enabledState = enabled.GetBoolean();
-                    if (componentDescription.TryGetProperty("fields", out JsonElement fields)) fieldsToSet.Add(new KeyValuePair<Component, JsonElement>(component, fields));
+                    fieldsToSet.Add(new KeyValuePair<Component, JsonElement>(component, componentDescription));
                 }
             }
             if (description.TryGetProperty("children", out JsonElement children))
                 foreach (JsonElement childDescription in children.EnumerateArray())
                     BuildObject(childDescription, "GameObject", fieldsToSet).transform.SetParent(gameObject.transform, false);
             return gameObject;
+        }
+
+        /// <summary>Runs the method that a [ContextMenu] entry of that name calls, as the editor does before saving a prefab.</summary>
+        private static void RunContextMenu(Component component, string itemName)
+        {
+            for (Type type = component.GetType(); type != null; type = type.BaseType)
+            {
+                MethodInfo method = type.GetMethods(InstanceMembers).FirstOrDefault(candidate => candidate.GetCustomAttributes<ContextMenu>().Any(menu => menu.menuItem == itemName));
+                if (method == null) continue;
+                method.Invoke(component, null);
+                return;
+            }
+            throw new UnityException(component.GetType().Name + " has no context menu entry " + itemName);
         }
 
         private static Type FindType(string typeName, Type baseType)
