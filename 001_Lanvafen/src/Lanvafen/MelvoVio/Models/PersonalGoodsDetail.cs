@@ -16,6 +16,7 @@ namespace Lanvafen.MelvoVio.Models
         private int accesslevel;
         private int allowcopying;
         private string assetsdir;
+        private string bundle;
         private ModelConfig config;
         private List<GoodsStyle> styles;
         #endregion
@@ -75,6 +76,11 @@ namespace Lanvafen.MelvoVio.Models
         {
             get { return assetsdir; }
             set { assetsdir = value; }
+        }
+        public string Bundle
+        {
+            get { return bundle; }
+            set { bundle = value; }
         }
         public ModelConfig Config
         {

@@ -5,6 +5,7 @@ namespace Lanvafen.MelvoVio.Models
         #region 定义字段
         private int id;
         private string name;
+        private int level;
         #endregion
 
         #region 定义属性
@@ -17,6 +18,11 @@ namespace Lanvafen.MelvoVio.Models
         {
             get { return name; }
             set { name = value; }
+        }
+        public int Level
+        {
+            get { return level; }
+            set { level = value; }
         }
         #endregion
     }

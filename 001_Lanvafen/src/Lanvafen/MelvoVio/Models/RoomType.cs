@@ -3,10 +3,16 @@ namespace Lanvafen.MelvoVio.Models
     public class RoomType
     {
         #region 定义字段
+        private int id;
         private string name;
         #endregion
 
         #region 定义属性
+        public int Id
+        {
+            get { return id; }
+            set { id = value; }
+        }
         public string Name
         {
             get { return name; }
