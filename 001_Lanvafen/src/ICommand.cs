@@ -1,0 +1,7 @@
+/// <summary>
+/// 命令
+/// </summary>
+public interface ICommand
+{
+    void ExecuteCommand();
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// 可撤销、重做的命令
+/// </summary>
+public interface IUndoRedoCommand
+{
+    void UnExecuteCommand();
+
+    void ReExecuteCommand();
+}
