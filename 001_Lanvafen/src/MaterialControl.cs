@@ -4,7 +4,6 @@ using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 using UnityEngine;
 using System;
-using Common = Lanvafen.MelvoVio.Common;
 using DG.Tweening;
 using UnityEngine.Rendering;
 using ICSharpCode.SharpZipLib.Checksum;

@@ -400,7 +400,7 @@ public class PavingAreaManager : Singleton<PavingAreaManager>
             // area must have at least as many vertices as the room has walls.
             for (int i = 0, length = room.WallSurfaces.Count; i < length; i++)
             {
-                vec = Lanvafen.MelvoVio.Common.Helper.Vec3ToVec2(Singleton<WallManager>.Instance.wallSurfaces[HousePlanHelper.PlanInfo.Id][room.WallSurfaces[i].Id].wallVertArray[1]);
+                vec = Helper.Vec3ToVec2(Singleton<WallManager>.Instance.wallSurfaces[HousePlanHelper.PlanInfo.Id][room.WallSurfaces[i].Id].wallVertArray[1]);
                 Singleton<PavingGenerator>.Instance.UpdateVertex(area.Vertexs[i].Id, vec);
             }
         }
@@ -545,8 +545,8 @@ public class PavingAreaManager : Singleton<PavingAreaManager>
         float halfThick = HousePlanHelper.FloorHeight * 0.5f;
         float offset = 0.001f;
         List<Vector2> vector2List = new List<Vector2>();
-        Vector2 vec1 = Lanvafen.MelvoVio.Common.Helper.Vec3ToVec2(wall.wallVertArray[1]);
-        Vector2 vec2 = Lanvafen.MelvoVio.Common.Helper.Vec3ToVec2(wall.wallVertArray[2]);
+        Vector2 vec1 = Helper.Vec3ToVec2(wall.wallVertArray[1]);
+        Vector2 vec2 = Helper.Vec3ToVec2(wall.wallVertArray[2]);
         // Angle 90 spreads the strip along x and angle 0 spreads it along y. Points are ordered so
         // that the first always comes from the higher y, or the lower x for angle 0.
         if (wall.Model.Angle == 90)
@@ -596,7 +596,7 @@ public class PavingAreaManager : Singleton<PavingAreaManager>
         Vector3[] vs = AreaDraw.CirclePoints((Vector2)line.Center, start);
         foreach (Vector3 point in vs)
         {
-            vertex.Add(Lanvafen.MelvoVio.Common.Helper.Vec3ToVec2(point));
+            vertex.Add(Helper.Vec3ToVec2(point));
         }
         if (line.Rad == 360)
         {
