@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Http;
 using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 using System;

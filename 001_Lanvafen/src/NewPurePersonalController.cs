@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using Lanvafen.MelvoVio;
 using System;
-using Lanvafen.UGUI;
 
 /// <summary>
 /// Top-bar controller: owns the tab strip, the avatar and name, and the help, settings, menu and
@@ -195,12 +194,12 @@ public class NewPurePersonalController : UIController
             // This removes handlers that SetView never adds here, while the personal-info click,
             // the help click and the settings handlers set in SetView stay attached. Removing an
             // absent delegate is a no-op in C#.
-            Lanvafen.UGUI.UIClickListener.Get(purePersonalView.personalInfo.gameObject).MouseEnterHandler -= DownBtnMouseExit;
-            Lanvafen.UGUI.UIClickListener.Get(purePersonalView.personalInfo.gameObject).MouseExitHandler -= DownBtnMouseExit;
-            Lanvafen.UGUI.UIClickListener.Get(purePersonalView.menuBtn.gameObject).MouseEnterHandler -= MenuBtnMouseEnter;
-            Lanvafen.UGUI.UIClickListener.Get(purePersonalView.menuBtn.gameObject).MouseExitHandler -= MenuBtnMouseExit;
-            Lanvafen.UGUI.UIClickListener.Get(purePersonalView.helpView.gameObject).MouseEnterHandler -= HelpImgMouseEnter;
-            Lanvafen.UGUI.UIClickListener.Get(purePersonalView.helpView.gameObject).MouseExitHandler -= HelpImgMouseExit;
+            UIClickListener.Get(purePersonalView.personalInfo.gameObject).MouseEnterHandler -= DownBtnMouseExit;
+            UIClickListener.Get(purePersonalView.personalInfo.gameObject).MouseExitHandler -= DownBtnMouseExit;
+            UIClickListener.Get(purePersonalView.menuBtn.gameObject).MouseEnterHandler -= MenuBtnMouseEnter;
+            UIClickListener.Get(purePersonalView.menuBtn.gameObject).MouseExitHandler -= MenuBtnMouseExit;
+            UIClickListener.Get(purePersonalView.helpView.gameObject).MouseEnterHandler -= HelpImgMouseEnter;
+            UIClickListener.Get(purePersonalView.helpView.gameObject).MouseExitHandler -= HelpImgMouseExit;
 
             purePersonalView.menuBtn.button.onClick.RemoveListener(HideOrShowMenuBox);
         }
