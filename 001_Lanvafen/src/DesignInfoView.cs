@@ -119,7 +119,7 @@ public class DesignInfoView : ViewPresenter
     {
         // Guests see a login prompt in place of the input field. This is checked on every enable,
         // so returning from login refreshes it.
-        if (UserHelper.AuthLevel == UserAuthLevel.Guest)
+        if (UserHelper.AuthLevel == AccessLevel.None)
         {
             loginTip.SetActive(true);
             commentInputField.SetActive(false);

@@ -23,7 +23,7 @@ internal class DoorHeadItem : TextureItem, IReplaceable, IDoorBelongto
             return;
         }
 
-        itemtype = DecorateItem.ItemType.it_hungceiling;
+        itemtype = ItemType.it_hungceiling;
         itemmat = (Material)itemobj;
         itemtex = itemmat.mainTexture;
         // The door box name comes from the grandparent of the attached object, giving "doorbox_"

@@ -16,7 +16,7 @@ internal class FloortileItem : TextureItem, IReplaceable
 
         // The base call must run first, since it fills itemobj, itemsize, itemscale and
         // decorateplan that the lines below read.
-        itemtype = DecorateItem.ItemType.it_floortile;
+        itemtype = ItemType.it_floortile;
         itemmat = (Material)itemobj;
         itemtex = itemmat.mainTexture;
 

@@ -15,7 +15,7 @@ internal class HungCeiling : TextureItem, IReplaceable
         // The base call must run first, since it fills itemobj, itemsize and itemscale.
         base.InitItem(hitobname, angle, write);
 
-        itemtype = DecorateItem.ItemType.it_hungceiling;
+        itemtype = ItemType.it_hungceiling;
         itemmat = (Material)itemobj;
         itemtex = itemmat.mainTexture;
 

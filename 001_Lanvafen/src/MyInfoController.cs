@@ -36,7 +36,7 @@ public class MyInfoController : UIController
             (view as MyInfoView).close.AddClickListener(CloseBtnClick);
             // Only the close button is wired for an unauthorized user; no user info is fetched and
             // the edit buttons get no listeners.
-            if (UserHelper.AuthLevel == AuthLevel.UNAUTHORIZED)
+            if (UserHelper.AuthLevel == AccessLevel.None)
                 return;
             UserHelper.GetUserInfo(callback => {
                 if (callback == HTTPStatus.OK)
@@ -118,7 +118,7 @@ public class MyInfoController : UIController
 
     void SetAction(GameObject go)
     {
-        if (UserHelper.AuthLevel == AuthLevel.UNAUTHORIZED)
+        if (UserHelper.AuthLevel == AccessLevel.None)
             return;
         Singleton<PersonalModel>.Instance.DoAction(go);
     }

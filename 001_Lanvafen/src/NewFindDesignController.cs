@@ -4,7 +4,6 @@ using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 using UnityEngine;
 using UnityEngine.UI;
-using HTTPStatus = Lanvafen.MelvoVio.APIHelper.HTTPStatus;
 [UseUIPath("FindDesign/NewPrefab/NewFindDesignView")]
 public class NewFindDesignController : UIController
 {
@@ -79,7 +78,7 @@ public class NewFindDesignController : UIController
             {
                 // A failed request or one with list.Count of zero adds nothing and leaves CurCount
                 // unchanged.
-                if (status == APIHelper.HTTPStatus.Ok && list.Count != 0)
+                if (status == HTTPStatus.Ok && list.Count != 0)
                 {
                     int count = DesignWorkDict.Count;
                     for (int i = 0; i < list.Items.Count; i++)
@@ -107,7 +106,7 @@ public class NewFindDesignController : UIController
             newFindDesignView.supScrollView.CurPage , 16, -1,
             (list, status) =>
             {
-                if (status == APIHelper.HTTPStatus.Ok)
+                if (status == HTTPStatus.Ok)
                 {
                     for (int i = 0; i < list.Items.Count; i++)
                     {

@@ -65,7 +65,7 @@ public class NewLayoutWorksController : UIController
             string.Empty, string.Empty, 
             newLayoutWorksView.supScrollView.CurCount, 16, houseLayout.Id, (list, status) =>
             {   
-                if (status == APIHelper.HTTPStatus.Ok && list.Count != 0)
+                if (status == HTTPStatus.Ok && list.Count != 0)
                 {
                     // The new works are appended after the existing keys, so index lookups in
                     // FillItems stay contiguous.
@@ -111,7 +111,7 @@ public class NewLayoutWorksController : UIController
             1, 16, houseLayout.Id, 
             (list, status) =>
             {
-                if (status == APIHelper.HTTPStatus.Ok)
+                if (status == HTTPStatus.Ok)
                 {
                     Singleton<NewLayoutWorksModel>.Instance.designWorKDict =
                         new System.Collections.Generic.Dictionary<int, DesignWork>();

@@ -164,7 +164,7 @@ public class NewSingleDesignView : ViewPresenter
         else
         {
             
-            foreach (AccessLevel t in ConfigHelper.WebConfig.PlanAccessLevels)
+            foreach (Lanvafen.MelvoVio.Models.AccessLevel t in ConfigHelper.WebConfig.PlanAccessLevels)
             {
                 if (t.Id == info.AccessLevel)
                 {

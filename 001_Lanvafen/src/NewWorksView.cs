@@ -14,7 +14,7 @@ public class NewWorksView : ViewPresenter
 
 
     private DesignWork design;
-    private static Action<HousePlanInfo, APIHelper.HTTPStatus> bhs;
+    private static Action<HousePlanInfo, HTTPStatus> bhs;
 
     /// <summary>
     /// Listeners are attached once. A reused cell only changes design through FillData.
@@ -49,11 +49,11 @@ public class NewWorksView : ViewPresenter
             APIHelper.DoWaiting();
             APIHelper.GetDesignWorkPlanInfo(design.Id, (info, status) =>
             {
-                if (status == APIHelper.HTTPStatus.Ok)
+                if (status == HTTPStatus.Ok)
                 {
                     APIHelper.GetDesignWorkPlan(info.Id, (plan, s) =>
                     {
-                        if (s == APIHelper.HTTPStatus.Ok)
+                        if (s == HTTPStatus.Ok)
                         {
                             //添加标签
                             (Singleton<UIManager>.Instance.GetController(UIType.NewPurePersonalView) as NewPurePersonalController).

@@ -41,7 +41,7 @@ public class PersonalModel: Singleton<PersonalModel>
     public void UpdateDesignList(Action<List<HousePlanInfo>> callback)
     {
         // Tourists get no request and the callback is never invoked.
-        if (UserHelper.AuthLevel == Lanvafen.MelvoVio.Models.UserAuthLevel.Tourist)
+        if (UserHelper.AuthLevel == AccessLevel.None)
         {
             //noLogin
             return;

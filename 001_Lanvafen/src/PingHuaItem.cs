@@ -14,7 +14,7 @@ internal class PingHuaItem : TextureItem, IReplaceable
 
     public override void InitItem(string hitobname, Vector3 angle, bool write)
     {
-        itemtype = DecorateItem.ItemType.it_pinghua;
+        itemtype = ItemType.it_pinghua;
 
         // Only one parquet pattern is kept per plan, so earlier ones are removed before this one
         // is laid.

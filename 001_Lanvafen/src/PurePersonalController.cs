@@ -106,7 +106,7 @@ public class PurePersonalController : UIController
 
         // Guests may open only Home. Other tabs show the login view and run from its callback
         // instead.
-        if (UserHelper.AuthLevel == AuthType.Unknow && go.name != "Home")
+        if (UserHelper.AuthLevel == AccessLevel.None && go.name != "Home")
         {
             // lastView is not set on this path, so a tab opened after login is not restored on the
             // next show.
@@ -130,7 +130,7 @@ public class PurePersonalController : UIController
     private void InfoView(GameObject go)
     {
         // For guests the avatar action does nothing.
-        if (UserHelper.AuthLevel == AuthType.Unknow)
+        if (UserHelper.AuthLevel == AccessLevel.None)
         {
             return;
         }

@@ -14,7 +14,7 @@ internal class SurfaceItem : TextureItem, IReplaceable
 
     public override void InitItem(string hitobname, Vector3 angle, bool write)
     {
-        itemtype = DecorateItem.ItemType.im_surface;
+        itemtype = ItemType.im_surface;
 
         // A size of exactly 10 by 10 drops the item from the plan and clears decorateplan, so
         // nothing is applied.

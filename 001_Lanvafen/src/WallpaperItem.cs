@@ -14,7 +14,7 @@ internal class WallpaperItem : TextureItem, IReplaceable
     {
         base.InitItem(hitobname, angle, write);
 
-        itemtype = DecorateItem.ItemType.it_wallpaper;
+        itemtype = ItemType.it_wallpaper;
 
         itemmat = (Material)itemobj;
         itemtex = itemmat.mainTexture;
