@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Http;
 using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 using System;
@@ -142,11 +141,11 @@ public class Driver : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (LineDraw.State != DrawState.None)
+            if (LineDraw.State != DrawState.none)
             {
                 GlobalValue._2DParent.GetComponent<LineDraw>().Close();
             }
-            else if (AreaDraw.State != DrawState.None)
+            else if (AreaDraw.State != DrawAreaState.none)
             {
                 (Singleton<UIManager>.Instance.GetController(UIType.JoinToolView) as JoinToolController).ExecuteClose();
             }
