@@ -4,16 +4,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using ElementType = ElementDataReduction.ElementType;
 public class AddLightingPanel : MonoBehaviour
 {
     private string tv_Url = ElementConstant.TV_ONE;
-    private enum ElementType
-    {
-        None, //无
-        TV, //tv
-        Lighting, //灯光
-        Other, //其他水火烟
-    }
     #region UI
     private GameObject model;//模型
     private Transform addTVPanel;//添加tv界面

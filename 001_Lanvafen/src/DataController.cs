@@ -3349,25 +3349,4 @@ public class DataController : Singleton<DataController>
         }
         return isleft ? left : right;
     }
-
-    public class MoveParm
-    {
-        public string id;
-        public Vector2 movePosition;
-        public GameObject obj;
-        public Dictionary<Wall, bool> edgesMove;
-
-        public MoveParm(string id, Vector2 movePosition, GameObject obj, Dictionary<Wall, bool> edgesMove)
-        {
-            this.id = id;
-            this.movePosition = movePosition;
-            this.obj = obj;
-            this.edgesMove = edgesMove;
-        }
-
-        public override string ToString()
-        {
-            return string.Format("{0},{1},{2}", id, movePosition, obj);
-        }
-    }
 }

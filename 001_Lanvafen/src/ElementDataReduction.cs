@@ -8,10 +8,10 @@ public class ElementDataReduction
 {
     public enum ElementType
     {
-        None = 0,
-        TV,
-        Lighting,
-        Other
+        None = 0, //无
+        TV, //tv
+        Lighting, //灯光
+        Other //其他水火烟
     }
 
     /// <summary>

@@ -6,11 +6,19 @@ public class MoveParm
     public string id;
     public Vector2 movePosition;
     public GameObject obj;
+    public Dictionary<Wall, bool> edgesMove;
     public MoveParm(string id, Vector2 movePosition, GameObject obj)
     {
         this.id = id;
         this.movePosition = movePosition;
         this.obj = obj;
+    }
+    public MoveParm(string id, Vector2 movePosition, GameObject obj, Dictionary<Wall, bool> edgesMove)
+    {
+        this.id = id;
+        this.movePosition = movePosition;
+        this.obj = obj;
+        this.edgesMove = edgesMove;
     }
     public override string ToString()
     {

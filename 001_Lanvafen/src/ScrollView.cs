@@ -177,10 +177,10 @@ public class ScrollView : MonoBehaviour
             }
         }
     }
-}
 
-public enum Direction
-{
-    Horizontal,
-    Vertical
+    public enum Direction
+    {
+        Horizontal,
+        Vertical
+    }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using Lanvafen.MelvoVio.Models;
+using AdjustType = WallController.AdjustType;
 
 /// <summary>
 /// Controller for one plan wall: owns the six-vertex top cap mesh, four side-face child meshes (lf,
@@ -976,12 +977,5 @@ public class WallSurfacesController : ISelect
             ViewHelper.Open(this, Model);
             SelectCheck(this.Model.Id);
         }
-    }
-
-    public enum AdjustType
-    {
-        Both,
-        Start,
-        End
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Lanvafen.MelvoVio.Models
@@ -5,12 +6,13 @@ namespace Lanvafen.MelvoVio.Models
     /// <summary>
     /// Style variant of a goods item whose parts are PartInfo entries.
     /// </summary>
+    [Serializable]
     public class GoodsStyle
     {
         private string id;
         public string Id { get { return id; } set { id = value; } }
 
-        private string name;
+        private string name = string.Empty;
         public string Name { get { return name; } set { name = value; } }
 
         private int styletypeid;
@@ -19,7 +21,7 @@ namespace Lanvafen.MelvoVio.Models
         private int colortypeid;
         public int ColorTypeId { get { return colortypeid; } set { colortypeid = value; } }
 
-        private string sku;
+        private string sku = string.Empty;
         public string SKU { get { return sku; } set { sku = value; } }
 
         private string thumb;
