@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public struct Vector2 : IEquatable<Vector2>
     {
-        internal const float kEpsilon = 0.00001f;
+        private const float kEpsilon = 0.00001f;
         private const float kEpsilonNormalSqrt = 1e-15f;
 
         public float x;
