@@ -4,7 +4,8 @@
 //   EngineLoop.RunFrame()             runs one frame of EngineLoop.FrameSeconds (default 1/60 s) of game time;
 //   EngineLoop.RunFrame(seconds)      runs one frame of the given length;
 //   EngineLoop.RunFrames(count)       runs that many frames of FrameSeconds.
-// One frame: Time advances, Input takes the state the host set since the last frame, FixedUpdate steps
+// One frame: Time advances, Input takes the state the host set since the last frame, the object whose collider is
+// under the mouse (seen from Camera.main) gets OnMouseExit / OnMouseOver / OnMouseDown / OnMouseUp, FixedUpdate steps
 // (Time.fixedDeltaTime each) with WaitForFixedUpdate, Start of behaviours not yet started, Update, coroutines
 // waiting on null / WaitForSeconds / WaitUntil / another Coroutine, due Invokes, LateUpdate, destruction of
 // objects that Destroy was called on, WaitForEndOfFrame coroutines, and destruction again.
@@ -38,6 +39,8 @@ namespace UnityEngine
         private static readonly List<InvokeCall> invokes = new List<InvokeCall>();
         private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
         private static float fixedTime;
+        private static GameObject mouseOver;
+        private static GameObject mousePressed;
 
         public static bool QuitRequested { get; internal set; }
 
@@ -57,6 +60,7 @@ namespace UnityEngine
         {
             Time.BeginFrame(deltaSeconds);
             Input.BeginFrame();
+            SendMouseEvents();
             while (fixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 fixedTime += Time.fixedDeltaTime;
@@ -71,6 +75,32 @@ namespace UnityEngine
             DestroyDue();
             ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForEndOfFrame);
             DestroyDue();
+        }
+
+        private static void SendMouseEvents()
+        {
+            Camera camera = Camera.main;
+            GameObject hit = null;
+            if (camera != null && Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out RaycastHit hitInfo)) hit = hitInfo.collider.gameObject;
+            if (mouseOver && mouseOver != hit) SendMouseMessage(mouseOver, "OnMouseExit");
+            mouseOver = hit;
+            if (hit) SendMouseMessage(hit, "OnMouseOver");
+            if (hit && Input.GetMouseButtonDown(0))
+            {
+                mousePressed = hit;
+                SendMouseMessage(hit, "OnMouseDown");
+            }
+            if (mousePressed && Input.GetMouseButtonUp(0))
+            {
+                SendMouseMessage(mousePressed, "OnMouseUp");
+                mousePressed = null;
+            }
+        }
+
+        private static void SendMouseMessage(GameObject target, string message)
+        {
+            foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
+                if (!behaviour.destroyed && target.isLive) behaviour.CallMessage(message);
         }
 
         private static void SendToStarted(string message)
