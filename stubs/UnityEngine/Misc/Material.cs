@@ -11,9 +11,11 @@ namespace UnityEngine
         /// <summary>For assets that Resources builds and copies that Instantiate makes.</summary>
         internal Material() { }
 
+        /// <summary>A material of the shader; its main colour starts white, the default that Unity's shaders declare for _Color.</summary>
         public Material(Shader shader)
         {
             this.shader = shader;
+            SetColor("_Color", Color.white);
         }
 
         /// <summary>A copy of the material: its shader, name, property values and keywords.</summary>

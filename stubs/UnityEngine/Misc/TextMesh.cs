@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class TextMesh : Component
     {
-        public string text = "Hello World";
+        public string text = string.Empty;
         public Color color = Color.white;
         public int fontSize;
         public TextAnchor anchor = TextAnchor.UpperLeft;
