@@ -13,7 +13,6 @@ namespace UnityEngine
         /// <summary>False for objects that Resources.Load built (assets): they run no lifecycle and Find does not see them.</summary>
         internal bool inScene = true;
         internal bool dontDestroyOnLoad;
-        private string tagName = "Untagged";
 
         public GameObject() : this("New Game Object") { }
 
@@ -40,11 +39,7 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public string tag
-        {
-            get { return tagName; }
-            set { tagName = value; }
-        }
+        public string tag { get; set; } = "Untagged";
 
         public bool activeSelf { get { return activeState; } }
 
@@ -88,10 +83,10 @@ namespace UnityEngine
                 if (componentType.IsInstanceOfType(transform)) return transform;
                 return ReplaceTransform(componentType);
             }
+            AddRequiredComponents(componentType);
             Component component = CreateComponent(componentType);
             component.owner = this;
             components.Add(component);
-            AddRequiredComponents(componentType);
             if (isLive) component.OnLiveChanged(true);
             return component;
         }
