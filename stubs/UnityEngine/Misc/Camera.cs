@@ -10,8 +10,6 @@ namespace UnityEngine
         private const float farClipPlane = 1000f;
         private bool hasCustomProjection;
         private Matrix4x4 customProjection;
-        private bool hasCustomAspect;
-        private float customAspect;
 
         public float fieldOfView = 60f;
         public bool orthographic;
@@ -41,26 +39,15 @@ namespace UnityEngine
                 float yMax = Mathf.Clamp01(rect.y + rect.height) * targetHeight;
                 return new Rect(xMin, yMin, xMax - xMin, yMax - yMin);
             }
-            set
-            {
-                float targetWidth = targetTexture != null ? targetTexture.width : Screen.width;
-                float targetHeight = targetTexture != null ? targetTexture.height : Screen.height;
-                rect = new Rect(value.x / targetWidth, value.y / targetHeight, value.width / targetWidth, value.height / targetHeight);
-            }
         }
 
+        /// <summary>Width over height of the pixel rect.</summary>
         public float aspect
         {
             get
             {
-                if (hasCustomAspect) return customAspect;
                 Rect pixels = pixelRect;
                 return pixels.height > 0f ? pixels.width / pixels.height : 1f;
-            }
-            set
-            {
-                hasCustomAspect = true;
-                customAspect = value;
             }
         }
 
@@ -111,8 +98,6 @@ namespace UnityEngine
             targetTexture = other.targetTexture;
             hasCustomProjection = other.hasCustomProjection;
             customProjection = other.customProjection;
-            hasCustomAspect = other.hasCustomAspect;
-            customAspect = other.customAspect;
             transform.position = other.transform.position;
             transform.rotation = other.transform.rotation;
         }

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public class CharacterController : Collider
     {
-        public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
         public float height = 2f;
         public float skinWidth = 0.08f;
@@ -16,19 +15,17 @@ namespace UnityEngine
         {
             Vector3 position = transform.position;
             Vector3 across = new Vector3(motion.x, 0f, motion.z);
-            Vector3 middle = position + center;
             if (across.sqrMagnitude > 0f)
             {
                 float length = across.magnitude;
-                if (NearestSolid(new Ray(middle, across), length + radius, out RaycastHit wall)) length = Mathf.Max(wall.distance - radius, 0f);
+                if (NearestSolid(new Ray(position, across), length + radius, out RaycastHit wall)) length = Mathf.Max(wall.distance - radius, 0f);
                 position += across.normalized * length;
-                middle = position + center;
             }
             float halfHeight = Mathf.Max(height * 0.5f, radius);
             bool grounded = false;
-            if (motion.y <= 0f && NearestSolid(new Ray(middle, Vector3.down), halfHeight + skinWidth - motion.y, out RaycastHit ground))
+            if (motion.y <= 0f && NearestSolid(new Ray(position, Vector3.down), halfHeight + skinWidth - motion.y, out RaycastHit ground))
             {
-                position.y = ground.point.y + halfHeight - center.y;
+                position.y = ground.point.y + halfHeight;
                 grounded = true;
             }
             else
@@ -54,7 +51,7 @@ namespace UnityEngine
 
         internal override Bounds LocalBounds()
         {
-            return new Bounds(center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f));
+            return new Bounds(Vector3.zero, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f));
         }
     }
 }
