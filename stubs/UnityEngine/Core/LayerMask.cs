@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.LayerMask: a bit per layer, and the names of the layers.
-// Unity's built-in layers keep their numbers; the project's own layers (its settings are not here) get the free
-// numbers from 8 up in the order their names are first asked for, so a name and its number always agree.
+// Unity's built-in layers keep their numbers, and so do the project's layers whose numbers its code uses (DM 10,
+// MD 11, QM 12, CK 13, DD 14, TJ 16, DJ 17); its other layers get the numbers after those in the order their names
+// are first asked for, so a name and its number always agree.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +10,8 @@ namespace UnityEngine
     {
         private static readonly List<string> layerNames = new List<string>
         {
-            "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", ""
+            "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+            "", "", "DM", "MD", "QM", "CK", "DD", "", "TJ", "DJ"
         };
 
         private int mask;
