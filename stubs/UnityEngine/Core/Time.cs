@@ -7,6 +7,9 @@ namespace UnityEngine
 
         public static float deltaTime { get; private set; }
 
+        /// <summary>There is no time scale here, so the unscaled time is the game time.</summary>
+        public static float unscaledTime { get { return time; } }
+
         public static float smoothDeltaTime { get; private set; }
 
         /// <summary>The game time of the frames run so far (the host's frames stand for real time here).</summary>
