@@ -1,7 +1,5 @@
-using XM;
 using UnityEngine;
 using WELDAREX.Extand;
-using LanvafenLib.VR;
 
 public class CoordManager
 {

@@ -2,7 +2,6 @@ using SItem = Lanvafen.MelvoVio.Models.GoodsItem;
 using UnityEngine;
 using System.Collections.Generic;
 using WELDAREX.Extand;
-using XM;
 using Lanvafen.MelvoVio.Models;
 using System.Collections;
 using System;

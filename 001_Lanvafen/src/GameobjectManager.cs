@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using Lanvafen.MelvoVio.Models;
-using LanvafenLib.VR;
 using UnityEngine;
-using XM;
 using WELDAREX.Extand;
 using GoodsItem = Lanvafen.MelvoVio.Models.GoodsItem;
 

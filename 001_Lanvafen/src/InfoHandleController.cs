@@ -1,4 +1,3 @@
-using UI;
 using UnityEngine;
 
 /// <summary>
@@ -52,6 +51,6 @@ public class InfoHandleController : UIController
 
     void Back(GameObject go)
     {
-        UI.Singleton<UIManager>.Instance.BackUI();
+        Singleton<UIManager>.Instance.BackUI();
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using WELDAREX.Extand;
-using WELDAREX.Com;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using XM;
 using WELDAREX.Extand;
-using XM.AutoUV;
 
 public class Room {
     public enum RoomType {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using XM;
 using WELDAREX.Extand;
 using Lanvafen.MelvoVio.Models;
 /// <summary>

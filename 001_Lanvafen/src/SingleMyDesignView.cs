@@ -11,7 +11,7 @@ public class SingleMyDesignView : ViewPresenter {
 	public HousePlanInfo housePlanInfo;
 	protected override void WhenAwake() {
 		// A click anywhere on the card opens the design.
-		JH.Listeners.UIClickListener.Get(this.gameObject).ClickHandler += GetDeltail;
+		UIClickListener.Get(this.gameObject).ClickHandler += GetDeltail;
 		TipTxt.text.text = string.Empty;
 		textView.text.text = string.Empty;
 		this.ViewGroup.alpha = 0.0f;

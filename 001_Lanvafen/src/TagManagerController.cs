@@ -1,4 +1,3 @@
-using UI;
 using UnityEngine;
 
 /// <summary>
@@ -42,6 +41,6 @@ public class TagManagerController : UIController
 
     void Back(GameObject go)
     {
-        UI.Singleton<UIManager>.Instance.BackUI();
+        Singleton<UIManager>.Instance.BackUI();
     }
 }

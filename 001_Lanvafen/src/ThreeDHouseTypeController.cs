@@ -1,4 +1,3 @@
-using UI;
 using UnityEngine;
 
 public class ThreeDHouseTypeController : UIController
@@ -47,6 +46,6 @@ public class ThreeDHouseTypeController : UIController
 
     void Back(GameObject go)
     {
-        UI.Singleton<UIManager>.Instance.BackUI();
+        Singleton<UIManager>.Instance.BackUI();
     }
 }

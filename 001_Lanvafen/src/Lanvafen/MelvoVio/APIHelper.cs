@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LitJson;
-using IctBaseLib.Peony;
 using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 
