@@ -1155,6 +1155,56 @@ public partial class DataGenerator : Singleton<DataGenerator>
         return target;
     }
 
+    /// <summary>
+    /// 新墙与已有墙的交点(含一端落在另一条墙上的T形连接)：已有墙在交点处断开，交点加入顶点列表，
+    /// 新墙整条加入墙列表，由AddWall按返回的交点拆分
+    /// </summary>
+    private List<Vector2> LineManage(ref MyVector2<Vector2> wall, ref List<MyVector2<Vector2>> walls, ref List<Vector2> vertices)
+    {
+        List<Vector2> points = new List<Vector2>();
+        for (int i = 0, count = walls.Count; i < count; i++)
+        {
+            MyVector2<Vector2> other = walls[i];
+            Vector2 point = MyMathf.LineSegmentCrossPoint(wall.x, wall.y, other.x, other.y);
+            if (point == GlobalValue.initVec2)
+            {
+                if (InsideSegment(other, wall.x))
+                    point = wall.x;
+                else if (InsideSegment(other, wall.y))
+                    point = wall.y;
+                else if (InsideSegment(wall, other.x))
+                    point = other.x;
+                else if (InsideSegment(wall, other.y))
+                    point = other.y;
+                else
+                    continue;
+            }
+            if (!points.Contains(point))
+            {
+                points.Add(point);
+            }
+            if (InsideSegment(other, point))
+            {
+                walls[i] = new MyVector2<Vector2>(other.x, point);
+                walls.Add(new MyVector2<Vector2>(point, other.y));
+            }
+            if (!vertices.Contains(point))
+            {
+                vertices.Add(point);
+            }
+        }
+        walls.Add(wall);
+        return points;
+    }
+
+    /// <summary>
+    /// 点在线段上且不是线段的端点
+    /// </summary>
+    private static bool InsideSegment(MyVector2<Vector2> segment, Vector2 point)
+    {
+        return point != segment.x && point != segment.y && MyMathf.PointInLineSegment(segment.x, segment.y, point);
+    }
+
     public void WallListUpdate()
     {
         if (HousePlanHelper.Plan == null)
