@@ -200,6 +200,16 @@ namespace WELDAREX.Extand
                 return go.AddComponent<T>();
             return go.GetComponent<T>();
         }
+
+        /// <summary>
+        /// 画出包围盒
+        /// </summary>
+        public static DrawBoundBox DrawBox(this GameObject go, Vector3 center, Vector3 size)
+        {
+            DrawBoundBox box = go.EXCreateComponent<DrawBoundBox>();
+            box.InitBound(center, size);
+            return box;
+        }
     }
     public static class ExRect
     {
