@@ -49,7 +49,7 @@ public class HTTPEvents
     /// </summary>
     public static event Action<bool, string> OnEndWaitingEvent;
 
-    public static void EndWaitingHandle(bool error, string tips)
+    public static void EndWaitingHandle(bool error = false, string tips = null)
     {
         if (OnEndWaitingEvent != null)
         {

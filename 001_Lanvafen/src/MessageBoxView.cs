@@ -133,7 +133,7 @@ public class MessageBoxView : ViewPresenter
 
     }
 
-    public static void DisplayWithContent(string titleStr, string contextStr, string trueStr, string falseStr, string cancelStr, UnityAction trueCallback, UnityAction falseCallback, UnityAction cancelCallback)
+    public static void DisplayWithContent(string titleStr, string contextStr, string trueStr = "确定", string falseStr = null, string cancelStr = null, UnityAction trueCallback = null, UnityAction falseCallback = null, UnityAction cancelCallback = null)
     {
         if (Instance.gameObject.activeSelf)
         {

@@ -291,8 +291,8 @@ public class UIManager : Singleton<UIManager>
     /// 展示一个UI
     /// </summary>
     /// <param name="type">UI类型</param>
-    /// <param name="args">内容</param>
-    public void ShowUI(UIType type, System.Action callback, params object[] args)
+    /// <param name="param">内容</param>
+    public void ShowUI(UIType type, System.Action callback = null, params object[] param)
     {
         if (uiControllerDic.ContainsKey(type) && uiControllerDic[type] != null)
         {
@@ -304,7 +304,7 @@ public class UIManager : Singleton<UIManager>
                 uiControllerDic[type].preUI = currentUI;
             }
             currentUI = type;
-            uiControllerDic[type].ShowView(callback, args);
+            uiControllerDic[type].ShowView(callback, param);
             // uiViews records the instance after ShowView, so View is expected to be set once
             // ShowView returns.
             if (!uiViews.ContainsKey(type))

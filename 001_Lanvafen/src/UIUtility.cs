@@ -36,7 +36,7 @@ public static class UIUtility
     /// <param name="trueAction"></param>
     /// <param name="falseAction"></param>
     /// <returns></returns>
-    public static bool IsHitUI(Transform ui, System.Action trueAction,System.Action falseAction)
+    public static bool IsHitUI(Transform ui, System.Action trueAction = null, System.Action falseAction = null)
     {
         List<RaycastResult> raycastResults;
         GetRaycastResults(out raycastResults);
@@ -120,7 +120,7 @@ public static class UIUtility
     /// <param name="count"></param>
     /// <param name="initObj"></param>
     /// <param name="parent"></param>
-    public static void CheckItem(int count,GameObject initObj,Transform parent,System.Action<GameObject> action)
+    public static void CheckItem(int count,GameObject initObj,Transform parent,System.Action<GameObject> action = null)
     {
         if (count < 0)
             count = 0;
