@@ -1,7 +1,10 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class ImageView : ViewPresenter
 {
+    public Image image;
+
     /// <summary>
     /// Get adds a UIClickListener on first use and activates the object if it is inactive.
     /// </summary>
@@ -13,5 +16,10 @@ public class ImageView : ViewPresenter
     public void RemoveClickListener(System.Action<GameObject> click)
     {
         UIClickListener.Get(gameObject).ClickHandler -= click;
+    }
+
+    public void RemoveAllListenter()
+    {
+        UIClickListener.Get(gameObject).RemoveAllListenter();
     }
 }

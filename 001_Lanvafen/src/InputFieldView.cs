@@ -4,6 +4,8 @@ public class InputFieldView : ViewPresenter
 {
     public InputField inputField;
 
+    public Text text;
+
     /// <summary>
     /// Reads and writes the field's text directly, so an unassigned input field fails here.
     /// </summary>

@@ -37,21 +37,21 @@ public class MJTextureLoader
     }
 
     /// <summary>
-    /// Pictures stay readable here, and requests load in the order they come, whatever their
-    /// priority.
+    /// Every picture stays with the loader until DestroyTexture, borrowed or not, and requests
+    /// load in the order they come, whatever their priority.
     /// </summary>
-    public Texture2D this[string url, Action<Texture2D> callback, bool isReadable = false, Priority priority = Priority.Normal, PlaceHolderType placeHolderType = PlaceHolderType.X1x1]
+    public Texture2D this[string url, Action<Texture2D> callback, bool borrow = false, Priority priority = Priority.Normal, PlaceHolderType placeHolder = PlaceHolderType.X1x1]
     {
         get
         {
             LoadTexture(url, callback);
-            return textures.ContainsKey(url) ? textures[url] : Placeholder(placeHolderType);
+            return textures.ContainsKey(url) ? textures[url] : Placeholder(placeHolder);
         }
     }
 
-    public Texture2D this[string url, bool isReadable = false, Priority priority = Priority.Normal]
+    public Texture2D this[string url, bool borrow = false, Priority priority = Priority.Normal]
     {
-        get { return this[url, null, isReadable, priority]; }
+        get { return this[url, null, borrow, priority]; }
     }
 
     /// <summary>
@@ -119,9 +119,9 @@ public class MJTextureLoader
         }
     }
 
-    private Texture2D Placeholder(PlaceHolderType placeHolderType)
+    private Texture2D Placeholder(PlaceHolderType placeHolder)
     {
-        switch (placeHolderType)
+        switch (placeHolder)
         {
             case PlaceHolderType.X4x3:
                 return loadingTex4x3;

@@ -35,11 +35,11 @@ public class RawImageManager : Singleton<RawImageManager>
         cacheTex = new Dictionary<RawImageFlag, List<string>>();
     }
     //编辑cs中使用
-    public void SupSetRawImage(RawImageFlag flag, string path, string curName, RawImage rawImage, System.Action<Texture2D, string> callback = null, PlaceHolderType placeholderType = PlaceHolderType.X1x1)
+    public void SupSetRawImage(RawImageFlag flag, string path, string curName, RawImage rawImage, System.Action<Texture2D, string> callback = null, PlaceHolderType placeHolder = PlaceHolderType.X1x1)
     {
         if (string.IsNullOrEmpty(path))
         {
-            rawImage.texture = NoTexture(placeholderType);
+            rawImage.texture = NoTexture(placeHolder);
         }
         else
         {
@@ -61,16 +61,16 @@ public class RawImageManager : Singleton<RawImageManager>
                 // Recorded by the raw path, which DestroyTex joins to picturePath again when
                 // releasing.
                 CacheTex(flag,path);
-            },false,Priority.Normal,placeholderType];
+            },false,Priority.Normal,placeHolder];
         }
     }
-    public void SetRawImage(RawImageFlag flag,string path, RawImage rawImage, bool avatar = false, System.Action callback = null, PlaceHolderType placeholderType = PlaceHolderType.X1x1)
+    public void SetRawImage(RawImageFlag flag,string path, RawImage rawImage, bool avatar = false, System.Action callback = null, PlaceHolderType placeHolder = PlaceHolderType.X1x1)
     {
         if (avatar == false)
         {
             if (string.IsNullOrEmpty(path))
             {
-                rawImage.texture = NoTexture(placeholderType);
+                rawImage.texture = NoTexture(placeHolder);
             }
             else
             {
@@ -90,7 +90,7 @@ public class RawImageManager : Singleton<RawImageManager>
                         }
                     }
                     CacheTex(flag,path);
-                },false,Priority.Normal,placeholderType];
+                },false,Priority.Normal,placeHolder];
             }
         }
         else
