@@ -2,7 +2,6 @@ using Lanvafen.MelvoVio;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using DataModel;
 using Lanvafen.MelvoVio.Models;
 
 /// <summary>
