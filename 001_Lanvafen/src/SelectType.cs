@@ -3,5 +3,7 @@
 /// </summary>
 public enum SelectType
 {
-    move = 0//平移
+    move = 0,//平移
+    rotate = 1,//旋转
+    scale = 2//缩放
 }
