@@ -1,5 +1,5 @@
 /// <summary>
-/// 坐标轴的操作方式，按顺序：平移、旋转、缩放(CoordManager.ChangeSelector按0、1、2轮换)
+/// 坐标轴的操作方式(CoordManager.ChangeSelector按0、1、2轮换)
 /// </summary>
 public enum SelectType
 {
