@@ -2,9 +2,7 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Lanvafen.PelbeMex.MJLog;
 using UnityEngine.EventSystems;
-using Lanvafen.PelbeMex.MJLanguage;
 
 /// <summary>
 /// Pages large effect pictures by horizontal swipes over a pool of at most three grid children, and
