@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using House.Wall;
+using XM;
 
 /// <summary>
 /// Rotates a room's auto-placed decor to keep it out of doorways. It tries up to four rotations and

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using House;
 using House.Wall;
 using Lanvafen.MelvoVio.Models;
+using Room = XM.Room;
 using UnityEngine;
 using WELDAREX.Extand;
 

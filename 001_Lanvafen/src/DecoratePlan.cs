@@ -5,6 +5,7 @@ using UnityEngine;
 using WELDAREX.Extand;
 using DG.Tweening;
 using Lanvafen.MelvoVio.Models;
+using Room = XM.Room;
 using System.Linq;
 using Random = UnityEngine.Random;
 

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using Lanvafen.MelvoVio.Models;
+using Room = XM.Room;
 using UnityEngine;
 
 #endregion

@@ -1,4 +1,5 @@
 using Lanvafen.MelvoVio.Models;
+using Room = XM.Room;
 using UnityEngine;
 using Group = Lanvafen.MelvoVio.Models.Group;
 using System;

@@ -7,6 +7,7 @@ using WELDAREX.Extand;
 using Doorway = Lanvafen.MelvoVio.Models.Doorway;
 using HousePlan = Lanvafen.MelvoVio.Models.HousePlan;
 using Lanvafen.MelvoVio.Models;
+using Room = XM.Room;
 
 public class HouseType
 {

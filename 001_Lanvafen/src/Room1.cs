@@ -5,6 +5,7 @@ using UnityEngine;
 using DG.Tweening;
 using WELDAREX.Extand;
 
+namespace XM {
 public class Room {
     public enum RoomType {
         KeTing,
@@ -795,6 +796,7 @@ public class Room {
     internal bool IsOutSide(Vector3 hitpoint) {
         return !Common.IsInsidePolygon(hitpoint, roomvectors);
     }
+}
 }
 
 public class Area {

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using WELDAREX.Extand;
 using Lanvafen.MelvoVio.Models;
+using Room = XM.Room;
 /// <summary>
 /// 房间数据管理查询器
 /// </summary>
