@@ -11,7 +11,7 @@ using Lanvafen.MelvoVio.Models;
 /// </summary>
 public class ConfigHelper
 {
-    private static List<KeyValuePair> localConfig;
+    private static List<KeyValuesNode> localConfig;
     private static Config webConfig;
     private static List<City> citys;
     private static bool syncDone;
@@ -23,7 +23,7 @@ public class ConfigHelper
     /// </summary>
     static ConfigHelper()
     {
-        localConfig = StorageHelper.Read<List<KeyValuePair>>("localconfig", false);
+        localConfig = StorageHelper.Read<List<KeyValuesNode>>("localconfig", false);
         webConfig = StorageHelper.Read<Config>("webconfig", false);
         categoryConfig = StorageHelper.Read<CategoryConfig>("categoryconfig", false);
         citys = StorageHelper.Read<List<City>>("citys", false);
@@ -366,7 +366,7 @@ public class ConfigHelper
         }
         else
         {
-            localConfig.Add(new KeyValuePair(key, value));
+            localConfig.Add(new KeyValuesNode { Key = key, Value = value });
         }
 
         StorageHelper.Save(localConfig, "localconfig");
