@@ -3,10 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using XM;
 using WELDAREX.Extand;
-using XM.AutoUV;
 
+namespace XM {
 public class Room {
     public enum RoomType {
         KeTing,
@@ -797,6 +796,7 @@ public class Room {
     internal bool IsOutSide(Vector3 hitpoint) {
         return !Common.IsInsidePolygon(hitpoint, roomvectors);
     }
+}
 }
 
 public class Area {

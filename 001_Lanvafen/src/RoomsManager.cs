@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using XM;
 using WELDAREX.Extand;
 using Lanvafen.MelvoVio.Models;
+using Room = XM.Room;
 /// <summary>
 /// 房间数据管理查询器
 /// </summary>
