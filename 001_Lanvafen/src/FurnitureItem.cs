@@ -67,7 +67,7 @@ public class FurnitureItem : BaseItemComponent, ITransenable
 
     /// <summary>
     /// 平移：string为方式("coords_x"等沿坐标轴，其余为拖动)，Vector3为撤销、重做的位置；
-    /// 旋转：绕Axis的角度；缩放、镜像：缩放值
+    /// 旋转：绕Axis的角度；缩放、镜像：缩放值；换风格：风格id
     /// </summary>
     public override void SetParam<T>(ObjBehaviour objbehaviour, T result)
     {
@@ -111,6 +111,11 @@ public class FurnitureItem : BaseItemComponent, ITransenable
             case ObjBehaviour.Mirror:
                 // 菜单发来的不是缩放值时沿x翻转
                 SetScale(value is Vector3 ? (Vector3)value : Scale.Mul(new Vector3(-1, 1, 1)));
+                break;
+            case ObjBehaviour.ChangeStyle:
+                decitem.styleid = (string)value;
+                decitem.Decodata.styleid = decitem.styleid;
+                MaterialControl.ChangeModelStyle(HousePlanHelper.Plan.Id, gameObject, decitem.Decodata);
                 break;
         }
     }
