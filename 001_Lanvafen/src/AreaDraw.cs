@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Lanvafen.MelvoVio.Models;
 using UnityEngine;
 
 /// <summary>
@@ -37,11 +38,24 @@ public class AreaDraw : MonoBehaviour
     /// </summary>
     private const float MinSize = 0.05f;
 
+    /// <summary>
+    /// 按下后移动超过这个距离(米)才算拖动
+    /// </summary>
+    private const float DragDistance = 0.05f;
+
     private Transform helperParent;
     private Material helplineMat;
     private LineRenderer helperLine;
     private bool hasStart;
     private Vector2 startPos;
+
+    /// <summary>
+    /// 按下的区域、顶点或边的物体，及它所属的区域id
+    /// </summary>
+    private RaycastHit hit;
+    private GameObject pressObj;
+    private string pressAreaId;
+    private List<Vertex> dragForm;
 
     private void Awake()
     {
@@ -77,9 +91,7 @@ public class AreaDraw : MonoBehaviour
 
     private void Update()
     {
-        if (State != DrawAreaState.drawline && State != DrawAreaState.drawrect && State != DrawAreaState.drawcircle)
-            return;
-        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && pressObj == null)
             return;
         Vector2 point;
         if (!PlanPoint(out point))
@@ -88,9 +100,13 @@ public class AreaDraw : MonoBehaviour
         {
             DrawLineUpdate(point);
         }
-        else
+        else if (State == DrawAreaState.drawrect || State == DrawAreaState.drawcircle)
         {
             DrawShapeUpdate(point);
+        }
+        else
+        {
+            EditUpdate(point);
         }
     }
 
@@ -99,13 +115,113 @@ public class AreaDraw : MonoBehaviour
     /// </summary>
     private bool PlanPoint(out Vector2 point)
     {
-        RaycastHit hit;
         point = Vector2.zero;
         if (!Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, 1 << GlobalValue.layerToPH))
             return false;
         point = Helper.Vec3ToVec2(hit.point);
         Singleton<PavingGenerator>.Instance.ClickPosCheck(ref point);
         return true;
+    }
+
+    /// <summary>
+    /// 不在绘制时：点一下区域选中它，拖动区域、顶点(圆的顶点改半径)或边改变区域；底层区域不能拖动。
+    /// 松开时拖动无效(盖住整个底层区域或超出底层区域)则撤销
+    /// </summary>
+    private void EditUpdate(Vector2 point)
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            Transform parent = hit.collider.transform.parent;
+            bool isArea = parent == DataController.Instance.AreasParent;
+            bool isHandle = parent.parent == DataController.Instance.AreaVertexsParent || parent.parent == DataController.Instance.AreaSidesParent;
+            pressAreaId = isArea ? hit.collider.name : parent.name;
+            pressObj = (isArea || isHandle) && pressAreaId != Singleton<PavingGenerator>.Instance.GetFirstArea().Id ? hit.collider.gameObject : null;
+            startPos = point;
+            return;
+        }
+        if (pressObj == null)
+            return;
+        if (Input.GetMouseButton(0))
+        {
+            if (State == DrawAreaState.none && Vector2.Distance(point, startPos) > DragDistance)
+            {
+                BeginDrag();
+            }
+            DragUpdate(point);
+        }
+        else if (Input.GetMouseButtonUp(0))
+        {
+            if (State == DrawAreaState.none)
+            {
+                Singleton<PavingAreaManager>.Instance.areas[HousePlanHelper.PlanInfo.Id][pressAreaId].Select();
+            }
+            else
+            {
+                EndDrag(point);
+            }
+            pressObj = null;
+        }
+    }
+
+    private void BeginDrag()
+    {
+        PavingGenerator generator = Singleton<PavingGenerator>.Instance;
+        Transform parent = pressObj.transform.parent;
+        if (parent == DataController.Instance.AreasParent)
+        {
+            State = DrawAreaState.dragrect;
+            dragForm = generator.PrepareAreaMove(HousePlanHelper.Plan.PavingAreas.Find(a => a.Id == pressAreaId));
+        }
+        else if (parent.parent == DataController.Instance.AreaVertexsParent)
+        {
+            State = DrawAreaState.dragpoint;
+            dragForm = generator.CheckVertexOrCircleMove(pressObj.name, pressAreaId) ? generator.PrepareCircleMove(pressObj.name, pressAreaId) : generator.PrepareVertexMoveSelf(pressObj.name, pressAreaId);
+        }
+        else
+        {
+            State = DrawAreaState.dragline;
+            dragForm = generator.PrepareEdgeMove(pressObj.name, pressAreaId);
+        }
+    }
+
+    private void DragUpdate(Vector2 point)
+    {
+        PavingGenerator generator = Singleton<PavingGenerator>.Instance;
+        if (State == DrawAreaState.dragrect)
+        {
+            generator.AreaMove(point - startPos);
+        }
+        else if (State == DrawAreaState.dragpoint)
+        {
+            if (generator.CheckVertexOrCircleMove(pressObj.name, pressAreaId))
+                generator.CircleMove(point);
+            else
+                generator.VertexMoveSelf(pressObj.name, point);
+        }
+        else if (State == DrawAreaState.dragline)
+        {
+            generator.EdgeMove(point, point - startPos, dragForm);
+        }
+        generator.UpdataDrag();
+    }
+
+    private void EndDrag(Vector2 point)
+    {
+        PavingGenerator generator = Singleton<PavingGenerator>.Instance;
+        if (State == DrawAreaState.dragrect)
+            generator.DragAreaAction(dragForm, point - startPos);
+        else if (State == DrawAreaState.dragpoint)
+            generator.DragVertexAction(dragForm);
+        else
+            generator.DragWallAction(dragForm, point - startPos);
+        if (generator.EffectiveDrag())
+        {
+            HousePlanHelper.UndoRedo.StepRollback(1);
+        }
+        generator.MoveInfoClear();
+        generator.DrawDone();
+        Singleton<PavingAreaManager>.Instance.areas[HousePlanHelper.PlanInfo.Id][pressAreaId].ResetMesh();
+        State = DrawAreaState.none;
     }
 
     /// <summary>

@@ -32,7 +32,7 @@ public class PavingAreaController : ISelect
     private readonly List<PavingAreaController> includes = new List<PavingAreaController>();
 
     /// <summary>
-    /// 拖动中的区域抬高显示
+    /// 下一次重建网格时抬高(拖动中的区域显示在其它区域上面)
     /// </summary>
     private bool special;
 
@@ -97,6 +97,7 @@ public class PavingAreaController : ISelect
         mesh.triangles = triangles;
         mesh.RecalculateNormals();
         mesh.RecalculateBounds();
+        special = false;
         MeshCollider collider = Obj.GetComponent<MeshCollider>();
         if (collider)
         {
@@ -133,7 +134,7 @@ public class PavingAreaController : ISelect
     }
 
     /// <summary>
-    /// 拖动时抬高显示，放下后恢复
+    /// 下一次重建网格时抬高一次
     /// </summary>
     public void SpecialHeight(bool lift)
     {
