@@ -56,7 +56,7 @@ public class GlobalFunc {
     /// An existing plan is loaded from info and plan; with both null a new empty plan is made; info
     /// without a plan reuses that info.
     /// </summary>
-    public static void NewPlan(HousePlanInfo info, HousePlan plan, bool go3d) {
+    public static void NewPlan(HousePlanInfo info = null, HousePlan plan = null, bool go3d = false) {
         bool isCreate = false;
 
         if (plan != null) {

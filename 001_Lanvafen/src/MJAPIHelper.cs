@@ -155,7 +155,7 @@ public class MJAPIHelper
     /// Keys are comma-separated and matched to values by position; more keys than values throws
     /// IndexOutOfRange, and extra values are ignored.
     /// </summary>
-    protected WWWForm ConvertToDic(string keyList, params object[] values)
+    protected WWWForm ConvertToDic(string keyList = null, params object[] values)
     {
         WWWForm form = new WWWForm();
         if (!string.IsNullOrEmpty(projectname))

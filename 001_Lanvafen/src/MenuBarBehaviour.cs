@@ -125,7 +125,7 @@ public static class MenuBarBehaviour
     /// </summary>
     /// <param name="result">-1: 保存; 1: 另存为</param>
     /// <param name="_success">保存结果回调</param>
-    public static void Save(float result, Action<bool> _success = null)
+    public static void Save(float result = -1, Action<bool> _success = null)
     {
         // A plan with no rooms is rejected before any summary is computed, and the callback is
         // never invoked in that case.

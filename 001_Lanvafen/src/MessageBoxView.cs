@@ -146,7 +146,7 @@ public class MessageBoxView : ViewPresenter
         Display(titleStr, trueStr, falseStr, cancelStr, trueCallback, falseCallback, cancelCallback);
     }
 
-    public static void DisplayWithInput(string titleStr, string inputStr, string trueStr, string falseStr, string cancelStr, UnityAction trueCallback, UnityAction falseCallback, UnityAction cancelCallback)
+    public static void DisplayWithInput(string titleStr, string inputStr, string trueStr, string falseStr, string cancelStr, UnityAction trueCallback, UnityAction falseCallback = null, UnityAction cancelCallback = null)
     {
         if (Instance.gameObject.activeSelf)
         {

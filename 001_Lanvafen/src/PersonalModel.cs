@@ -38,7 +38,7 @@ public class PersonalModel: Singleton<PersonalModel>
         designList = new List<HousePlanInfo>();
     }
 
-    public void UpdateDesignList(Action<List<HousePlanInfo>> callback)
+    public void UpdateDesignList(Action<List<HousePlanInfo>> callback = null)
     {
         // Tourists get no request and the callback is never invoked.
         if (UserHelper.AuthLevel == AccessLevel.None)
