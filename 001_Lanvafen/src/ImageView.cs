@@ -5,6 +5,8 @@ public class ImageView : ViewPresenter
 {
     public Image image;
 
+    public Color ImageColor { get { return image.color; } set { image.color = value; } }
+
     /// <summary>
     /// Get adds a UIClickListener on first use and activates the object if it is inactive.
     /// </summary>

@@ -11,6 +11,8 @@ public class InputFieldView : ViewPresenter
     /// </summary>
     public string TextContent { get { return inputField.text; } set { inputField.text = value; } }
 
+    public bool Interactable { get { return inputField.interactable; } set { inputField.interactable = value; } }
+
     /// <summary>
     /// The hint shown while the field is empty; the placeholder must be a Text.
     /// </summary>
