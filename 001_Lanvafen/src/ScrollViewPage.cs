@@ -416,6 +416,10 @@ public class ScrollViewPage : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     {
         CheckItem(pageSize, itemObj, CurPage);
     }
+    public void FillCurPage()
+    {
+        FillCurPage(pageSize);
+    }
     /// <summary>
     /// 初始化条目
     /// </summary>
@@ -423,6 +427,10 @@ public class ScrollViewPage : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     public void FillNextPage(int pageSize)
     {
         CheckItem(pageSize, itemObj, NextPage);
+    }
+    public void FillNextPage()
+    {
+        FillNextPage(pageSize);
     }
     public void OnBeginDrag(PointerEventData eventData)
     {
