@@ -10,7 +10,7 @@ public class ChatController : UIController {
     }
     protected override void SetView(){
         if (view != null){
-            (view as ChatView).close.AddClickListener(globalFunc.UIPageCloseClick);
+            (view as ChatView).close.AddClickListener(Driver.globalFunc.UIPageCloseClick);
 	    }
 	}
     /// <summary>
@@ -20,7 +20,7 @@ public class ChatController : UIController {
     {
         if (view != null)
         {
-            (view as ChatView).close.RemoveClickListener(globalFunc.UIPageCloseClick);
+            (view as ChatView).close.RemoveClickListener(Driver.globalFunc.UIPageCloseClick);
 	        base.DestroyView(callback);
 	    }
 	}

@@ -207,7 +207,7 @@ public class DataController : Singleton<DataController>
     /// Switching plans must create the plan's node tree before SetDataParent looks the nodes up by
     /// name. The cached floor is cleared so FloorParent finds the new plan's floor.
     /// </summary>
-    public void CheckInit(string planId)
+    public void CheckInit(string planId = "")
     {
         if (curPlanId != planId)
         {
@@ -349,7 +349,7 @@ public class DataController : Singleton<DataController>
         parent.position = Vector3.zero;    //从VR编辑模式返回Normal模式，parent.position会改变
         for (int i = 0; i < parent.childCount; i++)
         {
-            Destroy(parent.GetChild(i).gameObject);
+            GameObject.Destroy(parent.GetChild(i).gameObject);
         }
     }
 
@@ -428,7 +428,7 @@ public class DataController : Singleton<DataController>
             {
                 for (int i = 0; i < collider.Length; i++)
                 {
-                    Destroy(collider[i]);
+                    GameObject.Destroy(collider[i]);
                 }
             }
             item.gameObject.AddComponent<MeshCollider>();

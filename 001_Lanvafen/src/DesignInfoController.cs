@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 
 public class DesignInfoController : UIController

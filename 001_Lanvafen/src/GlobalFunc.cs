@@ -82,7 +82,7 @@ public class GlobalFunc {
         if (!isCreate) {
             HousePlanHelper.Load2DData();
         }
-        CameraControl.Instance.SetCameraView(go3d ? CameraView.Camera3D : CameraView.Camera2D);
+        CameraControl.Instance.SetCameraView(go3d ? CameraView.BirdView : CameraView.LayoutView);
         Singleton<UIManager>.Instance.ShowUI(UIType.MainView);
         Singleton<UIManager>.Instance.ShowUI(UIType.MiniView, null, go3d);
 

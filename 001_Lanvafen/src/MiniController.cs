@@ -122,7 +122,7 @@ public class MiniController : UIController
             Vector2 size = Vector2.zero;
             Vector3 yaw = Vector3.zero;
             Vector3 pitch = Vector3.zero;
-            MiniModel.Calcule(out pivot, out yaw, out pitch, out size);
+            MiniModel.Calcule(ref pivot, ref yaw, ref pitch, ref size);
             CameraControl.Instance.GetCameraBehaviour(currentView).CorrectPosition(yaw, pitch);
         }
 
@@ -193,7 +193,7 @@ public class MiniController : UIController
         Vector2 size = Vector2.zero;
         // Only yaw and pitch are used in the walking case, while pivot and size also frame the
         // bird view here.
-        MiniModel.Calcule(out pivot, out yaw, out pitch, out size);
+        MiniModel.Calcule(ref pivot, ref yaw, ref pitch, ref size);
         CameraControl.Instance.CorrectCamera(pivot, yaw, pitch, size);
         UIManager.Instance.ShowUI(UIType.CameraNavView);
         CameraControl.Instance.SwitchCameraView(CameraView.BirdView);

@@ -185,6 +185,46 @@ public class MiniModel
         return temp;
     }
 
+    /// <summary>
+    /// 计算相机位置：户型包围盒的中心（半层高处）和尺寸；步行相机站在选中房间（未选中时取面积最大的房间）中心后退navCameraOffset处，朝向房间中心。
+    /// 没有顶点或房间时相应的值保持不变
+    /// </summary>
+    public static void Calcule(ref Vector3 layoutCenter, ref Vector3 wanderCenter, ref Vector3 roomCenter, ref Vector2 layoutSize)
+    {
+        var plan = HousePlanHelper.Plan;
+        if (plan.Vertexs.Count > 0)
+        {
+            var points = new Vector2[plan.Vertexs.Count];
+            for (int i = 0; i < points.Length; i++)
+            {
+                points[i] = (Vector2)plan.Vertexs[i].Data;
+            }
+            Vector2 minVert, maxVert;
+            Vector2 mid = MyMathf.CalMidVert(points, out layoutSize, out minVert, out maxVert);
+            layoutCenter = new Vector3(mid.x, HousePlanHelper.FloorHeight / 2, mid.y);
+        }
+
+        var room = plan.Rooms.Find(m => m.Id == DecorateMenuModel.curSelectRoomId);
+        if (room == null)
+        {
+            foreach (var item in plan.Rooms)
+            {
+                if (room == null || item.Size.X * item.Size.Y > room.Size.X * room.Size.Y)
+                {
+                    room = item;
+                }
+            }
+        }
+        if (room == null)
+        {
+            return;
+        }
+        var center = (Vector2)room.MidVert;
+        roomCenter = new Vector3(center.x, 0, center.y);
+        //房间进深不足时只退到房间边上
+        wanderCenter = roomCenter - new Vector3(0, 0, Mathf.Min(navCameraOffset, room.Size.Y / 2));
+    }
+
     //装修打开筛选器
     public void OpenFilterDialog()
     {

@@ -544,6 +544,26 @@ public class MyMathf
         return mat;
     }
 
+    //求点集的最小、最大坐标
+    public static void ExtremePoint(Vector2[] points, out Vector2 min, out Vector2 max)
+    {
+        min = points[0];
+        max = points[0];
+        for (int i = 1; i < points.Length; i++)
+        {
+            min = new Vector2(Mathf.Min(min.x, points[i].x), Mathf.Min(min.y, points[i].y));
+            max = new Vector2(Mathf.Max(max.x, points[i].x), Mathf.Max(max.y, points[i].y));
+        }
+    }
+
+    //求点集包围盒的中心点、尺寸、最小和最大坐标
+    public static Vector2 CalMidVert(Vector2[] points, out Vector2 size, out Vector2 min, out Vector2 max)
+    {
+        ExtremePoint(points, out min, out max);
+        size = max - min;
+        return (min + max) * 0.5f;
+    }
+
     //两线段的位置关系
     public enum LineSegmentState
     {

@@ -33,7 +33,7 @@ public class PersonalHomeController : UIController
         // 释放UI资源
         if (view != null)
         {
-            (view as PersonalHomeView).close.RemoveClickListener(globalFunc.UIPageCloseClick);
+            (view as PersonalHomeView).close.RemoveClickListener(Driver.globalFunc.UIPageCloseClick);
 
             base.DestroyView(callback);
         }

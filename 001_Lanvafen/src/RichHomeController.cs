@@ -3,6 +3,7 @@ using Lanvafen.MelvoVio.Models;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
 /// 富家主面板
