@@ -87,20 +87,30 @@ public static class AssetBundleManager
         queue.Remove(url);
     }
 
-    public static void LoadAsset<T>(string url, string group, Action<T> callback) where T : UnityEngine.Object
+    /// <summary>
+    /// isAsync hands the asset over on a later frame, as an asynchronous load does; a bundle that
+    /// cannot be had reaches the callback as null only with receiveNullValue.
+    /// </summary>
+    public static void LoadAsset<T>(string url, string group, Action<T> callback, bool isAsync = false, bool receiveNullValue = false) where T : UnityEngine.Object
     {
         MJSingleton<MiniMonoBehaviour>.Instance.StartCoroutine(LoadBundle(url, group, bundle =>
         {
-            callback(bundle == null ? null : bundle.LoadAllAssets<T>().FirstOrDefault());
-        }));
+            if (bundle != null || receiveNullValue)
+            {
+                callback(bundle == null ? null : bundle.LoadAllAssets<T>().FirstOrDefault());
+            }
+        }, isAsync));
     }
 
-    public static void LoadAllAsset(string url, string group, Action<UnityEngine.Object[]> callback)
+    public static void LoadAllAsset(string url, string group, Action<UnityEngine.Object[]> callback, bool isAsync = false, bool receiveNullValue = false)
     {
         MJSingleton<MiniMonoBehaviour>.Instance.StartCoroutine(LoadBundle(url, group, bundle =>
         {
-            callback(bundle == null ? null : bundle.LoadAllAssets());
-        }));
+            if (bundle != null || receiveNullValue)
+            {
+                callback(bundle == null ? null : bundle.LoadAllAssets());
+            }
+        }, isAsync));
     }
 
     public static void LoadMainAsset(string url, string group, Action<UnityEngine.Object> callback)
@@ -224,8 +234,12 @@ public static class AssetBundleManager
     /// Downloads the bundle if needed, loads it once and records it for the group; null when it
     /// cannot be had.
     /// </summary>
-    private static IEnumerator LoadBundle(string url, string group, Action<AssetBundle> callback)
+    private static IEnumerator LoadBundle(string url, string group, Action<AssetBundle> callback, bool isAsync = false)
     {
+        if (isAsync)
+        {
+            yield return null;
+        }
         DownLoad(url);
         while (Progress(url) < 1f || Progress(url) == Queued)
         {
