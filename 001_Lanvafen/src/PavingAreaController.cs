@@ -42,6 +42,14 @@ public class PavingAreaController : ISelect
     private Mesh mesh;
     private bool selected;
 
+    /// <summary>
+    /// 铺上的砖(贴图、金属度与光滑度、法线)和水刀拼花的底图，换铺法、换砖时重新铺
+    /// </summary>
+    private List<Texture> brickTextures = new List<Texture>();
+    private List<Vector2> brickEffects = new List<Vector2>();
+    private List<Texture> brickBumpMaps = new List<Texture>();
+    private Texture baseMap;
+
     public PavingAreaController(PavingArea area, GameObject view)
     {
         Model = area;
@@ -142,26 +150,191 @@ public class PavingAreaController : ISelect
     }
 
     /// <summary>
-    /// 铺上砖：第一块砖(水刀拼花有底图时用底图)的贴图、法线和金属度、光滑度，按单元尺寸(厘米)重复
+    /// 铺上砖：按铺法取材质(Paving/Materials/铺法)，第i块砖的贴图、法线、金属度和光滑度放进材质的第i组属性，
+    /// 水刀拼花的底图放进第一张模板
     /// </summary>
     public void Paving(string pavingWay, List<Texture> textures, List<Vector2> effects, List<Texture> bumpMaps, Texture baseTex)
     {
-        Obj.SetActive(true);
+        brickTextures = textures;
+        brickEffects = effects;
+        brickBumpMaps = bumpMaps;
+        baseMap = baseTex;
         MeshRenderer renderer = Obj.GetComponent<MeshRenderer>();
-        renderer.enabled = true;
-        Material material = renderer.material;
-        material.mainTexture = baseTex != null ? baseTex : textures[0];
-        material.SetTexture("_BumpMap", bumpMaps[0]);
-        material.SetFloat("_Metallic", effects[0].x);
-        material.SetFloat("_Glossiness", effects[0].y);
-        if (baseTex == null && Model.CellSize != null && Model.CellSize.X > 0 && Model.CellSize.Y > 0)
+        Material pattern = Resources.Load<Material>("Paving/Materials/" + pavingWay);
+        Material material = pattern != null ? new Material(pattern) : renderer.material;
+        for (int i = 0; i < textures.Count && i < PavingWayType.diffuse.Count; i++)
         {
-            material.mainTextureScale = new Vector2(100f / Model.CellSize.X, 100f / Model.CellSize.Y);
+            material.SetTexture(PavingWayType.diffuse[i], textures[i]);
+            material.SetTexture(PavingWayType.normalMaps[i], bumpMaps[i]);
+            material.SetFloat(PavingWayType.metallic[i], effects[i].x);
+            material.SetFloat(PavingWayType.gloss[i], effects[i].y);
         }
+        if (baseTex != null)
+        {
+            material.SetTexture(PavingWayType.baseMap[0], baseTex);
+        }
+        renderer.material = material;
+        renderer.enabled = true;
+        Obj.SetActive(true);
+    }
+
+    private void Repave()
+    {
+        Paving(Model.PavingWay, brickTextures, brickEffects, brickBumpMaps, baseMap);
+        Changed();
+    }
+
+    private static void Changed()
+    {
+        HousePlanHelper.PlanInfo.Modified = true;
+        HousePlanHelper.Plan.Changed = true;
+    }
+
+    [ActionName("PavingWay")]
+    public void PavingWay(string pavingWay)
+    {
+        Model.PavingWay = pavingWay;
+        Repave();
     }
 
     /// <summary>
-    /// 选中时显示顶点和边，再次选中取消
+    /// 第index块砖换成goods，载入它的材质后重新铺
+    /// </summary>
+    [ActionName("ChangeBrick")]
+    public void ChangeBrick(int index, GoodsItem goods)
+    {
+        Brick brick = new Brick { Id = goods.Id, Name = goods.Name, Size = goods.Size, Bundle = goods.Bundle, StyleId = goods.StyleId, ModelConfig = goods.ModelConfig };
+        Model.Bricks[index] = brick;
+        MaterialControl.LoadAsset(HousePlanHelper.Plan.Id, Model.Id, brick, assetObject =>
+        {
+            Material material = (Material)assetObject;
+            if (material == null || index >= brickTextures.Count)
+                return;
+            brickTextures[index] = material.mainTexture;
+            brickBumpMaps[index] = material.GetTexture("_BumpMap");
+            brickEffects[index] = new Vector2(brick.Metallic, brick.Gloss);
+            Repave();
+        });
+    }
+
+    [ActionName("Delete")]
+    public void Delete()
+    {
+        ViewHelper.Close();
+        Singleton<PavingAreaManager>.Instance.ExecuteDelete(Model);
+    }
+
+    /// <summary>
+    /// 铺贴方向转90度
+    /// </summary>
+    [ActionName("Rotate")]
+    public void Rotate()
+    {
+        Angle((Model.Angle + 90) % 360);
+    }
+
+    [ActionName("XPanner")]
+    public void XPanner(float value)
+    {
+        Model.Panner = new IVector2(value, Model.Panner == null ? 0 : Model.Panner.Y);
+        Changed();
+    }
+
+    [ActionName("YPanner")]
+    public void YPanner(float value)
+    {
+        Model.Panner = new IVector2(Model.Panner == null ? 0 : Model.Panner.X, value);
+        Changed();
+    }
+
+    [ActionName("Angle")]
+    public void Angle(float value)
+    {
+        Model.Angle = value;
+        Changed();
+    }
+
+    /// <summary>
+    /// 铺砖的高度
+    /// </summary>
+    [ActionName("Raise")]
+    public void Raise(float value)
+    {
+        Model.Height = value;
+        ResetMesh();
+        Changed();
+    }
+
+    [ActionName("SeamSize")]
+    public void SeamSize(float value)
+    {
+        Model.SeamSize = value;
+        Changed();
+    }
+
+    [ActionName("SeamColor")]
+    public void SeamColor(Color color)
+    {
+        Model.SeamColor = new IColor { R = color.r, G = color.g, B = color.b, A = color.a };
+        Changed();
+    }
+
+    /// <summary>
+    /// 标出正在设置的砖：第几块(从1起)，0为不标
+    /// </summary>
+    [ActionName("SelectBrick")]
+    public void SelectBrick(int brick)
+    {
+        Obj.GetComponent<MeshRenderer>().material.SetFloat("_SelectBrick", brick);
+    }
+
+    [ActionName("Metallic")]
+    public void Metallic(int index, float value)
+    {
+        Model.Bricks[index].Metallic = value;
+        brickEffects[index] = new Vector2(value, brickEffects[index].y);
+        Obj.GetComponent<MeshRenderer>().material.SetFloat(PavingWayType.metallic[index], value);
+        Changed();
+    }
+
+    [ActionName("Gloss")]
+    public void Gloss(int index, float value)
+    {
+        Model.Bricks[index].Gloss = value;
+        brickEffects[index] = new Vector2(brickEffects[index].x, value);
+        Obj.GetComponent<MeshRenderer>().material.SetFloat(PavingWayType.gloss[index], value);
+        Changed();
+    }
+
+    /// <summary>
+    /// 砖(铺贴单元)的长宽，厘米
+    /// </summary>
+    [ActionName("BrickSize")]
+    public void BrickSize(Vector2 size)
+    {
+        Model.CellSize = new IVector2(size.x, size.y);
+        Changed();
+    }
+
+    /// <summary>
+    /// 角砖的长宽，厘米
+    /// </summary>
+    [ActionName("AngleBrickSize")]
+    public void AngleBrickSize(Vector2 size)
+    {
+        Model.AngleBrickSize = new IVector2(size.x, size.y);
+        Obj.GetComponent<MeshRenderer>().material.SetVector("_AngleBrickSize", new Vector4(size.x, size.y, 0, 0));
+        Changed();
+    }
+
+    [ActionName("Close")]
+    public void Close()
+    {
+        UnSelect();
+    }
+
+    /// <summary>
+    /// 选中时显示顶点和边并打开区域的设置界面，再次选中取消
     /// </summary>
     public void Select()
     {
@@ -172,6 +345,7 @@ public class PavingAreaController : ISelect
         }
         selected = true;
         ShowHandles(true);
+        ViewHelper.Open(this, Model, Obj.GetComponent<MeshRenderer>().material);
     }
 
     public void UnSelect()
