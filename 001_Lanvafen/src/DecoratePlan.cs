@@ -733,7 +733,7 @@ public class DecoratePlan
         }
     }
 
-    internal void DefauleSurface(string roomid, string id, int v)
+    internal void DefauleSurface(string roomid, string id, int v = 0)
     {
         if (v == 0)
         {

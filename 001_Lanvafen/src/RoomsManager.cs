@@ -75,7 +75,7 @@ public class RoomsManager
     /// 更新一个房间
     /// </summary>
     /// <param name="roomid"></param>
-    public void UpdateRoom(string roomid, int t)
+    public void UpdateRoom(string roomid, int t = 0)
     {
         UpdateRoom(roomid);
         UpdateSidesofRooms(roomid);

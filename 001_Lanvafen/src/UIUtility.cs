@@ -86,7 +86,7 @@ public static class UIUtility
         }
     }
 
-    public static GameObject HitUIName(string uiName, System.Action trueAction, System.Action falseAction)
+    public static GameObject HitUIName(string uiName, System.Action trueAction = null, System.Action falseAction = null)
     {
         List<RaycastResult> raycastResults;
         GetRaycastResults(out raycastResults);
