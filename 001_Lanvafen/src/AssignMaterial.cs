@@ -648,7 +648,7 @@ public class AssignMaterial
         }
     }
 
-    public static void MatToMat(Material oldMat, Material newMat, Dictionary<string, Texture2D> textures)
+    public static void MatToMat(Material oldMat, Material newMat, Dictionary<string, Texture2D> textures = null)
     {
         // Only Standard-family targets are changed; others are left as they were.
         if (!oldMat.shader.name.Contains("Standard")) return;

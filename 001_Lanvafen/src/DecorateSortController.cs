@@ -100,7 +100,7 @@ public class DecorateSortController : UIController
     }
 
 
-    public void Close(GameObject go)
+    public void Close(GameObject go = null)
     {
         HideView();
         ((MainController)Singleton<UIManager>.Instance.GetController(UIType.MainView)).ForceResetDecorateMenu();
