@@ -234,7 +234,7 @@ public class CameraControl : MonoBehaviour
 
     public void CorrectLightView(Vector3 layoutCenter, Vector2 layoutSize)
     {
-        Vector3 fixPos = lightManageBehaviour.FixPosition(layoutCenter, layoutSize);
+        lightManageBehaviour.FixPosition(layoutCenter, layoutSize);
 
         LightManageViewCamera.orthographicSize = layoutSize == Vector2.zero ? 10 : ((layoutSize.x > layoutSize.y ? layoutSize.x : layoutSize.y) + 2) / 2;
     }

@@ -186,6 +186,7 @@ public class ChiCunController : MonoBehaviour
         Inner = 0,
         Outer = 1,
         Mid = 2,
+        LineSeg = 3,
     }
 
     public void UpdateInfo2(Vector2 midvert, float angle, ChiCunType type)

@@ -129,7 +129,7 @@ public class LightManager : ISingleton<LightManager>
             cursun.mlight.GetComponentInChildren<Light>().shadowBias = 0;
             cursun.mlight.GetComponentInChildren<Light>().shadowNormalBias = 0f;
         }
-        SetSunDir(DataManager.Sunlight.Position);
+        SetSunDir((Vector2)DataManager.Sunlight.Position);
         planlight.Add("Sun", new List<LightN>() { cursun });
         // Throws on a duplicate plan id. Call RemovePlanLight before adding the same plan again.
         PlanLights.Add(planid, planlight);

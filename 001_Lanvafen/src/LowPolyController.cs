@@ -685,7 +685,7 @@ public class LowPolyController
                 }
                 mesh.vertices = uppoints;
                 mesh.triangles = triangle;
-                mesh.uv = Lanvafen.MelvoVio.MyMesh.PloygonUV(mesh.vertices);
+                mesh.uv = MyMesh.PloygonUV(mesh.vertices);
             }
             else if(i == 1)
             {

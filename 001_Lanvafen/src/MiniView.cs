@@ -76,7 +76,7 @@ public class MiniView : ViewPresenter
 
     public void GoDecorate(bool go)
     {
-        if (LineDraw.State != LineDraw.EditState.Nothing)
+        if (LineDraw.State != DrawState.none)
         {
             return;
         }

@@ -1,6 +1,6 @@
 using System.Text;
 
-public class StringUtility
+public static class StringUtility
 {
     /// <summary>
     /// 字符串显示长度，汉字等双字节字符算2，其它算1
@@ -18,7 +18,7 @@ public class StringUtility
     /// <summary>
     /// 按显示长度截断字符串，双字节字符算2；截断时按需在末尾加省略号
     /// </summary>
-    public static string CutString(string str, int length, bool ellipsis = false)
+    public static string CutString(this string str, int length, bool ellipsis = false)
     {
         if (string.IsNullOrEmpty(str) || GetStringLength(str) <= length)
         {
