@@ -709,7 +709,7 @@ public class DecorateItem : DecorateBase
         {     
             // For furniture, ceiling and wall decor, sizeB is the same rectangle rotated by the
             // angle, so a turned room swaps its width and depth.
-            sizeB =ExVector.Abs(sizeA.VectorRotate(A));
+            sizeB =ExVector.Abs(sizeA.Rotate(A));
         }  
 
         pos = KeepToTheSide(relative, pos, sizeA, sizeB, A);
@@ -737,7 +737,7 @@ public class DecorateItem : DecorateBase
         pos = KeepToTheSide(relative, pos, siderelative, sizeA, sizeB);
 
         //全改为斜着放置
-        pos = pos.VectorRotate(A);
+        pos = pos.Rotate(A);
 
         return pos;
     }

@@ -47,8 +47,8 @@ public class EncircleFrame
             for (int i = 0; i < 4; i++)
             {
                 float angle = i * 90 * Mathf.Deg2Rad;
-                Vector3 v1 = (boundsini).Mul(coord.VectorRotate(angle));
-                Vector3 v2 = (boundsini).Mul(coord.VectorRotate(angle - Mathf.PI / 2));
+                Vector3 v1 = (boundsini).Mul(coord.Rotate(angle));
+                Vector3 v2 = (boundsini).Mul(coord.Rotate(angle - Mathf.PI / 2));
                 // Even i gives angle 90 and odd i gives angle 0, so sides alternate between
                 // vertical and horizontal.
                 Map_Side ms = new Map_Side((v1 + centerpos).V3TV2(), (v2 + centerpos).V3TV2(), ((i + 1) % 2) * 90, 1);
@@ -82,8 +82,8 @@ public class EncircleFrame
             for (int i = 0; i < 4; i++)
             {
                 float angle = i * 90 * Mathf.Deg2Rad;
-                Vector3 v1 = (boundsini).Mul(coord.VectorRotate(angle));
-                Vector3 v2 = (boundsini).Mul(coord.VectorRotate(angle - Mathf.PI / 2));
+                Vector3 v1 = (boundsini).Mul(coord.Rotate(angle));
+                Vector3 v2 = (boundsini).Mul(coord.Rotate(angle - Mathf.PI / 2));
                 Map_Side ms = new Map_Side((v1 + centerpos).V3TV2(), (v2 + centerpos).V3TV2(), ((i + 1) % 2) * 90, 1);
                 ms.sideid = i + 1;
                 tempborderlines.Add(ms);
