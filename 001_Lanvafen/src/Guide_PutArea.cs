@@ -26,7 +26,7 @@ public class Guide_PutArea : GuideListener
 				for (int i = 0; i < room.VertexIds.Count; i++)
 				{
 					Vector2 ver2 = HousePlanExtension.GetVertexData(HousePlanHelper.Plan, room.VertexIds[i]);
-					Vector3 ver3 = Helper.Vec2ToVec3(ver2);
+					Vector3 ver3 = Helper.Vec2ToVec3(ver2, HousePlanHelper.FloorHeight * 0.5f);
 					Vector3 screenVer3=Camera.main.WorldToScreenPoint(ver3);
 					// Every vertex of the room must fall inside the target rectangle on screen;
 					// one vertex outside fails the check.
