@@ -221,7 +221,7 @@ public class GoodsView : PersonalNextView
     /// <param name="go"></param>
     void OnTagManagerButtonClick(GameObject go)
     {
-        UI.Singleton<UIManager>.Instance.ShowUI(UIType.TagManagerView);
+        Singleton<UIManager>.Instance.ShowUI(UIType.TagManagerView);
     }
 
     /// <summary>
@@ -230,7 +230,7 @@ public class GoodsView : PersonalNextView
     /// <param name="go"></param>
     void OnBrandManagerButtonClick(GameObject go)
     {
-        UI.Singleton<UIManager>.Instance.ShowUI(UIType.BrandManagerView);
+        Singleton<UIManager>.Instance.ShowUI(UIType.BrandManagerView);
     }
 
     /// <summary>
