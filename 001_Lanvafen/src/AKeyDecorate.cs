@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using House.Wall;
 using XM;
+using WELDAREX.Extand;
 
 /// <summary>
 /// Rotates a room's auto-placed decor to keep it out of doorways. It tries up to four rotations and
