@@ -18,6 +18,11 @@ public class FurnitureItem : BaseItemComponent, ITransenable
     /// </summary>
     private ObjBehaviour lastbehaviour = ObjBehaviour.None;
 
+    /// <summary>
+    /// 参数来自用户的操作(不是撤销、重做)，执行后命令记下新的参数
+    /// </summary>
+    private bool recording;
+
     private void Awake()
     {
         objtrans = new GameobjectTransBehavious(transform);
@@ -42,19 +47,25 @@ public class FurnitureItem : BaseItemComponent, ITransenable
     }
 
     /// <summary>
-    /// 碰撞类，选中时(ItemInit)生成
+    /// 碰撞类，第一次用到时生成
     /// </summary>
     public GameobjectKeepoutBehavious Objout
     {
-        get { return objout; }
+        get
+        {
+            if (objout == null)
+            {
+                objout = new GameobjectKeepoutBehavious(transform);
+            }
+            return objout;
+        }
     }
 
     /// <summary>
-    /// 选中时：生成碰撞类，给控制面板填参数(0屏幕位置，1角度，2缩放，3尺寸，4灯光)
+    /// 选中时：给控制面板填参数(0屏幕位置，1角度，2缩放，3尺寸，4灯光)
     /// </summary>
     public override void ItemInit()
     {
-        objout = new GameobjectKeepoutBehavious(transform);
         objrotate.curangle = GetEulerAngles(Axis);
         objrotate.Axis = Axis;
         objscale.scale = Scale;
@@ -71,6 +82,7 @@ public class FurnitureItem : BaseItemComponent, ITransenable
     /// </summary>
     public override void SetParam<T>(ObjBehaviour objbehaviour, T result)
     {
+        recording = isnewcommand || GameobjectManager.Newcommanded;
         if (isnewcommand)
         {
             isnewcommand = false;
@@ -160,8 +172,8 @@ public class FurnitureItem : BaseItemComponent, ITransenable
                 objscale.ExecuteBehavious();
                 break;
         }
-        // 用户操作(非撤销、重做)时命令记下最新的参数作为重做参数
-        if (CommandManager.undoredo == 0 && curcommand is Command)
+        // 用户操作时命令记下最新的参数作为重做参数
+        if (recording && curcommand is Command)
         {
             (curcommand as Command).redoparam = CurrentParam(lastbehaviour);
         }
