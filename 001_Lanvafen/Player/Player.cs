@@ -1,0 +1,134 @@
+// The start: Unity's player would load the scene; this program makes the scene's objects from their descriptions
+// (Resources/Scene), runs the engine stand-in's frame loop at 60 frames a second and takes typed commands in place of
+// mouse and keyboard. After each command it prints what the visible UI shows, then an empty line.
+//   click PATH          clicks the object at PATH (as GameObject.Find takes it, e.g. UIRoot/UIForward/HomeLoginView(Clone)/Login/Button)
+//   type PATH TEXT      types TEXT into the input field at PATH
+//   key KEY             presses and releases a key (a KeyCode name: Return, Escape, F11, ...)
+//   frames N            runs N frames
+//   quit
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Player
+{
+    public static void Main()
+    {
+        // UIManager looks up UIRoot when Driver wakes, so the UI comes first.
+        LoadSceneObject("UIRoot");
+        LoadSceneObject("Main");
+        RunFrames(1);
+        Console.Write(Screen());
+        string command;
+        while (!EngineLoop.QuitRequested && (command = Console.ReadLine()) != null && command.Trim() != "quit")
+        {
+            Console.Write(Run(command.Trim()) + Screen());
+        }
+    }
+
+    static void LoadSceneObject(string name)
+    {
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
+    }
+
+    /// <summary>Carries out one command and runs a frame after it; the answer is empty, or why the command did nothing.</summary>
+    static string Run(string command)
+    {
+        string[] words = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string verb = words.Length > 0 ? words[0] : string.Empty;
+        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        string answer = string.Empty;
+        if (verb == "frames" && words.Length > 1 && int.TryParse(words[1], out int count))
+        {
+            RunFrames(count);
+            return answer;
+        }
+        if (verb == "click")
+        {
+            answer = target == null ? "no object " + words[1] : EventSystem.current.Click(target) ? answer : "not clickable: " + words[1];
+        }
+        else if (verb == "type" && words.Length > 1)
+        {
+            answer = target == null ? "no object " + words[1] : EventSystem.current.Type(target, words.Length > 2 ? words[2] : string.Empty) ? answer : "not an input field: " + words[1];
+        }
+        else if (verb == "key" && words.Length > 1 && Enum.TryParse(words[1], out KeyCode key))
+        {
+            Input.SetKey(key, true);
+            RunFrames(1);
+            Input.SetKey(key, false);
+        }
+        else
+        {
+            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | quit";
+        }
+        RunFrames(1);
+        return answer.Length > 0 ? answer + "\n" : answer;
+    }
+
+    static void RunFrames(int count)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        for (int i = 1; i <= count && !EngineLoop.QuitRequested; i++)
+        {
+            EngineLoop.RunFrame();
+            int due = (int)(i * EngineLoop.FrameSeconds * 1000) - (int)clock.ElapsedMilliseconds;
+            if (due > 0) Thread.Sleep(due);
+        }
+    }
+
+    /// <summary>The active texts, input fields and buttons under UIRoot, in hierarchy order, one a line.</summary>
+    static string Screen()
+    {
+        StringBuilder screen = new StringBuilder();
+        GameObject uiRoot = GameObject.Find("/UIRoot");
+        if (uiRoot != null) Describe(uiRoot.transform, "UIRoot", screen);
+        return screen.AppendLine().ToString();
+    }
+
+    static void Describe(Transform current, string path, StringBuilder screen)
+    {
+        if (!current.gameObject.activeInHierarchy) return;
+        Button button = current.GetComponent<Button>();
+        InputField inputField = current.GetComponent<InputField>();
+        Text text = current.GetComponent<Text>();
+        if (button != null && button.enabled)
+        {
+            screen.AppendLine("[button] " + path + " " + Quote(Labels(current)));
+            return;
+        }
+        if (inputField != null && inputField.enabled)
+        {
+            string shown = inputField.contentType == InputField.ContentType.Password ? new string('*', inputField.text.Length) : inputField.text;
+            Text hint = inputField.placeholder as Text;
+            screen.AppendLine("[input] " + path + " " + Quote(shown) + (shown.Length == 0 && hint != null ? " (" + hint.text + ")" : string.Empty));
+            return;
+        }
+        if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+        {
+            screen.AppendLine(path + " " + Quote(text.text));
+        }
+        for (int i = 0; i < current.childCount; i++)
+        {
+            Transform child = current.GetChild(i);
+            Describe(child, path + "/" + child.name, screen);
+        }
+    }
+
+    static string Labels(Transform button)
+    {
+        List<string> labels = new List<string>();
+        foreach (Text label in button.GetComponentsInChildren<Text>())
+            if (label.enabled && !string.IsNullOrEmpty(label.text)) labels.Add(label.text);
+        return string.Join(" / ", labels);
+    }
+
+    static string Quote(string shown)
+    {
+        return "\"" + shown.Replace("\n", "\\n") + "\"";
+    }
+}
