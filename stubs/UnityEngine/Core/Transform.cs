@@ -62,6 +62,34 @@ namespace UnityEngine
         /// <summary>The matrix from local to world space (without the skew that non-uniform scales of parents would give).</summary>
         public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
 
+        /// <summary>The inverse of localToWorldMatrix: its rows are the world axes of this transform divided by their scale.</summary>
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Vector3 scale = lossyScale;
+                Vector3 offset = position;
+                Vector3 rowX = rotation * Vector3.right / scale.x;
+                Vector3 rowY = rotation * Vector3.up / scale.y;
+                Vector3 rowZ = rotation * Vector3.forward / scale.z;
+                Matrix4x4 matrix = new Matrix4x4();
+                matrix.m00 = rowX.x;
+                matrix.m01 = rowX.y;
+                matrix.m02 = rowX.z;
+                matrix.m03 = -Vector3.Dot(rowX, offset);
+                matrix.m10 = rowY.x;
+                matrix.m11 = rowY.y;
+                matrix.m12 = rowY.z;
+                matrix.m13 = -Vector3.Dot(rowY, offset);
+                matrix.m20 = rowZ.x;
+                matrix.m21 = rowZ.y;
+                matrix.m22 = rowZ.z;
+                matrix.m23 = -Vector3.Dot(rowZ, offset);
+                matrix.m33 = 1f;
+                return matrix;
+            }
+        }
+
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
