@@ -13,6 +13,8 @@ namespace UnityEngine
         /// <summary>False for objects that Resources.Load built (assets): they run no lifecycle and Find does not see them.</summary>
         internal bool inScene = true;
         internal bool dontDestroyOnLoad;
+        /// <summary>For a root object: the scene that SceneManager.LoadScene loaded it in; null in the start scene.</summary>
+        internal string sceneName;
 
         public GameObject() : this("New Game Object") { }
 

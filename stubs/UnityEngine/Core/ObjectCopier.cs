@@ -69,7 +69,7 @@ namespace UnityEngine
             return clone;
         }
 
-        private static void EnterScene(GameObject gameObject)
+        internal static void EnterScene(GameObject gameObject)
         {
             gameObject.inScene = true;
             SceneObjects.Add(gameObject);

@@ -1,4 +1,6 @@
-// Stand-in for Unity's UnityEngine.SceneManagement.Scene: the loaded scene, known by its name.
+// Stand-in for Unity's UnityEngine.SceneManagement.Scene: a loaded scene, known by its name.
+using System.Linq;
+
 namespace UnityEngine.SceneManagement
 {
     public struct Scene
@@ -6,5 +8,12 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { this.name = name; }
 
         public string name { get; }
+
+        /// <summary>The scene's objects without a parent, in their order.</summary>
+        public GameObject[] GetRootGameObjects()
+        {
+            string sceneName = name;
+            return SceneObjects.Roots().Where(root => root.sceneName == sceneName).ToArray();
+        }
     }
 }
