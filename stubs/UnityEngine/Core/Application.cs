@@ -7,6 +7,7 @@
 //   UNITY_APPLICATION_VERSION   version              (default 1.0.0)
 // Quit sends OnApplicationQuit to the running behaviours; unless one calls CancelQuit, EngineLoop.QuitRequested turns
 // true for the host to stop. OpenURL records the address in EngineLoop.OpenedUrls (nothing opens a browser here).
+// logMessageReceived hears every message that Debug writes while Debug.unityLogger.logEnabled is true.
 using System;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,15 @@ namespace UnityEngine
     public static class Application
     {
         private static bool quitCancelled;
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        internal static void ReportLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
 
         public static string dataPath { get { return SettingPath("UNITY_DATA_PATH", "Data"); } }
 

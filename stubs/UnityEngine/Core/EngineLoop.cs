@@ -6,9 +6,10 @@
 //   EngineLoop.RunFrames(count)       runs that many frames of FrameSeconds.
 // One frame: Time advances, Input takes the state the host set since the last frame, the object whose collider is
 // under the mouse (seen from Camera.main) gets OnMouseExit / OnMouseOver / OnMouseDown / OnMouseUp, FixedUpdate steps
-// (Time.fixedDeltaTime each) with WaitForFixedUpdate, Start of behaviours not yet started, Update, coroutines
-// waiting on null / WaitForSeconds / WaitUntil / another Coroutine, due Invokes, LateUpdate, destruction of
-// objects that Destroy was called on, WaitForEndOfFrame coroutines, and destruction again.
+// (Time.fixedDeltaTime each) with EngineFixedUpdate and WaitForFixedUpdate, Start of behaviours not yet started,
+// Update, coroutines waiting on null / WaitForSeconds / WaitUntil / another Coroutine, due Invokes, EngineUpdate,
+// LateUpdate, destruction of objects that Destroy was called on, WaitForEndOfFrame coroutines, and destruction again.
+// EngineFixedUpdate (contact messages) and EngineUpdate (navigation agents) are for the stand-in's other parts.
 //   EngineLoop.QuitRequested          turns true when the application quits (Application.Quit, not cancelled);
 //   EngineLoop.OpenedUrls             the addresses Application.OpenURL was asked to open.
 using System;
@@ -42,6 +43,10 @@ namespace UnityEngine
         private static GameObject mouseOver;
         private static GameObject mousePressed;
 
+        internal static event Action EngineFixedUpdate;
+
+        internal static event Action EngineUpdate;
+
         public static bool QuitRequested { get; internal set; }
 
         public static readonly List<string> OpenedUrls = new List<string>();
@@ -65,12 +70,14 @@ namespace UnityEngine
             {
                 fixedTime += Time.fixedDeltaTime;
                 SendToStarted("FixedUpdate");
+                EngineFixedUpdate?.Invoke();
                 ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForFixedUpdate);
             }
             foreach (MonoBehaviour behaviour in Running()) if (!behaviour.started && behaviour.isRunning) behaviour.RunStart();
             SendToStarted("Update");
             ResumeCoroutines(IsDueAfterUpdate);
             RunDueInvokes();
+            EngineUpdate?.Invoke();
             SendToStarted("LateUpdate");
             DestroyDue();
             ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForEndOfFrame);
@@ -171,7 +178,7 @@ namespace UnityEngine
                 }
                 catch (Exception exception)
                 {
-                    Debug.LogError(exception);
+                    Debug.LogException(exception);
                     Finish(coroutine);
                     return;
                 }
