@@ -46,6 +46,28 @@ namespace UnityEngine
             return matrix;
         }
 
+        /// <summary>The product: lhs applied after rhs.</summary>
+        public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
+        {
+            float[] a = lhs.Elements(), b = rhs.Elements(), c = new float[16];
+            for (int row = 0; row < 4; row++)
+                for (int column = 0; column < 4; column++)
+                    for (int k = 0; k < 4; k++)
+                        c[row * 4 + column] += a[row * 4 + k] * b[k * 4 + column];
+            return new Matrix4x4
+            {
+                m00 = c[0], m01 = c[1], m02 = c[2], m03 = c[3],
+                m10 = c[4], m11 = c[5], m12 = c[6], m13 = c[7],
+                m20 = c[8], m21 = c[9], m22 = c[10], m23 = c[11],
+                m30 = c[12], m31 = c[13], m32 = c[14], m33 = c[15]
+            };
+        }
+
+        private float[] Elements()
+        {
+            return new[] { m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33 };
+        }
+
         /// <summary>Transforms a point, dividing by w as a projective matrix needs.</summary>
         public Vector3 MultiplyPoint(Vector3 point)
         {
