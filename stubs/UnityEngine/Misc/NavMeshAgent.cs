@@ -11,9 +11,14 @@ namespace UnityEngine.AI
         public float angularSpeed = 120f;
         public float baseOffset;
 
+        public NavMeshAgent()
+        {
+            EngineLoop.EngineUpdate += Step;
+        }
+
         public Vector3 destination
         {
-            get { return hasTarget ? target : transform.position; }
+            get { return target; }
             set
             {
                 target = value;
@@ -23,6 +28,11 @@ namespace UnityEngine.AI
 
         private void Step()
         {
+            if (destroyed)
+            {
+                EngineLoop.EngineUpdate -= Step;
+                return;
+            }
             if (!hasTarget || !isActiveAndEnabled || !owner.inScene) return;
             Vector3 position = transform.position;
             Vector3 goal = new Vector3(target.x, target.y + baseOffset, target.z);
