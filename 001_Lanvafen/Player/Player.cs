@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -19,9 +20,12 @@ public static class Player
 {
     public static void Main()
     {
+        // As Unity's player, the scripts' assembly is loaded before the scene names its behaviours.
+        Assembly.Load("Lanvafen");
         // UIManager looks up UIRoot when Driver wakes, so the UI comes first.
         LoadSceneObject("UIRoot");
         LoadSceneObject("Main");
+        UnityEngine.Debug.unityLogger.logEnabled |= Environment.GetEnvironmentVariable("PLAYER_DEBUG") != null;
         RunFrames(1);
         Console.Write(Screen());
         string command;
@@ -75,7 +79,7 @@ public static class Player
         Stopwatch clock = Stopwatch.StartNew();
         for (int i = 1; i <= count && !EngineLoop.QuitRequested; i++)
         {
-            EngineLoop.RunFrame();
+            EngineLoop.RunFrame(); UnityEngine.Debug.unityLogger.logEnabled |= Environment.GetEnvironmentVariable("PLAYER_DEBUG") != null;
             int due = (int)(i * EngineLoop.FrameSeconds * 1000) - (int)clock.ElapsedMilliseconds;
             if (due > 0) Thread.Sleep(due);
         }

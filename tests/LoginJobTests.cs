@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Threading;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// The start and the sign-in: the Player as its built program, pointed with /s at the server stand-in on a free port,
+    /// driven by its typed commands.
+    /// </summary>
+    public class LoginJobTests : IDisposable
+    {
+        private const string LoginView = "UIRoot/UIForward/HomeLoginView(Clone)";
+        private const string Phone = "13800000000";
+        private const string Password = "secret123";
+
+        private readonly string dir = Directory.CreateTempSubdirectory("login").FullName;
+        private readonly BlockingCollection<string> serverLines = new BlockingCollection<string>();
+        private readonly BlockingCollection<string> playerLines = new BlockingCollection<string>();
+        private Process server;
+        private Process player;
+
+        public void Dispose()
+        {
+            foreach (Process process in new[] { player, server })
+            {
+                if (process == null) continue;
+                if (!process.HasExited) process.Kill(true);
+                process.Dispose();
+            }
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void EmptyAccountIsRefusedAndRegisteredAccountSignsInToHome()
+        {
+            string address = StartServer();
+            Register(address);
+            StartPlayer(address);
+
+            string screen = Until("frames 30", s => s.Contains(LoginView + "/AccountLoginGroup/AccountInput"));
+            Assert.Contains("[button] " + LoginView + "/Login/Button", screen);
+
+            screen = Command("click " + LoginView + "/Login/Button");
+            Assert.Contains("UIRoot/InfoTipsView/TipBar(Clone)/Text \"电话号码和密码不能为空\"", screen);
+
+            Command("type " + LoginView + "/AccountLoginGroup/AccountInput/InputField " + Phone);
+            Command("type " + LoginView + "/AccountLoginGroup/PasswordInput/InputField " + Password);
+            Command("click " + LoginView + "/Login/Button");
+            screen = Until("frames 30", s => s.Contains("UIRoot/UIForward/NewRichHomeView(Clone)"));
+            Assert.DoesNotContain(LoginView, screen);
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static Process Start(string program, BlockingCollection<string> lines, Dictionary<string, string> environment, params string[] args)
+        {
+            var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, program)) { RedirectStandardOutput = true, RedirectStandardInput = true };
+            foreach (var arg in args) info.ArgumentList.Add(arg);
+            foreach (var setting in environment) info.Environment[setting.Key] = setting.Value;
+            var process = Process.Start(info);
+            process.OutputDataReceived += (sender, e) => { if (e.Data != null) lines.Add(e.Data); };
+            process.BeginOutputReadLine();
+            return process;
+        }
+
+        private string StartServer()
+        {
+            string address = "http://127.0.0.1:" + FreePort() + "/";
+            server = Start("PlanServer", serverLines, new Dictionary<string, string>(), "--urls", address.TrimEnd('/'));
+            return address;
+        }
+
+        // The account is made as the register view makes it: an SMS code asked for, then Register with it.
+        private void Register(string address)
+        {
+            using (var client = new HttpClient())
+            {
+                var deadline = DateTime.Now.AddSeconds(20);
+                while (true)
+                {
+                    try
+                    {
+                        Post(client, address + "Api/ApplyAuthCode", ("phone", Phone), ("type", "1"));
+                        break;
+                    }
+                    catch (HttpRequestException) when (DateTime.Now < deadline)
+                    {
+                        Thread.Sleep(200);
+                    }
+                }
+                string code = null;
+                while (code == null && serverLines.TryTake(out string line, 10000))
+                {
+                    if (line.StartsWith("Auth code for " + Phone + ": ")) code = line.Substring(line.LastIndexOf(' ') + 1);
+                }
+                Assert.NotNull(code);
+                Post(client, address + "Api/Register", ("name", "Tester"), ("phone", Phone), ("password", Password), ("authcode", code));
+            }
+        }
+
+        private static void Post(HttpClient client, string url, params (string, string)[] fields)
+        {
+            var form = new List<KeyValuePair<string, string>>();
+            foreach (var (key, value) in fields) form.Add(new KeyValuePair<string, string>(key, value));
+            string reply = client.PostAsync(url, new FormUrlEncodedContent(form)).Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
+            using (var json = JsonDocument.Parse(reply))
+            {
+                Assert.Equal("0", json.RootElement.GetProperty("status").GetString());
+            }
+        }
+
+        private void StartPlayer(string address)
+        {
+            var environment = new Dictionary<string, string>
+            {
+                ["UNITY_PERSISTENT_DATA_PATH"] = Path.Combine(dir, "Persistent"),
+                ["UNITY_TEMPORARY_CACHE_PATH"] = Path.Combine(dir, "Cache"),
+                ["UNITY_DATA_PATH"] = Path.Combine(dir, "Data"),
+            };
+            player = Start("Player", playerLines, environment, "/s", address);
+            ReadScreen();
+        }
+
+        // A screen ends with an empty line.
+        private string ReadScreen()
+        {
+            var screen = new List<string>();
+            while (true)
+            {
+                Assert.True(playerLines.TryTake(out string line, 20000), "the Player printed no screen; so far:\n" + string.Join("\n", screen));
+                if (line.Length == 0) return string.Join("\n", screen);
+                screen.Add(line);
+            }
+        }
+
+        private string Command(string command)
+        {
+            player.StandardInput.WriteLine(command);
+            return ReadScreen();
+        }
+
+        private string Until(string command, Func<string, bool> shows)
+        {
+            string screen = string.Empty;
+            for (int i = 0; i < 20 && !shows(screen); i++) screen = Command(command);
+            Assert.True(shows(screen), "not shown:\n" + screen);
+            return screen;
+        }
+    }
+}
