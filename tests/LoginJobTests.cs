@@ -118,7 +118,7 @@ namespace Lanvafen.Tests
         {
             var form = new List<KeyValuePair<string, string>>();
             foreach (var (key, value) in fields) form.Add(new KeyValuePair<string, string>(key, value));
-            string reply = client.PostAsync(url, new FormUrlEncodedContent(form)).Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
+            string reply = client.PostAsync(url, new FormUrlEncodedContent(form)).GetAwaiter().GetResult().EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
             using (var json = JsonDocument.Parse(reply))
             {
                 Assert.Equal("0", json.RootElement.GetProperty("status").GetString());
