@@ -44,34 +44,33 @@ public static class Player
     static string Run(string command)
     {
         string[] words = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        string verb = words.Length > 0 ? words[0] : string.Empty;
-        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        string verb = words.Length > 1 ? words[0] : string.Empty;
         string answer = string.Empty;
-        if (verb == "frames" && words.Length > 1 && int.TryParse(words[1], out int count))
+        if (verb == "frames" && int.TryParse(words[1], out int count))
         {
             RunFrames(count);
             return answer;
         }
-        if (verb == "click")
-        {
-            answer = target == null ? "no object " + words[1] : EventSystem.current.Click(target) ? answer : "not clickable: " + words[1];
-        }
-        else if (verb == "type" && words.Length > 1)
-        {
-            answer = target == null ? "no object " + words[1] : EventSystem.current.Type(target, words.Length > 2 ? words[2] : string.Empty) ? answer : "not an input field: " + words[1];
-        }
-        else if (verb == "key" && words.Length > 1 && Enum.TryParse(words[1], out KeyCode key))
+        if (verb == "key" && Enum.TryParse(words[1], out KeyCode key))
         {
             Input.SetKey(key, true);
             RunFrames(1);
             Input.SetKey(key, false);
         }
+        else if (verb == "click" || verb == "type")
+        {
+            GameObject target = GameObject.Find(words[1]);
+            if (target == null)
+                answer = "no object " + words[1] + "\n";
+            else if (verb == "click" ? !EventSystem.current.Click(target) : !EventSystem.current.Type(target, words.Length > 2 ? words[2] : string.Empty))
+                answer = "nothing took the " + verb + " at " + words[1] + "\n";
+        }
         else
         {
-            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | quit";
+            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | quit\n";
         }
         RunFrames(1);
-        return answer.Length > 0 ? answer + "\n" : answer;
+        return answer;
     }
 
     static void RunFrames(int count)
