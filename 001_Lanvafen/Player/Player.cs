@@ -25,7 +25,6 @@ public static class Player
         // UIManager looks up UIRoot when Driver wakes, so the UI comes first.
         LoadSceneObject("UIRoot");
         LoadSceneObject("Main");
-        UnityEngine.Debug.unityLogger.logEnabled |= Environment.GetEnvironmentVariable("PLAYER_DEBUG") != null;
         RunFrames(1);
         Console.Write(Screen());
         string command;
@@ -78,7 +77,7 @@ public static class Player
         Stopwatch clock = Stopwatch.StartNew();
         for (int i = 1; i <= count && !EngineLoop.QuitRequested; i++)
         {
-            EngineLoop.RunFrame(); UnityEngine.Debug.unityLogger.logEnabled |= Environment.GetEnvironmentVariable("PLAYER_DEBUG") != null;
+            EngineLoop.RunFrame();
             int due = (int)(i * EngineLoop.FrameSeconds * 1000) - (int)clock.ElapsedMilliseconds;
             if (due > 0) Thread.Sleep(due);
         }
