@@ -60,7 +60,7 @@ public class ButtonScrollView : ScrollView
         item.gameObject.SetActive(false);
         if (adjustByText)
         {
-            if (direction == Direction.Horizontal)
+            if (direction == Direction.Honrizontal)
                 size = new Vector2(text.fontSize, item.rect.height);
             else
                 size = new Vector2(item.rect.width, text.fontSize);
@@ -100,7 +100,7 @@ public class ButtonScrollView : ScrollView
 
     protected override void SetItem(int index, RectTransform rt, ref float hasLength)
     {
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
         {
             rt.anchoredPosition = new Vector2(hasLength, 0);
             CalHasLength(index, direction, ref hasLength);
@@ -130,7 +130,7 @@ public class ButtonScrollView : ScrollView
 
     private void CalHasLength(int index, Direction direction, ref float hasLength)
     {
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
         {
             if (adjustByText)
                 hasLength += space.x + texts[index].Length * size.x;

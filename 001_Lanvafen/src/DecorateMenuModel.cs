@@ -4,25 +4,6 @@ using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 using UnityEngine;
 
-/// <summary>
-/// The id argument is not stored; only the group name, third-level ids and names are kept, and
-/// nameCount is names.Length.
-/// </summary>
-public struct MenuGroup
-{
-    public string groupName;
-    public int nameCount;
-    public string[] names;
-    public string[] ids;
-    public MenuGroup(string id, string groupName, string[] ids, string[] names)
-    {
-        this.groupName = groupName;
-        this.ids = ids;
-        this.names = names;
-        this.nameCount = names.Length;
-    }
-}
-
 public class DecorateMenuModel : Singleton<DecorateMenuModel>
 {
     public Dictionary<int, List<Brand>> BrandList { get; private set; }

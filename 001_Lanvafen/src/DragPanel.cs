@@ -88,8 +88,8 @@ public class DragPanel
             else
             {
                 delta += new Vector3(eventData.delta.x, eventData.delta.y);
-                if (direction == Direction.Horizontal && (delta.x < 10 || delta.y > delta.x)) return;
-                if (direction == Direction.Horizontal && delta.y < 0 && delta.x > 0 && Mathf.Abs(delta.y) > delta.x) return;
+                if (direction == Direction.Honrizontal && (delta.x < 10 || delta.y > delta.x)) return;
+                if (direction == Direction.Honrizontal && delta.y < 0 && delta.x > 0 && Mathf.Abs(delta.y) > delta.x) return;
                 if (direction == Direction.Vertical && (delta.y < 10 || delta.x > delta.y)) return;
             }
 

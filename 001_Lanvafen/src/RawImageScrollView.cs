@@ -81,7 +81,7 @@ public class RawImageScrollView : ScrollView
 
     protected override void SetItem(int index, RectTransform rt, ref float hasLength)
     {
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
         {
             // Moves items down by half the vertical padding so they sit centred in the strip.
             rt.anchoredPosition = new Vector2(hasLength, -(padding.top + padding.bottom) * 0.5f);
@@ -96,7 +96,7 @@ public class RawImageScrollView : ScrollView
 
     void CalHasLength(int index, Direction direction, ref float hasLength)
     {
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
         {
             hasLength += space.x + size.x;
         }

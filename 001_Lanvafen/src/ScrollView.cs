@@ -71,7 +71,7 @@ public class ScrollView : MonoBehaviour
         // Count of size units along the scroll axis: items for fixed size, characters for
         // text-sized strips.
         float value = CalLength();
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
         {
             scrollRect.vertical = false;
             // E.g. padding 10+10, 5 items of 100, spacing 8 gives 20+500+32 = 552 wide.
@@ -108,7 +108,7 @@ public class ScrollView : MonoBehaviour
         // Horizontal positions grow rightward from the left padding, vertical ones downward from
         // the top padding.
         float hasLength = 0;
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
         {
             hasLength = padding.left;
             for (int i = 0; i < itemCount; i++)
@@ -157,7 +157,7 @@ public class ScrollView : MonoBehaviour
     void ForceScroll(GameObject go)
     {
         // Arrows do nothing in vertical mode, where itemValue is never computed.
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
         {
             if (go.name == "Left")
             {
@@ -177,10 +177,4 @@ public class ScrollView : MonoBehaviour
             }
         }
     }
-}
-
-public enum Direction
-{
-    Horizontal,
-    Vertical
 }

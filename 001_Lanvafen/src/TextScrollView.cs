@@ -37,7 +37,7 @@ public class TextScrollView : ScrollView
         }
         item.gameObject.SetActive(false);
         // Font size stands in for one character's width or height.
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
             size = new Vector2(text.fontSize, item.rect.height);
         else
             size = new Vector2(item.rect.width, text.fontSize);
@@ -58,7 +58,7 @@ public class TextScrollView : ScrollView
 
     protected override void SetItem(int index, RectTransform rt, ref float hasLength)
     {
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
         {
             rt.anchoredPosition = new Vector2(hasLength, 0);
             CalHasLength(index, direction, ref hasLength);
@@ -77,7 +77,7 @@ public class TextScrollView : ScrollView
 
     void CalHasLength(int index, Direction direction, ref float hasLength)
     {
-        if (direction == Direction.Horizontal)
+        if (direction == Direction.Honrizontal)
         {
             hasLength += space.x + texts[index].Length * size.x;
         }
