@@ -68,7 +68,7 @@ namespace PlanServer
             ["ModifyPassword"] = Open(ModifyPassword),
             ["Logout"] = Signed(c => { c.Accounts.SignOut(c.DeviceId); return null; }),
             ["GetUserInfo"] = Signed(c => Pick(c.Account, "Name", "Phone", "Avatar", "RoleName", "CertStatus", "CertType", "ValidPeriod", "AccountType")),
-            ["ModifyAvatar"] = Signed(c => ChangeAccount(c, "Avatar", c.Text("newavatar"))),
+            ["ModifyAvatar"] = Signed(c => ChangeAccount(c, "Avatar", c.SaveFile("newavatar", ".jpg"))),
             ["ModifyNickname"] = Signed(c => ChangeAccount(c, "Name", c.Text("newname"))),
             ["ModifyPhone"] = Signed(ModifyPhone),
 
