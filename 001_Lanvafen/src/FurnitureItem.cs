@@ -78,7 +78,7 @@ public class FurnitureItem : BaseItemComponent, ITransenable
 
     /// <summary>
     /// 平移：string为方式("coords_x"等沿坐标轴，其余为拖动)，Vector3为撤销、重做的位置；
-    /// 旋转：绕Axis的角度；缩放、镜像：缩放值；换风格：风格id
+    /// 旋转：绕Axis的角度；缩放、镜像：缩放值；换风格：风格id；灯光：灯光面板改过的Lighting
     /// </summary>
     public override void SetParam<T>(ObjBehaviour objbehaviour, T result)
     {
@@ -128,6 +128,9 @@ public class FurnitureItem : BaseItemComponent, ITransenable
                 decitem.styleid = (string)value;
                 decitem.Decodata.styleid = decitem.styleid;
                 MaterialControl.ChangeModelStyle(HousePlanHelper.Plan.Id, gameObject, decitem.Decodata);
+                break;
+            case ObjBehaviour.Light:
+                decitem.itemlight.LightBehavious(value);
                 break;
         }
     }
