@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.CompilerServices;
 using Lanvafen.MelvoVio.Models;
 using UnityEngine;
 using Xunit;
@@ -17,14 +15,10 @@ namespace Lanvafen.Tests
     {
         public const string Name = "LightingCamera";
 
-        private readonly string resourcesFolder = Resources.RootFolder;
         private readonly List<string> exceptions = new List<string>();
 
         public LightingCameraJobTests()
         {
-            // The environment presets that opening a plan reads (Configs/EnvironmentProfile), unless a test before has
-            // pointed Resources elsewhere; ConfigHelper keeps what it read first for the process.
-            if (resourcesFolder == null) Resources.RootFolder = Path.Combine(SourceFolder(), "LightingResources");
             SceneObject("Main");
             Application.logMessageReceived += HeardLog;
         }
@@ -32,7 +26,6 @@ namespace Lanvafen.Tests
         public void Dispose()
         {
             Application.logMessageReceived -= HeardLog;
-            Resources.RootFolder = resourcesFolder;
         }
 
         [Fact]
@@ -353,11 +346,6 @@ namespace Lanvafen.Tests
         private static GameObject SceneObject(string name)
         {
             return GameObject.Find("/" + name) ?? new GameObject(name);
-        }
-
-        private static string SourceFolder([CallerFilePath] string path = null)
-        {
-            return Path.GetDirectoryName(path);
         }
     }
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Lanvafen.MelvoVio;
@@ -51,16 +50,6 @@ namespace Lanvafen.Tests
             storageObject.SetActive(false);
             storageObject.AddComponent<StorageHelper>().key = "tests-storage-key";
             storageObject.SetActive(true);
-
-            // ConfigHelper reads the scene's product setting from the Resources once; where the application's
-            // Resources hold none, the tests' copy stands in.
-            if (Resources.Load<ProductSetting>("Configs/HouseBoxSetting") == null)
-            {
-                string root = Resources.RootFolder;
-                Resources.RootFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
-                RuntimeHelpers.RunClassConstructor(typeof(ConfigHelper).TypeHandle);
-                Resources.RootFolder = root;
-            }
 
             APIHelper.Init(Url, StorageHelper.Key, SystemInfo.deviceUniqueIdentifier);
         }
