@@ -199,7 +199,7 @@ public static class HousePlanHelper
     }
 
     /// <summary>
-    /// 补全不随数据保存的引用：墙的两个顶点，房间的墙与墙面(与墙面一一对应)
+    /// 补全不随数据保存的引用：墙与墙面的两个顶点，房间的墙(房间相邻两顶点之间的墙，与顶点一一对应)
     /// </summary>
     public static void FillData()
     {
@@ -219,11 +219,14 @@ public static class HousePlanHelper
             {
                 room.WallSurfaces = new List<Wall>();
             }
-            room.Walls = new List<Wall>();
             foreach (Wall surface in room.WallSurfaces)
             {
                 LinkVertex(surface);
-                Wall wall = Plan.GetWall(surface.StartId, surface.EndId);
+            }
+            room.Walls = new List<Wall>();
+            for (int i = 0, count = room.VertexIds.Count; i < count; i++)
+            {
+                Wall wall = Plan.GetWall(room.VertexIds[i], room.VertexIds[(i + 1) % count]);
                 if (wall != null)
                 {
                     room.Walls.Add(wall);

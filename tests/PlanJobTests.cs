@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Lanvafen.MelvoVio;
+using Lanvafen.MelvoVio.Models;
+using UnityEngine;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// The plan job: walls drawn into a new plan close into rooms, the plan is kept and submitted to the server
+    /// stand-in, and opened again from it; and the rules of drawing that the job rests on.
+    /// </summary>
+    public class PlanJobTests : IClassFixture<PlanJobTests.PlanScene>
+    {
+        [Fact]
+        public void DrawnRoomIsSubmittedAndOpenedAgainFromTheServer()
+        {
+            HousePlanInfo info = NewPlan();
+            Vector2[] corners = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3) };
+            Draw(corners.Select((corner, i) => new[] { corner, corners[(i + 1) % corners.Length] }).Append(new[] { new Vector2(2, 0), new Vector2(2, -2) }).ToArray());
+
+            Room room = Assert.Single(HousePlanHelper.Plan.Rooms);
+            Assert.Equal(5, room.VertexIds.Count);
+            Assert.Equal(4, room.WallSurfaces.Count);
+            Assert.Equal(6, HousePlanHelper.Plan.Walls.Count);
+            Assert.Equal(5, HousePlanHelper.Plan.Walls.Count(HousePlanHelper.IsRoomWall));
+            Assert.Equal(12f, HousePlanHelper.InnerArea(), 3);
+
+            bool? submitted = null;
+            HousePlanHelper.Submit(success => submitted = success);
+            PlanScene.RunUntil(() => submitted.HasValue);
+            Assert.True(submitted);
+
+            // Closed as the plan's tab closes it (its objects and its managers' entries go), then opened again as the
+            // design list opens it, on a machine without the local copy: the plan comes from the server.
+            HousePlan drawn = HousePlanHelper.Plan;
+            UnityEngine.Object.Destroy(GlobalValue.PlanRoot.Find(info.Id).gameObject);
+            ManagerHelper.RemovePlan(info.Id);
+            Singleton<DataController>.Instance.CurPlanId = string.Empty;
+            EngineLoop.RunFrame();
+            StorageHelper.Delete("houseplan" + info.Id);
+            bool synced = false;
+            HousePlanHelper.Sync(info, () => synced = true);
+            PlanScene.RunUntil(() => synced);
+            Singleton<DataController>.Instance.CheckInit(info.Id);
+            HousePlanHelper.Load2DData();
+
+            Assert.Equal(new[] { room.Id }, RoomManager.Instance.rooms[info.Id].Keys);
+            Assert.Equal(drawn.Walls.Select(w => w.Id).OrderBy(id => id), WallManager.Instance.walls[info.Id].Keys.OrderBy(id => id));
+            Assert.NotSame(drawn, HousePlanHelper.Plan);
+            Room loaded = Assert.Single(HousePlanHelper.Plan.Rooms);
+            Assert.Equal(room.Id, loaded.Id);
+            Assert.Equal(room.VertexIds, loaded.VertexIds);
+            Assert.Equal(room.WallSurfaces.Select(w => w.StartId + w.EndId), loaded.WallSurfaces.Select(w => w.StartId + w.EndId));
+            Assert.Equal(drawn.Walls.Select(w => w.Id + w.StartId + w.EndId), HousePlanHelper.Plan.Walls.Select(w => w.Id + w.StartId + w.EndId));
+            Assert.Equal(Sorted(corners.Append(new Vector2(2, 0))), Sorted(HousePlanHelper.GetRoomMeshV(loaded.Id)));
+        }
+
+        [Fact]
+        public void WallsSplitWhereTheyCrossOrTouchAnotherWallsMiddleOnly()
+        {
+            NewPlan();
+            Draw(new[] { new Vector2(0, 2), new Vector2(4, 2) }, new[] { new Vector2(2, 0), new Vector2(2, 4) });
+            Assert.Equal(4, HousePlanHelper.Plan.Walls.Count);
+            Assert.Equal(Sorted(new[] { new Vector2(0, 2), new Vector2(2, 0), new Vector2(2, 2), new Vector2(2, 4), new Vector2(4, 2) }), Sorted(VertexPositions()));
+            Assert.True(HousePlanHelper.Plan.Walls.All(w => Ends(w).Contains(new Vector2(2, 2))));
+
+            // A T-junction splits only the wall that is touched in its middle.
+            NewPlan();
+            Draw(new[] { new Vector2(0, 0), new Vector2(4, 0) }, new[] { new Vector2(2, 0), new Vector2(2, 3) });
+            Assert.Equal(Sorted(new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(2, 3), new Vector2(4, 0) }), Sorted(VertexPositions()));
+            Assert.Equal(3, HousePlanHelper.Plan.Walls.Count);
+            Assert.Contains(HousePlanHelper.Plan.Walls, w => Ends(w).Contains(new Vector2(2, 3)) && Ends(w).Contains(new Vector2(2, 0)));
+
+            // Walls that share an end split nothing.
+            NewPlan();
+            Draw(new[] { new Vector2(0, 0), new Vector2(4, 0) }, new[] { new Vector2(4, 0), new Vector2(4, 3) });
+            Assert.Equal(2, HousePlanHelper.Plan.Walls.Count);
+            Assert.Equal(3, HousePlanHelper.Plan.Vertexs.Count);
+        }
+
+        [Fact]
+        public void WallAcrossADrawnRoomDividesItIntoTwoRooms()
+        {
+            NewPlan();
+            Vector2[] corners = { new Vector2(0, 0), new Vector2(6, 0), new Vector2(6, 3), new Vector2(0, 3) };
+            Draw(corners.Select((corner, i) => new[] { corner, corners[(i + 1) % corners.Length] }).ToArray());
+            Draw(new[] { new Vector2(2, 0), new Vector2(2, 3) });
+
+            // Each room has walls and vertices of its own.
+            Assert.Equal(2, HousePlanHelper.Plan.Rooms.Count);
+            Assert.Equal(new[] { 6f, 12f }, HousePlanHelper.Plan.Rooms.Select(r => MyMathf.Ploygon_Area(HousePlanHelper.GetRoomMeshV(r.Id))).OrderBy(a => a).Select(a => (float)Math.Round(a, 3)));
+            Assert.Equal(8, HousePlanHelper.Plan.Walls.Count);
+            Assert.True(HousePlanHelper.Plan.Walls.All(HousePlanHelper.IsRoomWall));
+            Assert.Equal(18f, HousePlanHelper.InnerArea(), 3);
+        }
+
+        [Fact]
+        public void VertexIsNotMovedOntoAnotherVertex()
+        {
+            NewPlan();
+            Draw(new[] { new Vector2(0, 0), new Vector2(4, 0) }, new[] { new Vector2(4, 0), new Vector2(4, 3) });
+            Vertex end = HousePlanHelper.Plan.Vertexs.Find(v => (Vector2)v.Data == new Vector2(4, 3));
+
+            Assert.False(HousePlanHelper.UpdateVertexSafe(end.Id, new Vector2(0, 0)));
+            Assert.Equal(new Vector2(4, 3), (Vector2)end.Data);
+            Assert.True(HousePlanHelper.UpdateVertexSafe(end.Id, new Vector2(5, 3)));
+            Assert.Equal(new Vector2(5, 3), (Vector2)end.Data);
+        }
+
+        /// <summary>A new plan as GlobalFunc.NewPlan starts one: the plan's data, then its objects' parents in the scene.</summary>
+        private static HousePlanInfo NewPlan()
+        {
+            HousePlanHelper.Create();
+            Singleton<DataController>.Instance.CheckInit(HousePlanHelper.PlanInfo.Id);
+            return HousePlanHelper.PlanInfo;
+        }
+
+        /// <summary>Lines as the drawing tool hands them over: each added, then the plan generated from them when drawing ends.</summary>
+        private static void Draw(params Vector2[][] lines)
+        {
+            foreach (Vector2[] line in lines)
+            {
+                Singleton<DataGenerator>.Instance.AddWall(new MyVector2<Vector2>(line[0], line[1]));
+            }
+            Singleton<DataGenerator>.Instance.Generate();
+        }
+
+        private static IEnumerable<Vector2> VertexPositions()
+        {
+            return HousePlanHelper.Plan.Vertexs.Select(v => (Vector2)v.Data);
+        }
+
+        private static Vector2[] Ends(Wall wall)
+        {
+            return new[] { HousePlanHelper.Plan.GetVertexData(wall.StartId), HousePlanHelper.Plan.GetVertexData(wall.EndId) };
+        }
+
+        private static IEnumerable<Vector2> Sorted(IEnumerable<Vector2> points)
+        {
+            return points.OrderBy(p => p.x).ThenBy(p => p.y);
+        }
+
+        /// <summary>
+        /// The scene's objects that the plan's code looks up (described in PlanResources/Scene), the client pointed at
+        /// the server stand-in on a free port as Driver points it, the server's config synced, and an account signed in.
+        /// </summary>
+        public class PlanScene : IDisposable
+        {
+            private const string Phone = "13900000000";
+            private const string Password = "secret123";
+
+            private readonly string dir = Directory.CreateTempSubdirectory("plan").FullName;
+            private readonly BlockingCollection<string> serverLines = new BlockingCollection<string>();
+            private readonly Process server;
+
+            public PlanScene()
+            {
+                server = StartServer(out string address);
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+                Resources.RootFolder = Path.Combine(AppContext.BaseDirectory, "PlanResources");
+                foreach (string name in new[] { "UIRoot", "Main", "2D" })
+                {
+                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
+                }
+                APIHelper.Init(address, StorageHelper.Key, SystemInfo.deviceUniqueIdentifier);
+                ConfigHelper.SyncWebConfig();
+                RunUntil(() => ConfigHelper.Category != null);
+                SignIn();
+            }
+
+            public void Dispose()
+            {
+                if (!server.HasExited) server.Kill(true);
+                server.WaitForExit();
+                server.Dispose();
+                Directory.Delete(dir, true);
+            }
+
+            public static void RunUntil(Func<bool> done)
+            {
+                var clock = Stopwatch.StartNew();
+                while (!done())
+                {
+                    Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "timed out");
+                    EngineLoop.RunFrame();
+                    Thread.Sleep(5);
+                }
+            }
+
+            private void SignIn()
+            {
+                bool applied = false;
+                APIHelper.ApplyAuthCode(Phone, 1, (result, status) => applied = true);
+                RunUntil(() => applied);
+                string code = null;
+                while (code == null && serverLines.TryTake(out string line, 10000))
+                {
+                    if (line.StartsWith("Auth code for " + Phone + ": ")) code = line.Substring(line.LastIndexOf(' ') + 1);
+                }
+                HTTPStatus? registered = null;
+                APIHelper.Register("Planner", Phone, Password, code, (auth, status) => registered = status);
+                RunUntil(() => registered.HasValue);
+                HTTPStatus? signedIn = null;
+                UserHelper.Login(Phone, Password, string.Empty, status => signedIn = status);
+                RunUntil(() => signedIn.HasValue);
+                Assert.Equal(HTTPStatus.OK, signedIn);
+            }
+
+            private Process StartServer(out string address)
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                address = "http://127.0.0.1:" + port + "/";
+                var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "PlanServer")) { RedirectStandardOutput = true };
+                info.ArgumentList.Add("--urls");
+                info.ArgumentList.Add(address.TrimEnd('/'));
+                Process process = Process.Start(info);
+                process.OutputDataReceived += (sender, e) => { if (e.Data != null) serverLines.Add(e.Data); };
+                process.BeginOutputReadLine();
+                while (serverLines.TryTake(out string line, 20000) && !line.Contains("listening on")) { }
+                return process;
+            }
+        }
+    }
+}
