@@ -65,7 +65,7 @@ namespace Lanvafen.Tests
         }
 
         [Fact]
-        public void WallsSplitWhereTheyCrossOrTouchAnotherWallsMiddleOnly()
+        public void WallsSplitWhereTheyCrossOrTouchAMiddleAndJoinWhereTheyOverlap()
         {
             NewPlan();
             Draw(new[] { new Vector2(0, 2), new Vector2(4, 2) }, new[] { new Vector2(2, 0), new Vector2(2, 4) });
@@ -85,6 +85,13 @@ namespace Lanvafen.Tests
             Draw(new[] { new Vector2(0, 0), new Vector2(4, 0) }, new[] { new Vector2(4, 0), new Vector2(4, 3) });
             Assert.Equal(2, HousePlanHelper.Plan.Walls.Count);
             Assert.Equal(3, HousePlanHelper.Plan.Vertexs.Count);
+
+            // A wall drawn later along part of a wall lengthens it: no two walls lie over each other.
+            NewPlan();
+            Draw(new[] { new Vector2(0, 0), new Vector2(4, 0) });
+            Draw(new[] { new Vector2(2, 0), new Vector2(6, 0) });
+            Wall lengthened = Assert.Single(HousePlanHelper.Plan.Walls);
+            Assert.Equal(Sorted(new[] { new Vector2(0, 0), new Vector2(6, 0) }), Sorted(Ends(lengthened)));
         }
 
         [Fact]

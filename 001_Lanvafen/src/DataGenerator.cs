@@ -1156,8 +1156,8 @@ public partial class DataGenerator : Singleton<DataGenerator>
     }
 
     /// <summary>
-    /// 新墙与已有墙的交点(含一端落在另一条墙上的T形连接)：已有墙在交点处断开，交点加入顶点列表，
-    /// 新墙整条加入墙列表，由AddWall按返回的交点拆分
+    /// 新墙与已有墙的交点(含一端落在另一条墙上的T形连接，共线重叠时的各个端点)：已有墙在交点处断开，
+    /// 交点加入顶点列表，新墙整条加入墙列表，由AddWall按返回的交点拆分
     /// </summary>
     private List<Vector2> LineManage(ref MyVector2<Vector2> wall, ref List<MyVector2<Vector2>> walls, ref List<Vector2> vertices)
     {
@@ -1165,33 +1165,45 @@ public partial class DataGenerator : Singleton<DataGenerator>
         for (int i = 0, count = walls.Count; i < count; i++)
         {
             MyVector2<Vector2> other = walls[i];
+            List<Vector2> touches = new List<Vector2>();
             Vector2 point = MyMathf.LineSegmentCrossPoint(wall.x, wall.y, other.x, other.y);
-            if (point == GlobalValue.initVec2)
+            if (point != GlobalValue.initVec2)
             {
-                if (InsideSegment(other, wall.x))
-                    point = wall.x;
-                else if (InsideSegment(other, wall.y))
-                    point = wall.y;
-                else if (InsideSegment(wall, other.x))
-                    point = other.x;
-                else if (InsideSegment(wall, other.y))
-                    point = other.y;
-                else
-                    continue;
+                touches.Add(point);
             }
-            if (!points.Contains(point))
+            else
             {
-                points.Add(point);
+                foreach (Vector2 end in new[] { wall.x, wall.y })
+                {
+                    if (InsideSegment(other, end))
+                        touches.Add(end);
+                }
+                foreach (Vector2 end in new[] { other.x, other.y })
+                {
+                    if (InsideSegment(wall, end))
+                        touches.Add(end);
+                }
             }
-            if (InsideSegment(other, point))
+            // 已有墙从起点开始依次断开
+            touches.Sort((a, b) => Vector2.Distance(other.x, a).CompareTo(Vector2.Distance(other.x, b)));
+            Vector2 start = other.x;
+            foreach (Vector2 touch in touches)
             {
-                walls[i] = new MyVector2<Vector2>(other.x, point);
-                walls.Add(new MyVector2<Vector2>(point, other.y));
+                if (!points.Contains(touch))
+                {
+                    points.Add(touch);
+                }
+                if (InsideSegment(other, touch))
+                {
+                    walls.Add(new MyVector2<Vector2>(start, touch));
+                    start = touch;
+                }
+                if (!vertices.Contains(touch))
+                {
+                    vertices.Add(touch);
+                }
             }
-            if (!vertices.Contains(point))
-            {
-                vertices.Add(point);
-            }
+            walls[i] = new MyVector2<Vector2>(start, other.y);
         }
         walls.Add(wall);
         return points;
