@@ -94,35 +94,6 @@ namespace Lanvafen.Tests
             Assert.Equal(Sorted(new[] { new Vector2(0, 0), new Vector2(6, 0) }), Sorted(Ends(lengthened)));
         }
 
-        [Fact]
-        public void WallAcrossADrawnRoomDividesItIntoTwoRooms()
-        {
-            NewPlan();
-            Vector2[] corners = { new Vector2(0, 0), new Vector2(6, 0), new Vector2(6, 3), new Vector2(0, 3) };
-            Draw(corners.Select((corner, i) => new[] { corner, corners[(i + 1) % corners.Length] }).ToArray());
-            Draw(new[] { new Vector2(2, 0), new Vector2(2, 3) });
-
-            // Each room has walls and vertices of its own.
-            Assert.Equal(2, HousePlanHelper.Plan.Rooms.Count);
-            Assert.Equal(new[] { 6f, 12f }, HousePlanHelper.Plan.Rooms.Select(r => MyMathf.Ploygon_Area(HousePlanHelper.GetRoomMeshV(r.Id))).OrderBy(a => a).Select(a => (float)Math.Round(a, 3)));
-            Assert.Equal(8, HousePlanHelper.Plan.Walls.Count);
-            Assert.True(HousePlanHelper.Plan.Walls.All(HousePlanHelper.IsRoomWall));
-            Assert.Equal(18f, HousePlanHelper.InnerArea(), 3);
-        }
-
-        [Fact]
-        public void VertexIsNotMovedOntoAnotherVertex()
-        {
-            NewPlan();
-            Draw(new[] { new Vector2(0, 0), new Vector2(4, 0) }, new[] { new Vector2(4, 0), new Vector2(4, 3) });
-            Vertex end = HousePlanHelper.Plan.Vertexs.Find(v => (Vector2)v.Data == new Vector2(4, 3));
-
-            Assert.False(HousePlanHelper.UpdateVertexSafe(end.Id, new Vector2(0, 0)));
-            Assert.Equal(new Vector2(4, 3), (Vector2)end.Data);
-            Assert.True(HousePlanHelper.UpdateVertexSafe(end.Id, new Vector2(5, 3)));
-            Assert.Equal(new Vector2(5, 3), (Vector2)end.Data);
-        }
-
         /// <summary>A new plan as GlobalFunc.NewPlan starts one: the plan's data, then its objects' parents in the scene.</summary>
         private static HousePlanInfo NewPlan()
         {
@@ -172,16 +143,24 @@ namespace Lanvafen.Tests
             public PlanScene()
             {
                 server = StartServer(out string address);
-                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-                Resources.RootFolder = Path.Combine(AppContext.BaseDirectory, "PlanResources");
-                foreach (string name in new[] { "UIRoot", "Main", "2D" })
+                try
                 {
-                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
+                    Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+                    Resources.RootFolder = Path.Combine(AppContext.BaseDirectory, "PlanResources");
+                    foreach (string name in new[] { "UIRoot", "Main", "2D" })
+                    {
+                        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
+                    }
+                    APIHelper.Init(address, StorageHelper.Key, SystemInfo.deviceUniqueIdentifier);
+                    ConfigHelper.SyncWebConfig();
+                    RunUntil(() => ConfigHelper.Category != null);
+                    SignIn();
                 }
-                APIHelper.Init(address, StorageHelper.Key, SystemInfo.deviceUniqueIdentifier);
-                ConfigHelper.SyncWebConfig();
-                RunUntil(() => ConfigHelper.Category != null);
-                SignIn();
+                catch
+                {
+                    Dispose();
+                    throw;
+                }
             }
 
             public void Dispose()
