@@ -1,12 +1,7 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Lanvafen.MelvoVio;
 using Lanvafen.MelvoVio.Models;
 using UnityEngine;
@@ -18,8 +13,39 @@ namespace Lanvafen.Tests
     /// The plan job: walls drawn into a new plan close into rooms, the plan is kept and submitted to the server
     /// stand-in, and opened again from it; and the rules of drawing that the job rests on.
     /// </summary>
-    public class PlanJobTests : IClassFixture<PlanJobTests.PlanScene>
+    [Collection(PlanServerCollection.Name)]
+    public class PlanJobTests
     {
+        private const string Phone = "13900000000";
+
+        private static bool sceneOpened;
+
+        /// <summary>
+        /// Once: the scene's objects that the plan's code looks up (described in Resources/Scene), the server's config
+        /// synced as Driver syncs it, and an account registered and signed in.
+        /// </summary>
+        public PlanJobTests(PlanServerFixture server)
+        {
+            if (sceneOpened)
+            {
+                return;
+            }
+            sceneOpened = true;
+            Resources.RootFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+            foreach (string name in new[] { "UIRoot", "Main", "2D" })
+            {
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
+            }
+            ConfigHelper.SyncWebConfig();
+            PlanServerFixture.RunUntil(() => ConfigHelper.Category.DefaultGoods != null);
+
+            APIHelper.ApplyAuthCode(Phone, 1, null);
+            HTTPStatus? registered = null;
+            UserHelper.Register("Planner", Phone, "secret123", server.AuthCode(Phone), status => registered = status);
+            PlanServerFixture.RunUntil(() => registered.HasValue);
+            Assert.Equal(HTTPStatus.OK, registered);
+        }
+
         [Fact]
         public void DrawnRoomIsSubmittedAndOpenedAgainFromTheServer()
         {
@@ -36,7 +62,7 @@ namespace Lanvafen.Tests
 
             bool? submitted = null;
             HousePlanHelper.Submit(success => submitted = success);
-            PlanScene.RunUntil(() => submitted.HasValue);
+            PlanServerFixture.RunUntil(() => submitted.HasValue);
             Assert.True(submitted);
 
             // Closed as the plan's tab closes it (its objects and its managers' entries go), then opened again as the
@@ -49,7 +75,7 @@ namespace Lanvafen.Tests
             StorageHelper.Delete("houseplan" + info.Id);
             bool synced = false;
             HousePlanHelper.Sync(info, () => synced = true);
-            PlanScene.RunUntil(() => synced);
+            PlanServerFixture.RunUntil(() => synced);
             Singleton<DataController>.Instance.CheckInit(info.Id);
             HousePlanHelper.Load2DData();
 
@@ -125,98 +151,6 @@ namespace Lanvafen.Tests
         private static IEnumerable<Vector2> Sorted(IEnumerable<Vector2> points)
         {
             return points.OrderBy(p => p.x).ThenBy(p => p.y);
-        }
-
-        /// <summary>
-        /// The scene's objects that the plan's code looks up (described in PlanResources/Scene), the client pointed at
-        /// the server stand-in on a free port as Driver points it, the server's config synced, and an account signed in.
-        /// </summary>
-        public class PlanScene : IDisposable
-        {
-            private const string Phone = "13900000000";
-            private const string Password = "secret123";
-
-            private readonly string dir = Directory.CreateTempSubdirectory("plan").FullName;
-            private readonly BlockingCollection<string> serverLines = new BlockingCollection<string>();
-            private readonly Process server;
-
-            public PlanScene()
-            {
-                server = StartServer(out string address);
-                try
-                {
-                    Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-                    Resources.RootFolder = Path.Combine(AppContext.BaseDirectory, "PlanResources");
-                    foreach (string name in new[] { "UIRoot", "Main", "2D" })
-                    {
-                        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
-                    }
-                    APIHelper.Init(address, StorageHelper.Key, SystemInfo.deviceUniqueIdentifier);
-                    ConfigHelper.SyncWebConfig();
-                    RunUntil(() => ConfigHelper.Category != null);
-                    SignIn();
-                }
-                catch
-                {
-                    Dispose();
-                    throw;
-                }
-            }
-
-            public void Dispose()
-            {
-                if (!server.HasExited) server.Kill(true);
-                server.WaitForExit();
-                server.Dispose();
-                Directory.Delete(dir, true);
-            }
-
-            public static void RunUntil(Func<bool> done)
-            {
-                var clock = Stopwatch.StartNew();
-                while (!done())
-                {
-                    Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "timed out");
-                    EngineLoop.RunFrame();
-                    Thread.Sleep(5);
-                }
-            }
-
-            private void SignIn()
-            {
-                bool applied = false;
-                APIHelper.ApplyAuthCode(Phone, 1, (result, status) => applied = true);
-                RunUntil(() => applied);
-                string code = null;
-                while (code == null && serverLines.TryTake(out string line, 10000))
-                {
-                    if (line.StartsWith("Auth code for " + Phone + ": ")) code = line.Substring(line.LastIndexOf(' ') + 1);
-                }
-                HTTPStatus? registered = null;
-                APIHelper.Register("Planner", Phone, Password, code, (auth, status) => registered = status);
-                RunUntil(() => registered.HasValue);
-                HTTPStatus? signedIn = null;
-                UserHelper.Login(Phone, Password, string.Empty, status => signedIn = status);
-                RunUntil(() => signedIn.HasValue);
-                Assert.Equal(HTTPStatus.OK, signedIn);
-            }
-
-            private Process StartServer(out string address)
-            {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-                address = "http://127.0.0.1:" + port + "/";
-                var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "PlanServer")) { RedirectStandardOutput = true };
-                info.ArgumentList.Add("--urls");
-                info.ArgumentList.Add(address.TrimEnd('/'));
-                Process process = Process.Start(info);
-                process.OutputDataReceived += (sender, e) => { if (e.Data != null) serverLines.Add(e.Data); };
-                process.BeginOutputReadLine();
-                while (serverLines.TryTake(out string line, 20000) && !line.Contains("listening on")) { }
-                return process;
-            }
         }
     }
 }
