@@ -32,10 +32,14 @@ namespace Lanvafen.Tests
             }
             sceneOpened = true;
             Resources.RootFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
-            foreach (string name in new[] { "UIRoot", "Main", "2D" })
+            if (!GameObject.Find("/UIRoot"))
             {
-                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
+                SceneObject("UIRoot", null);
             }
+            // The templates that the views clone, kept under the UI root that UIManager has found.
+            SceneObject("Template", Singleton<UIManager>.Instance.uiRoot);
+            SceneObject("Main", null);
+            SceneObject("2D", null);
             ConfigHelper.SyncWebConfig();
             PlanServerFixture.RunUntil(() => ConfigHelper.Category.DefaultGoods != null);
 
@@ -118,6 +122,11 @@ namespace Lanvafen.Tests
             Draw(new[] { new Vector2(2, 0), new Vector2(6, 0) });
             Wall lengthened = Assert.Single(HousePlanHelper.Plan.Walls);
             Assert.Equal(Sorted(new[] { new Vector2(0, 0), new Vector2(6, 0) }), Sorted(Ends(lengthened)));
+        }
+
+        private static void SceneObject(string name, Transform parent)
+        {
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name), parent).name = name;
         }
 
         /// <summary>A new plan as GlobalFunc.NewPlan starts one: the plan's data, then its objects' parents in the scene.</summary>
