@@ -205,16 +205,25 @@ namespace UnityEngine
             return !fromRoot || current == null;
         }
 
+        /// <summary>As in Unity, the whole hierarchy gets its OnDestroy calls before any of it counts as destroyed.</summary>
         internal override void DestroyNow()
         {
             if (destroyed) return;
             if (isLive) PropagateLiveChange(false);
-            foreach (Transform child in transform.children.ToArray()) child.owner.DestroyNow();
-            foreach (Component component in components.ToArray())
-            {
-                component.OnDestroying();
-                component.destroyed = true;
-            }
+            CallOnDestroying();
+            Release();
+        }
+
+        private void CallOnDestroying()
+        {
+            foreach (Transform child in transform.children.ToArray()) child.owner.CallOnDestroying();
+            foreach (Component component in components.ToArray()) component.OnDestroying();
+        }
+
+        private void Release()
+        {
+            foreach (Transform child in transform.children.ToArray()) child.owner.Release();
+            foreach (Component component in components.ToArray()) component.destroyed = true;
             transform.RemoveFromParent();
             SceneObjects.Remove(this);
             destroyed = true;

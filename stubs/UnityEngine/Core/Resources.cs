@@ -6,7 +6,7 @@
 //   NAME.prefab.json   a GameObject hierarchy (the format is described in AssetDescription.cs);
 //   NAME.asset.json    a ScriptableObject or other asset: {"type": "ProductSetting", "fields": {...}};
 //   NAME.txt / .json / .xml / .bytes / .csv / .html / .yaml   a TextAsset.
-// A path loads the same object each time. LoadAll loads every asset in the folder and its subfolders.
+// A path written with backslashes loads as with slashes. A path loads the same object each time. LoadAll loads every asset in the folder and its subfolders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +50,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            path = path.Replace('\\', '/');
             string root = Root;
             if (root == null) return null;
             string folder = Path.GetDirectoryName(Path.Combine(root, path));
@@ -68,6 +69,7 @@ namespace UnityEngine
 
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
+            path = path.Replace('\\', '/');
             string root = Root;
             string folder = root == null ? null : Path.Combine(root, path);
             if (folder == null || !Directory.Exists(folder))
