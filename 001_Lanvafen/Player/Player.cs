@@ -25,6 +25,7 @@ public static class Player
         // UIManager looks up UIRoot when Driver wakes, so the UI comes first.
         LoadSceneObject("UIRoot");
         LoadSceneObject("Main");
+        LoadSceneObject("Driver");
         RunFrames(1);
         Console.Write(Screen());
         string command;
