@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Lanvafen.MelvoVio.Models;
+using MJLitJson;
+using UnityEngine;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// The decoration job: goods chosen from the catalogue are dropped into a room of the plan, as the program joins
+    /// its parts (PlansManager, HomePlan, DecorateManager, DecoratePlan, the commands), and land in the plan's
+    /// decorate list; undo and redo take them out and back.
+    /// </summary>
+    [Collection(PlanServerCollection.Name)]
+    public class DecorationJobTests : IDisposable
+    {
+        /// <summary>Downloaded bundles are kept in the cache: a new one for each test, so none is left from before.</summary>
+        private readonly string cache = Directory.CreateTempSubdirectory("cache").FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(cache, true);
+        }
+
+        [Fact]
+        public void GoodsDroppedOnTheFloorLandInTheRoomAndUndoAndRedoTakeThemOutAndBack()
+        {
+            Lanvafen.MelvoVio.Models.Room room = OpenOneRoomPlan();
+
+            Goods placed = Drop(new Vector3(2.5f, 0, 1.5f));
+
+            // In the room's list, at the drop point: the stored position is the room-relative one that brings the
+            // model back there; and so in the plan as Submit sends it.
+            Assert.Equal("101", placed.GoodsId);
+            Assert.Equal(room.Id, placed.RoomId);
+            Assert.Equal(placed, Assert.Single(HousePlanHelper.DecorateList(room.Id)));
+            GameObject model = Model(placed);
+            Assert.Equal(new Vector3(2.5f, 0, 1.5f), model.transform.position);
+            Assert.Equal(model.transform.position, Common.CurPlan.decoratemanager.FindAItem(placed.Id).CaculateRealPos(placed.Position));
+            Goods sent = Assert.Single(JsonMapper.ToObject<HousePlan>(JsonMapper.ToJson(HousePlanHelper.Plan)).DecorateList);
+            Assert.Equal((placed.Id, placed.GoodsId, placed.RoomId, (Vector3)placed.Position), (sent.Id, sent.GoodsId, sent.RoomId, (Vector3)sent.Position));
+
+            // The menu's undo and redo.
+            EventDispatcher.TriggerEvent(MyEventType.Undo);
+            EngineLoop.RunFrames(2);
+            Assert.Empty(HousePlanHelper.Plan.DecorateList);
+            Assert.False(model);
+
+            EventDispatcher.TriggerEvent(MyEventType.Redo);
+            PlanServerFixture.RunUntil(() => HousePlanHelper.Plan.DecorateList.Count == 1);
+            Goods restored = Assert.Single(HousePlanHelper.Plan.DecorateList);
+            Assert.Equal(placed.Id, restored.Id);
+            Assert.Equal(room.Id, restored.RoomId);
+        }
+
+        [Fact]
+        public void GoodsDroppedAgainstAWallAreKeptInsideTheRoom()
+        {
+            Lanvafen.MelvoVio.Models.Room room = OpenOneRoomPlan();
+
+            // The sofa is 2.1 wide; dropped 0.5 from the left wall's line it would stick through the wall.
+            GameObject model = Model(Drop(new Vector3(0.5f, 0, 1.5f)));
+
+            float innerLeft = Common.CurPlan.roomsmanager.FindRoom(room.Id).InSides.Min(side => Mathf.Min(side.vertex1.x, side.vertex2.x));
+            Assert.True(innerLeft > 0);
+            Assert.Equal(innerLeft + 1.05f, model.transform.position.x, 3);
+            Assert.Equal(1.5f, model.transform.position.z, 3);
+        }
+
+        /// <summary>
+        /// A new plan with one 4 by 3 room drawn as the drawing tool hands its walls over, opened in 3D as the plan's
+        /// 3D view opens it.
+        /// </summary>
+        private Lanvafen.MelvoVio.Models.Room OpenOneRoomPlan()
+        {
+            Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", cache);
+            OpenScene();
+            HousePlanHelper.Create();
+            string planId = HousePlanHelper.PlanInfo.Id;
+            Singleton<DataController>.Instance.CheckInit(planId);
+            EventDispatcher.TriggerEvent(MyEventType.CreatePlan, planId);
+            Vector2[] corners = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3) };
+            for (int i = 0; i < corners.Length; i++)
+            {
+                Singleton<DataGenerator>.Instance.AddWall(new MyVector2<Vector2>(corners[i], corners[(i + 1) % corners.Length]));
+            }
+            Singleton<DataGenerator>.Instance.Generate();
+            Lanvafen.MelvoVio.Models.Room room = Assert.Single(HousePlanHelper.Plan.Rooms);
+
+            EventDispatcher.TriggerEvent(MyEventType.SelectPlan, planId);
+            EventDispatcher.TriggerEvent(MyEventType.Load3DData);
+            PlanServerFixture.RunUntil(() => GameObject.Find("Homes/" + planId + "/Floor/floor_" + room.Id) != null);
+            EngineLoop.RunFrames(5);
+            return room;
+        }
+
+        /// <summary>
+        /// The catalogue's sofa, its drag ended over the point: a ray from above down onto the floor there.
+        /// </summary>
+        private static Goods Drop(Vector3 point)
+        {
+            var goods = new GoodsItem
+            {
+                Id = 101,
+                Name = "布艺三人沙发",
+                Layer = "DM",
+                ResType = 11,
+                StyleId = "101-1",
+                Bundle = "sofa.bundle",
+                Size = new Vector3(210, 85, 90),
+                Parts = new List<GoodsItem>()
+            };
+            EventDispatcher.TriggerEvent(MyEventType.InstantiateModel, goods, new Ray(point + Vector3.up * 5, Vector3.down));
+            PlanServerFixture.RunUntil(() => HousePlanHelper.Plan.DecorateList.Count == 1);
+            EngineLoop.RunFrames(2);
+            return Assert.Single(HousePlanHelper.Plan.DecorateList);
+        }
+
+        private static GameObject Model(Goods goods)
+        {
+            return GameObject.Find(HouseType.House + "/Rooms/" + goods.RoomId + "/" + goods.Id);
+        }
+
+        /// <summary>
+        /// The scene's objects that the code looks up (described in DecorationScene), made where no other test made
+        /// them; the catalogue's bundles are read from DecorationData, where the config's bundle path points.
+        /// </summary>
+        private static void OpenScene()
+        {
+            Resources.RootFolder = Path.Combine(AppContext.BaseDirectory, "DecorationScene");
+            foreach (string name in new[] { "UIRoot", "Main", "2D", "Homes" })
+            {
+                if (GameObject.Find("/" + name) == null)
+                {
+                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name)).name = name;
+                }
+            }
+            Resources.RootFolder = null;
+            if (!ConfigHelper.SyncDone)
+            {
+                ConfigHelper.SyncWebConfig();
+                PlanServerFixture.RunUntil(() => ConfigHelper.SyncDone && ConfigHelper.Category.DefaultGoods != null);
+            }
+            ConfigHelper.WebConfig.BundlePath = new Uri(Path.Combine(AppContext.BaseDirectory, "DecorationData") + "/").AbsoluteUri;
+        }
+    }
+}
