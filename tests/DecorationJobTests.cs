@@ -30,7 +30,7 @@ namespace Lanvafen.Tests
         {
             Lanvafen.MelvoVio.Models.Room room = OpenOneRoomPlan();
 
-            Goods placed = Drop(new Vector3(2.5f, 0, 1.5f));
+            Goods placed = DropSofa(new Vector3(2.5f, 0, 1.5f));
 
             // In the room's list, at the drop point: the stored position is the room-relative one that brings the
             // model back there; and so in the plan as Submit sends it.
@@ -62,12 +62,37 @@ namespace Lanvafen.Tests
             Lanvafen.MelvoVio.Models.Room room = OpenOneRoomPlan();
 
             // The sofa is 2.1 wide; dropped 0.5 from the left wall's line it would stick through the wall.
-            GameObject model = Model(Drop(new Vector3(0.5f, 0, 1.5f)));
+            GameObject model = Model(DropSofa(new Vector3(0.5f, 0, 1.5f)));
 
             float innerLeft = Common.CurPlan.roomsmanager.FindRoom(room.Id).InSides.Min(side => Mathf.Min(side.vertex1.x, side.vertex2.x));
             Assert.True(innerLeft > 0);
             Assert.Equal(innerLeft + 1.05f, model.transform.position.x, 3);
             Assert.Equal(1.5f, model.transform.position.z, 3);
+        }
+
+        [Fact]
+        public void PaintDroppedOnAWallCoversThatWallFace()
+        {
+            Lanvafen.MelvoVio.Models.Room room = OpenOneRoomPlan();
+
+            // Its drag ends over the left wall: the ray runs from the room's middle to the wall.
+            GoodsItem paint = CatalogueGoods(201, "白色乳胶漆", "QM", 1, "paint.bundle", new Vector3(100, 100, 1));
+            Goods placed = Drop(paint, new Ray(new Vector3(2, 1.4f, 1.5f), Vector3.left));
+
+            // On the left wall's face in the room, painted with the bundle's material.
+            Wall leftWall = room.WallSurfaces.Single(w => HousePlanHelper.Plan.GetVertexData(w.StartId).x == 0 && HousePlanHelper.Plan.GetVertexData(w.EndId).x == 0);
+            Assert.Equal(leftWall.Id, placed.AttachId);
+            Assert.Equal(room.Id, placed.RoomId);
+            WallFace face = Common.CurPlan.roomsmanager.FindRoom(room.Id).WallFaces.Single(f => f.wallid == leftWall.Id);
+            Assert.Equal(new Color(0.9f, 0.85f, 0.7f, 1), face.faceobj.GetComponent<Renderer>().sharedMaterial.color);
+
+            EventDispatcher.TriggerEvent(MyEventType.Undo);
+            EngineLoop.RunFrames(2);
+            Assert.Empty(HousePlanHelper.Plan.DecorateList);
+
+            EventDispatcher.TriggerEvent(MyEventType.Redo);
+            PlanServerFixture.RunUntil(() => HousePlanHelper.Plan.DecorateList.Count == 1);
+            Assert.Equal(placed.Id, Assert.Single(HousePlanHelper.Plan.DecorateList).Id);
         }
 
         /// <summary>
@@ -78,6 +103,11 @@ namespace Lanvafen.Tests
         {
             Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", cache);
             OpenScene();
+            // Plans opened before stay open behind it, their drawings put away as switching plans puts them away.
+            foreach (Transform open in GlobalValue.PlanRoot)
+            {
+                open.gameObject.SetActive(false);
+            }
             HousePlanHelper.Create();
             string planId = HousePlanHelper.PlanInfo.Id;
             Singleton<DataController>.Instance.CheckInit(planId);
@@ -90,6 +120,7 @@ namespace Lanvafen.Tests
             Singleton<DataGenerator>.Instance.Generate();
             Lanvafen.MelvoVio.Models.Room room = Assert.Single(HousePlanHelper.Plan.Rooms);
 
+            new MiniController().ChangeToDecorate();
             EventDispatcher.TriggerEvent(MyEventType.SelectPlan, planId);
             EventDispatcher.TriggerEvent(MyEventType.Load3DData);
             PlanServerFixture.RunUntil(() => GameObject.Find("Homes/" + planId + "/Floor/floor_" + room.Id) != null);
@@ -100,20 +131,27 @@ namespace Lanvafen.Tests
         /// <summary>
         /// The catalogue's sofa, its drag ended over the point: a ray from above down onto the floor there.
         /// </summary>
-        private static Goods Drop(Vector3 point)
+        private static Goods DropSofa(Vector3 point)
         {
-            var goods = new GoodsItem
-            {
-                Id = 101,
-                Name = "布艺三人沙发",
-                Layer = "DM",
-                ResType = 11,
-                StyleId = "101-1",
-                Bundle = "sofa.bundle",
-                Size = new Vector3(210, 85, 90),
-                Parts = new List<GoodsItem>()
-            };
-            EventDispatcher.TriggerEvent(MyEventType.InstantiateModel, goods, new Ray(point + Vector3.up * 5, Vector3.down));
+            GoodsItem sofa = CatalogueGoods(101, "布艺三人沙发", "DM", 11, "sofa.bundle", new Vector3(210, 85, 90));
+            return Drop(sofa, new Ray(point + Vector3.up * 5, Vector3.down));
+        }
+
+        /// <summary>
+        /// Goods as the catalogue lists them: a model (ResType above 10) or a material, in the bundle named.
+        /// </summary>
+        private static GoodsItem CatalogueGoods(int id, string name, string layer, int resType, string bundle, Vector3 size)
+        {
+            return new GoodsItem { Id = id, Name = name, Layer = layer, ResType = resType, StyleId = id + "-1", Bundle = bundle, Size = size, Parts = new List<GoodsItem>() };
+        }
+
+        /// <summary>
+        /// The catalogue's drag ends as DecorateGoodsController ends it, with the ray under the pointer; the goods
+        /// land once their bundle is loaded.
+        /// </summary>
+        private static Goods Drop(GoodsItem goods, Ray ray)
+        {
+            EventDispatcher.TriggerEvent(MyEventType.InstantiateModel, goods, ray);
             PlanServerFixture.RunUntil(() => HousePlanHelper.Plan.DecorateList.Count == 1);
             EngineLoop.RunFrames(2);
             return Assert.Single(HousePlanHelper.Plan.DecorateList);

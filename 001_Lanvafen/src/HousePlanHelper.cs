@@ -431,12 +431,12 @@ public static class HousePlanHelper
     }
 
     /// <summary>
-    /// 墙对应的墙面id，找不到墙时为null
+    /// 墙对应的墙面id；不是墙的id(墙面、地面等物体的名称)原样返回
     /// </summary>
     public static string GetWallFaceId(string wallId)
     {
         Wall wall = Plan.Walls.Find(w => w.Id == wallId);
-        return wall == null ? null : wall.WallFaceId;
+        return wall == null ? wallId : wall.WallFaceId;
     }
 
     /// <summary>
