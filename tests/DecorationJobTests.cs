@@ -54,6 +54,7 @@ namespace Lanvafen.Tests
             Goods restored = Assert.Single(HousePlanHelper.Plan.DecorateList);
             Assert.Equal(placed.Id, restored.Id);
             Assert.Equal(room.Id, restored.RoomId);
+            Assert.Equal(new Vector3(2.5f, 0, 1.5f), Model(restored).transform.position);
         }
 
         [Fact]

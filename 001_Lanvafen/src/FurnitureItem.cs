@@ -31,7 +31,7 @@ public class FurnitureItem : BaseItemComponent, ITransenable
     }
 
     /// <summary>
-    /// 保持在所在房间的墙内(要求物体有碰撞体)
+    /// 保持在所在房间的墙内(要求物体有碰撞体)，每次取用时按房间当前的内墙线
     /// </summary>
     public GameobjectKeepInsideBehavious objinside
     {
@@ -41,8 +41,8 @@ public class FurnitureItem : BaseItemComponent, ITransenable
             {
                 keepinside = new GameobjectKeepInsideBehavious(transform);
                 keepinside.dir = Vector3.up;
-                keepinside.encircle.Init(decitem.decorateplan.room.InSides);
             }
+            keepinside.encircle.Init(decitem.decorateplan.room.InSides);
             return keepinside;
         }
     }
