@@ -10,9 +10,9 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// The decoration job: goods chosen from the catalogue are dropped into a room of the plan, as the program joins
-    /// its parts (PlansManager, HomePlan, DecorateManager, DecoratePlan, the commands), and land in the plan's
-    /// decorate list; undo and redo take them out and back.
+    /// The decoration job: goods and materials chosen from the catalogue are dropped into a room of the plan, as the
+    /// program joins its parts (PlansManager, HomePlan, DecorateManager, DecoratePlan, the items, the commands), and
+    /// land in the plan's decorate list; undo and redo take them out and back; furniture stays inside the walls.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class DecorationJobTests : IDisposable
@@ -72,28 +72,35 @@ namespace Lanvafen.Tests
         }
 
         [Fact]
-        public void PaintDroppedOnAWallCoversThatWallFace()
+        public void MaterialsDroppedOnAWallAndOnTheFloorCoverThemAndUndoAndRedoTakeThemOutAndBack()
         {
             Lanvafen.MelvoVio.Models.Room room = OpenOneRoomPlan();
 
-            // Its drag ends over the left wall: the ray runs from the room's middle to the wall.
-            GoodsItem paint = CatalogueGoods(201, "白色乳胶漆", "QM", 1, "paint.bundle", new Vector3(100, 100, 1));
-            Goods placed = Drop(paint, new Ray(new Vector3(2, 1.4f, 1.5f), Vector3.left));
-
-            // On the left wall's face in the room, painted with the bundle's material.
+            // Paint's drag ends over the left wall: the ray runs from the room's middle to the wall. It covers the
+            // left wall's face in the room.
+            Goods paint = Drop(CatalogueGoods(201, "白色乳胶漆", "QM", 1, "paint.bundle", new Vector3(100, 100, 1)), new Ray(new Vector3(2, 1.4f, 1.5f), Vector3.left));
             Wall leftWall = room.WallSurfaces.Single(w => HousePlanHelper.Plan.GetVertexData(w.StartId).x == 0 && HousePlanHelper.Plan.GetVertexData(w.EndId).x == 0);
-            Assert.Equal(leftWall.Id, placed.AttachId);
-            Assert.Equal(room.Id, placed.RoomId);
-            WallFace face = Common.CurPlan.roomsmanager.FindRoom(room.Id).WallFaces.Single(f => f.wallid == leftWall.Id);
-            Assert.Equal(new Color(0.9f, 0.85f, 0.7f, 1), face.faceobj.GetComponent<Renderer>().sharedMaterial.color);
+            Assert.Equal(leftWall.Id, paint.AttachId);
+            Assert.Equal(room.Id, paint.RoomId);
+            XM.Room room3D = Common.CurPlan.roomsmanager.FindRoom(room.Id);
+            Assert.Equal(new Color(0.9f, 0.85f, 0.7f, 1), room3D.WallFaces.Single(f => f.wallid == leftWall.Id).faceobj.GetComponent<Renderer>().sharedMaterial.color);
 
+            // Oak boards on the floor.
+            Goods oak = Drop(CatalogueGoods(202, "橡木地板", "DM", 1, "oak.bundle", new Vector3(90, 15, 1)), new Ray(new Vector3(2, 5, 1.5f), Vector3.down), 2);
+            Assert.Equal(room.Id, oak.RoomId);
+            Assert.Equal(new Color(0.6f, 0.4f, 0.2f, 1), room3D.mfloor.mfloor.GetComponent<Renderer>().sharedMaterial.color);
+
+            EventDispatcher.TriggerEvent(MyEventType.Undo);
+            EngineLoop.RunFrames(2);
+            Assert.Equal(new[] { paint.Id }, HousePlanHelper.Plan.DecorateList.Select(goods => goods.Id));
             EventDispatcher.TriggerEvent(MyEventType.Undo);
             EngineLoop.RunFrames(2);
             Assert.Empty(HousePlanHelper.Plan.DecorateList);
 
             EventDispatcher.TriggerEvent(MyEventType.Redo);
-            PlanServerFixture.RunUntil(() => HousePlanHelper.Plan.DecorateList.Count == 1);
-            Assert.Equal(placed.Id, Assert.Single(HousePlanHelper.Plan.DecorateList).Id);
+            EventDispatcher.TriggerEvent(MyEventType.Redo);
+            PlanServerFixture.RunUntil(() => HousePlanHelper.Plan.DecorateList.Count == 2);
+            Assert.Equal(new[] { paint.Id, oak.Id }, HousePlanHelper.Plan.DecorateList.Select(goods => goods.Id));
         }
 
         /// <summary>
@@ -150,12 +157,12 @@ namespace Lanvafen.Tests
         /// The catalogue's drag ends as DecorateGoodsController ends it, with the ray under the pointer; the goods
         /// land once their bundle is loaded.
         /// </summary>
-        private static Goods Drop(GoodsItem goods, Ray ray)
+        private static Goods Drop(GoodsItem goods, Ray ray, int count = 1)
         {
             EventDispatcher.TriggerEvent(MyEventType.InstantiateModel, goods, ray);
-            PlanServerFixture.RunUntil(() => HousePlanHelper.Plan.DecorateList.Count == 1);
+            PlanServerFixture.RunUntil(() => HousePlanHelper.Plan.DecorateList.Count == count);
             EngineLoop.RunFrames(2);
-            return Assert.Single(HousePlanHelper.Plan.DecorateList);
+            return HousePlanHelper.Plan.DecorateList[count - 1];
         }
 
         private static GameObject Model(Goods goods)
