@@ -37,8 +37,13 @@ namespace Lanvafen.Tests
             }
             // The templates that the views clone, kept under the UI root that UIManager has found.
             SceneObject("Template", Singleton<UIManager>.Instance.uiRoot);
-            SceneObject("Main", null);
-            SceneObject("2D", null);
+            foreach (string name in new[] { "Main", "2D", "Homes" })
+            {
+                if (!GameObject.Find("/" + name))
+                {
+                    SceneObject(name, null);
+                }
+            }
             ConfigHelper.SyncWebConfig();
             PlanServerFixture.RunUntil(() => ConfigHelper.Category.DefaultGoods != null);
 
@@ -133,6 +138,7 @@ namespace Lanvafen.Tests
         {
             HousePlanHelper.Create();
             Singleton<DataController>.Instance.CheckInit(HousePlanHelper.PlanInfo.Id);
+            EventDispatcher.TriggerEvent(MyEventType.CreatePlan, HousePlanHelper.PlanInfo.Id);
             return HousePlanHelper.PlanInfo;
         }
 
