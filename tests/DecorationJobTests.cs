@@ -171,18 +171,11 @@ namespace Lanvafen.Tests
         }
 
         /// <summary>
-        /// The scene's objects that the code looks up (described in Resources/Scene), made where no other test made
-        /// them; the catalogue's bundles are read from DecorationData, where the config's bundle path points.
+        /// The scene's objects that the code looks up; the catalogue's bundles are read from DecorationData, where the config's bundle path points.
         /// </summary>
         private static void OpenScene()
         {
-            foreach (string name in new[] { "UIRoot", "Main", "2D", "Homes" })
-            {
-                if (GameObject.Find("/" + name) == null)
-                {
-                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
-                }
-            }
+            TestScene.Open();
             if (!ConfigHelper.SyncDone)
             {
                 ConfigHelper.SyncWebConfig();

@@ -19,7 +19,7 @@ namespace Lanvafen.Tests
 
         public LightingCameraJobTests()
         {
-            SceneObject("Main");
+            TestScene.Open();
             Application.logMessageReceived += HeardLog;
         }
 

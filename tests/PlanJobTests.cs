@@ -31,19 +31,7 @@ namespace Lanvafen.Tests
                 return;
             }
             sceneOpened = true;
-            if (!GameObject.Find("/UIRoot"))
-            {
-                SceneObject("UIRoot", null);
-            }
-            // The templates that the views clone, kept under the UI root that UIManager has found.
-            SceneObject("Template", Singleton<UIManager>.Instance.uiRoot);
-            foreach (string name in new[] { "Main", "2D", "Homes" })
-            {
-                if (!GameObject.Find("/" + name))
-                {
-                    SceneObject(name, null);
-                }
-            }
+            TestScene.Open();
             ConfigHelper.SyncWebConfig();
             PlanServerFixture.RunUntil(() => ConfigHelper.Category.DefaultGoods != null);
 
@@ -126,11 +114,6 @@ namespace Lanvafen.Tests
             Draw(new[] { new Vector2(2, 0), new Vector2(6, 0) });
             Wall lengthened = Assert.Single(HousePlanHelper.Plan.Walls);
             Assert.Equal(Sorted(new[] { new Vector2(0, 0), new Vector2(6, 0) }), Sorted(Ends(lengthened)));
-        }
-
-        private static void SceneObject(string name, Transform parent)
-        {
-            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name), parent).name = name;
         }
 
         /// <summary>A new plan as GlobalFunc.NewPlan starts one: the plan's data, then its objects' parents in the scene.</summary>

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+[assembly: TestCollectionOrderer("Lanvafen.Tests.LightingCameraLast", "Lanvafen.Tests")]
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// The scene's objects that the application's code looks up, made from their descriptions (Resources/Scene) as
+    /// the Player makes them. The engine stand-in has one scene for the process, so each test class opens it: what a
+    /// class before has made stays, and Main is made again when a class before has left no live CameraControl.
+    /// </summary>
+    internal static class TestScene
+    {
+        public static void Open()
+        {
+            if (!GameObject.Find("/UIRoot"))
+            {
+                Make("UIRoot", null);
+            }
+            GameObject main = GameObject.Find("/Main");
+            if (main && !CameraControl.Instance)
+            {
+                Object.DestroyImmediate(main);
+            }
+            foreach (string name in new[] { "Main", "2D", "Homes" })
+            {
+                if (!GameObject.Find("/" + name))
+                {
+                    Make(name, null);
+                }
+            }
+            // The templates that the views clone, kept under the UI root that UIManager has found.
+            Transform uiRoot = Singleton<UIManager>.Instance.uiRoot;
+            if (!uiRoot.Find("Template"))
+            {
+                Make("Template", uiRoot);
+            }
+        }
+
+        private static void Make(string name, Transform parent)
+        {
+            Object.Instantiate(Resources.Load<GameObject>("Scene/" + name), parent).name = name;
+        }
+    }
+
+    /// <summary>
+    /// The lighting and camera tests build a house and a camera rig of their own in the one scene, so they run after
+    /// the tests that open plans the application's way.
+    /// </summary>
+    public class LightingCameraLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(collection => collection.DisplayName == LightingCameraJobTests.Name);
+        }
+    }
+}
