@@ -18,7 +18,8 @@ namespace PlanServer
     /// answered by the route named by the last segment of its path (the client posts to its base
     /// URL + "Api/Login" and so on), as a form post, in the reply shape MJAPIHelper reads:
     /// { status, error, msg, encrypted: false, text: null }. A GET returns an uploaded file.
-    /// The catalogue is read from --data, by default catalogue.json beside the program.
+    /// The catalogue is read from --data, by default catalogue.json beside the program; the files of
+    /// the Bundles folder beside it are served as Bundles/NAME, as the catalogue's bundles name them.
     /// </summary>
     public static class Program
     {
@@ -37,6 +38,14 @@ namespace PlanServer
             JsonObject catalogue = JsonNode.Parse(File.ReadAllText(dataFile), documentOptions: new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject();
             Store store = new Store();
             Accounts accounts = new Accounts(store);
+            string bundles = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "Bundles");
+            if (Directory.Exists(bundles))
+            {
+                foreach (string file in Directory.GetFiles(bundles))
+                {
+                    store.SaveFile("Bundles/" + Path.GetFileName(file), File.ReadAllBytes(file));
+                }
+            }
 
             WebApplication app = builder.Build();
             app.MapPost("/{**path}", (HttpContext context, string path) => Answer(context, path, store, accounts, catalogue));
