@@ -86,6 +86,16 @@ public static class Common
         return sum / points.Length;
     }
 
+    public static Vector3 Vec2ToVec3(this Vector2 vec, float y)
+    {
+        return Helper.Vec2ToVec3(vec, y);
+    }
+
+    public static Vector2 Vec3ToVec2(this Vector3 vec)
+    {
+        return Helper.Vec3ToVec2(vec);
+    }
+
     /// <summary>
     /// The flat extent of the points: x and z, with y left 0.
     /// </summary>

@@ -214,8 +214,8 @@ public class WallSurfacesController : ISelect
 
         // Slots 0 and 3 hold the centreline ends at wall height; CheckWallVertArray later replaces
         // them with the midpoints of the side corners.
-        wallVertArray[0] = Helper.Vec2ToVec3(startData, Model.Height);
-        wallVertArray[3] = Helper.Vec2ToVec3(endData, Model.Height);
+        wallVertArray[0] = startData.Vec2ToVec3(Model.Height);
+        wallVertArray[3] = endData.Vec2ToVec3(Model.Height);
         //左右两侧顶点列表
         Vert = MyMesh.LineVertices(startData, endData, Model.Height, Model.Width);
 
@@ -248,14 +248,14 @@ public class WallSurfacesController : ISelect
             p.y = Model.Height;
         }
 
-        Line2D line = new Line2D(Helper.Vec3ToVec2(Vert[0]), Helper.Vec3ToVec2(Vert[2]));
+        Line2D line = new Line2D(Vert[0].Vec3ToVec2(), Vert[2].Vec3ToVec2());
 
         int vertArrayIndex = -1;
 
         float distance01 = 0;
         float distance23 = 0;
 
-        if (line.ClassifyPoint(Helper.Vec3ToVec2(p)) == PointClassification.LEFT_SIDE)
+        if (line.ClassifyPoint(p.Vec3ToVec2()) == PointClassification.LEFT_SIDE)
         {
             distance01 = Vector3.Distance(p, Vert[0]);
 
@@ -317,7 +317,7 @@ public class WallSurfacesController : ISelect
 
         // leftIndex tells whether outline vertex 0 or 1 lies left of start to end; the side pairs
         // are 0/2 and 1/3.
-        if (MyMathf.PointLeftSideLine(StartData, EndData, Helper.Vec3ToVec2(Vert[0])))
+        if (MyMathf.PointLeftSideLine(StartData, EndData, Vert[0].Vec3ToVec2()))
         {
             leftIndex = 0;
         }
@@ -328,13 +328,13 @@ public class WallSurfacesController : ISelect
 
         Vector2 orientation = StartData;
 
-        float left_start = Vector2.Distance(orientation, Helper.Vec3ToVec2(Vert[0]));
+        float left_start = Vector2.Distance(orientation, Vert[0].Vec3ToVec2());
 
-        float left_end = Vector2.Distance(orientation, Helper.Vec3ToVec2(Vert[2]));
+        float left_end = Vector2.Distance(orientation, Vert[2].Vec3ToVec2());
 
-        float right_start = Vector2.Distance(orientation, Helper.Vec3ToVec2(Vert[1]));
+        float right_start = Vector2.Distance(orientation, Vert[1].Vec3ToVec2());
 
-        float right_end = Vector2.Distance(orientation, Helper.Vec3ToVec2(Vert[3]));
+        float right_end = Vector2.Distance(orientation, Vert[3].Vec3ToVec2());
 
         // Within each side, the corner nearer the start point goes to the start slot, so the cap
         // is ordered correctly whichever way LineVertices ordered its output.
@@ -474,14 +474,14 @@ public class WallSurfacesController : ISelect
             return;
         }
 
-        if (!MyMathf.PointLeftSideLine(startData, endData, Helper.Vec3ToVec2(wallVertArray[1])))
+        if (!MyMathf.PointLeftSideLine(startData, endData, wallVertArray[1].Vec3ToVec2()))
         {
             Vector3 v = wallVertArray[1];
             wallVertArray[1] = wallVertArray[5];
             wallVertArray[5] = v;
         }
 
-        if (!MyMathf.PointLeftSideLine(startData, endData, Helper.Vec3ToVec2(wallVertArray[2])))
+        if (!MyMathf.PointLeftSideLine(startData, endData, wallVertArray[2].Vec3ToVec2()))
         {
             Vector3 v = wallVertArray[2];
             wallVertArray[2] = wallVertArray[4];
@@ -750,7 +750,7 @@ public class WallSurfacesController : ISelect
     {
         var v = new Vector2[]
         {
-            Helper.Vec3ToVec2(Vert[0]), Helper.Vec3ToVec2(Vert[2]), Helper.Vec3ToVec2(Vert[3]), Helper.Vec3ToVec2(Vert[1])
+            Vert[0].Vec3ToVec2(), Vert[2].Vec3ToVec2(), Vert[3].Vec3ToVec2(), Vert[1].Vec3ToVec2()
         };
 
         return MyMathf.PointInPolygon(position, v);
@@ -914,15 +914,15 @@ public class WallSurfacesController : ISelect
 
     public void ShowAB()
     {
-        Vector3 start = Helper.Vec2ToVec3(StartData, 3f);
-        Vector3 end = Helper.Vec2ToVec3(EndData, 3f);
+        Vector3 start = StartData.Vec2ToVec3(3f);
+        Vector3 end = EndData.Vec2ToVec3(3f);
         WallManager.Instance.ShowAB(Model.Id, start, end);
     }
 
     public void UpdateAB()
     {
-        Vector3 start = Helper.Vec2ToVec3(StartData, 3f);
-        Vector3 end = Helper.Vec2ToVec3(EndData, 3f);
+        Vector3 start = StartData.Vec2ToVec3(3f);
+        Vector3 end = EndData.Vec2ToVec3(3f);
         WallManager.Instance.UpdateAB(Model.Id, start, end);
     }
 
