@@ -3,19 +3,17 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text.Json;
-using System.Threading;
 using Xunit;
 
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// The start and the sign-in: the Player as its built program, pointed with /s at the server stand-in on a free port,
-    /// driven by its typed commands.
+    /// The start and the sign-in: the Player as its built program, pointed with /s at the server stand-in, driven by its
+    /// typed commands.
     /// </summary>
+    [Collection(PlanServerCollection.Name)]
     public class LoginJobTests : IDisposable
     {
         private const string LoginView = "UIRoot/UIForward/HomeLoginView(Clone)";
@@ -23,18 +21,21 @@ namespace Lanvafen.Tests
         private const string Password = "secret123";
 
         private readonly string dir = Directory.CreateTempSubdirectory("login").FullName;
-        private readonly BlockingCollection<string> serverLines = new BlockingCollection<string>();
         private readonly BlockingCollection<string> playerLines = new BlockingCollection<string>();
-        private Process server;
+        private readonly PlanServerFixture server;
         private Process player;
+
+        public LoginJobTests(PlanServerFixture server)
+        {
+            this.server = server;
+        }
 
         public void Dispose()
         {
-            foreach (Process process in new[] { player, server })
+            if (player != null)
             {
-                if (process == null) continue;
-                if (!process.HasExited) process.Kill(true);
-                process.Dispose();
+                if (!player.HasExited) player.Kill(true);
+                player.Dispose();
             }
             Directory.Delete(dir, true);
         }
@@ -42,9 +43,8 @@ namespace Lanvafen.Tests
         [Fact]
         public void EmptyAccountIsRefusedAndRegisteredAccountSignsInToHome()
         {
-            string address = StartServer();
-            Register(address);
-            StartPlayer(address);
+            Register(server.Url);
+            StartPlayer(server.Url);
 
             string screen = Until("frames 30", s => s.Contains(LoginView + "/AccountLoginGroup/AccountInput"));
             Assert.Contains("[button] " + LoginView + "/Login/Button", screen);
@@ -59,15 +59,6 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain(LoginView, screen);
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private static Process Start(string program, BlockingCollection<string> lines, Dictionary<string, string> environment, params string[] args)
         {
             var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, program)) { RedirectStandardOutput = true, RedirectStandardInput = true };
@@ -79,37 +70,13 @@ namespace Lanvafen.Tests
             return process;
         }
 
-        private string StartServer()
-        {
-            string address = "http://127.0.0.1:" + FreePort() + "/";
-            server = Start("PlanServer", serverLines, new Dictionary<string, string>(), "--urls", address.TrimEnd('/'));
-            return address;
-        }
-
         // The account is made as the register view makes it: an SMS code asked for, then Register with it.
         private void Register(string address)
         {
             using (var client = new HttpClient())
             {
-                var deadline = DateTime.Now.AddSeconds(20);
-                while (true)
-                {
-                    try
-                    {
-                        Post(client, address + "Api/ApplyAuthCode", ("phone", Phone), ("type", "1"));
-                        break;
-                    }
-                    catch (HttpRequestException) when (DateTime.Now < deadline)
-                    {
-                        Thread.Sleep(200);
-                    }
-                }
-                string code = null;
-                while (code == null && serverLines.TryTake(out string line, 10000))
-                {
-                    if (line.StartsWith("Auth code for " + Phone + ": ")) code = line.Substring(line.LastIndexOf(' ') + 1);
-                }
-                Assert.NotNull(code);
+                Post(client, address + "Api/ApplyAuthCode", ("phone", Phone), ("type", "1"));
+                string code = server.AuthCode(Phone);
                 Post(client, address + "Api/Register", ("name", "Tester"), ("phone", Phone), ("password", Password), ("authcode", code));
             }
         }
