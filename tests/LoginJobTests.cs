@@ -1,10 +1,4 @@
 using System;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Net.Http;
-using System.Text.Json;
 using Xunit;
 
 namespace Lanvafen.Tests
@@ -17,117 +11,63 @@ namespace Lanvafen.Tests
     public class LoginJobTests : IDisposable
     {
         private const string LoginView = "UIRoot/UIForward/HomeLoginView(Clone)";
-        private const string Phone = "13800000000";
+        private const string MenuButton = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/MenuBtn/Button";
+        private const string StartDesignButton = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/MenuDrowBox/StartDesginBtn/Button";
         private const string Password = "secret123";
 
-        private readonly string dir = Directory.CreateTempSubdirectory("login").FullName;
-        private readonly BlockingCollection<string> playerLines = new BlockingCollection<string>();
         private readonly PlanServerFixture server;
-        private Process player;
+        private readonly PlayerSession player;
 
         public LoginJobTests(PlanServerFixture server)
         {
             this.server = server;
+            player = new PlayerSession(server);
         }
 
         public void Dispose()
         {
-            if (player != null)
-            {
-                if (!player.HasExited) player.Kill(true);
-                player.Dispose();
-            }
-            Directory.Delete(dir, true);
+            player.Dispose();
         }
 
         [Fact]
         public void EmptyAccountIsRefusedAndRegisteredAccountSignsInToHome()
         {
-            Register(server.Url);
-            StartPlayer(server.Url);
+            player.Register("13800000000", Password);
 
-            string screen = Until("frames 30", s => s.Contains(LoginView + "/AccountLoginGroup/AccountInput"));
+            string screen = player.WaitFor(LoginView + "/AccountLoginGroup/AccountInput");
             Assert.Contains("[button] " + LoginView + "/Login/Button", screen);
+            player.WaitUntilIdle();
 
-            screen = Command("click " + LoginView + "/Login/Button");
+            screen = player.Command("click " + LoginView + "/Login/Button");
             Assert.Contains("UIRoot/InfoTipsView/TipBar(Clone)/Text \"电话号码和密码不能为空\"", screen);
 
-            Command("type " + LoginView + "/AccountLoginGroup/AccountInput/InputField " + Phone);
-            Command("type " + LoginView + "/AccountLoginGroup/PasswordInput/InputField " + Password);
-            Command("click " + LoginView + "/Login/Button");
-            screen = Until("frames 30", s => s.Contains("UIRoot/UIForward/NewRichHomeView(Clone)"));
+            screen = player.SignIn("13800000000", Password);
             Assert.DoesNotContain(LoginView, screen);
         }
 
-        private static Process Start(string program, BlockingCollection<string> lines, Dictionary<string, string> environment, params string[] args)
+        [Fact]
+        public void TrialMessageTakesTheClicksUntilAPeriodIsGivenAndLocalDataStaysAcrossStarts()
         {
-            var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, program)) { RedirectStandardOutput = true, RedirectStandardInput = true };
-            foreach (var arg in args) info.ArgumentList.Add(arg);
-            foreach (var setting in environment) info.Environment[setting.Key] = setting.Value;
-            var process = Process.Start(info);
-            process.OutputDataReceived += (sender, e) => { if (e.Data != null) lines.Add(e.Data); };
-            process.BeginOutputReadLine();
-            return process;
-        }
+            player.Register("13800000010", Password);
+            string screen = player.SignIn("13800000010", Password);
+            Assert.Contains("UIRoot/MessageBoxView/Title/Text \"您的体验时间已到！\"", screen);
 
-        // The account is made as the register view makes it: an SMS code asked for, then Register with it.
-        private void Register(string address)
-        {
-            using (var client = new HttpClient())
-            {
-                Post(client, address + "Api/ApplyAuthCode", ("phone", Phone), ("type", "1"));
-                string code = server.AuthCode(Phone);
-                Post(client, address + "Api/Register", ("name", "Tester"), ("phone", Phone), ("password", Password), ("authcode", code));
-            }
-        }
+            // The message's mask lies over the menu behind it; only the message's own buttons take a click.
+            screen = player.Command("click " + MenuButton);
+            Assert.Contains("nothing took the click at " + MenuButton + ": UIRoot/MessageBoxView/Mask is over it", screen);
+            Assert.DoesNotContain(StartDesignButton, screen);
 
-        private static void Post(HttpClient client, string url, params (string, string)[] fields)
-        {
-            var form = new List<KeyValuePair<string, string>>();
-            foreach (var (key, value) in fields) form.Add(new KeyValuePair<string, string>(key, value));
-            string reply = client.PostAsync(url, new FormUrlEncodedContent(form)).GetAwaiter().GetResult().EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
-            using (var json = JsonDocument.Parse(reply))
-            {
-                Assert.Equal("0", json.RootElement.GetProperty("status").GetString());
-            }
-        }
+            // 立即购买 opens the purchase page and signs out; with a period the next sign-in passes the check.
+            server.GivePeriod("13800000010", 7200);
+            player.Command("click UIRoot/MessageBoxView/Action/True/TrueAct/Button");
+            screen = player.SignIn("13800000010", Password);
+            Assert.DoesNotContain("UIRoot/MessageBoxView", screen);
+            Assert.Contains(StartDesignButton, player.Command("click " + MenuButton));
 
-        private void StartPlayer(string address)
-        {
-            var environment = new Dictionary<string, string>
-            {
-                ["UNITY_PERSISTENT_DATA_PATH"] = Path.Combine(dir, "Persistent"),
-                ["UNITY_TEMPORARY_CACHE_PATH"] = Path.Combine(dir, "Cache"),
-                ["UNITY_DATA_PATH"] = Path.Combine(dir, "Data"),
-            };
-            player = Start("Player", playerLines, environment, "/s", address);
-            ReadScreen();
-        }
-
-        // A screen ends with an empty line.
-        private string ReadScreen()
-        {
-            var screen = new List<string>();
-            while (true)
-            {
-                Assert.True(playerLines.TryTake(out string line, 20000), "the Player printed no screen; so far:\n" + string.Join("\n", screen));
-                if (line.Length == 0) return string.Join("\n", screen);
-                screen.Add(line);
-            }
-        }
-
-        private string Command(string command)
-        {
-            player.StandardInput.WriteLine(command);
-            return ReadScreen();
-        }
-
-        private string Until(string command, Func<string, bool> shows)
-        {
-            string screen = string.Empty;
-            for (int i = 0; i < 20 && !shows(screen); i++) screen = Command(command);
-            Assert.True(shows(screen), "not shown:\n" + screen);
-            return screen;
+            // A second start reads the kept config and the kept sign-in.
+            player.Restart();
+            player.WaitFor(MenuButton);
+            Assert.DoesNotContain(player.Errors, line => line.Contains("对象转换出错"));
         }
     }
 }

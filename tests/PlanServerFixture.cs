@@ -31,6 +31,7 @@ namespace Lanvafen.Tests
         private readonly Process server;
         private readonly string storage = Directory.CreateTempSubdirectory("persistent").FullName;
         private readonly Dictionary<string, string> authCodes = new Dictionary<string, string>();
+        private readonly HashSet<string> periods = new HashSet<string>();
 
         public PlanServerFixture()
         {
@@ -38,7 +39,7 @@ namespace Lanvafen.Tests
             int port = FreePort();
             Url = "http://127.0.0.1:" + port + "/";
 
-            var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "PlanServer")) { RedirectStandardOutput = true };
+            var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "PlanServer")) { RedirectStandardOutput = true, RedirectStandardInput = true };
             info.ArgumentList.Add("--urls");
             info.ArgumentList.Add("http://127.0.0.1:" + port);
             server = Process.Start(info);
@@ -71,6 +72,17 @@ namespace Lanvafen.Tests
             lock (authCodes) return authCodes[phone];
         }
 
+        /// <summary>
+        /// Gives the account a paid period on the server's console, as tests and tries go behind the application's expiry
+        /// check; waits until the server has taken it.
+        /// </summary>
+        public void GivePeriod(string phone, int seconds)
+        {
+            lock (authCodes) periods.Remove(phone);
+            server.StandardInput.WriteLine("period " + phone + " " + seconds);
+            RunUntil(() => { lock (authCodes) return periods.Contains(phone); });
+        }
+
         /// <summary>Runs frames while requests are in flight, until done() holds; at most ten seconds.</summary>
         public static void RunUntil(Func<bool> done)
         {
@@ -85,6 +97,11 @@ namespace Lanvafen.Tests
 
         private void KeepAuthCode(string line)
         {
+            Match period = Regex.Match(line ?? string.Empty, @"^Period for (\S+): ");
+            if (period.Success)
+            {
+                lock (authCodes) periods.Add(period.Groups[1].Value);
+            }
             Match match = Regex.Match(line ?? string.Empty, @"^Auth code for (\S+): (\d+)$");
             if (!match.Success) return;
             lock (authCodes) authCodes[match.Groups[1].Value] = match.Groups[2].Value;

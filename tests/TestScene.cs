@@ -19,7 +19,7 @@ namespace Lanvafen.Tests
         {
             if (!GameObject.Find("/UIRoot"))
             {
-                Make("UIRoot", null);
+                Make("UIRoot");
             }
             GameObject main = GameObject.Find("/Main");
             if (main && !CameraControl.Instance)
@@ -30,20 +30,14 @@ namespace Lanvafen.Tests
             {
                 if (!GameObject.Find("/" + name))
                 {
-                    Make(name, null);
+                    Make(name);
                 }
-            }
-            // The templates that the views clone, kept under the UI root that UIManager has found.
-            Transform uiRoot = Singleton<UIManager>.Instance.uiRoot;
-            if (!uiRoot.Find("Template"))
-            {
-                Make("Template", uiRoot);
             }
         }
 
-        private static void Make(string name, Transform parent)
+        private static void Make(string name)
         {
-            Object.Instantiate(Resources.Load<GameObject>("Scene/" + name), parent).name = name;
+            Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
         }
     }
 

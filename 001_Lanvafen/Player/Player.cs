@@ -22,7 +22,9 @@ public static class Player
     {
         // As Unity's player, the scripts' assembly is loaded before the scene names its behaviours.
         Assembly.Load("Lanvafen");
-        // UIManager looks up UIRoot when Driver wakes, so the UI comes first.
+        // StorageHelper wakes first, as Unity's script execution order has it: the other scripts read local data with its Key
+        // from their Awake on. UIManager looks up UIRoot when Driver wakes, so the UI comes next.
+        LoadSceneObject("StorageHelper");
         LoadSceneObject("UIRoot");
         LoadSceneObject("Main");
         LoadSceneObject("2D");
@@ -33,7 +35,17 @@ public static class Player
         string command;
         while (!EngineLoop.QuitRequested && (command = Console.ReadLine()) != null && command.Trim() != "quit")
         {
-            Console.Write(Run(command.Trim()) + Screen());
+            string answer = string.Empty;
+            try
+            {
+                answer = Run(command.Trim());
+            }
+            catch (Exception exception)
+            {
+                // As Unity's input handling does, a script's exception is logged and the session goes on.
+                UnityEngine.Debug.LogException(exception);
+            }
+            Console.Write(answer + Screen());
         }
     }
 
@@ -65,7 +77,7 @@ public static class Player
             if (target == null)
                 answer = "no object " + words[1] + "\n";
             else if (verb == "click" ? !EventSystem.current.Click(target) : !EventSystem.current.Type(target, words.Length > 2 ? words[2] : string.Empty))
-                answer = "nothing took the " + verb + " at " + words[1] + "\n";
+                answer = "nothing took the " + verb + " at " + words[1] + Over(EventSystem.current.ClickedObject) + "\n";
         }
         else
         {
@@ -73,6 +85,14 @@ public static class Player
         }
         RunFrames(1);
         return answer;
+    }
+
+    static string Over(GameObject covering)
+    {
+        if (covering == null) return string.Empty;
+        string path = covering.name;
+        for (Transform parent = covering.transform.parent; parent != null; parent = parent.parent) path = parent.name + "/" + path;
+        return ": " + path + " is over it";
     }
 
     static void RunFrames(int count)

@@ -113,6 +113,31 @@ namespace PlanServer
         }
 
         /// <summary>
+        /// The console line "period PHONE SECONDS" gives the account a paid period from now: how tests and tries go behind
+        /// the application's expiry check. GetUserInfo answers the seconds left.
+        /// </summary>
+        public void GivePeriod(string line)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            JsonObject account = words.Length == 3 && words[0] == "period" ? FindByPhone(words[1]) : null;
+            if (account == null || !long.TryParse(words[2], out long seconds))
+            {
+                Console.WriteLine("usage: period PHONE SECONDS (a registered phone)");
+                return;
+            }
+            account["ValidUntil"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + seconds;
+            Save(account);
+            Console.WriteLine("Period for " + words[1] + ": " + seconds + " s");
+        }
+
+        public JsonObject WithPeriodLeft(JsonObject account)
+        {
+            long until = account["ValidUntil"] == null ? 0 : (long)account["ValidUntil"];
+            account["ValidPeriod"] = (int)Math.Max(0, until - DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+            return account;
+        }
+
+        /// <summary>
         /// Gives the device a new token and answers the AuthInfo that the client keeps.
         /// </summary>
         public JsonObject SignIn(JsonObject account, string deviceId)

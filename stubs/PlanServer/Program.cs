@@ -47,6 +47,15 @@ namespace PlanServer
                 }
             }
 
+            new System.Threading.Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    accounts.GivePeriod(line);
+                }
+            }) { IsBackground = true }.Start();
+
             WebApplication app = builder.Build();
             app.MapPost("/{**path}", (HttpContext context, string path) => Answer(context, path, store, accounts, catalogue));
             app.MapGet("/{**path}", (string path) =>

@@ -67,7 +67,7 @@ namespace PlanServer
             ["Login"] = Open(Login),
             ["ModifyPassword"] = Open(ModifyPassword),
             ["Logout"] = Signed(c => { c.Accounts.SignOut(c.DeviceId); return null; }),
-            ["GetUserInfo"] = Signed(c => Pick(c.Account, "Name", "Phone", "Avatar", "RoleName", "CertStatus", "CertType", "ValidPeriod", "AccountType")),
+            ["GetUserInfo"] = Signed(c => Pick(c.Accounts.WithPeriodLeft(c.Account), "Name", "Phone", "Avatar", "RoleName", "CertStatus", "CertType", "ValidPeriod", "AccountType")),
             ["ModifyAvatar"] = Signed(c => ChangeAccount(c, "Avatar", c.SaveFile("newavatar", ".jpg"))),
             ["ModifyNickname"] = Signed(c => ChangeAccount(c, "Name", c.Text("newname"))),
             ["ModifyPhone"] = Signed(ModifyPhone),

@@ -8,7 +8,7 @@
 // under the mouse (seen from Camera.main) gets OnMouseExit / OnMouseOver / OnMouseDown / OnMouseUp, FixedUpdate steps
 // (Time.fixedDeltaTime each) with EngineFixedUpdate and WaitForFixedUpdate, Start of behaviours not yet started,
 // Update, coroutines waiting on null / WaitForSeconds / WaitUntil / another Coroutine, due Invokes, EngineUpdate,
-// LateUpdate, destruction of objects that Destroy was called on, WaitForEndOfFrame coroutines, and destruction again.
+// LateUpdate, destruction of objects that Destroy was called on, the layout groups' layout, WaitForEndOfFrame coroutines, and destruction again.
 // EngineFixedUpdate (contact messages) and EngineUpdate (navigation agents) are for the stand-in's other parts.
 //   EngineLoop.QuitRequested          turns true when the application quits (Application.Quit, not cancelled);
 //   EngineLoop.OpenedUrls             the addresses Application.OpenURL was asked to open.
@@ -80,6 +80,7 @@ namespace UnityEngine
             EngineUpdate?.Invoke();
             SendToStarted("LateUpdate");
             DestroyDue();
+            UI.LayoutGroup.UpdateLayouts();
             ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForEndOfFrame);
             DestroyDue();
         }

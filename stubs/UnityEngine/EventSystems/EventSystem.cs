@@ -1,11 +1,17 @@
 // Stand-in for Unity's engine UI: UnityEngine.EventSystems.EventSystem, which keeps the selected object and sends pointer and selection events to the handlers of UI objects.
 // Nothing reads a mouse here: the host points at objects by name through two methods.
-//   EventSystem.current.Click(gameObject)      the pointer enters the object and presses, releases and clicks it as a mouse click
-//                                              on it does (IPointerEnter/Down/Up/ClickHandler up its hierarchy, so Button.onClick,
-//                                              Toggle.isOn, InputField focus, selection). False when the object cannot take the click
-//                                              (inactive, under a CanvasGroup that blocks raycasts, or the input module is off).
+//   EventSystem.current.Click(gameObject)      the pointer goes to a point of the object's rect where the object shows (its centre,
+//                                              else the first of a grid of points that nothing drawn after it covers), and presses,
+//                                              releases and clicks there as a mouse click does: the topmost graphic at that point
+//                                              that takes raycasts (drawing order, raycastTarget, CanvasGroup.blocksRaycasts, the
+//                                              rects) gets IPointerEnter/Down/Up/ClickHandler up its hierarchy, so Button.onClick,
+//                                              Toggle.isOn, InputField focus, selection. True when that graphic is the object or
+//                                              below it; false when nothing there takes raycasts, something else covers the object
+//                                              (it takes the click, as in Unity: ClickedObject says what), the object is inactive or
+//                                              the input module is off.
 //   EventSystem.current.Type(gameObject, text) clicks the InputField on the object, types the text in place of what it holds, one
 //                                              character at a time (onValidateInput, onValueChanged), and ends the edit (onEndEdit).
+// An exception that a handler throws is logged, as Unity's ExecuteEvents logs it, and the event goes on to the next handler.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -102,25 +108,33 @@ namespace UnityEngine.EventSystems
                 CollectHits(current.GetChild(i), canvas, screenPoint, raycastResults);
         }
 
+        /// <summary>The object that took the last click: the topmost raycast target at the clicked point, or null.</summary>
+        public GameObject ClickedObject { get; private set; }
+
         public bool Click(GameObject target)
         {
-            if (target == null || !target.activeInHierarchy || !InputModuleEnabled() || !TakesRaycasts(target.transform))
+            ClickedObject = null;
+            if (target == null || !target.activeInHierarchy || !InputModuleEnabled())
                 return false;
             PointerEventData eventData = PointerOver(target);
-            MovePointerTo(target, eventData);
+            GameObject hit = eventData.pointerCurrentRaycast.gameObject;
+            ClickedObject = hit;
+            if (hit == null)
+                return false;
+            MovePointerTo(hit, eventData);
 
             // Pressing elsewhere than on the selected object drops the selection first.
-            if (FindHandler<ISelectHandler>(target) != m_CurrentSelected)
+            if (FindHandler<ISelectHandler>(hit) != m_CurrentSelected)
                 SetSelectedGameObject(null, eventData);
-            GameObject pressed = ExecuteHierarchy<IPointerDownHandler>(target, handler => handler.OnPointerDown(eventData));
-            GameObject clickHandler = FindHandler<IPointerClickHandler>(target);
+            GameObject pressed = ExecuteHierarchy<IPointerDownHandler>(hit, handler => handler.OnPointerDown(eventData));
+            GameObject clickHandler = FindHandler<IPointerClickHandler>(hit);
             if (pressed == null)
                 pressed = clickHandler;
 
             Execute<IPointerUpHandler>(pressed, handler => handler.OnPointerUp(eventData));
             if (pressed != null && pressed == clickHandler)
                 Execute<IPointerClickHandler>(pressed, handler => handler.OnPointerClick(eventData));
-            return true;
+            return hit.transform.IsChildOf(target.transform);
         }
 
         public bool Type(GameObject target, string text)
@@ -139,25 +153,37 @@ namespace UnityEngine.EventSystems
             return inputModule == null || inputModule.enabled;
         }
 
-        private static bool TakesRaycasts(Transform target)
-        {
-            for (Transform current = target; current != null; current = current.parent)
-                foreach (CanvasGroup group in current.GetComponents<CanvasGroup>())
-                    if (group.enabled && !group.blocksRaycasts)
-                        return false;
-            return true;
-        }
-
+        /// <summary>
+        /// The pointer over the target: at the first point of its rect (the centre, then a grid across it) where the topmost
+        /// raycast target is the target or below it, else at the centre with whatever is topmost there.
+        /// </summary>
         private PointerEventData PointerOver(GameObject target)
         {
             PointerEventData eventData = new PointerEventData(this);
             RectTransform rectTransform = target.transform as RectTransform;
-            Canvas canvas = target.GetComponentInParent<Canvas>();
+            List<RaycastResult> results = new List<RaycastResult>();
             if (rectTransform != null)
-                eventData.position = rectTransform.TransformPoint(rectTransform.rect.center);
+            {
+                Rect rect = rectTransform.rect;
+                for (int i = -1; i < 25; i++)
+                {
+                    Vector2 local = i < 0 ? rect.center : new Vector2(rect.x + rect.width * (i % 5 + 0.5f) / 5f, rect.y + rect.height * (i / 5 + 0.5f) / 5f);
+                    eventData.position = rectTransform.TransformPoint(local);
+                    RaycastAll(eventData, results);
+                    if (results.Count > 0 && results[0].gameObject.transform.IsChildOf(target.transform))
+                        break;
+                    if (i == 24)
+                    {
+                        eventData.position = rectTransform.TransformPoint(rect.center);
+                        RaycastAll(eventData, results);
+                    }
+                }
+            }
+            GameObject hit = results.Count > 0 ? results[0].gameObject : null;
+            Canvas canvas = hit == null ? null : hit.GetComponentInParent<Canvas>();
             eventData.pressPosition = eventData.position;
-            eventData.pointerEnter = target;
-            eventData.pointerCurrentRaycast = new RaycastResult { gameObject = target };
+            eventData.pointerEnter = hit;
+            eventData.pointerCurrentRaycast = new RaycastResult { gameObject = hit };
             eventData.enterEventCamera = canvas == null ? null : canvas.worldCamera;
             eventData.pressEventCamera = eventData.enterEventCamera;
             return eventData;
@@ -212,7 +238,16 @@ namespace UnityEngine.EventSystems
             if (target == null)
                 return;
             foreach (T handler in HandlersOn<T>(target))
-                call(handler);
+            {
+                try
+                {
+                    call(handler);
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogException(exception);
+                }
+            }
         }
 
         private static List<T> HandlersOn<T>(GameObject target) where T : class, IEventSystemHandler

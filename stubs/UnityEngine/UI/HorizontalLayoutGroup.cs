@@ -3,5 +3,6 @@ namespace UnityEngine.UI
 {
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
+        internal override bool isVertical { get { return false; } }
     }
 }

@@ -3,5 +3,6 @@ namespace UnityEngine.UI
 {
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
+        internal override bool isVertical { get { return true; } }
     }
 }

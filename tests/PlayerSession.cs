@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Http;
+using System.Text.Json;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// The Player as its built program, pointed with /s at the tests' server stand-in and driven by its typed commands,
+    /// as a user runs the application: the one helper that the job tests share. Its local data stays in a folder of its
+    /// own across Restart, and goes with Dispose.
+    /// </summary>
+    public sealed class PlayerSession : IDisposable
+    {
+        private readonly string dir = Directory.CreateTempSubdirectory("player").FullName;
+        private readonly PlanServerFixture server;
+        private BlockingCollection<string> lines;
+        private Process player;
+
+        public PlayerSession(PlanServerFixture server)
+        {
+            this.server = server;
+            Start();
+        }
+
+        /// <summary>The last screen that the Player printed.</summary>
+        public string Screen { get; private set; }
+
+        /// <summary>What the Player wrote to its error stream (errors and exceptions that the engine logged) so far.</summary>
+        public ConcurrentQueue<string> Errors { get; } = new ConcurrentQueue<string>();
+
+        public void Dispose()
+        {
+            Stop();
+            Directory.Delete(dir, true);
+        }
+
+        /// <summary>Quits the Player and starts it again on the same local data.</summary>
+        public void Restart()
+        {
+            Stop();
+            Start();
+        }
+
+        public string Command(string command)
+        {
+            player.StandardInput.WriteLine(command);
+            return ReadScreen();
+        }
+
+        /// <summary>Runs frames until the screen shows the text; at most 20 times 30 frames.</summary>
+        public string WaitFor(string text)
+        {
+            for (int i = 0; i < 20 && !Screen.Contains(text); i++) Command("frames 30");
+            Assert.True(Screen.Contains(text), "not shown: " + text + "\n" + Screen);
+            return Screen;
+        }
+
+        /// <summary>Makes the account as the register view makes it: an SMS code asked for, then Register with it.</summary>
+        public void Register(string phone, string password)
+        {
+            using (var client = new HttpClient())
+            {
+                Post(client, "Api/ApplyAuthCode", ("phone", phone), ("type", "1"));
+                Post(client, "Api/Register", ("name", "Tester"), ("phone", phone), ("password", password), ("authcode", server.AuthCode(phone)));
+            }
+        }
+
+        /// <summary>Signs in from the sign-in view, as a user types and clicks; then waits for the home view.</summary>
+        public string SignIn(string phone, string password)
+        {
+            const string login = "UIRoot/UIForward/HomeLoginView(Clone)/";
+            WaitFor(login + "Login/Button");
+            WaitUntilIdle();
+            Command("type " + login + "AccountLoginGroup/AccountInput/InputField " + phone);
+            Command("type " + login + "AccountLoginGroup/PasswordInput/InputField " + password);
+            Command("click " + login + "Login/Button");
+            WaitFor("UIRoot/UIForward/NewRichHomeView(Clone)");
+            return WaitUntilIdle();
+        }
+
+        /// <summary>Runs frames while the waiting panel of a request shows, which takes the clicks meanwhile.</summary>
+        public string WaitUntilIdle()
+        {
+            for (int i = 0; i < 20 && Screen.Contains("UIRoot/InfoTipsView/Waiting"); i++) Command("frames 30");
+            return Command("frames 40");
+        }
+
+        private void Post(HttpClient client, string route, params (string, string)[] fields)
+        {
+            var form = new List<KeyValuePair<string, string>>();
+            foreach (var (key, value) in fields) form.Add(new KeyValuePair<string, string>(key, value));
+            string reply = client.PostAsync(server.Url + route, new FormUrlEncodedContent(form)).Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
+            using (var json = JsonDocument.Parse(reply))
+            {
+                Assert.Equal("0", json.RootElement.GetProperty("status").GetString());
+            }
+        }
+
+        private void Start()
+        {
+            var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "Player")) { RedirectStandardOutput = true, RedirectStandardInput = true, RedirectStandardError = true };
+            info.ArgumentList.Add("/s");
+            info.ArgumentList.Add(server.Url);
+            info.Environment["UNITY_PERSISTENT_DATA_PATH"] = Path.Combine(dir, "Persistent");
+            info.Environment["UNITY_TEMPORARY_CACHE_PATH"] = Path.Combine(dir, "Cache");
+            info.Environment["UNITY_DATA_PATH"] = Path.Combine(dir, "Data");
+            var output = new BlockingCollection<string>();
+            lines = output;
+            player = Process.Start(info);
+            player.OutputDataReceived += (sender, e) => { if (e.Data != null) output.Add(e.Data); };
+            player.ErrorDataReceived += (sender, e) => { if (e.Data != null) Errors.Enqueue(e.Data); };
+            player.BeginOutputReadLine();
+            player.BeginErrorReadLine();
+            ReadScreen();
+        }
+
+        private void Stop()
+        {
+            if (player == null) return;
+            if (!player.HasExited)
+            {
+                player.StandardInput.WriteLine("quit");
+                if (!player.WaitForExit(10000)) player.Kill(true);
+            }
+            player.Dispose();
+            player = null;
+        }
+
+        // A screen ends with an empty line.
+        private string ReadScreen()
+        {
+            var screen = new List<string>();
+            while (true)
+            {
+                Assert.True(lines.TryTake(out string line, 30000), "the Player printed no screen; so far:\n" + string.Join("\n", screen));
+                if (line.Length == 0) break;
+                screen.Add(line);
+            }
+            Screen = string.Join("\n", screen);
+            return Screen;
+        }
+    }
+}
