@@ -83,6 +83,17 @@ namespace Lanvafen.Tests
             return WaitUntilIdle();
         }
 
+        /// <summary>
+        /// A new account given a paid period on the server's console, signed in: where the jobs behind the application's
+        /// expiry check start.
+        /// </summary>
+        public string SignInBehindTheCheck(string phone, string password)
+        {
+            Register(phone, password);
+            server.GivePeriod(phone, 7200);
+            return SignIn(phone, password);
+        }
+
         /// <summary>Runs frames while the waiting panel of a request shows, which takes the clicks meanwhile.</summary>
         public string WaitUntilIdle()
         {
