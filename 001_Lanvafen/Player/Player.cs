@@ -5,6 +5,8 @@
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   key KEY             presses and releases a key (a KeyCode name: Return, Escape, F11, ...)
 //   frames N            runs N frames
+//   file PATH           the next file dialog (FileBrowser) is answered with PATH, as a user picks it there
+//   picture PATH        tells the size of the picture that the RawImage at PATH shows
 //   quit
 using System;
 using System.Collections.Generic;
@@ -65,6 +67,17 @@ public static class Player
             RunFrames(count);
             return answer;
         }
+        if (verb == "file")
+        {
+            string path = command.Substring(verb.Length).Trim();
+            FileBrowser.Answer = (title, filter, defaultName) => { FileBrowser.Answer = null; return path; };
+            return answer;
+        }
+        if (verb == "picture")
+        {
+            Texture texture = GameObject.Find(words[1])?.GetComponent<RawImage>()?.texture;
+            return texture == null ? "no picture at " + words[1] + "\n" : words[1] + " shows " + texture.width + "x" + texture.height + "\n";
+        }
         if (verb == "key" && Enum.TryParse(words[1], out KeyCode key))
         {
             Input.SetKey(key, true);
@@ -81,7 +94,7 @@ public static class Player
         }
         else
         {
-            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | quit\n";
+            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | file PATH | picture PATH | quit\n";
         }
         RunFrames(1);
         return answer;
