@@ -187,7 +187,7 @@ namespace PlanServer
             }),
 
             // Designer's home page and bookings
-            ["GetDesignerHome"] = Signed(c => c.Found(c.Mine("DesignerHome"), "home")),
+            ["GetDesignerHome"] = Signed(c => c.Store.Find(c.Mine("DesignerHome"), "home") ?? new JsonObject()),
             ["ModifyDesignerHome"] = Signed(c => Keep(c, c.Mine("DesignerHome"), "home", new JsonObject
             {
                 ["Name"] = c.Text("name"), ["Profile"] = c.Text("profile"), ["Concept"] = c.Text("concept"), ["WorkingYears"] = c.Int("workingyears"),
