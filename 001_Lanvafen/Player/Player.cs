@@ -1,7 +1,8 @@
 // The start: Unity's player would load the scene; this program makes the scene's objects from their descriptions
 // (Resources/Scene), runs the engine stand-in's frame loop at 60 frames a second and takes typed commands in place of
 // mouse and keyboard. After each command it prints what the visible UI shows, then an empty line.
-//   click PATH          clicks the object at PATH (as GameObject.Find takes it, e.g. UIRoot/UIForward/HomeLoginView(Clone)/Login/Button)
+//   click PATH          clicks the object at PATH (as GameObject.Find takes it, e.g. UIRoot/UIForward/HomeLoginView(Clone)/Login/Button;
+//                       where siblings share a name, NAME[N] is the Nth of them from 0, as the screen shows them)
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   key KEY             presses and releases a key (a KeyCode name: Return, Escape, F11, ...)
 //   frames N            runs N frames
@@ -75,7 +76,7 @@ public static class Player
         }
         if (verb == "picture")
         {
-            Texture texture = GameObject.Find(words[1])?.GetComponent<RawImage>()?.texture;
+            Texture texture = Find(words[1])?.GetComponent<RawImage>()?.texture;
             return texture == null ? "no picture at " + words[1] + "\n" : words[1] + " shows " + texture.width + "x" + texture.height + "\n";
         }
         if (verb == "key" && Enum.TryParse(words[1], out KeyCode key))
@@ -86,7 +87,7 @@ public static class Player
         }
         else if (verb == "click" || verb == "type")
         {
-            GameObject target = GameObject.Find(words[1]);
+            GameObject target = Find(words[1]);
             if (target == null)
                 answer = "no object " + words[1] + "\n";
             else if (verb == "click" ? !EventSystem.current.Click(target) : !EventSystem.current.Type(target, words.Length > 2 ? words[2] : string.Empty))
@@ -98,6 +99,30 @@ public static class Player
         }
         RunFrames(1);
         return answer;
+    }
+
+    /// <summary>GameObject.Find's path, where a segment NAME[N] is the Nth child of that name (from 0).</summary>
+    static GameObject Find(string path)
+    {
+        Transform current = null;
+        foreach (string part in path.Split('/'))
+        {
+            int bracket = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+            string name = bracket < 0 ? part : part.Substring(0, bracket);
+            int index = bracket < 0 ? 0 : int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2));
+            if (current == null)
+            {
+                current = GameObject.Find("/" + name)?.transform;
+                if (current == null) return null;
+                continue;
+            }
+            Transform next = null;
+            foreach (Transform child in current)
+                if (child.name == name && index-- == 0) { next = child; break; }
+            if (next == null) return null;
+            current = next;
+        }
+        return current?.gameObject;
     }
 
     static string Over(GameObject covering)
@@ -153,7 +178,9 @@ public static class Player
         for (int i = 0; i < current.childCount; i++)
         {
             Transform child = current.GetChild(i);
-            Describe(child, path + "/" + child.name, screen);
+            int sameNamed = 0;
+            for (int j = 0; j < i; j++) if (current.GetChild(j).name == child.name) sameNamed++;
+            Describe(child, path + "/" + child.name + (sameNamed > 0 ? "[" + sameNamed + "]" : string.Empty), screen);
         }
     }
 
