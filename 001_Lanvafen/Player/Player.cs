@@ -5,6 +5,7 @@
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   key KEY             presses and releases a key (a KeyCode name: Return, Escape, F11, ...)
 //   frames N            runs N frames
+//   file PATH           answers the next file dialog with PATH
 //   quit
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,9 @@ public static class Player
 {
     public static void Main()
     {
+        // As Unity's player, the data folder lies beside the program, and so do the helpers that the application starts.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_DATA_PATH")))
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", System.IO.Path.Combine(AppContext.BaseDirectory, "Player_Data"));
         // As Unity's player, the scripts' assembly is loaded before the scene names its behaviours.
         Assembly.Load("Lanvafen");
         // StorageHelper wakes first, as Unity's script execution order has it: the other scripts read local data with its Key
@@ -78,6 +82,11 @@ public static class Player
                 answer = "no object " + words[1] + "\n";
             else if (verb == "click" ? !EventSystem.current.Click(target) : !EventSystem.current.Type(target, words.Length > 2 ? words[2] : string.Empty))
                 answer = "nothing took the " + verb + " at " + words[1] + Over(EventSystem.current.ClickedObject) + "\n";
+        }
+        else if (verb == "file")
+        {
+            string chosen = command.Substring(5);
+            FileBrowser.Answer = (title, filter, defaultName) => { FileBrowser.Answer = null; return chosen; };
         }
         else
         {

@@ -295,6 +295,16 @@ public class LanguageManager : Singleton<LanguageManager>
     {
         string jsonPath = @"Lauguage\" + _lauguaType;
         InitLauguage(jsonPath, out _DicLauguageCache);
+        //语言条目界面保存的条目(LanguageEntryModel.SaveJsonFile)
+        foreach (TextAsset view in Resources.LoadAll<TextAsset>("Lauguage/Chinese"))
+        {
+            KeyValuesInfo saveInfo = StorageHelper.Read<KeyValuesInfo>(_lauguaType + view.name, true);
+            if (saveInfo == null || saveInfo.ConfigInfo == null) continue;
+            foreach (KeyValuesNode node in saveInfo.ConfigInfo)
+            {
+                if (!string.IsNullOrEmpty(node.Value)) _DicLauguageCache[node.Key] = node.Value;
+            }
+        }
     }
 
     /// <summary>

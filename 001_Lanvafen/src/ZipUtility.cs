@@ -106,6 +106,7 @@ public static class ZipUtility//压缩文件解压缩类
                         info.Delete();
                     }
                     Stream writer;
+                    info.Directory.Create();
                     //创建文件
                     writer = info.Create();
                     //创建2k的缓冲区对解压的文件进行存储

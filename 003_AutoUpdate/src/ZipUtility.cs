@@ -97,6 +97,7 @@ public static class ZipUtility
                     {
                         File.Delete(filePath);
                     }
+                    Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                     fileOut = File.Create(filePath);
 
                     int size = 2048;

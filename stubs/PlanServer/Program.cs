@@ -19,7 +19,8 @@ namespace PlanServer
     /// URL + "Api/Login" and so on), as a form post, in the reply shape MJAPIHelper reads:
     /// { status, error, msg, encrypted: false, text: null }. A GET returns an uploaded file.
     /// The catalogue is read from --data, by default catalogue.json beside the program; the files of
-    /// the Bundles folder beside it are served as Bundles/NAME, as the catalogue's bundles name them.
+    /// the Bundles folder beside it are served as Bundles/NAME, as the catalogue's bundles name them; each folder of the
+    /// Updates folder beside it as the update archive Updates/FOLDER.zip.
     /// </summary>
     public static class Program
     {
@@ -47,6 +48,17 @@ namespace PlanServer
                 }
             }
 
+            // Each folder under Updates is served as the update archive Updates/FOLDER.zip, packed as ZipFile packs a folder.
+            string updates = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "Updates");
+            if (Directory.Exists(updates))
+            {
+                foreach (string folder in Directory.GetDirectories(updates))
+                {
+                    using MemoryStream archive = new MemoryStream();
+                    System.IO.Compression.ZipFile.CreateFromDirectory(folder, archive);
+                    store.SaveFile("Updates/" + Path.GetFileName(folder) + ".zip", archive.ToArray());
+                }
+            }
             new System.Threading.Thread(() =>
             {
                 string line;

@@ -48,7 +48,7 @@ namespace PlanServer
             ["GetPavingItems"] = Open(c => c.Page(c.Where(c.CatalogueItems("PavingItems"), "PavingWay", "pavingway"))),
             ["GetGallerys"] = Signed(c => c.CatalogueEntry("Gallerys")),
             ["GetPublicBrands"] = Signed(c => Call.Array(c.Named(c.CatalogueItems("Brands"), "keyword"))),
-            ["CheckForUpdates"] = Open(c => c.CatalogueEntry("UpgradeNote")),
+            ["CheckForUpdates"] = Open(CheckForUpdates),
 
             // Reports kept as sent
             ["ReportLog"] = Open(c => Keep(c, "Logs", new JsonObject { ["Condition"] = c.Text("condition"), ["StackTrace"] = c.Text("stacktrace"), ["Version"] = c.Text("version"), ["Platform"] = c.Text("platform") })),
@@ -657,6 +657,20 @@ namespace PlanServer
             group["Users"] = MemberArray(change(Members(group)));
             c.Store.Save("Groups", group);
             return null;
+        }
+
+        /// <summary>
+        /// The catalogue's update note, whose archive (Updates/NAME.zip) is offered only to a version older than the
+        /// note's; an up-to-date version gets the note with no address.
+        /// </summary>
+        static JsonNode CheckForUpdates(Call c)
+        {
+            JsonNode note = JsonNode.Parse(c.CatalogueEntry("UpgradeNote").ToJsonString().Replace("{base}", c.BaseUrl));
+            if (!Version.TryParse(c.Text("version"), out Version asked) || Version.Parse(note["Version"].ToString()) <= asked)
+            {
+                note["Address"] = string.Empty;
+            }
+            return note;
         }
     }
 }
