@@ -30,6 +30,9 @@ namespace Lanvafen.Tests
         /// <summary>The last screen that the Player printed.</summary>
         public string Screen { get; private set; }
 
+        /// <summary>Settings (UNITY_* environment variables) that each start of the Player is given besides its own.</summary>
+        public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
+
         /// <summary>What the Player wrote to its error stream (errors and exceptions that the engine logged) so far.</summary>
         public ConcurrentQueue<string> Errors { get; } = new ConcurrentQueue<string>();
 
@@ -58,6 +61,18 @@ namespace Lanvafen.Tests
             for (int i = 0; i < 20 && !Screen.Contains(text); i++) Command("frames 30");
             Assert.True(Screen.Contains(text), "not shown: " + text + "\n" + Screen);
             return Screen;
+        }
+
+        /// <summary>
+        /// Waits until the Player has ended, hands the input lines on to what it started (which shares its input and
+        /// output), and waits until everything that writes to its output has ended.
+        /// </summary>
+        public void WaitForEnd(params string[] input)
+        {
+            Assert.True(player.WaitForExit(30000), "the Player did not end");
+            foreach (string line in input) player.StandardInput.WriteLine(line);
+            for (int i = 0; i < 600 && !lines.IsAddingCompleted; i++) System.Threading.Thread.Sleep(100);
+            Assert.True(lines.IsAddingCompleted, "what the Player started did not end");
         }
 
         /// <summary>Makes the account as the register view makes it: an SMS code asked for, then Register with it.</summary>
@@ -120,10 +135,11 @@ namespace Lanvafen.Tests
             info.Environment["UNITY_PERSISTENT_DATA_PATH"] = Path.Combine(dir, "Persistent");
             info.Environment["UNITY_TEMPORARY_CACHE_PATH"] = Path.Combine(dir, "Cache");
             info.Environment["UNITY_DATA_PATH"] = Path.Combine(dir, "Data");
+            foreach (var setting in Settings) info.Environment[setting.Key] = setting.Value;
             var output = new BlockingCollection<string>();
             lines = output;
             player = Process.Start(info);
-            player.OutputDataReceived += (sender, e) => { if (e.Data != null) output.Add(e.Data); };
+            player.OutputDataReceived += (sender, e) => { if (e.Data != null) output.Add(e.Data); else output.CompleteAdding(); };
             player.ErrorDataReceived += (sender, e) => { if (e.Data != null) Errors.Enqueue(e.Data); };
             player.BeginOutputReadLine();
             player.BeginErrorReadLine();
