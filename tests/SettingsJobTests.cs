@@ -66,6 +66,7 @@ namespace Lanvafen.Tests
             player.Settings["UNITY_DATA_PATH"] = Path.Combine(AppContext.BaseDirectory, "Player_Data");
             player.Restart();
             player.WaitFor(Top + "CheckForUpdateView(Clone)/MessageBox/RestartBtn");
+            player.WaitUntilIdle();
             player.Command("click " + Top + "CheckForUpdateView(Clone)/MessageBox/RestartBtn");
             // AutoUpdate starts the Player again when it has unpacked the archive: that one is told to quit.
             player.WaitForEnd("quit");
