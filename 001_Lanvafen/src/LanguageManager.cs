@@ -299,10 +299,16 @@ public class LanguageManager : Singleton<LanguageManager>
         foreach (TextAsset view in Resources.LoadAll<TextAsset>("Lauguage/Chinese"))
         {
             KeyValuesInfo saveInfo = StorageHelper.Read<KeyValuesInfo>(_lauguaType + view.name, true);
-            if (saveInfo == null || saveInfo.ConfigInfo == null) continue;
+            if (saveInfo == null)
+            {
+                continue;
+            }
             foreach (KeyValuesNode node in saveInfo.ConfigInfo)
             {
-                if (!string.IsNullOrEmpty(node.Value)) _DicLauguageCache[node.Key] = node.Value;
+                if (!string.IsNullOrEmpty(node.Value))
+                {
+                    _DicLauguageCache[node.Key] = node.Value;
+                }
             }
         }
     }
