@@ -65,14 +65,15 @@ namespace Lanvafen.Tests
 
         /// <summary>
         /// Waits until the Player has ended, hands the input lines on to what it started (which shares its input and
-        /// output), and waits until everything that writes to its output has ended.
+        /// output), waits until everything that writes to its output has ended, and returns what they printed meanwhile.
         /// </summary>
-        public void WaitForEnd(params string[] input)
+        public string WaitForEnd(params string[] input)
         {
             Assert.True(player.WaitForExit(30000), "the Player did not end");
             foreach (string line in input) player.StandardInput.WriteLine(line);
             for (int i = 0; i < 600 && !lines.IsAddingCompleted; i++) System.Threading.Thread.Sleep(100);
             Assert.True(lines.IsAddingCompleted, "what the Player started did not end");
+            return string.Join("\n", lines);
         }
 
         /// <summary>Makes the account as the register view makes it: an SMS code asked for, then Register with it.</summary>

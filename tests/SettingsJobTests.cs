@@ -17,6 +17,7 @@ namespace Lanvafen.Tests
         private const string Feedback = Top + "FeedbackView(Clone)/";
         private readonly PlayerSession player;
         private readonly string picture = Path.Combine(Path.GetTempPath(), "settings-job-picture.png");
+        private readonly string data = Path.Combine(AppContext.BaseDirectory, "Player_Data");
 
         public SettingsJobTests(PlanServerFixture server)
         {
@@ -27,6 +28,9 @@ namespace Lanvafen.Tests
         {
             player.Dispose();
             File.Delete(picture);
+            File.Delete(Path.Combine(data, "version.txt"));
+            string update = Path.Combine(AppContext.BaseDirectory, "Update");
+            if (Directory.Exists(update)) Directory.Delete(update, true);
         }
 
         [Fact]
@@ -62,17 +66,18 @@ namespace Lanvafen.Tests
             Assert.Contains("FeedbackInputField \"\"", player.WaitUntilIdle());
 
             // An older version, with its helpers beside its data folder as a built Player has them.
-            player.Settings["UNITY_APPLICATION_VERSION"] = "0.9.0";
-            player.Settings["UNITY_DATA_PATH"] = Path.Combine(AppContext.BaseDirectory, "Player_Data");
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "version.txt"), "0.9.0");
+            player.Settings["UNITY_DATA_PATH"] = data;
             player.Restart();
             player.WaitFor(Top + "CheckForUpdateView(Clone)/MessageBox/RestartBtn");
             player.WaitUntilIdle();
             player.Command("click " + Top + "CheckForUpdateView(Clone)/MessageBox/RestartBtn");
-            // AutoUpdate starts the Player again when it has unpacked the archive: that one is told to quit.
-            player.WaitForEnd("quit");
-            string update = Path.Combine(AppContext.BaseDirectory, "Update");
-            Assert.True(File.Exists(Path.Combine(update, "ReleaseNotes.txt")), "the update was not unpacked");
-            Directory.Delete(update, true);
+            // AutoUpdate installs the archive and starts the Player again, now the catalogue's version: no newer one.
+            string updated = player.WaitForEnd("frames 60", "quit");
+            Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "Update", "ReleaseNotes.txt")), "the update was not unpacked");
+            Assert.Contains("已更新到最新版本！", updated);
+            Assert.Contains(Top + "ReleaseNotesView(Clone)", updated);
         }
     }
 }

@@ -4,7 +4,8 @@
 //   UNITY_DATA_PATH             dataPath             (default <temp>/Lanvafen/Data)
 //   UNITY_PERSISTENT_DATA_PATH  persistentDataPath   (default <temp>/Lanvafen/Persistent)
 //   UNITY_TEMPORARY_CACHE_PATH  temporaryCachePath   (default <temp>/Lanvafen/Cache)
-//   UNITY_APPLICATION_VERSION   version              (default 1.0.0)
+//   UNITY_APPLICATION_VERSION   version              (else the data folder's version.txt, as a built player's data
+//                                                     holds its version and an installed update replaces it; else 1.0.0)
 // Quit sends OnApplicationQuit to the running behaviours; unless one calls CancelQuit, EngineLoop.QuitRequested turns
 // true for the host to stop. OpenURL records the address in EngineLoop.OpenedUrls (nothing opens a browser here).
 // logMessageReceived hears every message that Debug writes while Debug.unityLogger.logEnabled is true.
@@ -47,6 +48,8 @@ namespace UnityEngine
             get
             {
                 string setting = Environment.GetEnvironmentVariable("UNITY_APPLICATION_VERSION");
+                string file = Path.Combine(dataPath, "version.txt");
+                if (string.IsNullOrEmpty(setting) && File.Exists(file)) setting = File.ReadAllText(file).Trim();
                 return string.IsNullOrEmpty(setting) ? "1.0.0" : setting;
             }
         }
