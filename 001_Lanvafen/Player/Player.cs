@@ -23,6 +23,9 @@ public static class Player
 {
     public static void Main()
     {
+        // As Unity's player, the data folder lies beside the program, and so do the helpers that the application starts.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_DATA_PATH")))
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", System.IO.Path.Combine(AppContext.BaseDirectory, "Player_Data"));
         // As Unity's player, the scripts' assembly is loaded before the scene names its behaviours.
         Assembly.Load("Lanvafen");
         // StorageHelper wakes first, as Unity's script execution order has it: the other scripts read local data with its Key
