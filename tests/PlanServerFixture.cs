@@ -65,11 +65,16 @@ namespace Lanvafen.Tests
             Directory.Delete(storage, true);
         }
 
-        /// <summary>The SMS code that the server printed for the phone.</summary>
+        /// <summary>The SMS code that the server printed for the phone since the last call: a phone that asks twice gets the newer code.</summary>
         public string AuthCode(string phone)
         {
             RunUntil(() => { lock (authCodes) return authCodes.ContainsKey(phone); });
-            lock (authCodes) return authCodes[phone];
+            lock (authCodes)
+            {
+                string code = authCodes[phone];
+                authCodes.Remove(phone);
+                return code;
+            }
         }
 
         /// <summary>
