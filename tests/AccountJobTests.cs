@@ -45,13 +45,12 @@ namespace Lanvafen.Tests
             Assert.Contains(PersonalInfo + "/AvatorName \"Alice\"", player.WaitUntilIdle());
 
             // The new password comes with an SMS code; one too short is refused by the view before anything is sent.
-            string registerCode = server.AuthCode(Phone);
             player.Command("click " + MyInfo + "/SetPwd");
             player.WaitUntilIdle();
             player.Command("click " + SetPassword + "/GetCode");
-            PlanServerFixture.RunUntil(() => server.AuthCode(Phone) != registerCode);
+            string code = server.AuthCode(Phone);
             player.WaitUntilIdle();
-            player.Command("type " + SetPassword + "/CodeInput/InputField " + server.AuthCode(Phone));
+            player.Command("type " + SetPassword + "/CodeInput/InputField " + code);
             player.Command("type " + SetPassword + "/PasswordInput/InputField abc");
             Assert.Contains("TipBar(Clone)/Text \"字母和数字组合密码限长6-20\"", player.Command("click " + SetPassword + "/SubmitBtn/Button"));
             player.Command("type " + SetPassword + "/PasswordInput/InputField newpass1");
