@@ -37,7 +37,12 @@ namespace Lanvafen.Tests
 
         private static void Make(string name)
         {
-            Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
+            GameObject description = Resources.Load<GameObject>("Scene/" + name);
+            description.SetActive(false);
+            GameObject made = Object.Instantiate(description);
+            description.SetActive(true);
+            made.name = name;
+            made.SetActive(true);
         }
     }
 

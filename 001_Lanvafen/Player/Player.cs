@@ -5,6 +5,11 @@
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   key KEY             presses and releases a key (a KeyCode name: Return, Escape, F11, ...)
 //   frames N            runs N frames
+//   mouse X Y           moves the mouse to the screen point X Y (pixels from the lower left corner)
+//   point X Z           moves the mouse to the point X Z of the 2D plan, where the layout camera shows it
+//   press [BUTTON]      presses a mouse button (0 left, the default, 1 right) where the mouse is
+//   release [BUTTON]    releases it
+//   chars TEXT          types TEXT as the keyboard's characters of the next frame (not into an input field)
 //   quit
 using System;
 using System.Collections.Generic;
@@ -51,14 +56,21 @@ public static class Player
 
     static void LoadSceneObject(string name)
     {
-        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + name)).name = name;
+        // A scene object wakes under its own name, as in a loaded scene: its scripts' Awake may look it up by that name.
+        GameObject description = Resources.Load<GameObject>("Scene/" + name);
+        bool active = description.activeSelf;
+        description.SetActive(false);
+        GameObject made = UnityEngine.Object.Instantiate(description);
+        description.SetActive(active);
+        made.name = name;
+        made.SetActive(active);
     }
 
     /// <summary>Carries out one command and runs a frame after it; the answer is empty, or why the command did nothing.</summary>
     static string Run(string command)
     {
         string[] words = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        string verb = words.Length > 1 ? words[0] : string.Empty;
+        string verb = words.Length > 1 || command == "press" || command == "release" ? words[0] : string.Empty;
         string answer = string.Empty;
         if (verb == "frames" && int.TryParse(words[1], out int count))
         {
@@ -68,8 +80,25 @@ public static class Player
         if (verb == "key" && Enum.TryParse(words[1], out KeyCode key))
         {
             Input.SetKey(key, true);
+            // As Unity's Input.inputString, Return comes as a character too.
+            if (key == KeyCode.Return) Input.SetInputString("\n");
             RunFrames(1);
             Input.SetKey(key, false);
+        }
+        else if ((verb == "mouse" || verb == "point") && words.Length > 2 && float.TryParse(words[1], out float x) && float.TryParse(words[2], out float y))
+        {
+            Vector3 position = new Vector3(x, y, 0);
+            // The plan lies at the floor (y 0), which the layout camera looks down on.
+            if (verb == "point") position = GameObject.Find("/Main/CameraControl/LayoutView").GetComponent<Camera>().WorldToScreenPoint(new Vector3(x, 0, y));
+            Input.SetMousePosition(new Vector3(position.x, position.y, 0));
+        }
+        else if (verb == "press" || verb == "release")
+        {
+            Input.SetMouseButton(words.Length > 1 ? int.Parse(words[1]) : 0, verb == "press");
+        }
+        else if (verb == "chars")
+        {
+            Input.SetInputString(command.Substring(6));
         }
         else if (verb == "click" || verb == "type")
         {
@@ -81,7 +110,7 @@ public static class Player
         }
         else
         {
-            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | quit\n";
+            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | mouse X Y | point X Z | press [BUTTON] | release [BUTTON] | chars TEXT | quit\n";
         }
         RunFrames(1);
         return answer;
