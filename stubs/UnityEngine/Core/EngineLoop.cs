@@ -4,9 +4,9 @@
 //   EngineLoop.RunFrame()             runs one frame of EngineLoop.FrameSeconds (default 1/60 s) of game time;
 //   EngineLoop.RunFrame(seconds)      runs one frame of the given length;
 //   EngineLoop.RunFrames(count)       runs that many frames of FrameSeconds.
-// One frame: Time advances, Input takes the state the host set since the last frame, the object whose collider is
-// under the mouse (seen from Camera.main) gets OnMouseExit / OnMouseOver / OnMouseDown / OnMouseUp, FixedUpdate steps
-// (Time.fixedDeltaTime each) with EngineFixedUpdate and WaitForFixedUpdate, Start of behaviours not yet started,
+// One frame: Time advances, Input takes the state the host set since the last frame, Start of behaviours not yet
+// started, the object whose collider is under the mouse (seen from Camera.main) gets OnMouseExit / OnMouseOver /
+// OnMouseDown / OnMouseUp, FixedUpdate steps (Time.fixedDeltaTime each) with EngineFixedUpdate and WaitForFixedUpdate,
 // Update, coroutines waiting on null / WaitForSeconds / WaitUntil / another Coroutine, due Invokes, EngineUpdate,
 // LateUpdate, destruction of objects that Destroy was called on, the layout groups' layout, WaitForEndOfFrame coroutines, and destruction again.
 // EngineFixedUpdate (contact messages) and EngineUpdate (navigation agents) are for the stand-in's other parts.
@@ -65,6 +65,7 @@ namespace UnityEngine
         {
             Time.BeginFrame(deltaSeconds);
             Input.BeginFrame();
+            foreach (MonoBehaviour behaviour in Running()) if (!behaviour.started && behaviour.isRunning) behaviour.RunStart();
             SendMouseEvents();
             while (fixedTime + Time.fixedDeltaTime <= Time.time)
             {
@@ -73,7 +74,6 @@ namespace UnityEngine
                 EngineFixedUpdate?.Invoke();
                 ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForFixedUpdate);
             }
-            foreach (MonoBehaviour behaviour in Running()) if (!behaviour.started && behaviour.isRunning) behaviour.RunStart();
             SendToStarted("Update");
             ResumeCoroutines(IsDueAfterUpdate);
             RunDueInvokes();

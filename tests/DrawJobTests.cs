@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// The drawing job from the Player: 开始设计 opens the design tab, walls are drawn with the mouse on the 2D plan, a door
+    /// is dragged onto a wall, the plan is saved, and it opens again after a new start.
+    /// </summary>
+    [Collection(PlanServerCollection.Name)]
+    public class DrawJobTests : IDisposable
+    {
+        private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
+        private const string DrawView = "UIRoot/UIBack/DrawView(Clone)/";
+        private const string RoomArea = "RoomName(Clone)/Area \"";
+
+        private readonly PlayerSession player;
+
+        public DrawJobTests(PlanServerFixture server)
+        {
+            player = new PlayerSession(server);
+        }
+
+        public void Dispose()
+        {
+            player.Dispose();
+        }
+
+        [Fact]
+        public void RoomSplitByAWallWithADoorIsSavedAndOpensAgainAsTwoRooms()
+        {
+            player.SignInBehindTheCheck("13921000001", "secret123");
+            player.Command("click " + Menu + "MenuBtn/Button");
+            player.Command("click " + Menu + "MenuDrowBox/StartDesginBtn/Button");
+            player.WaitFor(DrawView + "Widget/Door");
+            player.WaitUntilIdle();
+
+            // A door where no wall is yet is refused.
+            player.Command("point 1 0");
+            Assert.Contains("没有墙体，不能放置门窗", player.Command("click " + DrawView + "Widget/Door"));
+
+            // Four corners and back to the first close a room; a wall across splits it in two.
+            player.Command("click " + DrawView + "Draw/Line");
+            float whole = Assert.Single(Areas(Draw(0, 0, 4, 0, 4, 3, 0, 3, 0, 0)));
+            Draw(2, 0, 2, 3);
+            player.Command("press 1");
+            float[] halves = Areas(player.Command("release 1"));
+            Assert.Equal(2, halves.Length);
+            Assert.True(halves.Sum() < whole && halves.All(area => area > whole / 3), string.Join(" ", halves));
+
+            // A door dragged from the panel onto the bottom wall.
+            player.Command("point 1 0");
+            player.Command("click " + DrawView + "Widget/Door");
+            player.Command("point 1 0.05");
+            player.Command("press");
+            player.Command("release");
+
+            player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Save");
+            player.Command("frames 20");
+            player.Command("type UIRoot/MessageBoxView/Input/InputField 两室");
+            player.Command("click UIRoot/MessageBoxView/Action/True/TrueAct/Button");
+            player.WaitUntilIdle();
+
+            player.Restart();
+            const string saved = "UIRoot/UIForward/NewRichHomeView(Clone)/Background/RecentDesignPanel/MyDesign/DesignGrid/SingleMyDesignView0/TipTxt/Text";
+            player.WaitFor(saved + " \"两室\"");
+            player.WaitUntilIdle();
+            player.Command("click " + saved);
+            Assert.Equal(halves, Areas(player.WaitFor(RoomArea)));
+        }
+
+        /// <summary>Clicks the plan's points one after another (x, z pairs) and gives back the screen after the last.</summary>
+        private string Draw(params int[] points)
+        {
+            string screen = string.Empty;
+            for (int i = 0; i < points.Length; i += 2)
+            {
+                player.Command("point " + points[i] + " " + points[i + 1]);
+                player.Command("press");
+                screen = player.Command("release");
+            }
+            return screen;
+        }
+
+        private static float[] Areas(string screen)
+        {
+            return Regex.Matches(screen, Regex.Escape(RoomArea) + @"([\d.]+)m²").Select(match => float.Parse(match.Groups[1].Value)).ToArray();
+        }
+    }
+}
