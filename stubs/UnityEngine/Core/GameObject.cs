@@ -89,6 +89,7 @@ namespace UnityEngine
             Component component = CreateComponent(componentType);
             component.owner = this;
             components.Add(component);
+            if (component is BoxCollider box) box.FitToMesh();
             if (isLive) component.OnLiveChanged(true);
             return component;
         }
