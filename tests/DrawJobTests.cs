@@ -50,12 +50,14 @@ namespace Lanvafen.Tests
             Assert.Equal(2, halves.Length);
             Assert.True(halves.Sum() < whole && halves.All(area => area > whole / 3), string.Join(" ", halves));
 
-            // A door dragged from the panel onto the bottom wall.
+            // A door dragged from the panel onto the bottom wall docks there and opens its panel.
             player.Command("point 1 0");
             player.Command("click " + DrawView + "Widget/Door");
             player.Command("point 1 0.05");
+            player.Command("frames 5");
             player.Command("press");
             player.Command("release");
+            Assert.Contains("[input] UIRoot/UIBack/DoorwayView/Width/InputField \"900\"", player.Command("frames 5"));
 
             player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Save");
             player.Command("frames 20");
