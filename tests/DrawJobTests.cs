@@ -14,7 +14,7 @@ namespace Lanvafen.Tests
     {
         private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
         private const string DrawView = "UIRoot/UIBack/DrawView(Clone)/";
-        private const string RoomArea = "RoomName(Clone)/Area \"";
+        private const string RoomArea = "RoomName(Clone)";
 
         private readonly PlayerSession player;
 
@@ -88,7 +88,7 @@ namespace Lanvafen.Tests
 
         private static float[] Areas(string screen)
         {
-            return Regex.Matches(screen, Regex.Escape(RoomArea) + @"([\d.]+)m²").Select(match => float.Parse(match.Groups[1].Value)).ToArray();
+            return Regex.Matches(screen, Regex.Escape(RoomArea) + @"(\[\d+\])?/Area ""([\d.]+)m²").Select(match => float.Parse(match.Groups[2].Value)).ToArray();
         }
     }
 }
