@@ -1,6 +1,7 @@
 // The start: Unity's player would load the scene; this program makes the scene's objects from their descriptions
 // (Resources/Scene), runs the engine stand-in's frame loop at 60 frames a second and takes typed commands in place of
-// mouse and keyboard. After each command it prints what the visible UI shows, then an empty line.
+// mouse and keyboard. After each command it prints the addresses that the application opened ([url] ...) and what
+// the visible UI shows, then an empty line.
 //   click PATH          clicks the object at PATH (as GameObject.Find takes it, e.g. UIRoot/UIForward/HomeLoginView(Clone)/Login/Button)
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   key KEY             presses and releases a key (a KeyCode name: Return, Escape, F11, ...)
@@ -45,7 +46,7 @@ public static class Player
                 // As Unity's input handling does, a script's exception is logged and the session goes on.
                 UnityEngine.Debug.LogException(exception);
             }
-            Console.Write(answer + Screen());
+            Console.Write(answer + OpenedUrls() + Screen());
         }
     }
 
@@ -85,6 +86,16 @@ public static class Player
         }
         RunFrames(1);
         return answer;
+    }
+
+    static int urlsShown;
+
+    /// <summary>The addresses that Application.OpenURL was asked to open since the last screen, one a line.</summary>
+    static string OpenedUrls()
+    {
+        StringBuilder urls = new StringBuilder();
+        for (; urlsShown < EngineLoop.OpenedUrls.Count; urlsShown++) urls.AppendLine("[url] " + EngineLoop.OpenedUrls[urlsShown]);
+        return urls.ToString();
     }
 
     static string Over(GameObject covering)
