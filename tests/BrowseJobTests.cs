@@ -1,0 +1,79 @@
+using System;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types, a design's info
+    /// with its comments, and the search view with an empty keyword.
+    /// </summary>
+    [Collection(PlanServerCollection.Name)]
+    public class BrowseJobTests : IDisposable
+    {
+        private const string Estates = "UIRoot/UITop/NewEstatesView(Clone)/";
+        private const string Layouts = Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/LayoutName ";
+        private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
+        private const string RichHome = "UIRoot/UIForward/RichHomeView(Clone)/";
+        private const string DesignInfo = "UIRoot/UIForward/DesignInfoView(Clone)/";
+        private const string Comments = DesignInfo + "Content/RightContent/";
+        private const string Search = "UIRoot/UIForward/SearchView(Clone)/Search/";
+
+        private readonly PlayerSession player;
+
+        public BrowseJobTests(PlanServerFixture server)
+        {
+            player = new PlayerSession(server);
+        }
+
+        public void Dispose()
+        {
+            player.Dispose();
+        }
+
+        [Fact]
+        public void EstateHouseTypesDesignCommentsAndAnEmptySearch()
+        {
+            player.SignInBehindTheCheck("13914000001", "secret123");
+
+            // 搜索户型: the first estate's house types, then another estate picked from the search box.
+            player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/SearchBtn/Button");
+            string screen = player.WaitFor(Layouts + "\"B户型\"");
+            Assert.Contains(Layouts + "\"A户型\"", screen);
+            player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
+            player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
+            player.WaitUntilIdle();
+            player.Command("click " + Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑");
+            screen = player.WaitFor(Layouts + "\"C户型\"");
+            Assert.DoesNotContain(Layouts + "\"A户型\"", screen);
+            player.Command("click " + Estates + "Close/Image");
+
+            // 图库, and from its close the designs: one opens with its info; an empty comment is not sent.
+            player.Command("click " + Menu + "MenuBtn/Button");
+            player.Command("click " + Menu + "MenuDrowBox/ImageBtn/Button");
+            player.WaitFor("PictureGallerysItem(Clone)/Button/Text \"卧室效果图\"");
+            player.WaitUntilIdle();
+            player.Command("click UIRoot/UIForward/PictureGallerysView(Clone)/Close/Image");
+            player.WaitFor(RichHome + "Background/ExDesignPanel/Grid/HouseItemView/DName \"现代客厅\"");
+            player.WaitUntilIdle();
+            player.Command("click " + RichHome + "Background/ExDesignPanel/Grid/HouseItemView/Picture");
+            player.WaitFor(Comments + "AllComment/CommentCountText \"全部评论(0)\"");
+            player.WaitUntilIdle();
+            player.Command("click " + Comments + "CommentInputField/SendComment/CommentButton");
+            Assert.Contains(Comments + "AllComment/CommentCountText \"全部评论(0)\"", player.WaitUntilIdle());
+            player.Command("type " + Comments + "CommentInputField/InputField 很好看");
+            player.Command("click " + Comments + "CommentInputField/SendComment/CommentButton");
+            screen = player.WaitFor(Comments + "AllComment/CommentCountText \"全部评论(1)\"");
+            Assert.Contains("FirstCommentRoot/DesignInfoViewCommentItem(Clone)/CommentContent \"很好看\"", screen);
+
+            // The search view, from the designs' close: an empty keyword lists every estate of the city.
+            player.WaitUntilIdle();
+            player.Command("click " + DesignInfo + "Bar/Close/Image");
+            player.WaitUntilIdle();
+            player.Command("click " + RichHome + "Background/Top/Mainclose/Image");
+            player.WaitUntilIdle();
+            player.Command("click " + Search + "InputField");
+            screen = player.WaitFor(Search + "List/Background/Label2 \"南山雅居\"");
+            Assert.Contains(Search + "List/Background/Label0 \"朝阳花园\"", screen);
+        }
+    }
+}
