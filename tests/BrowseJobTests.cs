@@ -35,6 +35,9 @@ namespace Lanvafen.Tests
         {
             player.SignInBehindTheCheck("13914000001", "secret123");
 
+            // A link at the foot of the home view opens its page outside the application.
+            Assert.Contains("[url] http://homedesign.example/jc.html", player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/DownLine/AboutUs"));
+
             // 搜索户型: the first estate's house types, then another estate picked from the search box.
             player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/SearchBtn/Button");
             string screen = player.WaitFor(Layouts + "\"B户型\"");

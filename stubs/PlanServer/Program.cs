@@ -60,7 +60,7 @@ namespace PlanServer
             app.MapPost("/{**path}", (HttpContext context, string path) => Answer(context, path, store, accounts, catalogue));
             app.MapGet("/{**path}", (string path) =>
             {
-                byte[] data = store.ReadFile(path);
+                byte[] data = store.ReadFile(path ?? string.Empty);
                 return data == null ? Results.NotFound() : Results.Bytes(data, "application/octet-stream");
             });
             app.Run();
