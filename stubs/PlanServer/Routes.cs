@@ -35,7 +35,7 @@ namespace PlanServer
             ["GetDesignWorkPlanInfo"] = Open(c => c.CatalogueItem("HousePlanInfos", "Id", c.CatalogueItem("DesignWorks", "Id", c.Text("id"))["PlanId"].ToString())),
             ["GetDesignWorkPlan"] = Open(c => c.CatalogueItem("HousePlans", "Id", c.Text("id"))),
             ["GetDesignWorkComments"] = Open(c => Call.Array(c.Store.All("Comments").Where(m => m["WorkId"].ToString() == c.Text("id")))),
-            ["GetModelRooms"] = Open(c => c.Page(c.Named(c.CatalogueItems("ModelRooms"), "keyword"))),
+            ["GetModelRooms"] = Open(c => JsonNode.Parse(c.Page(c.Named(c.CatalogueItems("ModelRooms"), "keyword")).ToJsonString().Replace("{base}", c.BaseUrl))),
             ["GetCompanys"] = Open(c => c.Page(c.Named(c.CatalogueItems("Companys"), "keyword"))),
             ["GetDesigners"] = Open(c => c.Page(c.Named(c.CatalogueItems("Designers"), "keyword"))),
             ["GetBrands"] = Open(c => Call.Array(c.CatalogueItems("Brands").Where(b => c.Int("category") <= 0 || b["Categorys"].AsArray().Any(i => (int)i == c.Int("category"))))),
