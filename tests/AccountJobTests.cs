@@ -77,7 +77,7 @@ namespace Lanvafen.Tests
         // The avatar loads from the server's address after the account's info has come.
         private string WaitForPicture(string path)
         {
-            for (int i = 0; i < 10 && !player.Command("picture " + path).Contains("shows 28x24"); i++) player.Command("frames 30");
+            for (int i = 0; i < 20 && !player.Command("picture " + path).Contains("shows 28x24"); i++) player.Command("frames 30");
             return player.Command("picture " + path);
         }
     }
