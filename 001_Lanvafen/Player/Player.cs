@@ -5,6 +5,7 @@
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   key KEY             presses and releases a key (a KeyCode name: Return, Escape, F11, ...)
 //   frames N            runs N frames
+//   answer PATH         answers the next file dialog with PATH (FileBrowser.Answer), once
 //   quit
 using System;
 using System.Collections.Generic;
@@ -65,6 +66,16 @@ public static class Player
             RunFrames(count);
             return answer;
         }
+        if (verb == "answer")
+        {
+            string path = command.Substring(command.IndexOf(' ') + 1);
+            FileBrowser.Answer = (title, filter, defaultName) =>
+            {
+                FileBrowser.Answer = null;
+                return path;
+            };
+            return answer;
+        }
         if (verb == "key" && Enum.TryParse(words[1], out KeyCode key))
         {
             Input.SetKey(key, true);
@@ -81,7 +92,7 @@ public static class Player
         }
         else
         {
-            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | quit\n";
+            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | answer PATH | quit\n";
         }
         RunFrames(1);
         return answer;

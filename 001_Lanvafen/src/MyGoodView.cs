@@ -814,12 +814,14 @@ public class MyGoodView : PersonalNextView
 
     private void OnBrandManageBtnClick(GameObject go)
     {
+        Singleton<UIManager>.Instance.ShowUI(UIType.BrandManagerView);
     }
 
 
 
     private void OnTagManagementBtnClick(GameObject go)
     {
+        Singleton<UIManager>.Instance.ShowUI(UIType.TagManagerView);
     }
 
     /// <summary>
