@@ -91,7 +91,8 @@ namespace PlanServer
         }
 
         /// <summary>
-        /// A binary or text field that holds JSON (a plan, a deco list, a model config), parsed; null when empty.
+        /// A binary or text field that holds JSON (a plan, a deco list, a model config), parsed; null when empty. A file
+        /// written as UTF-8 with its byte order mark (as File.WriteAllText with Encoding.UTF8 writes it) is read past the mark.
         /// </summary>
         public JsonNode Json(string name)
         {
@@ -102,7 +103,7 @@ namespace PlanServer
             }
             try
             {
-                return JsonNode.Parse(data);
+                return JsonNode.Parse(data.AsSpan(data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0));
             }
             catch (JsonException)
             {

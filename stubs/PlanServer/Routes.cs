@@ -124,7 +124,7 @@ namespace PlanServer
             // Own goods and materials
             ["AddPersonalGoods"] = Signed(AddPersonalGoods),
             ["GetPersonalGoodsItems"] = Signed(c => c.Page(c.Named(c.Where(c.Store.All(c.Mine("PersonalGoods")), "Category", "category"), "keyword"))),
-            ["GetPersonalGoodsDetail"] = Signed(c => c.Found(c.Mine("PersonalGoods"), c.Text("Id"))),
+            ["GetPersonalGoodsDetail"] = Signed(PersonalGoodsDetail),
             ["GetModelProcessingStatus"] = Signed(ProcessingStatus),
             ["GetPersonalGoodsItem"] = Signed(PersonalGoodsItem),
             ["AddMaterial"] = Signed(c => Keep(c, c.Mine("Materials"), NewId(c), new JsonObject
@@ -564,12 +564,18 @@ namespace PlanServer
             return null;
         }
 
+        const string NoBuild = "This server builds no models.";
+
         /// <summary>
-        /// Kept as the client's PersonalGoodsDetail, with GoodsDetail's Size and Status besides; answers a RecordId.
+        /// Kept as the client's PersonalGoodsDetail, with GoodsDetail's Size and Status besides (the processing status that
+        /// GetModelProcessingStatus answers: a model sent to be built fails here, one sent ready is done, a change sent
+        /// without a new package keeps the status it had); answers a RecordId.
         /// </summary>
         static JsonNode AddPersonalGoods(Call c)
         {
             int id = NewId(c);
+            bool build = c.Int("autobuild") != 0;
+            JsonObject kept = c.Store.Find(c.Mine("PersonalGoods"), id.ToString());
             JsonNode styles = c.Text("styles").Length > 0 ? c.Json("styles") : new JsonArray();
             Keep(c, c.Mine("PersonalGoods"), id, new JsonObject
             {
@@ -577,20 +583,29 @@ namespace PlanServer
                 ["Size"] = new JsonObject { ["X"] = c.Int("length"), ["Y"] = c.Int("width"), ["Z"] = c.Int("height") },
                 ["BrandId"] = c.Int("brandid"), ["Tags"] = c.Text("tags"), ["AccessLevel"] = c.Int("accesslevel"), ["AutoBuild"] = c.Int("autobuild"),
                 ["Styles"] = styles, ["Config"] = c.Json("config"), ["AssetsDir"] = c.Text("assetsdir"), ["SourceId"] = c.Int("sourceid"),
-                ["AllowCopying"] = c.Int("allowcopying") != 0, ["Status"] = 0, ["Tips"] = string.Empty, ["UserID"] = Store.IdOf(c.Account)
+                ["AllowCopying"] = c.Int("allowcopying") != 0, ["Status"] = build ? 2 : kept?["Status"]?.GetValue<int>() ?? -1, ["Tips"] = build ? NoBuild : kept?["Tips"]?.GetValue<string>() ?? string.Empty, ["UserID"] = Store.IdOf(c.Account)
             });
             return new JsonObject { ["Id"] = id };
         }
 
         /// <summary>
-        /// This server builds no models: an item sent ready (autobuild 0) is done (-1); one that asks
-        /// to be built answers 2, which ends the client's polling.
+        /// This server builds no models: the status kept with the item (see AddPersonalGoods); 2, which ends the client's
+        /// polling, for one that asked to be built.
         /// </summary>
         static JsonNode ProcessingStatus(Call c)
         {
             JsonObject goods = c.Found(c.Mine("PersonalGoods"), c.Text("id"));
-            bool build = (int)goods["AutoBuild"] != 0;
-            return new JsonObject { ["Status"] = build ? 2 : -1, ["Tips"] = build ? "This server builds no models." : string.Empty };
+            return new JsonObject { ["Status"] = goods["Status"].DeepClone(), ["Tips"] = goods["Tips"].DeepClone() };
+        }
+
+        /// <summary>
+        /// The kept record as PersonalGoodsDetail types it: AllowCopying a number (the items list's GoodsDetail reads a boolean).
+        /// </summary>
+        static JsonNode PersonalGoodsDetail(Call c)
+        {
+            JsonObject goods = (JsonObject)c.Found(c.Mine("PersonalGoods"), c.Text("Id")).DeepClone();
+            goods["AllowCopying"] = (bool)goods["AllowCopying"] ? 1 : 0;
+            return goods;
         }
 
         static JsonNode PersonalGoodsItem(Call c)
