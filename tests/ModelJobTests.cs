@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// Models and brands: the model library from the menu, a model uploaded through the file dialog, renamed in the model
+    /// editor and found in the user's goods, and a brand created with its logo; through the Player's typed commands.
+    /// </summary>
+    [Collection(PlanServerCollection.Name)]
+    public class ModelJobTests : IDisposable
+    {
+        private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
+        private const string Goods = "UIRoot/UIMiddle/MyGoodView(Clone)/";
+        private const string Upload = "UIRoot/UIMiddle/UploadModelView(Clone)/";
+        private const string Editor = "UIRoot/UIMiddle/EditModelView(Clone)/";
+        private const string Good = Goods + "SupScrollView/Viewport/Content/MyGood(Clone)/";
+        // A 2x2 PNG: the model's colour map, its style picture and the brand's logo.
+        private const string Picture = "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4YWQERAwQCgAjNgSxRnwWMwAAAABJRU5ErkJggg==";
+
+        private readonly string files = Directory.CreateTempSubdirectory("model").FullName;
+        private readonly PlayerSession player;
+
+        public ModelJobTests(PlanServerFixture server)
+        {
+            player = new PlayerSession(server);
+        }
+
+        public void Dispose()
+        {
+            player.Dispose();
+            Directory.Delete(files, true);
+        }
+
+        [Fact]
+        public void UploadedModelIsRenamedInTheEditorAndListedAndABrandIsCreated()
+        {
+            string model = Path.Combine(files, "chair.obj");
+            File.WriteAllText(model, "mtllib chair.mtl\no chair\nv 0 0 0\nv 50 0 0\nv 50 80 0\nv 0 80 0\nv 0 0 40\nv 50 0 40\nv 50 80 40\nv 0 80 40\n"
+                + "usemtl wood\nf 1 2 3 4\nf 5 8 7 6\nf 1 5 6 2\nf 4 3 7 8\nf 1 4 8 5\nf 2 6 7 3\n");
+            File.WriteAllText(Path.Combine(files, "chair.mtl"), "newmtl wood\nKd 0.6 0.4 0.2\n");
+            File.WriteAllBytes(Path.Combine(files, "wood_main.png"), Convert.FromBase64String(Picture));
+            string picture = Path.Combine(files, "logo.png");
+            File.WriteAllBytes(picture, Convert.FromBase64String(Picture));
+            player.SignInBehindTheCheck("13919000001", "secret123");
+
+            player.Command("click " + Menu + "MenuBtn/Button");
+            player.Command("click " + Menu + "MenuDrowBox/ModelBtn/Button");
+            player.WaitFor(Goods + "NoDataText \"暂无模型\"");
+            player.WaitUntilIdle();
+            player.Command("click " + Goods + "TopBar/AddGoodBtn");
+            player.WaitFor(Upload + "classification/FirstLevelsBg/Grid/0/Text \"沙发\"");
+            player.WaitUntilIdle();
+
+            // Upload before a category is chosen: nothing is asked and nothing opens.
+            player.Command("answer " + model);
+            Assert.DoesNotContain(Editor, player.Command("click " + Upload + "moveObj/UploadBtn"));
+            player.Command("click " + Upload + "classification/FirstLevelsBg/Grid/0");
+            player.Command("click " + Upload + "classification/SecondLevelsBg/Grid/second(Clone)");
+            player.Command("click " + Upload + "moveObj/UploadBtn");
+            player.WaitFor(Editor + "AdjustOrientationPanel/AdjustSizePanel/Length/Value/Text \"50cm\"");
+            player.WaitUntilIdle();
+
+            Submit("小椅子", picture);
+            Assert.Contains(Editor + "SubmitPanle/infoSizeTx \"500*390*790 mm\"", player.Screen);
+            Submit("大椅子", null);
+            player.Command("click " + Editor + "FunctionTag/CloseBtn");
+            string screen = player.WaitFor(Good + "Name \"大椅子\"");
+            // This server builds no models: the good's processing failed, so the list says so and editing it is refused.
+            Assert.Contains(Good + "StatusImg/StatusText \"处理失败\"", screen);
+            Assert.DoesNotContain("小椅子", screen);
+            player.WaitUntilIdle();
+            player.Command("click " + Good + "RawImage");
+            Assert.Contains("模型处理失败，请重新上传", player.Command("click " + Good + "DeleteAndEditView/EditBtn"));
+
+            const string Brands = "UIRoot/UIForward/BrandManagerView(Clone)/";
+            const string Apply = "UIRoot/UIForward/BrandApplyView(Clone)/";
+            const string Create = "UIRoot/UIForward/CreateBrandView(Clone)/";
+            player.Command("click " + Goods + "TopBar/MoreOptionList/BrandManage");
+            player.WaitUntilIdle();
+            player.Command("click " + Brands + "ApplyButton");
+            player.WaitUntilIdle();
+            player.Command("click " + Apply + "Buttons/CreateBrandButton");
+            player.WaitUntilIdle();
+            player.Command("type " + Create + "Name/NameInputField 小林家具");
+            player.Command("answer " + picture);
+            player.Command("click " + Create + "Logo/UploadButton");
+            player.Command("click " + Create + "ApplyButton");
+            player.WaitFor("[button] " + Apply + "Buttons/CreateBrandButton");
+            player.WaitUntilIdle();
+            player.Command("click " + Apply + "TitleBar/back");
+            player.WaitFor("BrandSingleItem(Clone)/BrandName \"小林家具\"");
+        }
+
+        /// <summary>Names the good in the editor's information tab, gives its style a picture when one is given, and submits it.</summary>
+        private void Submit(string name, string picture)
+        {
+            player.Command("click " + Editor + "FunctionTag/Information");
+            player.WaitUntilIdle();
+            player.Command("type " + Editor + "BasicInfoPanel/NameInputField " + name);
+            if (picture != null)
+            {
+                player.Command("click " + Editor + "FunctionTag/Style");
+                player.Command("click " + Editor + "AddTypePanel/StylePanle/AddRenderingBtn");
+                player.Command("answer " + picture);
+                player.Command("click " + Editor + "AddTypePanel/RenderingPanel/LocalUpload");
+            }
+            player.Command("click " + Editor + "FunctionTag/Submit");
+            player.WaitUntilIdle();
+            Assert.Contains(Editor + "SubmitPanle/infoNameTx \"" + name + "\"", player.Command("click " + Editor + "SubmitPanle/Submit"));
+            // The package and the picture go up first, then the good with its waiting panel.
+            player.Command("frames 60");
+            player.WaitUntilIdle();
+        }
+    }
+}
