@@ -101,7 +101,8 @@ namespace PlanServer
         {
             lock (gate)
             {
-                return files.TryGetValue(path, out byte[] data) ? data : null;
+                // The server's own address (an empty picture path, such as a catalogue brand's logo) names no file.
+                return path != null && files.TryGetValue(path, out byte[] data) ? data : null;
             }
         }
 
