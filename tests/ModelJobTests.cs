@@ -66,7 +66,22 @@ namespace Lanvafen.Tests
             Assert.Contains(Editor + "SubmitPanle/infoSizeTx \"500*390*790 mm\"", player.Screen);
             Submit("大椅子", null);
             player.Command("click " + Editor + "FunctionTag/CloseBtn");
-            string screen = player.WaitFor(Good + "Name \"大椅子\"");
+            player.WaitFor(Good + "Name \"大椅子\"");
+            player.WaitUntilIdle();
+
+            // A second good, in another category.
+            player.Command("click " + Goods + "TopBar/AddGoodBtn");
+            player.WaitUntilIdle();
+            player.Command("click " + Upload + "classification/FirstLevelsBg/Grid/1");
+            player.Command("click " + Upload + "classification/SecondLevelsBg/Grid/second(Clone)");
+            player.Command("answer " + model);
+            player.Command("click " + Upload + "moveObj/UploadBtn");
+            player.WaitFor(Editor + "AdjustOrientationPanel/AdjustSizePanel/Length/Value/Text \"50cm\"");
+            player.WaitUntilIdle();
+            Submit("餐桌", picture);
+            player.Command("click " + Editor + "FunctionTag/CloseBtn");
+            string screen = player.WaitFor(Good + "Name \"餐桌\"");
+            Assert.Contains(Good + "Name \"大椅子\"", screen);
             // This server builds no models: the good's processing failed, so the list says so and editing it is refused.
             Assert.Contains(Good + "StatusImg/StatusText \"处理失败\"", screen);
             Assert.DoesNotContain("小椅子", screen);
