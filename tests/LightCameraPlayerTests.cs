@@ -1,0 +1,95 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// Lights and cameras from the Player: a room drawn on the plan gets its lamp, which the light manager lists; its
+    /// intensity is changed in the lighting panel, the views switch from 2D to the bird view and back, and the saved
+    /// plan opens again with the changed lamp.
+    /// </summary>
+    [Collection(PlanServerCollection.Name)]
+    public class LightCameraPlayerTests : IDisposable
+    {
+        private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
+        private const string MiniView = "UIRoot/UIBack/MiniView(Clone)/displayPanel/";
+        private const string Lights = "UIRoot/UIBack/PictureAdjustView(Clone)/LightManageView(Clone)/BottomPanel/NorScrollView/Viewport/Content/";
+        private const string Intensity = "UIRoot/UIBack/DecorateControl/LightingControl/Intensity/InputField";
+
+        private readonly PlayerSession player;
+
+        public LightCameraPlayerTests(PlanServerFixture server)
+        {
+            player = new PlayerSession(server);
+        }
+
+        public void Dispose()
+        {
+            player.Dispose();
+        }
+
+        [Fact]
+        public void LampIntensityChangedInThePanelStaysInTheSavedPlan()
+        {
+            player.SignInBehindTheCheck("13916000001", "secret123");
+            player.Command("click " + Menu + "MenuBtn/Button");
+            player.Command("click " + Menu + "MenuDrowBox/StartDesginBtn/Button");
+            player.WaitFor("UIRoot/UIBack/DrawView(Clone)/Widget/Door");
+            player.WaitUntilIdle();
+
+            // The bird view needs a room to look at.
+            Assert.Contains("方案中没有房间，不能装修", player.Command("click " + MiniView + "goDecorate"));
+
+            player.Command("click UIRoot/UIBack/DrawView(Clone)/Draw/Line");
+            foreach (string point in new[] { "0 0", "4 0", "4 3", "0 3", "0 0" })
+            {
+                player.Command("point " + point);
+                player.Command("press");
+                player.Command("release");
+            }
+            player.Command("press 1");
+            player.Command("release 1");
+
+            string lamp = OpenTheLamp();
+            player.Command("type " + Intensity + " 3.5");
+            Assert.Contains(Intensity + " \"3.5\"", player.Command("frames 10"));
+
+            player.Command("click " + MiniView + "godraw");
+            player.WaitFor(MiniView + "goDecorate");
+            player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Save");
+            player.Command("frames 20");
+            player.Command("type UIRoot/MessageBoxView/Input/InputField 灯光");
+            player.Command("click UIRoot/MessageBoxView/Action/True/TrueAct/Button");
+            player.WaitUntilIdle();
+
+            player.Restart();
+            const string saved = "UIRoot/UIForward/NewRichHomeView(Clone)/Background/RecentDesignPanel/MyDesign/DesignGrid/SingleMyDesignView0/TipTxt/Text";
+            player.WaitFor(saved + " \"灯光\"");
+            player.WaitUntilIdle();
+            player.Command("click " + saved);
+            player.WaitFor("RoomName(Clone)/Area");
+            Assert.Equal(lamp, OpenTheLamp());
+            Assert.Contains(Intensity + " \"3.5\"", player.Screen);
+        }
+
+        /// <summary>
+        /// Goes to the bird view, opens the light manager from the picture settings and picks the one lamp listed, which
+        /// opens its lighting panel; gives back the lamp's id.
+        /// </summary>
+        private string OpenTheLamp()
+        {
+            player.Command("click " + MiniView + "goDecorate");
+            player.WaitFor(MiniView + "godraw");
+            // The switch masks the UI until the camera has come round.
+            player.Command("frames 90");
+            player.Command("click UIRoot/UIBack/ToolsView(Clone)/UpTools/Menus/PostProcessing/Button");
+            player.Command("frames 30");
+            player.Command("click UIRoot/UIBack/PictureAdjustView(Clone)/Top/LightManToggle");
+            string lamp = Assert.Single(Regex.Matches(player.WaitFor(Lights), Regex.Escape(Lights) + @"([^/]+)/Name ""点光源""")).Groups[1].Value;
+            player.Command("click " + Lights + lamp + "/Name");
+            player.WaitFor(Intensity);
+            return lamp;
+        }
+    }
+}
