@@ -1,7 +1,8 @@
 // The start: Unity's player would load the scene; this program makes the scene's objects from their descriptions
 // (Resources/Scene), runs the engine stand-in's frame loop at 60 frames a second and takes typed commands in place of
 // mouse and keyboard. After each command it prints what the visible UI shows, then an empty line.
-//   click PATH          clicks the object at PATH (as GameObject.Find takes it, e.g. UIRoot/UIForward/HomeLoginView(Clone)/Login/Button)
+//   click PATH          clicks the object at PATH (as GameObject.Find takes it, e.g. UIRoot/UIForward/HomeLoginView(Clone)/Login/Button;
+//                       a segment NAME[N] is the Nth of the siblings of that name, from 0)
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   key KEY             presses and releases a key (a KeyCode name: Return, Escape, F11, ...)
 //   frames N            runs N frames
@@ -16,6 +17,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -102,7 +104,7 @@ public static class Player
         }
         else if (verb == "click" || verb == "type")
         {
-            GameObject target = GameObject.Find(words[1]);
+            GameObject target = Find(words[1]);
             if (target == null)
                 answer = "no object " + words[1] + "\n";
             else if (verb == "click" ? !EventSystem.current.Click(target) : !EventSystem.current.Type(target, words.Length > 2 ? words[2] : string.Empty))
@@ -114,6 +116,28 @@ public static class Player
         }
         RunFrames(1);
         return answer;
+    }
+
+    /// <summary>GameObject.Find's path, where a segment NAME[N] takes the Nth child of that name (from 0).</summary>
+    static GameObject Find(string path)
+    {
+        if (!Regex.IsMatch(path, @"\[\d+\](/|$)")) return GameObject.Find(path);
+        Transform current = null;
+        foreach (string segment in path.Split('/'))
+        {
+            Match indexed = Regex.Match(segment, @"^(.*)\[(\d+)\]$");
+            string name = indexed.Success ? indexed.Groups[1].Value : segment;
+            int index = indexed.Success ? int.Parse(indexed.Groups[2].Value) : 0;
+            Transform found = null;
+            if (current == null)
+                found = index == 0 && GameObject.Find("/" + name) ? GameObject.Find("/" + name).transform : null;
+            else
+                foreach (Transform child in current)
+                    if (child.name == name && index-- == 0) { found = child; break; }
+            if (found == null) return null;
+            current = found;
+        }
+        return current.gameObject;
     }
 
     static string Over(GameObject covering)
