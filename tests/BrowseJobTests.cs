@@ -40,7 +40,7 @@ namespace Lanvafen.Tests
 
             // 搜索户型: the first estate's house types, then another estate picked from the search box.
             player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/SearchBtn/Button");
-            string screen = player.WaitFor(Layouts + "\"B户型\"");
+            string screen = player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/LayoutName \"B户型\"");
             Assert.Contains(Layouts + "\"A户型\"", screen);
             player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
             player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
@@ -53,7 +53,7 @@ namespace Lanvafen.Tests
             // 图库, and from its close the designs: one opens with its info; an empty comment is not sent.
             player.Command("click " + Menu + "MenuBtn/Button");
             player.Command("click " + Menu + "MenuDrowBox/ImageBtn/Button");
-            player.WaitFor("PictureGallerysItem(Clone)/Button/Text \"卧室效果图\"");
+            player.WaitFor("/Button/Text \"卧室效果图\"");
             player.WaitUntilIdle();
             player.Command("click UIRoot/UIForward/PictureGallerysView(Clone)/Close/Image");
             player.WaitFor(RichHome + "Background/ExDesignPanel/Grid/HouseItemView/DName \"现代客厅\"");

@@ -80,7 +80,7 @@ namespace Lanvafen.Tests
             player.WaitUntilIdle();
             Submit("餐桌", picture);
             player.Command("click " + Editor + "FunctionTag/CloseBtn");
-            string screen = player.WaitFor(Good + "Name \"餐桌\"");
+            string screen = player.WaitFor(Goods + "SupScrollView/Viewport/Content/MyGood(Clone)[1]/Name \"餐桌\"");
             Assert.Contains(Good + "Name \"大椅子\"", screen);
             // This server builds no models: the good's processing failed, so the list says so and editing it is refused.
             Assert.Contains(Good + "StatusImg/StatusText \"处理失败\"", screen);
