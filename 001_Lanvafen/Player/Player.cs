@@ -10,6 +10,7 @@
 //   press [BUTTON]      presses a mouse button (0 left, the default, 1 right) where the mouse is
 //   release [BUTTON]    releases it
 //   chars TEXT          types TEXT as the keyboard's characters of the next frame (not into an input field)
+//   file PATH           the next file dialog (FileBrowser) is answered with PATH, as a user picks it there
 //   quit
 using System;
 using System.Collections.Generic;
@@ -77,6 +78,12 @@ public static class Player
             RunFrames(count);
             return answer;
         }
+        if (verb == "file")
+        {
+            string path = command.Substring(verb.Length).Trim();
+            FileBrowser.Answer = (title, filter, defaultName) => { FileBrowser.Answer = null; return path; };
+            return answer;
+        }
         if (verb == "key" && Enum.TryParse(words[1], out KeyCode key))
         {
             Input.SetKey(key, true);
@@ -110,7 +117,7 @@ public static class Player
         }
         else
         {
-            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | mouse X Y | point X Z | press [BUTTON] | release [BUTTON] | chars TEXT | quit\n";
+            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | mouse X Y | point X Z | press [BUTTON] | release [BUTTON] | chars TEXT | file PATH | quit\n";
         }
         RunFrames(1);
         return answer;

@@ -144,6 +144,12 @@ public class SupScrollView : MonoBehaviour
     {
         for (int i = start; i < end; i++)
         {
+            // A cell that carries a TableViewItem knows which item it shows.
+            TableViewItem row = items[i].GetComponent<TableViewItem>();
+            if (row != null)
+            {
+                row.Index = i;
+            }
             if (FillItem != null)
             {
                 FillItem(i, items[i]);

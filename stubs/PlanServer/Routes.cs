@@ -73,7 +73,7 @@ namespace PlanServer
             ["ModifyPhone"] = Signed(ModifyPhone),
 
             // House plans and their pictures
-            ["GetHousePlans"] = Signed(c => Call.Array(c.Store.All(c.Mine("HousePlanInfos")).Where(i => c.Int("includeremoved") == 1 || !(bool)i["Removed"]))),
+            ["GetHousePlans"] = Signed(c => Call.Array(c.Store.All(c.Mine("HousePlanInfos")).Where(i => c.Int("includeremoved") == 1 || (bool)i["Removed"] == (c.Int("includeremoved") == -1)))),
             ["ModifyHousePlan"] = Signed(ModifyHousePlan),
             ["ActionsHousePlan"] = Signed(ActOnHousePlans),
             ["DeleteHousePlan"] = Signed(c => { DeleteHousePlan(c, c.Text("id")); return null; }),
