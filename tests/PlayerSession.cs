@@ -39,11 +39,11 @@ namespace Lanvafen.Tests
             Directory.Delete(dir, true);
         }
 
-        /// <summary>Quits the Player and starts it again on the same local data.</summary>
-        public void Restart()
+        /// <summary>Quits the Player and starts it again on the same local data; with arguments, on that command line in place of /s.</summary>
+        public void Restart(params string[] arguments)
         {
             Stop();
-            Start();
+            Start(arguments);
         }
 
         public string Command(string command)
@@ -112,11 +112,10 @@ namespace Lanvafen.Tests
             }
         }
 
-        private void Start()
+        private void Start(params string[] arguments)
         {
             var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "Player")) { RedirectStandardOutput = true, RedirectStandardInput = true, RedirectStandardError = true };
-            info.ArgumentList.Add("/s");
-            info.ArgumentList.Add(server.Url);
+            foreach (string argument in arguments.Length > 0 ? arguments : new[] { "/s", server.Url }) info.ArgumentList.Add(argument);
             info.Environment["UNITY_PERSISTENT_DATA_PATH"] = Path.Combine(dir, "Persistent");
             info.Environment["UNITY_TEMPORARY_CACHE_PATH"] = Path.Combine(dir, "Cache");
             info.Environment["UNITY_DATA_PATH"] = Path.Combine(dir, "Data");
