@@ -81,7 +81,7 @@ namespace PlanServer
             ["SubmitHousePlan"] = Signed(c => Keep(c, c.Mine("HousePlans"), c.Text("id"), JsonObjectOf(c, "houseplan"), "Flag", c.Text("flag"))),
             ["GetHousePlan"] = Signed(c => c.Found(c.Mine("HousePlans"), c.Text("id"))),
             ["SubmitDecoList"] = Signed(c => Keep(c, c.Mine("DecoLists"), c.Text("id"), JsonObjectOf(c, "decosdata"))),
-            ["GetDecoList"] = Signed(c => c.Store.Find(c.Mine("DecoLists"), c.Text("id")) ?? EmptyDecoList()),
+            ["GetDecoList"] = Signed(c => (c.Int("rebuild") == 0 ? c.Store.Find(c.Mine("DecoLists"), c.Text("id")) : null) ?? BuildDecoList(c)),
             ["OrderDecoList"] = Signed(c => Keep(c, c.Mine("DecoLists"), c.Text("id"), c.Store.Find(c.Mine("DecoLists"), c.Text("id")) ?? EmptyDecoList(), "BindOrderNum", c.Text("ordernum"))),
             ["DownloadDecoList"] = Signed(c => throw new Refusal(Refusal.NotAvailable, "This server makes no deco list files.")),
             ["DownloadWorkingDrawing"] = Signed(c => throw new Refusal(Refusal.NotAvailable, "This server makes no working drawings.")),
@@ -458,6 +458,46 @@ namespace PlanServer
                 Keep(c, c.Mine("HousePlans"), newId, plan);
             }
             return Keep(c, c.Mine("HousePlanInfos"), newId, info, true);
+        }
+
+        /// <summary>
+        /// The list made from the submitted plan: a RoomDeco for each room (its floor area by its corners) with the goods
+        /// placed in it at their catalogue style's price; without a submitted plan, an empty list.
+        /// </summary>
+        static JsonObject BuildDecoList(Call c)
+        {
+            JsonObject list = EmptyDecoList();
+            JsonObject plan = c.Store.Find(c.Mine("HousePlans"), c.Text("id"));
+            if (plan == null)
+            {
+                return list;
+            }
+            list["EnableSoftDeco"] = true;
+            Dictionary<string, JsonNode> corners = plan["Vertexs"].AsArray().ToDictionary(v => v["Id"].ToString(), v => v["Data"]);
+            List<JsonObject> details = c.CatalogueItems("GoodsDetails");
+            foreach (JsonNode room in plan["Rooms"].AsArray())
+            {
+                JsonNode[] points = room["VertexIds"].AsArray().Select(id => corners[id.ToString()]).ToArray();
+                double area = Math.Abs(points.Select((p, i) => (double)p["X"] * (double)points[(i + 1) % points.Length]["Y"] - (double)points[(i + 1) % points.Length]["X"] * (double)p["Y"]).Sum()) / 2;
+                var items = new JsonArray();
+                foreach (JsonNode goods in plan["DecorateList"]?.AsArray().Where(g => g["RoomId"]?.ToString() == room["Id"].ToString()) ?? Enumerable.Empty<JsonNode>())
+                {
+                    JsonObject detail = details.Find(d => d["Id"].ToString() == goods["GoodsId"]?.ToString());
+                    JsonNode style = detail?["Styles"].AsArray().FirstOrDefault(t => t["Id"].ToString() == goods["StyleId"]?.ToString()) ?? detail?["Styles"].AsArray().FirstOrDefault();
+                    items.Add(new JsonObject
+                    {
+                        ["GoodsId"] = goods["GoodsId"]?.ToString(), ["Name"] = detail?["Name"]?.ToString() ?? string.Empty, ["SKU"] = style?["SKU"]?.ToString() ?? string.Empty,
+                        ["Amount"] = 1, ["Unit"] = "件", ["Price"] = (double?)style?["Price"] ?? 0, ["Brand"] = detail?["Brand"]?.ToString() ?? string.Empty,
+                        ["Size"] = string.Empty, ["Category"] = "家居用品", ["Thumb"] = style?["Thumb"]?.ToString() ?? string.Empty, ["Hide"] = false, ["Remark"] = string.Empty
+                    });
+                }
+                list["RoomDecos"].AsArray().Add(new JsonObject
+                {
+                    ["Id"] = room["Id"].ToString(), ["Name"] = room["Name"]?.ToString() ?? string.Empty, ["DiffPrice"] = 0, ["Area"] = Math.Round(area, 2), ["WallArea"] = 0,
+                    ["PublicDecoItems"] = new JsonArray(), ["DecoItems"] = items
+                });
+            }
+            return list;
         }
 
         static JsonObject EmptyDecoList()
