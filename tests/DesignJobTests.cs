@@ -68,7 +68,8 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain(Rows + "work-plan-1/", screen);
             player.Command("click " + List + "Bar/RecycleBin");
             player.WaitFor(Bin + "ImageList/ImageGrid/work-plan-1/Text \"客厅方案\"");
-            player.Command("click " + Bin + "ImageList/ImageGrid/work-plan-1/BackGroud");
+            player.WaitUntilIdle();
+            Assert.DoesNotContain("nothing took", player.Command("click " + Bin + "ImageList/ImageGrid/work-plan-1/BackGroud"));
             screen = player.Command("click " + Bin + "Bar/Restore");
             for (int i = 0; i < 20 && screen.Contains(Bin + "ImageList/ImageGrid/work-plan-1/"); i++) screen = player.Command("frames 30");
             Assert.DoesNotContain(Bin + "ImageList/ImageGrid/work-plan-1/", screen);
