@@ -14,6 +14,7 @@
 //   press [BUTTON]      presses a mouse button (0 left, the default, 1 right) where the mouse is
 //   release [BUTTON]    releases it
 //   chars TEXT          types TEXT as the keyboard's characters of the next frame (not into an input field)
+//   file PATH           the next file dialog (FileBrowser) is answered with PATH, as a user picks it there
 //   quit
 using System;
 using System.Collections.Generic;
