@@ -64,9 +64,11 @@ namespace Lanvafen.Tests
             player.Command("file " + picture);
             player.Command("click " + MyInfo + "/SetAvatar");
             player.WaitFor("CropToolView(Clone)/Confirm");
-            player.Command("click UIRoot/UITop/CropToolView(Clone)/Confirm");
             player.WaitUntilIdle();
-            Assert.Contains(MyInfo + "/RawImage shows 28x24", WaitForPicture(MyInfo + "/RawImage"));
+            Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UITop/CropToolView(Clone)/Confirm"));
+            player.WaitUntilIdle();
+            string shown = WaitForPicture(MyInfo + "/RawImage");
+            Assert.True(shown.Contains(MyInfo + "/RawImage shows 28x24"), shown + "\n" + player.Screen + "\n" + string.Join("\n", player.Errors));
 
             player.Dispose();
             player = new PlayerSession(server);
