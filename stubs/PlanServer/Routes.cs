@@ -53,7 +53,7 @@ namespace PlanServer
             // Reports kept as sent
             ["ReportLog"] = Open(c => Keep(c, "Logs", new JsonObject { ["Condition"] = c.Text("condition"), ["StackTrace"] = c.Text("stacktrace"), ["Version"] = c.Text("version"), ["Platform"] = c.Text("platform") })),
             ["Feedback"] = Open(c => Keep(c, "Feedbacks", new JsonObject { ["Detail"] = c.Text("detail"), ["Picture"] = c.SaveFile("picture", string.Empty), ["Contact"] = c.Text("contact"), ["DeviceId"] = c.Text("deviceid") })),
-            ["CreateShareContent"] = Signed(c => Keep(c, c.Mine("Shares"), new JsonObject { ["Phone"] = c.Text("phone"), ["ExpiredTime"] = c.Int("expiredtime"), ["ContentId"] = c.Int("contentid"), ["Type"] = c.Int("type"), ["Title"] = c.Text("title"), ["Remark"] = c.Text("remark") })),
+            ["CreateShareContent"] = Signed(c => string.IsNullOrEmpty(c.Text("phone")) ? throw new Refusal(Refusal.BadField, "The phone number is empty.") : Keep(c, c.Mine("Shares"), new JsonObject { ["Phone"] = c.Text("phone"), ["ExpiredTime"] = c.Int("expiredtime"), ["ContentId"] = c.Int("contentid"), ["Type"] = c.Int("type"), ["Title"] = c.Text("title"), ["Remark"] = c.Text("remark") })),
             ["CommentGoods"] = Signed(c => Keep(c, "GoodsComments", new JsonObject { ["GoodsId"] = c.Int("id"), ["Content"] = c.Text("content"), ["Rating"] = c.Int("rating"), ["Anonymous"] = c.Int("anonymous"), ["UserId"] = Store.IdOf(c.Account), ["Time"] = Call.Now() })),
 
             // Files

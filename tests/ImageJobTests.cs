@@ -1,0 +1,96 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// The images job from the Player: on a drawn room in 3D two pictures are captured, named and uploaded, both are seen in
+    /// the design's photo editor and one is deleted; the panorama is shared, refused with an empty phone, then sent to one.
+    /// </summary>
+    [Collection(PlanServerCollection.Name)]
+    public class ImageJobTests : IDisposable
+    {
+        private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
+        private const string Tools = "UIRoot/UIBack/ToolsView(Clone)/UpTools/";
+        private const string Capture = "UIRoot/UIForward/CaptureEditorView(Clone)/Tools/";
+        private const string Editor = "UIRoot/UIForward/PhotoEditorView(Clone)/Panel/";
+        private const string Share = "UIRoot/UITop/PanoramaTipsView(Clone)/";
+
+        private readonly PlayerSession player;
+
+        public ImageJobTests(PlanServerFixture server)
+        {
+            player = new PlayerSession(server);
+        }
+
+        public void Dispose()
+        {
+            player.Dispose();
+        }
+
+        [Fact]
+        public void TwoCapturesAreSeenInThePhotoEditorOneIsDeletedAndThePanoramaIsShared()
+        {
+            player.SignInBehindTheCheck("13918000001", "secret123");
+            player.Command("click " + Menu + "MenuBtn/Button");
+            player.Command("click " + Menu + "MenuDrowBox/StartDesginBtn/Button");
+            player.WaitFor("DrawView(Clone)/Draw/Line");
+            player.WaitUntilIdle();
+            player.Command("click UIRoot/UIBack/DrawView(Clone)/Draw/Line");
+            foreach (string point in new[] { "0 0", "4 0", "4 3", "0 3", "0 0" })
+            {
+                player.Command("point " + point);
+                player.Command("press");
+                player.Command("release");
+            }
+            player.Command("key Escape");
+            player.Command("click UIRoot/UIBack/MiniView(Clone)/displayPanel/goDecorate");
+            player.Command("frames 30");
+            player.Command("key Alpha2");
+
+            // The first picture saves the new plan under its name before it is uploaded.
+            CapturePicture("客厅一角");
+            player.Command("type UIRoot/MessageBoxView/Input/InputField 两室");
+            player.Command("click UIRoot/MessageBoxView/Action/True/TrueAct/Button");
+            player.Command("frames 60");
+            Assert.DoesNotContain("CaptureEditorView", player.WaitUntilIdle());
+            CapturePicture("窗边");
+            Assert.DoesNotContain("CaptureEditorView", player.WaitUntilIdle());
+
+            player.Command("click " + Tools + "More/Switch");
+            player.Command("click " + Tools + "More/Items/Panorama");
+            player.WaitFor(Share + "startPanel/sendMessBtn");
+            player.WaitUntilIdle();
+            player.Command("click " + Share + "startPanel/sendMessBtn");
+            player.Command("click " + Share + "sendMessPanel/Action/sendBtn");
+            player.WaitFor("UIRoot/InfoTipsView/Waiting/Text \"The phone number is empty.\"");
+            Assert.Contains(Share + "sendMessPanel/Action/sendBtn", player.WaitUntilIdle());
+            player.Command("type " + Share + "sendMessPanel/accountInput/InputField 13918000002");
+            player.Command("click " + Share + "sendMessPanel/Period/weekToggle");
+            player.Command("click " + Share + "sendMessPanel/Action/sendBtn");
+            Assert.DoesNotContain(Share, player.WaitUntilIdle());
+
+            // The design's pictures in the photo editor, from 我的方案.
+            player.Command("click " + Menu + "MenuBtn/Button");
+            player.Command("click " + Menu + "MenuDrowBox/MyDesignBtn/Button");
+            string designs = player.WaitFor("/PlanName/Text \"两室\"");
+            string item = Regex.Match(designs, @"(\S+)/PlanName/Text ""两室""").Groups[1].Value;
+            player.Command("click " + item + "/Pic");
+            Assert.Contains(Editor + "Tools/descript/InputField \"客厅一角\"", player.WaitFor(Editor + "Tools/delete/Button"));
+            player.Command("click " + Editor + "TurnEffectPicRight");
+            Assert.Contains(Editor + "Tools/descript/InputField \"窗边\"", player.Command("frames 60"));
+            player.Command("click " + Editor + "Tools/delete/Button");
+            Assert.Contains(Editor + "Tools/descript/InputField \"客厅一角\"", player.WaitUntilIdle());
+        }
+
+        private void CapturePicture(string description)
+        {
+            player.Command("click " + Tools + "Menus/Capture");
+            player.WaitFor(Capture + "save/Button");
+            player.Command("type " + Capture + "descript/InputField " + description);
+            player.Command("click " + Capture + "save/Button");
+            player.Command("frames 20");
+        }
+    }
+}
