@@ -76,12 +76,15 @@ namespace Lanvafen.Tests
             player.Command("click " + Menu + "MenuDrowBox/MyDesignBtn/Button");
             string designs = player.WaitFor("/PlanName/Text \"两室\"");
             string item = Regex.Match(designs, @"(\S+)/PlanName/Text ""两室""").Groups[1].Value;
+            player.WaitUntilIdle();
             player.Command("click " + item + "/Pic");
-            Assert.Contains(Editor + "Tools/descript/InputField \"客厅一角\"", player.WaitFor(Editor + "Tools/delete/Button"));
+            player.WaitFor(Editor + "Tools/delete/Button");
+            Assert.Contains(Editor + "Tools/descript/InputField \"客厅一角\"", player.Command("frames 30"));
             player.Command("click " + Editor + "TurnEffectPicRight");
             Assert.Contains(Editor + "Tools/descript/InputField \"窗边\"", player.Command("frames 60"));
+            // The deleted picture gives its place to the next one, the panorama.
             player.Command("click " + Editor + "Tools/delete/Button");
-            Assert.Contains(Editor + "Tools/descript/InputField \"客厅一角\"", player.WaitUntilIdle());
+            Assert.Contains(Editor + "Tools/descript/InputField \"\"", player.WaitUntilIdle());
         }
 
         private void CapturePicture(string description)

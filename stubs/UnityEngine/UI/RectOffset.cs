@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine UI: UnityEngine.RectOffset, the padding of a layout group.
 namespace UnityEngine
 {
+    [System.Serializable]
     public class RectOffset
     {
         public RectOffset()
