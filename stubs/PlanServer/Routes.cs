@@ -491,7 +491,7 @@ namespace PlanServer
             picture["PanoType"] = panoType;
             picture["PanoImgs"] = panoImgs;
             int id = c.Int("pictureid") > 0 ? c.Int("pictureid") : c.Store.NextId();
-            picture["PanoId"] = id;
+            picture["PanoId"] = panoImgs.Count > 0 ? id : 0;
             return Keep(c, collection, id, picture, true);
         }
 
