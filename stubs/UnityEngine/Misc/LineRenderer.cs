@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class LineRenderer : Renderer
     {
-        private Vector3[] points = new Vector3[0];
+        private Vector3[] points = new Vector3[2];
 
         public float startWidth = 1f;
         public float endWidth = 1f;
