@@ -75,10 +75,10 @@ public static class MJInput
         {
             return;
         }
-        refreshedFrame = Time.frameCount;
-
         Vector2 mousePosition = Input.mousePosition;
-        deltaPosition = mousePosition - lastMousePosition;
+        // Frames that nobody read leave no movement of their own to count: the pointer's moves then are not this frame's.
+        deltaPosition = refreshedFrame == Time.frameCount - 1 ? mousePosition - lastMousePosition : Vector2.zero;
+        refreshedFrame = Time.frameCount;
         lastMousePosition = mousePosition;
 
         doubleClick = false;

@@ -30,10 +30,42 @@ namespace UnityEngine
             List<RaycastHit> hits = new List<RaycastHit>();
             foreach (Collider collider in Colliders(layerMask))
             {
-                if (IntersectBox(ray, collider.bounds, out float distance, out Vector3 normal) && distance <= maxDistance)
+                if (IntersectBox(ray, collider.bounds, out float distance, out Vector3 normal) && IntersectMesh(ray, collider as MeshCollider, ref distance, ref normal) && distance <= maxDistance)
                     hits.Add(new RaycastHit { point = ray.GetPoint(distance), normal = normal, distance = distance, collider = collider });
             }
             return hits.OrderBy(hit => hit.distance).ToArray();
+        }
+
+        /// <summary>
+        /// A mesh collider that isn't convex is met where the ray meets the front of one of its mesh's triangles (clockwise
+        /// as seen), as in Unity, not anywhere in its box; other colliders keep the box's distance.
+        /// </summary>
+        private static bool IntersectMesh(Ray ray, MeshCollider collider, ref float distance, ref Vector3 normal)
+        {
+            Mesh mesh = collider == null || collider.convex ? null : collider.sharedMesh;
+            if (mesh == null || mesh.triangles.Length == 0) return true;
+            Vector3[] vertices = mesh.vertices;
+            int[] triangles = mesh.triangles;
+            bool met = false;
+            for (int i = 0; i + 2 < triangles.Length; i += 3)
+            {
+                Vector3 a = collider.transform.TransformPoint(vertices[triangles[i]]);
+                Vector3 edge1 = collider.transform.TransformPoint(vertices[triangles[i + 1]]) - a;
+                Vector3 edge2 = collider.transform.TransformPoint(vertices[triangles[i + 2]]) - a;
+                Vector3 p = Vector3.Cross(ray.direction, edge2);
+                float determinant = Vector3.Dot(edge1, p);
+                if (determinant < 1e-8f) continue;
+                Vector3 t = ray.origin - a;
+                float u = Vector3.Dot(t, p) / determinant;
+                Vector3 q = Vector3.Cross(t, edge1);
+                float v = Vector3.Dot(ray.direction, q) / determinant;
+                float along = Vector3.Dot(edge2, q) / determinant;
+                if (u < 0 || v < 0 || u + v > 1 || along < 0 || (met && along >= distance)) continue;
+                met = true;
+                distance = along;
+                normal = Vector3.Cross(edge1, edge2).normalized;
+            }
+            return met;
         }
 
         /// <summary>The colliders whose box comes within radius of the segment from point0 to point1.</summary>
