@@ -1,0 +1,115 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Lanvafen.Tests
+{
+    /// <summary>
+    /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor,
+    /// selected, replaced and deleted, and the delete is undone, as a user clicks and types.
+    /// </summary>
+    [Collection(PlanServerCollection.Name)]
+    public sealed class DecorateJobTests : IDisposable
+    {
+        private const string Sort = "UIRoot/UIBack/NewDecorateSortView(Clone)/";
+        private const string Control = "UIRoot/UIBack/DecorateControl/ObjectControl/";
+        private const string Length = Control + "plane/scale/length/value";
+        private readonly PlayerSession player;
+
+        public DecorateJobTests(PlanServerFixture server)
+        {
+            player = new PlayerSession(server);
+        }
+
+        public void Dispose()
+        {
+            player.Dispose();
+        }
+
+        [Fact]
+        public void TwoGoodsAndAFloorDroppedInADrawnRoomOneReplacedTheOtherDeletedAndTheDeleteUndone()
+        {
+            const string menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
+            player.SignInBehindTheCheck("13915000001", "secret123");
+            player.Command("click " + menu + "MenuBtn/Button");
+            player.Command("click " + menu + "MenuDrowBox/StartDesginBtn/Button");
+            player.WaitFor("UIRoot/UIBack/DrawView(Clone)");
+            player.Command("frames 60");
+
+            // With no room drawn yet the catalogue stays shut.
+            player.Command("click UIRoot/UIBack/MainView(Clone)/MenuBg/DecorateMenu/hard");
+            Assert.DoesNotContain(Sort, player.Command("frames 30"));
+
+            // An 8 by 6 room drawn from two corners, the tool put down with the right button; 硬装 goes to 3D.
+            player.Command("click UIRoot/UIBack/DrawView(Clone)/Draw/Room");
+            foreach (string step in new[] { "point 0 0", "press", "release", "point 8 6", "frames 2", "press", "release", "press 1", "release 1" })
+                player.Command(step);
+            player.WaitFor("面积: 48.00㎡");
+            player.Command("click UIRoot/UIBack/MainView(Clone)/MenuBg/DecorateMenu/hard");
+            string catalogue = player.WaitFor(Sort + "supScrollView/Viewport/Content/1/Name");
+            Assert.Contains("\"布艺三人沙发\"", catalogue);
+            Assert.Contains("\"皮质三人沙发\"", catalogue);
+            // The mask that covers the views while the camera goes to 3D goes away.
+            player.Command("frames 150");
+
+            // The fabric sofa, then the table after its category, land where they are dropped.
+            Drop(888, 542);
+            Assert.Equal("210cm", SelectedLength(888, 542));
+            player.Command("click " + Sort + "FirstMenu/1_12");
+            player.WaitFor("\"实木餐桌\"");
+            Drop(1103, 542);
+            Assert.Equal("140cm", SelectedLength(1103, 542));
+            player.Command("click " + Sort + "FirstMenu/1_13");
+            player.WaitFor("\"橡木地板\"");
+            Drop(960, 516);
+
+            // The sofa replaced by the similar leather one.
+            Select(888, 542);
+            player.Command("click " + Control + "button/replace");
+            player.WaitFor("\"皮质三人沙\"");
+            player.Command("frames 10");
+            Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UIBack/ReplaceGoodsView(Clone)/SupScrollView/Viewport/Content/JoinGoodsItem(Clone)"));
+            player.Command("frames 120");
+            player.Command("click " + Control + "button/more");
+            Assert.Equal("220cm", Shown(player.Command("frames 40")));
+
+            // The table deleted with the Delete key, and back with the undo button.
+            Select(1103, 542);
+            player.Command("key Delete");
+            Assert.DoesNotContain(Control, player.Command("frames 60"));
+            player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Undo");
+            player.Command("frames 120");
+            Assert.Equal("140cm", SelectedLength(1103, 542));
+        }
+
+        /// <summary>The first good listed, clicked and put down at the screen point over the floor.</summary>
+        private void Drop(int x, int y)
+        {
+            Assert.DoesNotContain("nothing took", player.Command("click " + Sort + "supScrollView/Viewport/Content/0"));
+            player.Command("frames 5");
+            Select(x, y);
+            player.Command("frames 90");
+        }
+
+        private void Select(int x, int y)
+        {
+            foreach (string step in new[] { "mouse " + x + " " + y, "frames 5", "press", "frames 2", "release", "frames 30" })
+                player.Command(step);
+        }
+
+        /// <summary>The length that the selected good's control shows in its more panel.</summary>
+        private string SelectedLength(int x, int y)
+        {
+            Select(x, y);
+            player.Command("click " + Control + "button/more");
+            return Shown(player.Command("frames 40"));
+        }
+
+        private static string Shown(string screen)
+        {
+            string line = screen.Split('\n').FirstOrDefault(l => l.StartsWith(Length + " "));
+            Assert.True(line != null, "no length shown:\n" + screen);
+            return line.Substring(Length.Length + 1).Trim('"');
+        }
+    }
+}
