@@ -69,7 +69,8 @@ namespace Lanvafen.Tests
             player.WaitFor("\"皮质三人沙\"");
             player.Command("frames 10");
             Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UIBack/ReplaceGoodsView(Clone)/SupScrollView/Viewport/Content/JoinGoodsItem(Clone)"));
-            player.Command("frames 120");
+            // The similar sofa's bundle comes from the server before it takes the place of the other.
+            player.Command("frames 300");
             player.Command("click " + Control + "button/more");
             Assert.Equal("220cm", Shown(player.Command("frames 40")));
 
