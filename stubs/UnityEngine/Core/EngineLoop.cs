@@ -81,6 +81,7 @@ namespace UnityEngine
             SendToStarted("LateUpdate");
             DestroyDue();
             UI.LayoutGroup.UpdateLayouts();
+            Canvas.PlaceRoots();
             ResumeCoroutines(coroutine => coroutine.waitingFor is WaitForEndOfFrame);
             DestroyDue();
         }

@@ -5,12 +5,28 @@ namespace UnityEngine
     {
         public Camera worldCamera { get; set; }
 
+        private static readonly System.Collections.Generic.List<Canvas> roots = new System.Collections.Generic.List<Canvas>();
+
         internal override void OnLiveChanged(bool live)
         {
+            roots.Remove(this);
             RectTransform rectTransform = transform as RectTransform;
             if (!live || rectTransform == null || transform.GetComponentsInParent<Canvas>(true).Length > 1)
                 return;
+            roots.Add(this);
             rectTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
+            Place();
+        }
+
+        /// <summary>Unity drives a root canvas's rect transform: a script's move of it (as Main.UIInit sets UIRoot's position) is undone when the canvas updates, at the end of the frame.</summary>
+        internal static void PlaceRoots()
+        {
+            foreach (Canvas canvas in roots) canvas.Place();
+        }
+
+        private void Place()
+        {
+            RectTransform rectTransform = (RectTransform)transform;
             Rect rect = rectTransform.rect;
             rectTransform.position = new Vector3(-rect.x, -rect.y, rectTransform.position.z);
         }
