@@ -5,7 +5,7 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types, a design's info
-    /// with its comments, and the search view with an empty keyword.
+    /// with its comments, the search view with an empty keyword, and plans opened for design (体验, the new plan dialog).
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class BrowseJobTests : IDisposable
@@ -17,6 +17,8 @@ namespace Lanvafen.Tests
         private const string DesignInfo = "UIRoot/UIForward/DesignInfoView(Clone)/";
         private const string Comments = DesignInfo + "Content/RightContent/";
         private const string Search = "UIRoot/UIForward/SearchView(Clone)/Search/";
+        private const string Main = "UIRoot/UIBack/MainView(Clone)/PlanBg/";
+        private const string SelectType = "UIRoot/UIBack/SelectTypeView(Clone)/SelectView/";
 
         private readonly PlayerSession player;
 
@@ -77,6 +79,35 @@ namespace Lanvafen.Tests
             player.Command("click " + Search + "InputField");
             screen = player.WaitFor(Search + "List/Background/Label2 \"南山雅居\"");
             Assert.Contains(Search + "List/Background/Label0 \"朝阳花园\"", screen);
+        }
+
+        [Fact]
+        public void ADesignsPlanOpenedForDesignThenAHouseTypesFromTheNewPlanDialog()
+        {
+            player.SignInBehindTheCheck("13914000002", "secret123");
+
+            // 体验 on a design of the home view opens its plan; the plan bar's + opens SelectTypeView, which a press on its
+            // panel (the screen's centre) keeps and a press beside it closes.
+            player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/ExDesignPanel/Grid/DesignItemView0/ExperBtn/Button");
+            player.WaitFor(Main + "HousePlans/Plan0/Text \"现代客厅\"");
+            player.WaitUntilIdle();
+            player.Command("click " + Main + "planAdd");
+            player.Command("mouse 960 540");
+            player.Command("press");
+            player.Command("release");
+            Assert.Contains(SelectType + "Search", player.Command("frames 30"));
+            player.Command("mouse 5 5");
+            player.Command("press");
+            player.Command("release");
+            Assert.DoesNotContain(SelectType, player.Command("frames 30"));
+
+            // Its 搜索户型 lists the house types; 体验 on the second opens that house type's plan beside the first.
+            player.Command("click " + Main + "planAdd");
+            player.Command("click " + SelectType + "Search");
+            player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/AddBtn");
+            player.WaitUntilIdle();
+            player.Command("click " + Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/AddBtn");
+            player.WaitFor(Main + "HousePlans/Plan1/Text \"A户型\"");
         }
     }
 }
