@@ -101,7 +101,7 @@ namespace Lanvafen.Tests
             player.Command("release");
             Assert.DoesNotContain(SelectType, player.Command("frames 30"));
 
-            // Its 搜索户型 lists the house types; 体验 on the second opens that house type's plan beside the first.
+            // Its 搜索户型 lists the house types; 体验 on one (A户型) opens that house type's plan beside the first plan.
             player.Command("click " + Main + "planAdd");
             player.Command("click " + SelectType + "Search");
             player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/AddBtn");
