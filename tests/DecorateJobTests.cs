@@ -81,6 +81,12 @@ namespace Lanvafen.Tests
             player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Undo");
             player.Command("frames 120");
             Assert.Equal("140cm", SelectedLength(1103, 542));
+
+            // One-key decorate opens the design works (方案搭配), whose first one is named under the pointer.
+            player.Command("click UIRoot/UIBack/MiniView(Clone)/displayPanel/onekey");
+            player.Command("frames 60");
+            player.Command("click " + Sort + "suitSupScrollView/Viewport/Content/PlaneItem(Clone)");
+            player.WaitFor("suitSupScrollView/Viewport/Content/PlaneItem(Clone)/Text \"现代客厅\"");
         }
 
         /// <summary>The first good listed, clicked and put down at the screen point over the floor.</summary>
