@@ -72,7 +72,13 @@ namespace Lanvafen.Tests
             // The similar sofa's bundle comes from the server before it takes the place of the other.
             player.Command("frames 300");
             player.Command("click " + Control + "button/more");
-            Assert.Equal("220cm", Shown(player.Command("frames 40")));
+            string length = Shown(player.Command("frames 40"));
+            for (int i = 0; i < 5 && length != "220cm"; i++)
+            {
+                player.Command("frames 120");
+                length = SelectedLength(888, 542);
+            }
+            Assert.Equal("220cm", length);
 
             // The table deleted with the Delete key, and back with the undo button.
             Select(1103, 542);
