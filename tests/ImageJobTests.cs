@@ -16,6 +16,8 @@ namespace Lanvafen.Tests
         private const string Capture = "UIRoot/UIForward/CaptureEditorView(Clone)/Tools/";
         private const string Editor = "UIRoot/UIForward/PhotoEditorView(Clone)/Panel/";
         private const string Share = "UIRoot/UITop/PanoramaTipsView(Clone)/";
+        private const string Plan = "UIRoot/UITop/EditPlanView(Clone)/";
+        private const string Sorting = "UIRoot/UITop/ThumbSortingView(Clone)/";
 
         private readonly PlayerSession player;
 
@@ -77,11 +79,26 @@ namespace Lanvafen.Tests
             string designs = player.WaitFor("/PlanName/Text \"两室\"");
             string item = Regex.Match(designs, @"(\S+)/PlanName/Text ""两室""").Groups[1].Value;
             player.WaitUntilIdle();
+
+            // 方案信息: the first picture's description changed, the second dragged before it in 排序 (UI coordinates) and the order sent.
+            player.Command("click " + item + "/Know");
+            player.WaitFor(Plan + "PictureDescription/Field \"客厅一角\"");
+            player.Command("type " + Plan + "PictureDescription/Field 客厅全景");
+            player.Command("click " + Plan + "Bar/Sort");
+            player.WaitFor(Sorting + "TextureGroup/1/Thumb");
+            player.Command("frames 30");
+            foreach (string step in new[] { "mouse -210 161", "press", "frames 2", "mouse -400 161", "frames 2", "mouse -660 161", "frames 2", "release", "frames 30" })
+                player.Command(step);
+            player.Command("click " + Sorting + "Bar/Close");
+            Assert.Contains(Plan + "PictureDescription/Field \"窗边\"", player.WaitUntilIdle());
+            player.Command("click " + Plan + "Bar/Close");
+            player.Command("frames 30");
+
             player.Command("click " + item + "/Pic");
             player.WaitFor(Editor + "Tools/delete/Button");
-            Assert.Contains(Editor + "Tools/descript/InputField \"客厅一角\"", player.Command("frames 30"));
+            Assert.Contains(Editor + "Tools/descript/InputField \"窗边\"", player.Command("frames 30"));
             player.Command("click " + Editor + "TurnEffectPicRight");
-            Assert.Contains(Editor + "Tools/descript/InputField \"窗边\"", player.Command("frames 60"));
+            Assert.Contains(Editor + "Tools/descript/InputField \"客厅全景\"", player.Command("frames 60"));
             // The deleted picture gives its place to the next one, the panorama.
             player.Command("click " + Editor + "Tools/delete/Button");
             Assert.Contains(Editor + "Tools/descript/InputField \"\"", player.WaitUntilIdle());

@@ -92,7 +92,7 @@ namespace PlanServer
                 new JsonArray(new[] { "right", "left", "up", "down", "front", "back" }.Select(side => (JsonNode)c.SaveFile(side, string.Empty)).ToArray()))),
             ["ModifyEffectPicture"] = Signed(c => Keep(c, c.Mine("EffectPictures"), c.Int("id"), c.Found(c.Mine("EffectPictures"), c.Text("id")), "Name", c.Text("name"), "Description", c.Text("description"))),
             ["DeleteEffectPicture"] = Signed(c => Remove(c, c.Mine("EffectPictures"), c.Text("id"))),
-            ["OrderEffectPicture"] = Signed(c => { c.Store.Reorder(c.Mine("EffectPictures"), c.List("ids")); return null; }),
+            ["OrderEffectPicture"] = Signed(c => { c.Store.Reorder(c.Mine("EffectPictures"), c.Text("ids").Split('_')); return null; }),
             ["ApplyHousePlanCover"] = Signed(ApplyCover),
 
             // Design works

@@ -147,6 +147,51 @@ namespace UnityEngine.EventSystems
             return true;
         }
 
+        private GameObject m_Pressed;
+        private GameObject m_Dragged;
+        private Vector2 m_LastMouse;
+
+        /// <summary>
+        /// The mouse as the host sets it (Input), when it moves or its left button changes: enter and exit on the topmost raycast
+        /// target under it, down on press, begin drag and drag on the pressed object's drag handler while held, up, click (when
+        /// released over what was pressed) and end drag on release, as Unity's StandaloneInputModule sends them.
+        /// </summary>
+        internal void ProcessMouse()
+        {
+            Vector2 position = Input.mousePosition;
+            bool down = Input.GetMouseButtonDown(0), up = Input.GetMouseButtonUp(0);
+            if (position == m_LastMouse && !down && !up)
+                return;
+            PointerEventData eventData = new PointerEventData(this) { position = position, delta = position - m_LastMouse };
+            m_LastMouse = position;
+            List<RaycastResult> results = new List<RaycastResult>();
+            RaycastAll(eventData, results);
+            GameObject hit = results.Count > 0 ? results[0].gameObject : null;
+            Canvas canvas = hit == null ? null : hit.GetComponentInParent<Canvas>();
+            eventData.pointerEnter = hit;
+            eventData.pointerCurrentRaycast = new RaycastResult { gameObject = hit };
+            eventData.enterEventCamera = canvas == null ? null : canvas.worldCamera;
+            eventData.pressEventCamera = eventData.enterEventCamera;
+            if (hit != null)
+                MovePointerTo(hit, eventData);
+            if (down && hit != null)
+            {
+                m_Pressed = ExecuteHierarchy<IPointerDownHandler>(hit, handler => handler.OnPointerDown(eventData)) ?? FindHandler<IPointerClickHandler>(hit);
+                m_Dragged = FindHandler<IDragHandler>(hit);
+                Execute<IBeginDragHandler>(m_Dragged, handler => handler.OnBeginDrag(eventData));
+            }
+            else if (!up && Input.GetMouseButton(0))
+                Execute<IDragHandler>(m_Dragged, handler => handler.OnDrag(eventData));
+            if (up)
+            {
+                Execute<IPointerUpHandler>(m_Pressed, handler => handler.OnPointerUp(eventData));
+                if (m_Pressed != null && hit != null && FindHandler<IPointerClickHandler>(hit) == m_Pressed)
+                    Execute<IPointerClickHandler>(m_Pressed, handler => handler.OnPointerClick(eventData));
+                Execute<IEndDragHandler>(m_Dragged, handler => handler.OnEndDrag(eventData));
+                m_Pressed = m_Dragged = null;
+            }
+        }
+
         private bool InputModuleEnabled()
         {
             StandaloneInputModule inputModule = GetComponent<StandaloneInputModule>();
