@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine UI: UnityEngine.EventSystems.EventSystem, which keeps the selected object and sends pointer and selection events to the handlers of UI objects.
-// Nothing reads a mouse here: the host points at objects by name through two methods.
+// The host points at objects by name through two methods; the mouse that it sets (Input) comes each frame through ProcessMouse.
 //   EventSystem.current.Click(gameObject)      the pointer goes to a point of the object's rect where the object shows (its centre,
 //                                              else the first of a grid of points that nothing drawn after it covers), and presses,
 //                                              releases and clicks there as a mouse click does: the topmost graphic at that point
