@@ -80,14 +80,14 @@ namespace Lanvafen.Tests
             string item = Regex.Match(designs, @"(\S+)/PlanName/Text ""两室""").Groups[1].Value;
             player.WaitUntilIdle();
 
-            // 方案信息: the first picture's description changed, the second dragged before it in 排序 (UI coordinates) and the order sent.
+            // 方案信息: the first picture's description changed, the second dragged before it in 排序 and the order sent.
             player.Command("click " + item + "/Know");
             player.WaitFor(Plan + "PictureDescription/Field \"客厅一角\"");
             player.Command("type " + Plan + "PictureDescription/Field 客厅全景");
             player.Command("click " + Plan + "Bar/Sort");
             player.WaitFor(Sorting + "TextureGroup/1/Thumb");
             player.Command("frames 30");
-            foreach (string step in new[] { "mouse -210 161", "press", "frames 2", "mouse -400 161", "frames 2", "mouse -660 161", "frames 2", "release", "frames 30" })
+            foreach (string step in new[] { "mouse 750 701", "press", "frames 2", "mouse 560 701", "frames 2", "mouse 300 701", "frames 2", "release", "frames 30" })
                 player.Command(step);
             player.Command("click " + Sorting + "Bar/Close");
             Assert.Contains(Plan + "PictureDescription/Field \"窗边\"", player.WaitUntilIdle());
