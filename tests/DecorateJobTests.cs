@@ -14,6 +14,7 @@ namespace Lanvafen.Tests
         private const string Sort = "UIRoot/UIBack/NewDecorateSortView(Clone)/";
         private const string Control = "UIRoot/UIBack/DecorateControl/ObjectControl/";
         private const string Length = Control + "plane/scale/length/value";
+        private const string Texture = "[input] UIRoot/UIBack/DecorateControl/TextureControl/Properties/Length/InputField";
         private readonly PlayerSession player;
 
         public DecorateJobTests(PlanServerFixture server)
@@ -63,6 +64,19 @@ namespace Lanvafen.Tests
             player.WaitFor("\"橡木地板\"");
             Drop(960, 516);
 
+            // The beige paint dropped on the far wall's face: selected, the wall's material panel shows the paint's size;
+            // undo gives the wall its own paint back (the selection clicked off, then on again).
+            player.Command("click " + Sort + "FirstMenu/1_14");
+            player.WaitFor("\"米黄乳胶漆\"");
+            Drop(800, 620);
+            Select(800, 620);
+            Assert.Equal("500", Shown(player.Command("frames 10"), Texture));
+            player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Undo");
+            player.Command("frames 120");
+            Select(800, 620);
+            Select(800, 620);
+            Assert.Equal("1000", Shown(player.Command("frames 10"), Texture));
+
             // The sofa replaced by the similar leather one.
             Select(888, 542);
             player.Command("click " + Control + "button/replace");
@@ -106,11 +120,11 @@ namespace Lanvafen.Tests
             return Shown(player.Command("frames 40"));
         }
 
-        private static string Shown(string screen)
+        private static string Shown(string screen, string path = Length)
         {
-            string line = screen.Split('\n').FirstOrDefault(l => l.StartsWith(Length + " "));
+            string line = screen.Split('\n').FirstOrDefault(l => l.StartsWith(path + " "));
             Assert.True(line != null, "no length shown:\n" + screen);
-            return line.Substring(Length.Length + 1).Trim('"');
+            return line.Substring(path.Length + 1).Trim('"');
         }
     }
 }

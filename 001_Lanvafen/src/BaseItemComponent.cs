@@ -80,10 +80,15 @@ public class BaseItemComponent : MonoBehaviour
     {
         
     }
-    //物品的初始化
+    //物品的初始化：贴图给控制面板填参数(1贴图位移，2贴图缩放系数，3贴图尺寸)
     public virtual void ItemInit()
     {
-
+        if (decitem is TextureItem)
+        {
+            Obparam[1] = decitem.itemmat ? (Vector3)decitem.itemmat.mainTextureOffset : Vector3.zero;
+            Obparam[2] = Scale;
+            Obparam[3] = Size;
+        }
     }
     //执行具体行为  选中物品的具体行为
     public virtual void ExeBehaviour()

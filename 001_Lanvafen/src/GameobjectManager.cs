@@ -440,6 +440,11 @@ public partial class GameobjectManager : MonoBehaviour
                     furid = go.transform.parent.name;
                 Furniture = GameObject.Find(HouseType.House).FindInChildren(furid).GetComponent<BaseItemComponent>();
             }
+            else if (go.name == GlobalValue.BK && go.layer == 12)
+            {
+                // 墙面的材质物品记在同名墙上
+                Furniture = GameObject.Find(HouseType.House).transform.Find("Walls/" + go.transform.parent.name).GetComponent<BaseItemComponent>();
+            }
             else
             {
                 Furniture = go.GetComponent<BaseItemComponent>();
