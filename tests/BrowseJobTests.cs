@@ -87,12 +87,12 @@ namespace Lanvafen.Tests
             player.SignInBehindTheCheck("13914000002", "secret123");
 
             // 体验 on a design of the home view opens its plan; the plan bar's + opens SelectTypeView, which a press on its
-            // panel (the screen's centre) keeps and a press beside it closes.
+            // panel (its title) keeps and a press beside it closes.
             player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/ExDesignPanel/Grid/DesignItemView0/ExperBtn/Button");
             player.WaitFor(Main + "HousePlans/Plan0/Text \"现代客厅\"");
             player.WaitUntilIdle();
             player.Command("click " + Main + "planAdd");
-            player.Command("mouse 960 540");
+            player.Command("mouse 720 630");
             player.Command("press");
             player.Command("release");
             Assert.Contains(SelectType + "Search", player.Command("frames 30"));
