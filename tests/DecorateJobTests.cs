@@ -30,12 +30,8 @@ namespace Lanvafen.Tests
         [Fact]
         public void TwoGoodsAndAFloorDroppedInADrawnRoomOneReplacedTheOtherDeletedAndTheDeleteUndone()
         {
-            const string menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
             player.SignInBehindTheCheck("13915000001", "secret123");
-            player.Command("click " + menu + "MenuBtn/Button");
-            player.Command("click " + menu + "MenuDrowBox/StartDesginBtn/Button");
-            player.WaitFor("UIRoot/UIBack/DrawView(Clone)");
-            player.Command("frames 60");
+            player.StartDesign();
 
             // With no room drawn yet the catalogue stays shut.
             player.Command("click UIRoot/UIBack/MainView(Clone)/MenuBg/DecorateMenu/hard");

@@ -12,7 +12,6 @@ namespace Lanvafen.Tests
     [Collection(PlanServerCollection.Name)]
     public class DrawJobTests : IDisposable
     {
-        private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
         private const string DrawView = "UIRoot/UIBack/DrawView(Clone)/";
         private const string RoomArea = "RoomName(Clone)";
 
@@ -32,10 +31,7 @@ namespace Lanvafen.Tests
         public void RoomSplitByAWallWithADoorIsSavedAndOpensAgainAsTwoRooms()
         {
             player.SignInBehindTheCheck("13921000001", "secret123");
-            player.Command("click " + Menu + "MenuBtn/Button");
-            player.Command("click " + Menu + "MenuDrowBox/StartDesginBtn/Button");
-            player.WaitFor(DrawView + "Widget/Door");
-            player.WaitUntilIdle();
+            player.StartDesign();
 
             // A door where no wall is yet is refused.
             player.Command("point 1 0");

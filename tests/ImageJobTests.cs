@@ -35,10 +35,7 @@ namespace Lanvafen.Tests
         public void TwoCapturesAreSeenInThePhotoEditorOneIsDeletedAndThePanoramaIsShared()
         {
             player.SignInBehindTheCheck("13918000001", "secret123");
-            player.Command("click " + Menu + "MenuBtn/Button");
-            player.Command("click " + Menu + "MenuDrowBox/StartDesginBtn/Button");
-            player.WaitFor("DrawView(Clone)/Draw/Line");
-            player.WaitUntilIdle();
+            player.StartDesign();
             player.Command("click UIRoot/UIBack/DrawView(Clone)/Draw/Line");
             foreach (string point in new[] { "0 0", "4 0", "4 3", "0 3", "0 0" })
             {

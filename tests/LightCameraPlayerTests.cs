@@ -12,7 +12,6 @@ namespace Lanvafen.Tests
     [Collection(PlanServerCollection.Name)]
     public class LightCameraPlayerTests : IDisposable
     {
-        private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
         private const string MiniView = "UIRoot/UIBack/MiniView(Clone)/displayPanel/";
         private const string Lights = "UIRoot/UIBack/PictureAdjustView(Clone)/LightManageView(Clone)/BottomPanel/NorScrollView/Viewport/Content/";
         private const string Intensity = "UIRoot/UIBack/DecorateControl/LightingControl/Intensity/InputField";
@@ -33,10 +32,7 @@ namespace Lanvafen.Tests
         public void LampIntensityChangedInThePanelStaysInTheSavedPlan()
         {
             player.SignInBehindTheCheck("13916000001", "secret123");
-            player.Command("click " + Menu + "MenuBtn/Button");
-            player.Command("click " + Menu + "MenuDrowBox/StartDesginBtn/Button");
-            player.WaitFor("UIRoot/UIBack/DrawView(Clone)/Widget/Door");
-            player.WaitUntilIdle();
+            player.StartDesign();
 
             // The bird view needs a room to look at.
             Assert.Contains("方案中没有房间，不能装修", player.Command("click " + MiniView + "goDecorate"));

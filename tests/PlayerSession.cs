@@ -110,6 +110,16 @@ namespace Lanvafen.Tests
             return SignIn(phone, password);
         }
 
+        /// <summary>Opens the design tab from the menu's 开始设计, where the drawing jobs start, and waits for its tools.</summary>
+        public string StartDesign()
+        {
+            const string menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
+            Command("click " + menu + "MenuBtn/Button");
+            Command("click " + menu + "MenuDrowBox/StartDesginBtn/Button");
+            WaitFor("UIRoot/UIBack/DrawView(Clone)/Widget/Door");
+            return WaitUntilIdle();
+        }
+
         /// <summary>Runs frames while the waiting panel of a request shows, which takes the clicks meanwhile.</summary>
         public string WaitUntilIdle()
         {
