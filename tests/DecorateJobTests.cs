@@ -73,20 +73,21 @@ namespace Lanvafen.Tests
             Select(800, 620);
             Assert.Equal("1000", Shown(player.Command("frames 10"), Texture));
 
-            // The sofa replaced by the similar leather one.
+            // The sofa replaced by the similar leather one (a press on a selected good clicks it off).
             Select(888, 542);
+            if (!player.Screen.Contains(Control + "button/replace")) Select(888, 542);
             player.Command("click " + Control + "button/replace");
             player.WaitFor("\"皮质三人沙\"");
             player.Command("frames 10");
             Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UIBack/ReplaceGoodsView(Clone)/SupScrollView/Viewport/Content/JoinGoodsItem(Clone)"));
             // The similar sofa's bundle comes from the server before it takes the place of the other.
             player.Command("frames 300");
-            player.Command("click " + Control + "button/more");
-            string length = Shown(player.Command("frames 40"));
-            for (int i = 0; i < 5 && length != "220cm"; i++)
+            string length = null;
+            for (int i = 0; i < 10 && length != "220cm"; i++)
             {
-                player.Command("frames 120");
-                length = SelectedLength(888, 542);
+                // The more panel opens and closes in turn; it shows the size of the good that is there by then.
+                player.Command("click " + Control + "button/more");
+                length = player.Command("frames 60").Split('\n').FirstOrDefault(l => l.StartsWith(Length + " "))?.Substring(Length.Length + 1).Trim('"');
             }
             Assert.Equal("220cm", length);
 
