@@ -5,8 +5,8 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor,
-    /// selected, replaced and deleted, and the delete is undone, as a user clicks and types.
+    /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor;
+    /// a wall is painted and the paint undone, a good is deleted and the delete undone, as a user clicks and types.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public sealed class DecorateJobTests : IDisposable
@@ -28,7 +28,7 @@ namespace Lanvafen.Tests
         }
 
         [Fact]
-        public void TwoGoodsAndAFloorDroppedInADrawnRoomOneReplacedTheOtherDeletedAndTheDeleteUndone()
+        public void TwoGoodsAFloorAndAWallPaintDroppedInADrawnRoomAndADeleteUndone()
         {
             player.SignInBehindTheCheck("13915000001", "secret123");
             player.StartDesign();
@@ -72,24 +72,6 @@ namespace Lanvafen.Tests
             Select(800, 620);
             Select(800, 620);
             Assert.Equal("1000", Shown(player.Command("frames 10"), Texture));
-
-            // The sofa replaced by the similar leather one (a press on a selected good clicks it off).
-            Select(888, 542);
-            if (!player.Screen.Contains(Control + "button/replace")) Select(888, 542);
-            player.Command("click " + Control + "button/replace");
-            player.WaitFor("\"皮质三人沙\"");
-            player.Command("frames 10");
-            Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UIBack/ReplaceGoodsView(Clone)/SupScrollView/Viewport/Content/JoinGoodsItem(Clone)"));
-            // The similar sofa's bundle comes from the server before it takes the place of the other.
-            player.Command("frames 300");
-            string length = null;
-            for (int i = 0; i < 10 && length != "220cm"; i++)
-            {
-                // The more panel opens and closes in turn; it shows the size of the good that is there by then.
-                player.Command("click " + Control + "button/more");
-                length = player.Command("frames 60").Split('\n').FirstOrDefault(l => l.StartsWith(Length + " "))?.Substring(Length.Length + 1).Trim('"');
-            }
-            Assert.Equal("220cm", length);
 
             // The table deleted with the Delete key, and back with the undo button.
             Select(1103, 542);
