@@ -46,8 +46,10 @@ namespace Lanvafen.Tests
             Assert.Contains(Layouts + "\"A户型\"", screen);
             player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
             player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
-            player.WaitUntilIdle();
-            player.Command("click " + Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑");
+            // The search box lists only the estate that matches what was typed, once its reply is in.
+            string matches = Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑/Name \"海珠新苑\"\n" + Estates + "ItemGroup/";
+            player.WaitFor(matches);
+            Assert.DoesNotContain("nothing took", player.Command("click " + Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑"));
             screen = player.WaitFor(Layouts + "\"C户型\"");
             Assert.DoesNotContain(Layouts + "\"A户型\"", screen);
             player.Command("click " + Estates + "Close/Image");
