@@ -108,6 +108,45 @@ namespace Lanvafen.Tests
             player.WaitFor("BrandSingleItem(Clone)/BrandName \"小林家具\"");
         }
 
+        [Fact]
+        public void CatalogueGoodsAreFavouritedListedInTheFavouritesAndUnfavourited()
+        {
+            const string Sort = "UIRoot/UIBack/NewDecorateSortView(Clone)/";
+            const string Items = Sort + "supScrollView/Viewport/Content/";
+            player.SignInBehindTheCheck("13919000002", "secret123");
+            player.StartDesign();
+            player.Command("click UIRoot/UIBack/DrawView(Clone)/Draw/Room");
+            foreach (string step in new[] { "point 0 0", "press", "release", "point 6 4", "frames 2", "press", "release", "press 1", "release 1" })
+                player.Command(step);
+            player.WaitFor("面积: 24.00㎡");
+            player.Command("click UIRoot/UIBack/MainView(Clone)/MenuBg/DecorateMenu/hard");
+            player.WaitFor(Items + "1/Name \"皮质三人沙发\"");
+            player.Command("frames 150");
+
+            // Both sofas favourited with the collect button that the pointer over a good shows.
+            Collect(Items + "0");
+            Collect(Items + "1");
+            player.Command("click " + Sort + "FirstMenu/-1");
+            player.WaitFor(Sort + "SecondMenu/-2/Label \"收藏\"");
+            player.Command("click " + Sort + "SecondMenu/-2");
+            string favourites = player.WaitFor(Items + "1/Name \"皮质三人沙发\"");
+            Assert.Contains(Items + "0/Name \"布艺三人沙发\"", favourites);
+            Assert.DoesNotContain(Items + "2/", favourites);
+
+            // In the favourites the same button unfavourites: the fabric sofa leaves the list.
+            Collect(Items + "0");
+            string left = player.WaitFor(Items + "0/Name \"皮质三人沙发\"");
+            Assert.DoesNotContain(Items + "1/", left);
+        }
+
+        /// <summary>The pointer over the good (on its info button), then its collect button clicked.</summary>
+        private void Collect(string good)
+        {
+            Assert.DoesNotContain("nothing took", player.Command("click " + good + "/Info/Button"));
+            Assert.DoesNotContain("nothing took", player.Command("click " + good + "/CollectBtn"));
+            player.Command("frames 30");
+        }
+
         /// <summary>Names the good in the editor's information tab, gives its style a picture when one is given, and submits it.</summary>
         private void Submit(string name, string picture)
         {
