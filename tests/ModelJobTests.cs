@@ -49,6 +49,30 @@ namespace Lanvafen.Tests
             player.Command("click " + Menu + "MenuDrowBox/ModelBtn/Button");
             player.WaitFor(Goods + "NoDataText \"暂无模型\"");
             player.WaitUntilIdle();
+
+            // The tag box's 管理标签: two tags typed in, each kept by a press beside the input; the first renamed in
+            // place, kept by a press beside it; the tag box lists both names as the server keeps them.
+            const string Tags = "UIRoot/UITop/NewTagView(Clone)/Content/";
+            Click(Goods + "TopBar/TagDropBox/MainToggle");
+            Click(Goods + "TopBar/TagDropBox/List/OpenBtn");
+            player.WaitUntilIdle();
+            foreach (string tag in new[] { "卧室", "客厅" })
+            {
+                player.Command("type " + Tags + "AddGroup/AddInput " + tag);
+                PressBesideTheTags();
+            }
+            player.WaitFor(Tags + "TagObj(Clone)[1]/Text \"客厅\"");
+            Click(Tags + "TagObj(Clone)/Text");
+            player.Command("type " + Tags + "TagObj(Clone)/InputField 书房");
+            PressBesideTheTags();
+            player.WaitFor(Tags + "TagObj(Clone)/Text \"书房\"");
+            // The presses closed the tag box; opened again, it asks for the tags.
+            Click("UIRoot/UITop/NewTagView(Clone)/Close");
+            Click(Goods + "TopBar/TagDropBox/MainToggle");
+            string box = player.WaitFor(Goods + "TopBar/TagDropBox/List/ItemToggle(Clone)[2]/Label \"客厅\"");
+            Assert.Contains("ItemToggle(Clone)[1]/Label \"书房\"", box);
+            Assert.DoesNotContain("卧室", box);
+            Click(Goods + "TopBar/TagDropBox/MainToggle");
             player.Command("click " + Goods + "TopBar/AddGoodBtn");
             player.WaitFor(Upload + "classification/FirstLevelsBg/Grid/0/Text \"沙发\"");
             player.WaitUntilIdle();
@@ -126,9 +150,9 @@ namespace Lanvafen.Tests
             // Both sofas favourited with the collect button that the pointer over a good shows.
             Collect(Items + "0");
             Collect(Items + "1");
-            player.Command("click " + Sort + "FirstMenu/-1");
+            Click(Sort + "FirstMenu/-1");
             player.WaitFor(Sort + "SecondMenu/-2/Label \"收藏\"");
-            player.Command("click " + Sort + "SecondMenu/-2");
+            Click(Sort + "SecondMenu/-2");
             string favourites = player.WaitFor(Items + "1/Name \"皮质三人沙发\"");
             Assert.Contains(Items + "0/Name \"布艺三人沙发\"", favourites);
             Assert.DoesNotContain(Items + "2/", favourites);
@@ -142,9 +166,23 @@ namespace Lanvafen.Tests
         /// <summary>The pointer over the good (on its info button), then its collect button clicked.</summary>
         private void Collect(string good)
         {
-            Assert.DoesNotContain("nothing took", player.Command("click " + good + "/Info/Button"));
-            Assert.DoesNotContain("nothing took", player.Command("click " + good + "/CollectBtn"));
+            Click(good + "/Info/Button");
+            Click(good + "/CollectBtn");
             player.Command("frames 30");
+        }
+
+        /// <summary>Clicks the object at the path, which takes the click.</summary>
+        private void Click(string path)
+        {
+            Assert.DoesNotContain("nothing took", player.Command("click " + path));
+        }
+
+        /// <summary>A press and release on the tag view's title, beside its inputs, which ends what is typed in them.</summary>
+        private void PressBesideTheTags()
+        {
+            foreach (string step in new[] { "mouse 960 760", "press", "release" })
+                player.Command(step);
+            player.WaitUntilIdle();
         }
 
         /// <summary>Names the good in the editor's information tab, gives its style a picture when one is given, and submits it.</summary>
