@@ -102,6 +102,10 @@ namespace Lanvafen.Tests
             player.Command("click " + Upload + "moveObj/UploadBtn");
             player.WaitFor(Editor + "AdjustOrientationPanel/AdjustSizePanel/Length/Value/Text \"50cm\"");
             player.WaitUntilIdle();
+            // Its unit chosen in the size panel's drop-down: the model read in millimetres is a tenth of the size.
+            Click(Editor + "AdjustOrientationPanel/AdjustSizePanel/Dropdown");
+            Click(Editor + "AdjustOrientationPanel/AdjustSizePanel/Dropdown/Dropdown List/Item 0: 毫米(mm)");
+            player.WaitFor(Editor + "AdjustOrientationPanel/AdjustSizePanel/Heigh/Value/Text \"80mm\"");
             Submit("餐桌", picture);
             player.Command("click " + Editor + "FunctionTag/CloseBtn");
             string screen = player.WaitFor(Goods + "SupScrollView/Viewport/Content/MyGood(Clone)[1]/Name \"餐桌\"");

@@ -3,7 +3,8 @@
 // mouse and keyboard. After each command it prints the addresses that the application opened ([url] ...) and what
 // the visible UI shows, then an empty line.
 //   click PATH          clicks the object at PATH (as GameObject.Find takes it, e.g. UIRoot/UIForward/HomeLoginView(Clone)/Login/Button;
-//                       where siblings share a name, NAME[N] is the Nth of them from 0, as the screen shows them)
+//                       where siblings share a name, NAME[N] is the Nth of them from 0, as the screen shows them; the rest of
+//                       the line, so a name may hold spaces, as a dropdown's items "Item 0: TEXT")
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   key KEY             presses and releases a key (a KeyCode name: Return, Escape, F11, ...)
 //   frames N            runs N frames
@@ -122,11 +123,13 @@ public static class Player
         }
         else if (verb == "click" || verb == "type")
         {
-            GameObject target = Find(words[1]);
+            // A click's path is the rest of the line: a name may hold spaces, as a dropdown's items ("Item 0: TEXT").
+            string path = verb == "click" ? command.Substring(verb.Length).Trim() : words[1];
+            GameObject target = Find(path);
             if (target == null)
-                answer = "no object " + words[1] + "\n";
+                answer = "no object " + path + "\n";
             else if (verb == "click" ? !EventSystem.current.Click(target) : !EventSystem.current.Type(target, words.Length > 2 ? words[2] : string.Empty))
-                answer = "nothing took the " + verb + " at " + words[1] + Over(EventSystem.current.ClickedObject) + "\n";
+                answer = "nothing took the " + verb + " at " + path + Over(EventSystem.current.ClickedObject) + "\n";
         }
         else
         {

@@ -3,8 +3,8 @@
 //   EventSystem.current.Click(gameObject)      the pointer goes to a point of the object's rect where the object shows (its centre,
 //                                              else the first of a grid of points that nothing drawn after it covers), and presses,
 //                                              releases and clicks there as a mouse click does: the topmost graphic at that point
-//                                              that takes raycasts (drawing order, raycastTarget, CanvasGroup.blocksRaycasts, the
-//                                              rects) gets IPointerEnter/Down/Up/ClickHandler up its hierarchy, so Button.onClick,
+//                                              that takes raycasts (drawing order: a canvas's sortingOrder where it overrides sorting,
+//                                              then hierarchy order; raycastTarget, CanvasGroup.blocksRaycasts, the rects) gets IPointerEnter/Down/Up/ClickHandler up its hierarchy, so Button.onClick,
 //                                              Toggle.isOn, InputField focus, selection. True when that graphic is the object or
 //                                              below it; false when nothing there takes raycasts, something else covers the object
 //                                              (it takes the click, as in Unity: ClickedObject says what), the object is inactive or
@@ -14,6 +14,7 @@
 // An exception that a handler throws is logged, as Unity's ExecuteEvents logs it, and the event goes on to the next handler.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
@@ -89,11 +90,15 @@ namespace UnityEngine.EventSystems
         {
             raycastResults.Clear();
             foreach (GameObject root in SceneObjects.Roots())
-                CollectHits(root.transform, null, eventData.position, raycastResults);
+                CollectHits(root.transform, null, 0, eventData.position, raycastResults);
             raycastResults.Reverse();
+            // A canvas that overrides sorting (a dropdown's list) draws over the lower sorting orders.
+            List<RaycastResult> sorted = raycastResults.OrderByDescending(result => result.sortingOrder).ToList();
+            raycastResults.Clear();
+            raycastResults.AddRange(sorted);
         }
 
-        private static void CollectHits(Transform current, Canvas canvas, Vector2 screenPoint, List<RaycastResult> raycastResults)
+        private static void CollectHits(Transform current, Canvas canvas, int sortingOrder, Vector2 screenPoint, List<RaycastResult> raycastResults)
         {
             // The roots are walked down, so an active parent has been seen already.
             if (!current.gameObject.activeSelf)
@@ -101,11 +106,13 @@ namespace UnityEngine.EventSystems
             Canvas ownCanvas = current.GetComponent<Canvas>();
             if (ownCanvas != null)
                 canvas = ownCanvas;
+            if (ownCanvas != null && ownCanvas.overrideSorting)
+                sortingOrder = ownCanvas.sortingOrder;
             Graphic graphic = canvas == null ? null : current.GetComponent<Graphic>();
             if (graphic != null && graphic.isActiveAndEnabled && graphic.raycastTarget && graphic.Raycast(screenPoint, canvas.worldCamera))
-                raycastResults.Add(new RaycastResult { gameObject = current.gameObject });
+                raycastResults.Add(new RaycastResult { gameObject = current.gameObject, sortingOrder = sortingOrder });
             for (int i = 0; i < current.childCount; i++)
-                CollectHits(current.GetChild(i), canvas, screenPoint, raycastResults);
+                CollectHits(current.GetChild(i), canvas, sortingOrder, screenPoint, raycastResults);
         }
 
         /// <summary>The object that took the last click: the topmost raycast target at the clicked point, or null.</summary>

@@ -5,6 +5,11 @@ namespace UnityEngine
     {
         public Camera worldCamera { get; set; }
 
+        /// <summary>A nested canvas that overrides sorting draws by its own sortingOrder, over the canvases of lower orders.</summary>
+        public bool overrideSorting { get; set; }
+
+        public int sortingOrder { get; set; }
+
         private static readonly System.Collections.Generic.List<Canvas> roots = new System.Collections.Generic.List<Canvas>();
 
         internal override void OnLiveChanged(bool live)
