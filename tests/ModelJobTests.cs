@@ -60,8 +60,8 @@ namespace Lanvafen.Tests
             {
                 player.Command("type " + Tags + "AddGroup/AddInput " + tag);
                 PressBesideTheTags();
+                player.WaitFor("/Text \"" + tag + "\"");
             }
-            player.WaitFor(Tags + "TagObj(Clone)[1]/Text \"客厅\"");
             Click(Tags + "TagObj(Clone)/Text");
             player.Command("type " + Tags + "TagObj(Clone)/InputField 书房");
             PressBesideTheTags();
