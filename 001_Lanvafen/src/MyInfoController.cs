@@ -48,6 +48,14 @@ public class MyInfoController : UIController
             (view as MyInfoView).setPhoneBtn.onClick.AddListener(() => { SetPhone(); });
             (view as MyInfoView).setPwd.onClick.AddListener(() => { SetPwd();});
             (view as MyInfoView).nameInputField.onEndEdit.AddListener(arg0 => { SaveChangeName(arg0);});
+            // The grid's entries are named by their keys in PersonalModel.ActionDic.
+            foreach (Transform entry in (view as MyInfoView).grid)
+                UIClickListener.Get(entry.gameObject).ClickHandler += SetAction;
+            Singleton<PersonalModel>.Instance.ActionDic["SetName"] = SetName;
+            Singleton<PersonalModel>.Instance.ActionDic["SetSex"] = SetSex;
+            Singleton<PersonalModel>.Instance.ActionDic["SetAuthentic"] = SetAuthentic;
+            Singleton<PersonalModel>.Instance.ActionDic["BrandManagerView"] = BrandManager;
+            Singleton<PersonalModel>.Instance.ActionDic["PersonalHomeView"] = ShowPersonalHomeView;
         }
     }
 
