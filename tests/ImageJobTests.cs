@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -6,7 +7,8 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// The images job from the Player: on a drawn room in 3D two pictures are captured, named and uploaded, both are seen in
-    /// the design's photo editor and one is deleted; the panorama is shared, refused with an empty phone, then sent to one.
+    /// the design's photo editor and one is deleted; the panorama is shared, refused with an empty phone, then sent to one; a
+    /// video is recorded along a route of two points.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class ImageJobTests : IDisposable
@@ -18,6 +20,7 @@ namespace Lanvafen.Tests
         private const string Share = "UIRoot/UITop/PanoramaTipsView(Clone)/";
         private const string Plan = "UIRoot/UITop/EditPlanView(Clone)/";
         private const string Sorting = "UIRoot/UITop/ThumbSortingView(Clone)/";
+        private const string Record = "UIRoot/UIBack/RecordVideoView(Clone)/";
 
         private readonly PlayerSession player;
 
@@ -70,8 +73,29 @@ namespace Lanvafen.Tests
             player.Command("click " + Share + "sendMessPanel/Action/sendBtn");
             Assert.DoesNotContain(Share, player.WaitUntilIdle());
 
+            // 录像: a new route can't be exported while it is empty; with two points drawn on the floor, its recording runs
+            // along it into the chosen folder and ends at its last point; closing goes back to the design.
+            string folder = Directory.CreateTempSubdirectory("video").FullName;
+            Click(Tools + "More/Items/VideoRecord");
+            string route = Record + "VideoPlanPanel/PlanGroup/ItemPlan(Clone)/";
+            Assert.Contains(route + "PlanName \"新路线\"", Click(Record + "VideoPlanPanel/CreateBtn"));
+            Assert.Contains("Please_Edit_Content", Click(route + "OutBtn"));
+            foreach (string step in new[] { "mouse 960 540", "press", "release", "mouse 960 420", "press", "release" })
+                player.Command(step);
+            Click(route + "OutBtn");
+            player.Command("file " + folder);
+            Assert.Contains(Record + "RecordVideoPanel/PathPanel/Pathtxt \"" + folder + "\"", Click(Record + "RecordVideoPanel/PathPanel/BrowseBtn"));
+            Assert.Contains(Record + "EndRecordBtn \"结束录制\"", Click(Record + "RecordVideoPanel/RecordBtn"));
+            player.WaitFor(Record + "RecordVideoPanel/RecordBtn \"开始录制\"");
+            string[] video = File.ReadAllLines(Assert.Single(Directory.GetFiles(folder)));
+            Assert.Equal("size 1920x1080 format NORMAL", video[0]);
+            Assert.True(video.Length > 10, string.Join("\n", video));
+            Directory.Delete(folder, true);
+            Click(Record + "Title/Close");
+            player.WaitFor(Tools + "Menus/Capture");
+
             // The design's pictures in the photo editor, from 我的方案.
-            player.Command("click " + Menu + "MenuBtn/Button");
+            Click(Menu + "MenuBtn/Button");
             player.Command("click " + Menu + "MenuDrowBox/MyDesignBtn/Button");
             string designs = player.WaitFor("/PlanName/Text \"两室\"");
             string item = Regex.Match(designs, @"(\S+)/PlanName/Text ""两室""").Groups[1].Value;
@@ -99,6 +123,19 @@ namespace Lanvafen.Tests
             // The deleted picture gives its place to the next one, the panorama.
             player.Command("click " + Editor + "Tools/delete/Button");
             Assert.Contains(Editor + "Tools/descript/InputField \"\"", player.WaitUntilIdle());
+        }
+
+        /// <summary>Clicks once the camera switch's mask over the UI is gone; the click must be taken.</summary>
+        private string Click(string path)
+        {
+            string screen = player.Command("click " + path);
+            for (int i = 0; i < 20 && screen.Contains("UIRoot/uiMask is over it"); i++)
+            {
+                player.Command("frames 30");
+                screen = player.Command("click " + path);
+            }
+            Assert.DoesNotContain("nothing took", screen);
+            return screen;
         }
 
         private void CapturePicture(string description)

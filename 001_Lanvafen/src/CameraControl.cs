@@ -491,7 +491,7 @@ public class CameraControl : MonoBehaviour
             // 取出对象
             Transform lastController = transform.Find(lastView.ToString());
             viewObject = transform.Find(currentView.ToString());
-            Camera lastCamera = lastController.GetComponentInChildren<Camera>();
+            Camera lastCamera = lastController.GetComponentInChildren<Camera>(true);
             // The target view is still inactive here, so inactive children are included and the
             // first camera is used.
             currentCamera = viewObject.GetComponentsInChildren<Camera>(true)[0];

@@ -62,7 +62,7 @@ public class DrawNodes : MonoBehaviour
         Instance = this;
         lineRenderer = gameObject.AddComponent<LineRenderer>();
         lineRenderer.materials = new Material[1];
-        lineRenderer.materials[0] = lineMateril;
+        lineRenderer.material = lineMateril;
         lineRenderer.materials[0].color = new Color(255 / 255.0f, 160 / 255.0f, 22 / 255.0f);
         lineRenderer.startWidth = 0.06f;
         lineRenderer.endWidth = 0.06f;

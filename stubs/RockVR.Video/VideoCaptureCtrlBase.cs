@@ -1,4 +1,5 @@
-// Stand-in for RockVR Video Capture's VideoCaptureCtrlBase: starts and stops the capture cameras below it. The newest one made is the instance.
+// Stand-in for RockVR Video Capture's VideoCaptureCtrlBase: starts and stops the capture cameras below it, each writing its
+// own video file. The newest one made is the instance.
 using UnityEngine;
 
 namespace RockVR.Video
@@ -23,12 +24,14 @@ namespace RockVR.Video
 
         public void StartCapture()
         {
+            foreach (VideoCaptureBase capture in GetComponentsInChildren<VideoCaptureBase>()) capture.Begin();
             SetStatus(StatusType.STARTED);
         }
 
-        /// <summary>Nothing is left to encode here, so the capture is finished at once.</summary>
+        /// <summary>Each frame was encoded as it came, so the capture is finished once the files are closed.</summary>
         public void StopCapture()
         {
+            foreach (VideoCaptureBase capture in GetComponentsInChildren<VideoCaptureBase>()) capture.End();
             SetStatus(StatusType.FINISH);
         }
 
