@@ -79,7 +79,7 @@ namespace Lanvafen.Tests
             Click(Tools + "More/Items/VideoRecord");
             string route = Record + "VideoPlanPanel/PlanGroup/ItemPlan(Clone)/";
             Assert.Contains(route + "PlanName \"新路线\"", Click(Record + "VideoPlanPanel/CreateBtn"));
-            Assert.Contains("Please_Edit_Content", Click(route + "OutBtn"));
+            Assert.Contains("请输入内容", Click(route + "OutBtn"));
             foreach (string step in new[] { "mouse 960 540", "press", "release", "mouse 960 420", "press", "release" })
                 player.Command(step);
             Click(route + "OutBtn");
