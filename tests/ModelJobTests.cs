@@ -6,7 +6,8 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// Models and brands: the model library from the menu, a model uploaded through the file dialog, renamed in the model
-    /// editor and found in the user's goods, and a brand created with its logo; through the Player's typed commands.
+    /// editor and found in the user's goods, a brand created with its logo, and the good placed in a plan; through the
+    /// Player's typed commands.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class ModelJobTests : IDisposable
@@ -16,6 +17,7 @@ namespace Lanvafen.Tests
         private const string Upload = "UIRoot/UIMiddle/UploadModelView(Clone)/";
         private const string Editor = "UIRoot/UIMiddle/EditModelView(Clone)/";
         private const string Good = Goods + "SupScrollView/Viewport/Content/MyGood(Clone)/";
+        private const string Sort = "UIRoot/UIBack/NewDecorateSortView(Clone)/";
         // A 2x2 PNG: the model's colour map, its style picture and the brand's logo.
         private const string Picture = "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4YWQERAwQCgAjNgSxRnwWMwAAAABJRU5ErkJggg==";
 
@@ -110,12 +112,10 @@ namespace Lanvafen.Tests
             player.Command("click " + Editor + "FunctionTag/CloseBtn");
             string screen = player.WaitFor(Goods + "SupScrollView/Viewport/Content/MyGood(Clone)[1]/Name \"餐桌\"");
             Assert.Contains(Good + "Name \"大椅子\"", screen);
-            // This server builds no models: the good's processing failed, so the list says so and editing it is refused.
-            Assert.Contains(Good + "StatusImg/StatusText \"处理失败\"", screen);
+            // The server built both models: no processing badge (处理中, 处理失败) shows.
+            Assert.DoesNotContain("StatusImg/StatusText", screen);
             Assert.DoesNotContain("小椅子", screen);
             player.WaitUntilIdle();
-            player.Command("click " + Good + "RawImage");
-            Assert.Contains("模型处理失败，请重新上传", player.Command("click " + Good + "DeleteAndEditView/EditBtn"));
 
             const string Brands = "UIRoot/UIForward/BrandManagerView(Clone)/";
             const string Apply = "UIRoot/UIForward/BrandApplyView(Clone)/";
@@ -134,22 +134,30 @@ namespace Lanvafen.Tests
             player.WaitUntilIdle();
             player.Command("click " + Apply + "TitleBar/back");
             player.WaitFor("BrandSingleItem(Clone)/BrandName \"小林家具\"");
+
+            // The decorate catalogue's 个人 > 全部 lists both goods (GetGoodsItems for the user's own); the chair dropped in a
+            // drawn room is clicked until it is there (its bundle loaded) and selected, with the size it was given.
+            const string Control = "UIRoot/UIBack/DecorateControl/ObjectControl/";
+            OpenTheCatalogueInADrawnRoom();
+            Click(Sort + "FirstMenu/-1");
+            string own = player.WaitFor(Sort + "supScrollView/Viewport/Content/1/Name \"餐桌\"");
+            Assert.Contains(Sort + "supScrollView/Viewport/Content/0/Name \"大椅子\"", own);
+            Click(Sort + "supScrollView/Viewport/Content/0");
+            foreach (string step in new[] { "frames 5", "mouse 888 542", "frames 5", "press", "frames 2", "release" })
+                player.Command(step);
+            for (int i = 0; i < 10 && !player.Screen.Contains(Control + "button/more"); i++)
+                foreach (string step in new[] { "frames 30", "press", "frames 2", "release", "frames 30" })
+                    player.Command(step);
+            Click(Control + "button/more");
+            player.WaitFor(Control + "plane/scale/length/value \"50cm\"");
         }
 
         [Fact]
         public void CatalogueGoodsAreFavouritedListedInTheFavouritesAndUnfavourited()
         {
-            const string Sort = "UIRoot/UIBack/NewDecorateSortView(Clone)/";
             const string Items = Sort + "supScrollView/Viewport/Content/";
             player.SignInBehindTheCheck("13919000002", "secret123");
-            player.StartDesign();
-            player.Command("click UIRoot/UIBack/DrawView(Clone)/Draw/Room");
-            foreach (string step in new[] { "point 0 0", "press", "release", "point 6 4", "frames 2", "press", "release", "press 1", "release 1" })
-                player.Command(step);
-            player.WaitFor("面积: 24.00㎡");
-            player.Command("click UIRoot/UIBack/MainView(Clone)/MenuBg/DecorateMenu/hard");
-            player.WaitFor(Items + "1/Name \"皮质三人沙发\"");
-            player.Command("frames 150");
+            OpenTheCatalogueInADrawnRoom();
 
             // Both sofas favourited with the collect button that the pointer over a good shows.
             Collect(Items + "0");
@@ -165,6 +173,20 @@ namespace Lanvafen.Tests
             Collect(Items + "0");
             string left = player.WaitFor(Items + "0/Name \"皮质三人沙发\"");
             Assert.DoesNotContain(Items + "1/", left);
+        }
+
+        /// <summary>From the menu's 开始设计, an 8 by 6 room drawn, and the decorate catalogue (硬装) open over it in 3D.</summary>
+        private void OpenTheCatalogueInADrawnRoom()
+        {
+            player.StartDesign();
+            player.Command("click UIRoot/UIBack/DrawView(Clone)/Draw/Room");
+            foreach (string step in new[] { "point 0 0", "press", "release", "point 8 6", "frames 2", "press", "release", "press 1", "release 1" })
+                player.Command(step);
+            player.WaitFor("面积: 48.00㎡");
+            player.Command("click UIRoot/UIBack/MainView(Clone)/MenuBg/DecorateMenu/hard");
+            player.WaitFor(Sort + "supScrollView/Viewport/Content/1/Name \"皮质三人沙发\"");
+            // The mask that covers the views while the camera goes to 3D goes away.
+            player.Command("frames 150");
         }
 
         /// <summary>The pointer over the good (on its info button), then its collect button clicked.</summary>

@@ -184,7 +184,7 @@ public static class ZipUtility//压缩文件解压缩类
                 FileStream fileStream = File.OpenRead(file);
                 byte[] buffer = new byte[fileStream.Length];
                 fileStream.Read(buffer, 0, buffer.Length);
-                string fileName = file.Substring(sourceFilePath.LastIndexOf("\\") + 1);
+                string fileName = file.Substring(sourceFilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 ZipEntry zipEntry = new ZipEntry(fileName);
                 zipEntry.CompressionMethod = CompressionMethod.Stored;
                 zipEntry.DateTime = DateTime.Now;

@@ -1,9 +1,11 @@
 // Stand-in for the application's server: the table of every route that APIHelper posts to.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text;
 using System.Text.Json.Nodes;
 
 namespace PlanServer
@@ -12,7 +14,7 @@ namespace PlanServer
     /// Each route answers with the JSON of the model type that APIHelper's callback names, with the
     /// model's property names. What a caller sends is kept in collections of its own (Call.Mine);
     /// catalogue routes read the data file. Work that the real service does beyond keeping data
-    /// (working drawings, deco list files, model processing, a shop) is not done here.
+    /// (working drawings, deco list files, a shop) is not done here.
     /// </summary>
     public static class Routes
     {
@@ -40,7 +42,7 @@ namespace PlanServer
             ["GetDesigners"] = Open(c => c.Page(c.Named(c.CatalogueItems("Designers"), "keyword"))),
             ["GetBrands"] = Open(c => Call.Array(c.CatalogueItems("Brands").Where(b => c.Int("category") <= 0 || b["Categorys"].AsArray().Any(i => (int)i == c.Int("category"))))),
             ["GetMaterialItems"] = Open(c => c.Page(c.Named(c.Where(c.CatalogueItems("MaterialItems"), "CategoryId", "categoryid"), "keyword"))),
-            ["GetGoodsItems"] = Signed(c => c.Page(c.Named(c.Where(c.Where(c.Where(c.CatalogueItems("GoodsItems"), "FirstLevelId", "firstlevel"), "SecondLevelId", "secondevel"), "ThirdLevelId", "thirdlevel"), "keyword"))),
+            ["GetGoodsItems"] = Signed(c => c.Int("accessrange") == 1 ? OwnGoods(c) : c.Page(c.Named(c.Where(c.Where(c.Where(c.CatalogueItems("GoodsItems"), "FirstLevelId", "firstlevel"), "SecondLevelId", "secondevel"), "ThirdLevelId", "thirdlevel"), "keyword"))),
             ["GetGoodsDetail"] = Signed(c => c.CatalogueItem("GoodsDetails", "Id", c.Text("id"))),
             ["GetGoodsModelConfig"] = Open(c => c.CatalogueItem("ModelConfigs", "Id", c.Text("id"))),
             ["GetSimilarGoodsItems"] = Open(SimilarGoods),
@@ -604,17 +606,20 @@ namespace PlanServer
             return null;
         }
 
-        const string NoBuild = "This server builds no models.";
+        const string NoModel = "This server builds OBJ models only.";
 
         /// <summary>
         /// Kept as the client's PersonalGoodsDetail, with GoodsDetail's Size and Status besides (the processing status that
-        /// GetModelProcessingStatus answers: a model sent to be built fails here, one sent ready is done, a change sent
-        /// without a new package keeps the status it had); answers a RecordId.
+        /// GetModelProcessingStatus answers: a model sent to be built is built at once (BuildBundle) and done, or fails
+        /// when it holds no OBJ model; one sent ready is done; a change sent without a new package keeps the status it
+        /// had); answers a RecordId.
         /// </summary>
         static JsonNode AddPersonalGoods(Call c)
         {
             int id = NewId(c);
             bool build = c.Int("autobuild") != 0;
+            JsonNode config = c.Json("config");
+            bool built = build && BuildBundle(c, c.Text("assetsdir"), config);
             JsonObject kept = c.Store.Find(c.Mine("PersonalGoods"), id.ToString());
             JsonNode styles = c.Text("styles").Length > 0 ? c.Json("styles") : new JsonArray();
             Keep(c, c.Mine("PersonalGoods"), id, new JsonObject
@@ -622,15 +627,92 @@ namespace PlanServer
                 ["Name"] = c.Text("name"), ["Category"] = c.Int("category"), ["Length"] = c.Int("length"), ["Width"] = c.Int("width"), ["Height"] = c.Int("height"),
                 ["Size"] = new JsonObject { ["X"] = c.Int("length"), ["Y"] = c.Int("width"), ["Z"] = c.Int("height") },
                 ["BrandId"] = c.Int("brandid"), ["Tags"] = c.Text("tags"), ["AccessLevel"] = c.Int("accesslevel"), ["AutoBuild"] = c.Int("autobuild"),
-                ["Styles"] = styles, ["Config"] = c.Json("config"), ["AssetsDir"] = c.Text("assetsdir"), ["SourceId"] = c.Int("sourceid"),
-                ["AllowCopying"] = c.Int("allowcopying") != 0, ["Status"] = build ? 2 : kept?["Status"]?.GetValue<int>() ?? -1, ["Tips"] = build ? NoBuild : kept?["Tips"]?.GetValue<string>() ?? string.Empty, ["UserID"] = Store.IdOf(c.Account)
+                ["Styles"] = styles, ["Config"] = config, ["AssetsDir"] = c.Text("assetsdir"), ["SourceId"] = c.Int("sourceid"),
+                ["AllowCopying"] = c.Int("allowcopying") != 0, ["Status"] = build ? (built ? -1 : 2) : kept?["Status"]?.GetValue<int>() ?? -1, ["Tips"] = build ? (built ? string.Empty : NoModel) : kept?["Tips"]?.GetValue<string>() ?? string.Empty, ["UserID"] = Store.IdOf(c.Account)
             });
             return new JsonObject { ["Id"] = id };
         }
 
         /// <summary>
-        /// This server builds no models: the status kept with the item (see AddPersonalGoods); 2, which ends the client's
-        /// polling, for one that asked to be built.
+        /// Builds the good's bundle in the engine stand-in's form (stubs/UnityEngine/Core/AssetBundle.cs): the OBJ among the
+        /// config's Files, unpacked under the assets folder, becomes one prefab, its mesh in metres (the config's IntSize a
+        /// model unit), centred and standing on its base as the catalogue's goods do, with the name and colour (Kd) of its
+        /// first material from the MTL beside it and a box collider around it. The bundle is kept at the folder's own
+        /// address, the Bundle that the good's items give. False when no OBJ was sent.
+        /// </summary>
+        static bool BuildBundle(Call c, string folder, JsonNode config)
+        {
+            string model = config?["Files"]?.AsArray().Select(f => f?.ToString()).FirstOrDefault(f => f != null && f.EndsWith(".obj", StringComparison.OrdinalIgnoreCase));
+            byte[] data = model == null ? null : c.Store.ReadFile(folder + "/" + model);
+            if (data == null)
+            {
+                return false;
+            }
+            double scale = (double?)config["IntSize"] ?? 1;
+            List<double[]> vertices = new List<double[]>();
+            List<int> triangles = new List<int>();
+            string library = null, material = null;
+            // Unity's axes are left-handed: x is mirrored and each face turned round.
+            foreach (string[] words in Words(data))
+            {
+                switch (words[0])
+                {
+                    case "v": vertices.Add(new[] { -Parse(words[1]) * scale, Parse(words[2]) * scale, Parse(words[3]) * scale }); break;
+                    case "f":
+                        int[] corners = words.Skip(1).Select(w => int.Parse(w.Split('/')[0], CultureInfo.InvariantCulture)).Select(i => i < 0 ? vertices.Count + i : i - 1).ToArray();
+                        for (int i = 2; i < corners.Length; i++) triangles.AddRange(new[] { corners[0], corners[i], corners[i - 1] });
+                        break;
+                    case "mtllib": library ??= words[1]; break;
+                    case "usemtl": material ??= words[1]; break;
+                }
+            }
+            if (vertices.Count == 0)
+            {
+                return false;
+            }
+            double[] min = Enumerable.Range(0, 3).Select(a => vertices.Min(v => v[a])).ToArray();
+            double[] size = Enumerable.Range(0, 3).Select(a => vertices.Max(v => v[a]) - min[a]).ToArray();
+            double[] colour = { 1, 1, 1 };
+            byte[] materials = library == null ? null : c.Store.ReadFile(folder + "/" + library);
+            bool current = false;
+            foreach (string[] words in materials == null ? new List<string[]>() : Words(materials))
+            {
+                current = words[0] == "newmtl" ? words[1] == material : current;
+                colour = current && words[0] == "Kd" ? words.Skip(1).Take(3).Select(Parse).ToArray() : colour;
+            }
+            JsonObject prefab = new JsonObject
+            {
+                ["components"] = new JsonArray(
+                    new JsonObject { ["type"] = "MeshFilter", ["fields"] = new JsonObject { ["sharedMesh"] = new JsonObject
+                    {
+                        ["vertices"] = new JsonArray(vertices.Select(v => (JsonNode)new JsonArray(v[0] - min[0] - size[0] / 2, v[1] - min[1], v[2] - min[2] - size[2] / 2)).ToArray()),
+                        ["triangles"] = new JsonArray(triangles.Select(t => (JsonNode)t).ToArray())
+                    } } },
+                    new JsonObject { ["type"] = "MeshRenderer", ["fields"] = new JsonObject { ["sharedMaterial"] = new JsonObject
+                    {
+                        ["name"] = material ?? "Default", ["shader"] = new JsonObject { ["name"] = "Standard" }, ["color"] = new JsonArray(colour[0], colour[1], colour[2], 1)
+                    } } },
+                    new JsonObject { ["type"] = "BoxCollider", ["fields"] = new JsonObject { ["center"] = new JsonArray(0, size[1] / 2, 0), ["size"] = new JsonArray(size[0], size[1], size[2]) } })
+            };
+            JsonObject bundle = new JsonObject { ["assets"] = new JsonObject { ["Assets/Goods/" + Path.GetFileNameWithoutExtension(model) + ".prefab"] = prefab } };
+            c.Store.SaveFile(folder, Encoding.UTF8.GetBytes(bundle.ToJsonString()));
+            return true;
+        }
+
+        /// <summary>The words of each line of an OBJ or MTL file that has a word after its keyword.</summary>
+        static IEnumerable<string[]> Words(byte[] data)
+        {
+            return Encoding.UTF8.GetString(data).Split('\n').Select(l => l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)).Where(w => w.Length > 1);
+        }
+
+        static double Parse(string number)
+        {
+            return double.Parse(number, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The status kept with the item (see AddPersonalGoods): -1 when built, 2, which ends the client's polling, when it
+        /// could not be.
         /// </summary>
         static JsonNode ProcessingStatus(Call c)
         {
@@ -650,13 +732,33 @@ namespace PlanServer
 
         static JsonNode PersonalGoodsItem(Call c)
         {
-            JsonObject goods = c.Found(c.Mine("PersonalGoods"), c.Text("id"));
-            JsonNode style = goods["Styles"].AsArray().FirstOrDefault(s => s["Id"]?.ToString() == c.Text("styleid"));
+            return GoodsItemOf(c, c.Found(c.Mine("PersonalGoods"), c.Text("id")), c.Text("styleid"));
+        }
+
+        /// <summary>
+        /// The caller's own built goods (accessrange 1, as the decorate catalogue's 个人 asks), as GoodsItems of their first
+        /// style, by third level, keyword and tag (the good's Tags are tag ids joined by '_'; -1 for all).
+        /// </summary>
+        static JsonNode OwnGoods(Call c)
+        {
+            List<JsonObject> goods = c.Store.All(c.Mine("PersonalGoods")).Where(g => (int)g["Status"] == -1 && (c.Int("tag") < 0 || g["Tags"].ToString().Split('_').Contains(c.Text("tag")))).ToList();
+            return c.Page(c.Named(c.Where(goods, "Category", "thirdlevel"), "keyword").Select(g => GoodsItemOf(c, g, g["Styles"].AsArray().FirstOrDefault()?["Id"]?.ToString())).ToList());
+        }
+
+        /// <summary>
+        /// A good as the catalogue's items give it: its category's ResType and Layer, its bundle and no model config (the
+        /// bundle holds the model as it is placed).
+        /// </summary>
+        static JsonObject GoodsItemOf(Call c, JsonObject goods, string styleId)
+        {
+            JsonNode style = goods["Styles"].AsArray().FirstOrDefault(s => s["Id"]?.ToString() == styleId);
+            JsonNode level = c.CatalogueEntry("CategoryConfig")["Categorys"].AsArray().SelectMany(f => f["SecondLevels"].AsArray()).SelectMany(s => s["ThirdLevels"].AsArray())
+                .FirstOrDefault(t => t["Id"].ToString() == goods["Category"].ToString());
             return new JsonObject
             {
-                ["Id"] = goods["Id"].DeepClone(), ["Name"] = goods["Name"].DeepClone(), ["ResType"] = 0, ["StyleId"] = c.Text("styleid"), ["SortId"] = 0,
-                ["Thumb"] = style?["Thumb"]?.DeepClone(), ["Bundle"] = goods["AssetsDir"].DeepClone(), ["Layer"] = string.Empty,
-                ["Size"] = goods["Size"].DeepClone(), ["ModelConfig"] = goods["Config"]?.ToJsonString() ?? string.Empty, ["Parts"] = new JsonArray()
+                ["Id"] = goods["Id"].DeepClone(), ["Name"] = goods["Name"].DeepClone(), ["ResType"] = level?["ResType"]?.DeepClone() ?? 0, ["StyleId"] = styleId, ["SortId"] = 0,
+                ["Thumb"] = style?["Thumb"]?.DeepClone(), ["Bundle"] = goods["AssetsDir"].DeepClone(), ["Layer"] = level?["Layer"]?.DeepClone() ?? string.Empty,
+                ["Size"] = goods["Size"].DeepClone(), ["ModelConfig"] = null, ["Parts"] = new JsonArray()
             };
         }
 
