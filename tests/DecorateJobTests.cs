@@ -6,7 +6,8 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor;
-    /// a wall is painted and the paint undone, a good is deleted and the delete undone, as a user clicks and types.
+    /// a wall is painted and the paint undone, a good is deleted and the delete undone, then shown close up (720), as a user
+    /// clicks and types.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public sealed class DecorateJobTests : IDisposable
@@ -14,6 +15,7 @@ namespace Lanvafen.Tests
         private const string Sort = "UIRoot/UIBack/NewDecorateSortView(Clone)/";
         private const string Control = "UIRoot/UIBack/DecorateControl/ObjectControl/";
         private const string Length = Control + "plane/scale/length/value";
+        private const string Display = "UIRoot/UIBack/ModelDisplayView(Clone)/";
         private const string Texture = "[input] UIRoot/UIBack/DecorateControl/TextureControl/Properties/Length/InputField";
         private readonly PlayerSession player;
 
@@ -86,6 +88,19 @@ namespace Lanvafen.Tests
             player.Command("frames 60");
             player.Command("click " + Sort + "suitSupScrollView/Viewport/Content/PlaneItem(Clone)");
             player.WaitFor("suitSupScrollView/Viewport/Content/PlaneItem(Clone)/Text \"现代客厅\"");
+
+            // 720 on the selected table (a press on it while selected clicks it off) shows it close up with its details;
+            // closed, the 3D view's tools come back.
+            Select(1103, 542);
+            if (!player.Screen.Contains(Control))
+                Select(1103, 542);
+            Assert.DoesNotContain("nothing took", player.Command("click " + Control + "button/720"));
+            player.WaitFor(Display + "close");
+            player.Command("click " + Display + "prompt");
+            player.WaitFor(Display + "infoPanel/infoText \"该模型作者不愿意共享其模型");
+            player.Command("click " + Display + "close");
+            player.WaitFor("UIRoot/UIBack/MiniView(Clone)/displayPanel/onekey");
+            Assert.DoesNotContain(Display, player.Screen);
         }
 
         /// <summary>The first good listed, clicked and put down at the screen point over the floor.</summary>
