@@ -54,6 +54,10 @@ namespace Lanvafen.Tests
             // The fabric sofa, then the table after its category, land where they are dropped.
             Drop(888, 542);
             Assert.Equal("210cm", SelectedLength(888, 542));
+            // The more panel's scale handle dragged to the left makes the sofa 0.7 times as large.
+            foreach (string step in new[] { "mouse 823 383", "frames 2", "press", "mouse 811 383", "mouse 799 383", "mouse 787 383", "mouse 775 383", "mouse 763 383", "release" })
+                player.Command(step);
+            Assert.Equal("147cm", Shown(player.Command("frames 30")));
             player.Command("click " + Sort + "FirstMenu/1_12");
             player.WaitFor("\"实木餐桌\"");
             Drop(1103, 542);
