@@ -5,9 +5,9 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor;
-    /// a wall is painted and the paint undone, a good is deleted and the delete undone, then shown close up (720), as a user
-    /// clicks and types.
+    /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor, one
+    /// scaled; a wall is painted and the paint undone, a good is replaced, another deleted and the delete undone, then shown
+    /// close up (720), as a user clicks and types.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public sealed class DecorateJobTests : IDisposable
@@ -30,7 +30,7 @@ namespace Lanvafen.Tests
         }
 
         [Fact]
-        public void TwoGoodsAFloorAndAWallPaintDroppedInADrawnRoomAndADeleteUndone()
+        public void TwoGoodsAFloorAndAWallPaintDroppedInADrawnRoomOneReplacedTheOtherDeletedAndTheDeleteUndone()
         {
             player.SignInBehindTheCheck("13915000001", "secret123");
             player.StartDesign();
@@ -78,6 +78,21 @@ namespace Lanvafen.Tests
             Select(800, 620);
             Select(800, 620);
             Assert.Equal("1000", Shown(player.Command("frames 10"), Texture));
+
+            // The sofa replaced by the similar leather one from 替换, clicked once the catalogue has slid away (a click while
+            // a view slides is dropped); the old sofa's control goes, and the leather one (220cm) comes selected in its place
+            // at the 0.7 times that the sofa had.
+            Select(888, 542);
+            if (!player.Screen.Contains(Control + "button/replace"))
+                Select(888, 542);
+            player.Command("click " + Control + "button/replace");
+            player.WaitFor("JoinGoodsItem(Clone)/Name \"皮质三人沙\"");
+            for (int i = 0; i < 20 && player.Screen.Contains(Sort); i++)
+                player.Command("frames 10");
+            Assert.DoesNotContain(Control, player.Command("click UIRoot/UIBack/ReplaceGoodsView(Clone)/SupScrollView/Viewport/Content/JoinGoodsItem(Clone)"));
+            player.WaitFor(Control + "button/more");
+            player.Command("click " + Control + "button/more");
+            Assert.Equal("154cm", Shown(player.Command("frames 40")));
 
             // The table deleted with the Delete key, and back with the undo button.
             Select(1103, 542);
