@@ -6,7 +6,7 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor, one
-    /// scaled; a wall is painted and the paint undone, a good is replaced, another deleted and the delete undone, then shown
+    /// scaled and moved; a wall is painted and the paint undone, a good is replaced, another deleted and the delete undone, then shown
     /// close up (720), as a user clicks and types.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
@@ -58,6 +58,14 @@ namespace Lanvafen.Tests
             foreach (string step in new[] { "mouse 823 383", "frames 2", "press", "mouse 811 383", "mouse 799 383", "mouse 787 383", "mouse 775 383", "mouse 763 383", "release" })
                 player.Command(step);
             Assert.Equal("147cm", Shown(player.Command("frames 30")));
+            // Pressed and dragged to the left, the selected sofa goes there: a press where it stood finds the floor.
+            foreach (string step in new[] { "mouse 888 542", "frames 5", "press", "frames 2" })
+                player.Command(step);
+            for (int x = 874; x >= 720; x -= 14)
+                player.Command("mouse " + x + " 542");
+            player.Command("release");
+            Select(888, 542);
+            Assert.Contains(Texture, player.Screen);
             player.Command("click " + Sort + "FirstMenu/1_12");
             player.WaitFor("\"实木餐桌\"");
             Drop(1103, 542);
@@ -82,9 +90,9 @@ namespace Lanvafen.Tests
             // The sofa replaced by the similar leather one from 替换, clicked once the catalogue has slid away (a click while
             // a view slides is dropped); the old sofa's control goes, and the leather one (220cm) comes selected in its place
             // at the 0.7 times that the sofa had.
-            Select(888, 542);
+            Select(720, 542);
             if (!player.Screen.Contains(Control + "button/replace"))
-                Select(888, 542);
+                Select(720, 542);
             player.Command("click " + Control + "button/replace");
             player.WaitFor("JoinGoodsItem(Clone)/Name \"皮质三人沙\"");
             for (int i = 0; i < 20 && player.Screen.Contains(Sort); i++)
