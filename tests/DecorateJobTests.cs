@@ -6,8 +6,8 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor, one
-    /// scaled and moved; a wall is painted and the paint undone, a good is replaced, another deleted and the delete undone, then shown
-    /// close up (720), as a user clicks and types.
+    /// scaled and moved; a wall is painted and the paint undone, a good is replaced, another deleted and the delete undone,
+    /// then shown close up (720); the ceiling gets a board and loses it by undo, as a user clicks and types.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public sealed class DecorateJobTests : IDisposable
@@ -78,14 +78,7 @@ namespace Lanvafen.Tests
             // undo gives the wall its own paint back (the selection clicked off, then on again).
             player.Command("click " + Sort + "FirstMenu/1_14");
             player.WaitFor("\"米黄乳胶漆\"");
-            Drop(800, 620);
-            Select(800, 620);
-            Assert.Equal("500", Shown(player.Command("frames 10"), Texture));
-            player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Undo");
-            player.Command("frames 120");
-            Select(800, 620);
-            Select(800, 620);
-            Assert.Equal("1000", Shown(player.Command("frames 10"), Texture));
+            DropOnSurfaceAndUndo(800, 620, "500", "1000");
 
             // The sofa replaced by the similar leather one from 替换, clicked once the catalogue has slid away (a click while
             // a view slides is dropped); the old sofa's control goes, and the leather one (220cm) comes selected in its place
@@ -128,6 +121,19 @@ namespace Lanvafen.Tests
             player.Command("click " + Display + "close");
             player.WaitFor("UIRoot/UIBack/MiniView(Clone)/displayPanel/onekey");
             Assert.DoesNotContain(Display, player.Screen);
+
+            // The gypsum board dropped on the ceiling, seen from below (仰视), once the camera is back under its mask:
+            // selected, the ceiling's material panel shows the board's size; undo gives the ceiling its own back.
+            for (int i = 0; i < 10 && player.Command("click UIRoot/UIBack/MainView(Clone)/MenuBg/DecorateMenu/hard").Contains("nothing took"); i++)
+                player.Command("frames 30");
+            // 吊顶, clicked again while the catalogue still slides in and drops the click.
+            for (int i = 0; i < 10 && !player.Screen.Contains("\"石膏板吊顶\""); i++)
+            {
+                player.Command("click " + Sort + "FirstMenu/1_15");
+                player.Command("frames 30");
+            }
+            Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UIBack/CameraNavView(Clone)/view/BottomView"));
+            DropOnSurfaceAndUndo(960, 560, "600", "1000");
         }
 
         /// <summary>The first good listed, clicked and put down at the screen point over the floor.</summary>
@@ -137,6 +143,22 @@ namespace Lanvafen.Tests
             player.Command("frames 5");
             Select(x, y);
             player.Command("frames 90");
+        }
+
+        /// <summary>
+        /// The first good listed dropped on the surface at the screen point: selected, its material panel shows the good's
+        /// length; undone, the surface's own (the selection clicked off, then on again).
+        /// </summary>
+        private void DropOnSurfaceAndUndo(int x, int y, string length, string ownLength)
+        {
+            Drop(x, y);
+            Select(x, y);
+            Assert.Equal(length, Shown(player.Command("frames 10"), Texture));
+            player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Undo");
+            player.Command("frames 120");
+            Select(x, y);
+            Select(x, y);
+            Assert.Equal(ownLength, Shown(player.Command("frames 10"), Texture));
         }
 
         private void Select(int x, int y)
