@@ -70,9 +70,10 @@ namespace Lanvafen.Tests
             player.WaitFor("\"实木餐桌\"");
             Drop(1103, 542);
             Assert.Equal("140cm", SelectedLength(1103, 542));
+            // The oak boards (1200 mm long) dropped on the floor, which undo gives its own boards (900 mm) back.
             player.Command("click " + Sort + "FirstMenu/1_13");
             player.WaitFor("\"橡木地板\"");
-            Drop(960, 516);
+            DropOnSurfaceAndUndo(960, 516, "1200", "900");
 
             // The beige paint dropped on the far wall's face: selected, the wall's material panel shows the paint's size;
             // undo gives the wall its own paint back (the selection clicked off, then on again).
