@@ -123,8 +123,9 @@ namespace Lanvafen.Tests
             player.WaitFor("UIRoot/UIBack/MiniView(Clone)/displayPanel/onekey");
             Assert.DoesNotContain(Display, player.Screen);
 
-            // The gypsum board dropped on the ceiling, seen from below (仰视), once the camera is back under its mask:
-            // selected, the ceiling's material panel shows the board's size; undo gives the ceiling its own back.
+            // The gypsum board dropped on the ceiling, seen from below (仰视): selected, the ceiling's material panel shows the
+            // board's size; undo gives the ceiling its own back. 硬装 is clicked again while the mask of the camera's way back
+            // to 3D takes the click.
             for (int i = 0; i < 10 && player.Command("click UIRoot/UIBack/MainView(Clone)/MenuBg/DecorateMenu/hard").Contains("nothing took"); i++)
                 player.Command("frames 30");
             // 吊顶, clicked again while the catalogue still slides in and drops the click.
@@ -133,6 +134,7 @@ namespace Lanvafen.Tests
                 player.Command("click " + Sort + "FirstMenu/1_15");
                 player.Command("frames 30");
             }
+            player.WaitFor("\"石膏板吊顶\"");
             Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UIBack/CameraNavView(Clone)/view/BottomView"));
             DropOnSurfaceAndUndo(960, 560, "600", "1000");
         }
