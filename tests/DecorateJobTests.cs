@@ -5,8 +5,9 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor;
-    /// a wall is painted and the paint undone, a good is deleted and the delete undone, as a user clicks and types.
+    /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor, one
+    /// scaled and moved; a wall is painted and the paint undone, a good is replaced, another deleted and the delete undone,
+    /// then shown close up (720); the ceiling gets a board and loses it by undo, as a user clicks and types.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public sealed class DecorateJobTests : IDisposable
@@ -14,6 +15,7 @@ namespace Lanvafen.Tests
         private const string Sort = "UIRoot/UIBack/NewDecorateSortView(Clone)/";
         private const string Control = "UIRoot/UIBack/DecorateControl/ObjectControl/";
         private const string Length = Control + "plane/scale/length/value";
+        private const string Display = "UIRoot/UIBack/ModelDisplayView(Clone)/";
         private const string Texture = "[input] UIRoot/UIBack/DecorateControl/TextureControl/Properties/Length/InputField";
         private readonly PlayerSession player;
 
@@ -28,7 +30,7 @@ namespace Lanvafen.Tests
         }
 
         [Fact]
-        public void TwoGoodsAFloorAndAWallPaintDroppedInADrawnRoomAndADeleteUndone()
+        public void TwoGoodsAFloorAndAWallPaintDroppedInADrawnRoomOneReplacedTheOtherDeletedAndTheDeleteUndone()
         {
             player.SignInBehindTheCheck("13915000001", "secret123");
             player.StartDesign();
@@ -52,26 +54,47 @@ namespace Lanvafen.Tests
             // The fabric sofa, then the table after its category, land where they are dropped.
             Drop(888, 542);
             Assert.Equal("210cm", SelectedLength(888, 542));
+            // The more panel's scale handle dragged to the left makes the sofa 0.7 times as large.
+            foreach (string step in new[] { "mouse 823 383", "frames 2", "press", "mouse 811 383", "mouse 799 383", "mouse 787 383", "mouse 775 383", "mouse 763 383", "release" })
+                player.Command(step);
+            Assert.Equal("147cm", Shown(player.Command("frames 30")));
+            // Pressed and dragged to the left, the selected sofa goes there: a press where it stood finds the floor.
+            foreach (string step in new[] { "mouse 888 542", "frames 5", "press", "frames 2" })
+                player.Command(step);
+            for (int x = 874; x >= 720; x -= 14)
+                player.Command("mouse " + x + " 542");
+            player.Command("release");
+            Select(888, 542);
+            Assert.Contains(Texture, player.Screen);
             player.Command("click " + Sort + "FirstMenu/1_12");
             player.WaitFor("\"实木餐桌\"");
             Drop(1103, 542);
             Assert.Equal("140cm", SelectedLength(1103, 542));
+            // The oak boards (1200 mm long) dropped on the floor, which undo gives its own boards (900 mm) back.
             player.Command("click " + Sort + "FirstMenu/1_13");
             player.WaitFor("\"橡木地板\"");
-            Drop(960, 516);
+            DropOnSurfaceAndUndo(960, 516, "1200", "900");
 
             // The beige paint dropped on the far wall's face: selected, the wall's material panel shows the paint's size;
             // undo gives the wall its own paint back (the selection clicked off, then on again).
             player.Command("click " + Sort + "FirstMenu/1_14");
             player.WaitFor("\"米黄乳胶漆\"");
-            Drop(800, 620);
-            Select(800, 620);
-            Assert.Equal("500", Shown(player.Command("frames 10"), Texture));
-            player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Undo");
-            player.Command("frames 120");
-            Select(800, 620);
-            Select(800, 620);
-            Assert.Equal("1000", Shown(player.Command("frames 10"), Texture));
+            DropOnSurfaceAndUndo(800, 620, "500", "1000");
+
+            // The sofa replaced by the similar leather one from 替换, clicked once the catalogue has slid away (a click while
+            // a view slides is dropped); the old sofa's control goes, and the leather one (220cm) comes selected in its place
+            // at the 0.7 times that the sofa had.
+            Select(720, 542);
+            if (!player.Screen.Contains(Control + "button/replace"))
+                Select(720, 542);
+            player.Command("click " + Control + "button/replace");
+            player.WaitFor("JoinGoodsItem(Clone)/Name \"皮质三人沙\"");
+            for (int i = 0; i < 20 && player.Screen.Contains(Sort); i++)
+                player.Command("frames 10");
+            Assert.DoesNotContain(Control, player.Command("click UIRoot/UIBack/ReplaceGoodsView(Clone)/SupScrollView/Viewport/Content/JoinGoodsItem(Clone)"));
+            player.WaitFor(Control + "button/more");
+            player.Command("click " + Control + "button/more");
+            Assert.Equal("154cm", Shown(player.Command("frames 40")));
 
             // The table deleted with the Delete key, and back with the undo button.
             Select(1103, 542);
@@ -86,6 +109,34 @@ namespace Lanvafen.Tests
             player.Command("frames 60");
             player.Command("click " + Sort + "suitSupScrollView/Viewport/Content/PlaneItem(Clone)");
             player.WaitFor("suitSupScrollView/Viewport/Content/PlaneItem(Clone)/Text \"现代客厅\"");
+
+            // 720 on the selected table (a press on it while selected clicks it off) shows it close up with its details;
+            // closed, the 3D view's tools come back.
+            Select(1103, 542);
+            if (!player.Screen.Contains(Control))
+                Select(1103, 542);
+            Assert.DoesNotContain("nothing took", player.Command("click " + Control + "button/720"));
+            player.WaitFor(Display + "close");
+            player.Command("click " + Display + "prompt");
+            player.WaitFor(Display + "infoPanel/infoText \"该模型作者不愿意共享其模型");
+            player.Command("click " + Display + "close");
+            player.WaitFor("UIRoot/UIBack/MiniView(Clone)/displayPanel/onekey");
+            Assert.DoesNotContain(Display, player.Screen);
+
+            // The gypsum board dropped on the ceiling, seen from below (仰视): selected, the ceiling's material panel shows the
+            // board's size; undo gives the ceiling its own back. 硬装 is clicked again while the mask of the camera's way back
+            // to 3D takes the click.
+            for (int i = 0; i < 10 && player.Command("click UIRoot/UIBack/MainView(Clone)/MenuBg/DecorateMenu/hard").Contains("nothing took"); i++)
+                player.Command("frames 30");
+            // 吊顶, clicked again while the catalogue still slides in and drops the click.
+            for (int i = 0; i < 10 && !player.Screen.Contains("\"石膏板吊顶\""); i++)
+            {
+                player.Command("click " + Sort + "FirstMenu/1_15");
+                player.Command("frames 30");
+            }
+            player.WaitFor("\"石膏板吊顶\"");
+            Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UIBack/CameraNavView(Clone)/view/BottomView"));
+            DropOnSurfaceAndUndo(960, 560, "600", "1000");
         }
 
         /// <summary>The first good listed, clicked and put down at the screen point over the floor.</summary>
@@ -95,6 +146,22 @@ namespace Lanvafen.Tests
             player.Command("frames 5");
             Select(x, y);
             player.Command("frames 90");
+        }
+
+        /// <summary>
+        /// The first good listed dropped on the surface at the screen point: selected, its material panel shows the good's
+        /// length; undone, the surface's own (the selection clicked off, then on again).
+        /// </summary>
+        private void DropOnSurfaceAndUndo(int x, int y, string length, string ownLength)
+        {
+            Drop(x, y);
+            Select(x, y);
+            Assert.Equal(length, Shown(player.Command("frames 10"), Texture));
+            player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Undo");
+            player.Command("frames 120");
+            Select(x, y);
+            Select(x, y);
+            Assert.Equal(ownLength, Shown(player.Command("frames 10"), Texture));
         }
 
         private void Select(int x, int y)
