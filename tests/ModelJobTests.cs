@@ -88,12 +88,34 @@ namespace Lanvafen.Tests
             player.WaitFor(Editor + "AdjustOrientationPanel/AdjustSizePanel/Length/Value/Text \"50cm\"");
             player.WaitUntilIdle();
 
-            Submit("小椅子", picture);
+            // 款式's material library (材质库): the paint picked gives the model's material its colour, and the changed
+            // style takes its own picture.
+            const string Materials = Editor + "AddTypePanel/MaterialPanel/";
+            Click(Editor + "FunctionTag/Style");
+            Click(Materials + "UpBtn");
+            player.WaitFor(Materials + "MaterialEditorView/VerticalTableView/Viewport/Content/2/Name \"白色乳胶漆\"");
+            player.WaitUntilIdle();
+            Click(Materials + "MaterialEditorView/VerticalTableView/Viewport/Content/2");
+            player.WaitFor(Materials + "BaseColorInput \"F2F0E6FF\"");
+            Submit("小椅子", null);
             Assert.Contains(Editor + "SubmitPanle/infoSizeTx \"500*390*790 mm\"", player.Screen);
             Submit("大椅子", null);
             player.Command("click " + Editor + "FunctionTag/CloseBtn");
             player.WaitFor(Good + "Name \"大椅子\"");
             player.WaitUntilIdle();
+            // Edited again, the good's material has the colour that went with the submit; left unsaved.
+            Click(Good + "Name");
+            Click(Good + "DeleteAndEditView/EditBtn");
+            player.WaitFor(Editor + "FunctionTag/Style");
+            player.WaitUntilIdle();
+            Click(Editor + "FunctionTag/Style");
+            player.WaitFor(Materials + "BaseColorInput \"F2F0E6FF\"");
+            Click(Editor + "FunctionTag/CloseBtn");
+            // The message box takes clicks once it has come in.
+            player.WaitFor("FalseAct/Button \"直接退出\"");
+            player.WaitUntilIdle();
+            Click("UIRoot/MessageBoxView/Action/False/FalseAct/Button");
+            Assert.DoesNotContain("MessageBoxView", player.WaitUntilIdle());
 
             // A second good, in another category.
             player.Command("click " + Goods + "TopBar/AddGoodBtn");

@@ -727,6 +727,7 @@ namespace PlanServer
         {
             JsonObject goods = (JsonObject)c.Found(c.Mine("PersonalGoods"), c.Text("Id")).DeepClone();
             goods["AllowCopying"] = (bool)goods["AllowCopying"] ? 1 : 0;
+            goods["Bundle"] = goods["AssetsDir"].DeepClone();
             return goods;
         }
 
