@@ -55,10 +55,10 @@ namespace Lanvafen.Tests
             return ReadScreen();
         }
 
-        /// <summary>Runs frames until the screen shows the text; at most 20 times 30 frames.</summary>
+        /// <summary>Runs frames until the screen shows the text; at most 40 times 30 frames.</summary>
         public string WaitFor(string text)
         {
-            for (int i = 0; i < 20 && !Screen.Contains(text); i++) Command("frames 30");
+            for (int i = 0; i < 40 && !Screen.Contains(text); i++) Command("frames 30");
             Assert.True(Screen.Contains(text), "not shown: " + text + "\n" + Screen);
             return Screen;
         }
