@@ -5,14 +5,16 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// The decorating job from the Player: in a room drawn in 2D, the 3D catalogue's goods are dropped on the floor, one
-    /// scaled and moved; a wall is painted and the paint undone, a good is replaced, another deleted and the delete undone,
-    /// then shown close up (720); the ceiling gets a board and loses it by undo, as a user clicks and types.
+    /// The decorating job from the Player: in a room drawn in 2D, a skirting is dropped on a wall and undone (清单 prices
+    /// each), the 3D catalogue's goods are dropped on the floor, one scaled and moved; a wall is painted and the paint
+    /// undone, a good is replaced, another deleted and the delete undone, then shown close up (720); the ceiling gets a
+    /// board and loses it by undo, as a user clicks and types.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public sealed class DecorateJobTests : IDisposable
     {
         private const string Sort = "UIRoot/UIBack/NewDecorateSortView(Clone)/";
+        private const string Tools = "UIRoot/UIBack/ToolsView(Clone)/";
         private const string Control = "UIRoot/UIBack/DecorateControl/ObjectControl/";
         private const string Length = Control + "plane/scale/length/value";
         private const string Display = "UIRoot/UIBack/ModelDisplayView(Clone)/";
@@ -50,6 +52,27 @@ namespace Lanvafen.Tests
             Assert.Contains("\"皮质三人沙发\"", catalogue);
             // The mask that covers the views while the camera goes to 3D goes away.
             player.Command("frames 150");
+
+            // The oak skirting dropped on the far wall takes the room's own skirting's place: saved (named at the first
+            // save), 清单 prices the room at the oak skirting's ¥35.00; undone and saved again, at nothing.
+            player.Command("click " + Sort + "FirstMenu/1_16");
+            player.WaitFor("\"黑色踢脚线\"");
+            Drop(800, 620);
+            Assert.DoesNotContain("nothing took", player.Command("click " + Tools + "DownTools/Save"));
+            // 确认, clicked again while the name's box still comes in and drops the click.
+            player.WaitFor("UIRoot/MessageBoxView/Action/True/TrueAct/Button");
+            for (int i = 0; i < 10 && player.Screen.Contains("UIRoot/MessageBoxView/Action/True/TrueAct/Button"); i++)
+            {
+                player.Command("click UIRoot/MessageBoxView/Action/True/TrueAct/Button");
+                player.Command("frames 30");
+            }
+            Listed("¥35.00");
+            player.Command("click " + Tools + "DownTools/Undo");
+            player.Command("frames 60");
+            Assert.DoesNotContain("nothing took", player.Command("click " + Tools + "DownTools/Save"));
+            Listed("¥0.00");
+            player.Command("click " + Sort + "FirstMenu/1_11");
+            player.WaitFor("\"皮质三人沙发\"");
 
             // The fabric sofa, then the table after its category, land where they are dropped.
             Drop(888, 542);
@@ -162,6 +185,18 @@ namespace Lanvafen.Tests
             Select(x, y);
             Select(x, y);
             Assert.Equal(ownLength, Shown(player.Command("frames 10"), Texture));
+        }
+
+        /// <summary>清单, once the save is done, shows the plan's total price; closed, it goes.</summary>
+        private void Listed(string price)
+        {
+            player.WaitUntilIdle();
+            Assert.DoesNotContain("nothing took", player.Command("click " + Tools + "UpTools/Menus/DecoList"));
+            player.WaitFor("DecorationListView(Clone)/ScrollView/Content/TopBar/Price/TotalPrice \"" + price + "\"");
+            player.WaitUntilIdle();
+            player.Command("click UIRoot/UITop/DecorationListView(Clone)/Close");
+            for (int i = 0; i < 20 && player.Screen.Contains("DecorationListView"); i++)
+                player.Command("frames 30");
         }
 
         private void Select(int x, int y)
