@@ -90,7 +90,7 @@ namespace Lanvafen.Tests
             player.Command("click " + PersonalInfo + "/PurePersonalInfo/SettingBtn/Button");
             player.WaitFor(MyInfo + "/PhoneNum");
             player.WaitUntilIdle();
-            Assert.DoesNotContain("nothing took", player.Command("click " + MyInfo + "/Grid/SetAuthentic"));
+            player.Click(MyInfo + "/Grid/SetAuthentic");
             player.WaitFor(Designer + "SelectLocationBtn/Button");
             player.WaitUntilIdle();
             player.Command("type " + Designer + "NameInput/InputField 王小明");
@@ -107,10 +107,10 @@ namespace Lanvafen.Tests
             player.Command("click " + Files + "ScrollRect/ItemContent/Item(Clone)/Button");
             player.WaitFor(Files + "ScrollRect/ItemContent/Item(Clone)/Button \"back.png\"");
             player.Command("click " + Files + "ScrollRect/ItemContent/Item(Clone)/Button");
-            Assert.DoesNotContain("nothing took", player.Command("click " + Files + "OK/Button"));
+            player.Click(Files + "OK/Button");
             Assert.DoesNotContain(Files, player.WaitUntilIdle());
             PickAndCrop(Designer + "SelectPic/Button");
-            Assert.DoesNotContain("nothing took", player.Command("click " + Authentication + "/ApplyAuthentic/Button"));
+            player.Click(Authentication + "/ApplyAuthentic/Button");
             Assert.DoesNotContain(Authentication, player.WaitUntilIdle());
 
             // Opened again, the form shows the application from GetDesignerCert, its photos from the server, masked.
@@ -130,7 +130,7 @@ namespace Lanvafen.Tests
             player.Command("click " + button);
             player.WaitFor("CropToolView(Clone)/Confirm");
             player.WaitUntilIdle();
-            Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UITop/CropToolView(Clone)/Confirm"));
+            player.Click("UIRoot/UITop/CropToolView(Clone)/Confirm");
             player.WaitUntilIdle();
         }
 

@@ -49,7 +49,7 @@ namespace Lanvafen.Tests
             // The search box lists only the estate that matches what was typed, once its reply is in.
             string matches = Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑/Name \"海珠新苑\"\n" + Estates + "ItemGroup/";
             player.WaitFor(matches);
-            Assert.DoesNotContain("nothing took", player.Command("click " + Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑"));
+            player.Click(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑");
             screen = player.WaitFor(Layouts + "\"C户型\"");
             Assert.DoesNotContain(Layouts + "\"A户型\"", screen);
             player.Command("click " + Estates + "Close/Image");

@@ -58,7 +58,7 @@ namespace Lanvafen.Tests
             player.Command("click " + Sort + "FirstMenu/1_16");
             player.WaitFor("\"黑色踢脚线\"");
             Drop(800, 620);
-            Assert.DoesNotContain("nothing took", player.Command("click " + Tools + "DownTools/Save"));
+            player.Click(Tools + "DownTools/Save");
             // 确认, clicked again while the name's box still comes in and drops the click.
             player.WaitFor("UIRoot/MessageBoxView/Action/True/TrueAct/Button");
             for (int i = 0; i < 10 && player.Screen.Contains("UIRoot/MessageBoxView/Action/True/TrueAct/Button"); i++)
@@ -69,7 +69,7 @@ namespace Lanvafen.Tests
             Listed("¥35.00");
             player.Command("click " + Tools + "DownTools/Undo");
             player.Command("frames 60");
-            Assert.DoesNotContain("nothing took", player.Command("click " + Tools + "DownTools/Save"));
+            player.Click(Tools + "DownTools/Save");
             Listed("¥0.00");
             player.Command("click " + Sort + "FirstMenu/1_11");
             player.WaitFor("\"皮质三人沙发\"");
@@ -138,7 +138,7 @@ namespace Lanvafen.Tests
             Select(1103, 542);
             if (!player.Screen.Contains(Control))
                 Select(1103, 542);
-            Assert.DoesNotContain("nothing took", player.Command("click " + Control + "button/720"));
+            player.Click(Control + "button/720");
             player.WaitFor(Display + "close");
             player.Command("click " + Display + "prompt");
             player.WaitFor(Display + "infoPanel/infoText \"该模型作者不愿意共享其模型");
@@ -158,14 +158,14 @@ namespace Lanvafen.Tests
                 player.Command("frames 30");
             }
             player.WaitFor("\"石膏板吊顶\"");
-            Assert.DoesNotContain("nothing took", player.Command("click UIRoot/UIBack/CameraNavView(Clone)/view/BottomView"));
+            player.Click("UIRoot/UIBack/CameraNavView(Clone)/view/BottomView");
             DropOnSurfaceAndUndo(960, 560, "600", "1000");
         }
 
         /// <summary>The first good listed, clicked and put down at the screen point over the floor.</summary>
         private void Drop(int x, int y)
         {
-            Assert.DoesNotContain("nothing took", player.Command("click " + Sort + "supScrollView/Viewport/Content/0"));
+            player.Click(Sort + "supScrollView/Viewport/Content/0");
             player.Command("frames 5");
             Select(x, y);
             player.Command("frames 90");
@@ -191,7 +191,7 @@ namespace Lanvafen.Tests
         private void Listed(string price)
         {
             player.WaitUntilIdle();
-            Assert.DoesNotContain("nothing took", player.Command("click " + Tools + "UpTools/Menus/DecoList"));
+            player.Click(Tools + "UpTools/Menus/DecoList");
             player.WaitFor("DecorationListView(Clone)/ScrollView/Content/TopBar/Price/TotalPrice \"" + price + "\"");
             player.WaitUntilIdle();
             player.Command("click UIRoot/UITop/DecorationListView(Clone)/Close");

@@ -69,7 +69,7 @@ namespace Lanvafen.Tests
             player.Command("click " + List + "Bar/RecycleBin");
             player.WaitFor(Bin + "ImageList/ImageGrid/work-plan-1/Text \"客厅方案\"");
             player.WaitUntilIdle();
-            Assert.DoesNotContain("nothing took", player.Command("click " + Bin + "ImageList/ImageGrid/work-plan-1/BackGroud"));
+            player.Click(Bin + "ImageList/ImageGrid/work-plan-1/BackGroud");
             screen = player.Command("click " + Bin + "Bar/Restore");
             for (int i = 0; i < 20 && screen.Contains(Bin + "ImageList/ImageGrid/work-plan-1/"); i++) screen = player.Command("frames 30");
             Assert.DoesNotContain(Bin + "ImageList/ImageGrid/work-plan-1/", screen);

@@ -55,8 +55,8 @@ namespace Lanvafen.Tests
             // The tag box's 管理标签: two tags typed in, each kept by a press beside the input; the first renamed in
             // place, kept by a press beside it; the tag box lists both names as the server keeps them.
             const string Tags = "UIRoot/UITop/NewTagView(Clone)/Content/";
-            Click(Goods + "TopBar/TagDropBox/MainToggle");
-            Click(Goods + "TopBar/TagDropBox/List/OpenBtn");
+            player.Click(Goods + "TopBar/TagDropBox/MainToggle");
+            player.Click(Goods + "TopBar/TagDropBox/List/OpenBtn");
             player.WaitUntilIdle();
             foreach (string tag in new[] { "卧室", "客厅" })
             {
@@ -64,17 +64,17 @@ namespace Lanvafen.Tests
                 PressBesideTheTags();
                 player.WaitFor("/Text \"" + tag + "\"");
             }
-            Click(Tags + "TagObj(Clone)/Text");
+            player.Click(Tags + "TagObj(Clone)/Text");
             player.Command("type " + Tags + "TagObj(Clone)/InputField 书房");
             PressBesideTheTags();
             player.WaitFor(Tags + "TagObj(Clone)/Text \"书房\"");
             // The presses closed the tag box; opened again, it asks for the tags.
-            Click("UIRoot/UITop/NewTagView(Clone)/Close");
-            Click(Goods + "TopBar/TagDropBox/MainToggle");
+            player.Click("UIRoot/UITop/NewTagView(Clone)/Close");
+            player.Click(Goods + "TopBar/TagDropBox/MainToggle");
             string box = player.WaitFor(Goods + "TopBar/TagDropBox/List/ItemToggle(Clone)[2]/Label \"客厅\"");
             Assert.Contains("ItemToggle(Clone)[1]/Label \"书房\"", box);
             Assert.DoesNotContain("卧室", box);
-            Click(Goods + "TopBar/TagDropBox/MainToggle");
+            player.Click(Goods + "TopBar/TagDropBox/MainToggle");
             player.Command("click " + Goods + "TopBar/AddGoodBtn");
             player.WaitFor(Upload + "classification/FirstLevelsBg/Grid/0/Text \"沙发\"");
             player.WaitUntilIdle();
@@ -91,11 +91,11 @@ namespace Lanvafen.Tests
             // 款式's material library (材质库): the paint picked gives the model's material its colour, and the changed
             // style takes its own picture.
             const string Materials = Editor + "AddTypePanel/MaterialPanel/";
-            Click(Editor + "FunctionTag/Style");
-            Click(Materials + "UpBtn");
+            player.Click(Editor + "FunctionTag/Style");
+            player.Click(Materials + "UpBtn");
             player.WaitFor(Materials + "MaterialEditorView/VerticalTableView/Viewport/Content/2/Name \"白色乳胶漆\"");
             player.WaitUntilIdle();
-            Click(Materials + "MaterialEditorView/VerticalTableView/Viewport/Content/2");
+            player.Click(Materials + "MaterialEditorView/VerticalTableView/Viewport/Content/2");
             player.WaitFor(Materials + "BaseColorInput \"F2F0E6FF\"");
             Submit("小椅子", null);
             Assert.Contains(Editor + "SubmitPanle/infoSizeTx \"500*390*790 mm\"", player.Screen);
@@ -104,17 +104,17 @@ namespace Lanvafen.Tests
             player.WaitFor(Good + "Name \"大椅子\"");
             player.WaitUntilIdle();
             // Edited again, the good's material has the colour that went with the submit; left unsaved.
-            Click(Good + "Name");
-            Click(Good + "DeleteAndEditView/EditBtn");
+            player.Click(Good + "Name");
+            player.Click(Good + "DeleteAndEditView/EditBtn");
             player.WaitFor(Editor + "FunctionTag/Style");
             player.WaitUntilIdle();
-            Click(Editor + "FunctionTag/Style");
+            player.Click(Editor + "FunctionTag/Style");
             player.WaitFor(Materials + "BaseColorInput \"F2F0E6FF\"");
-            Click(Editor + "FunctionTag/CloseBtn");
+            player.Click(Editor + "FunctionTag/CloseBtn");
             // The message box takes clicks once it has come in.
             player.WaitFor("FalseAct/Button \"直接退出\"");
             player.WaitUntilIdle();
-            Click("UIRoot/MessageBoxView/Action/False/FalseAct/Button");
+            player.Click("UIRoot/MessageBoxView/Action/False/FalseAct/Button");
             Assert.DoesNotContain("MessageBoxView", player.WaitUntilIdle());
 
             // A second good, in another category.
@@ -127,8 +127,8 @@ namespace Lanvafen.Tests
             player.WaitFor(Editor + "AdjustOrientationPanel/AdjustSizePanel/Length/Value/Text \"50cm\"");
             player.WaitUntilIdle();
             // Its unit chosen in the size panel's drop-down: the model read in millimetres is a tenth of the size.
-            Click(Editor + "AdjustOrientationPanel/AdjustSizePanel/Dropdown");
-            Click(Editor + "AdjustOrientationPanel/AdjustSizePanel/Dropdown/Dropdown List/Item 0: 毫米(mm)");
+            player.Click(Editor + "AdjustOrientationPanel/AdjustSizePanel/Dropdown");
+            player.Click(Editor + "AdjustOrientationPanel/AdjustSizePanel/Dropdown/Dropdown List/Item 0: 毫米(mm)");
             player.WaitFor(Editor + "AdjustOrientationPanel/AdjustSizePanel/Heigh/Value/Text \"80mm\"");
             Submit("餐桌", picture);
             player.Command("click " + Editor + "FunctionTag/CloseBtn");
@@ -161,16 +161,16 @@ namespace Lanvafen.Tests
             // drawn room is clicked until it is there (its bundle loaded) and selected, with the size it was given.
             const string Control = "UIRoot/UIBack/DecorateControl/ObjectControl/";
             OpenTheCatalogueInADrawnRoom();
-            Click(Sort + "FirstMenu/-1");
+            player.Click(Sort + "FirstMenu/-1");
             string own = player.WaitFor(Sort + "supScrollView/Viewport/Content/1/Name \"餐桌\"");
             Assert.Contains(Sort + "supScrollView/Viewport/Content/0/Name \"大椅子\"", own);
-            Click(Sort + "supScrollView/Viewport/Content/0");
+            player.Click(Sort + "supScrollView/Viewport/Content/0");
             foreach (string step in new[] { "frames 5", "mouse 888 542", "frames 5", "press", "frames 2", "release" })
                 player.Command(step);
             for (int i = 0; i < 10 && !player.Screen.Contains(Control + "button/more"); i++)
                 foreach (string step in new[] { "frames 30", "press", "frames 2", "release", "frames 30" })
                     player.Command(step);
-            Click(Control + "button/more");
+            player.Click(Control + "button/more");
             player.WaitFor(Control + "plane/scale/length/value \"50cm\"");
         }
 
@@ -184,9 +184,9 @@ namespace Lanvafen.Tests
             // Both sofas favourited with the collect button that the pointer over a good shows.
             Collect(Items + "0");
             Collect(Items + "1");
-            Click(Sort + "FirstMenu/-1");
+            player.Click(Sort + "FirstMenu/-1");
             player.WaitFor(Sort + "SecondMenu/-2/Label \"收藏\"");
-            Click(Sort + "SecondMenu/-2");
+            player.Click(Sort + "SecondMenu/-2");
             string favourites = player.WaitFor(Items + "1/Name \"皮质三人沙发\"");
             Assert.Contains(Items + "0/Name \"布艺三人沙发\"", favourites);
             Assert.DoesNotContain(Items + "2/", favourites);
@@ -214,15 +214,9 @@ namespace Lanvafen.Tests
         /// <summary>The pointer over the good (on its info button), then its collect button clicked.</summary>
         private void Collect(string good)
         {
-            Click(good + "/Info/Button");
-            Click(good + "/CollectBtn");
+            player.Click(good + "/Info/Button");
+            player.Click(good + "/CollectBtn");
             player.Command("frames 30");
-        }
-
-        /// <summary>Clicks the object at the path, which takes the click.</summary>
-        private void Click(string path)
-        {
-            Assert.DoesNotContain("nothing took", player.Command("click " + path));
         }
 
         /// <summary>A press and release on the tag view's title, beside its inputs, which ends what is typed in them.</summary>

@@ -55,6 +55,14 @@ namespace Lanvafen.Tests
             return ReadScreen();
         }
 
+        /// <summary>Clicks the object at the path, which must take the click; returns the screen.</summary>
+        public string Click(string path)
+        {
+            string screen = Command("click " + path);
+            Assert.DoesNotContain("nothing took", screen);
+            return screen;
+        }
+
         /// <summary>Runs frames until the screen shows the text; at most 40 times 30 frames.</summary>
         public string WaitFor(string text)
         {
