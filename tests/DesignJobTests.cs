@@ -77,7 +77,7 @@ namespace Lanvafen.Tests
             player.WaitFor(Rows + "work-plan-1/PlanName/Text \"客厅方案\"");
 
             player.Command("file " + file);
-            player.Command("click " + Rows + "work-plan-1/Export");
+            player.Click(Rows + "work-plan-1/Export");
             player.WaitFor("导出成功！");
             // The copy saved last is open in the design tab: opening it again is refused.
             player.Command("click " + Rows + copyId + "/StartDesign");

@@ -51,6 +51,8 @@ namespace Lanvafen.Tests
 
         public string Command(string command)
         {
+            // As a user does, a click waits until a request's waiting panel, which would take it, has gone.
+            if (command.StartsWith("click ")) WaitWhileWaiting();
             player.StandardInput.WriteLine(command);
             return ReadScreen();
         }
@@ -131,8 +133,13 @@ namespace Lanvafen.Tests
         /// <summary>Runs frames while the waiting panel of a request shows, which takes the clicks meanwhile.</summary>
         public string WaitUntilIdle()
         {
-            for (int i = 0; i < 20 && Screen.Contains("UIRoot/InfoTipsView/Waiting"); i++) Command("frames 30");
+            WaitWhileWaiting();
             return Command("frames 40");
+        }
+
+        private void WaitWhileWaiting()
+        {
+            for (int i = 0; i < 20 && Screen != null && Screen.Contains("UIRoot/InfoTipsView/Waiting"); i++) Command("frames 30");
         }
 
         private void Post(HttpClient client, string route, params (string, string)[] fields)
