@@ -40,7 +40,7 @@ namespace Lanvafen.Tests
         {
             string model = Path.Combine(files, "chair.obj");
             File.WriteAllText(model, "mtllib chair.mtl\no chair\nv 0 0 0\nv 50 0 0\nv 50 80 0\nv 0 80 0\nv 0 0 40\nv 50 0 40\nv 50 80 40\nv 0 80 40\n"
-                + "usemtl wood\nf 1 2 3 4\nf 5 8 7 6\nf 1 5 6 2\nf 4 3 7 8\nf 1 4 8 5\nf 2 6 7 3\n");
+                + "usemtl wood\nf 4 3 2 1\nf 6 7 8 5\nf 2 6 5 1\nf 8 7 3 4\nf 5 8 4 1\nf 3 7 6 2\n");
             File.WriteAllText(Path.Combine(files, "chair.mtl"), "newmtl wood\nKd 0.6 0.4 0.2\n");
             File.WriteAllBytes(Path.Combine(files, "wood_main.png"), Convert.FromBase64String(Picture));
             string picture = Path.Combine(files, "logo.png");
@@ -103,10 +103,13 @@ namespace Lanvafen.Tests
             player.Command("click " + Editor + "FunctionTag/CloseBtn");
             player.WaitFor(Good + "Name \"大椅子\"");
             player.WaitUntilIdle();
-            // Edited again, the good's material has the colour that went with the submit; left unsaved.
+            // Edited again, the good has the size and the material colour that went with the submit; left unsaved.
+            const string Size = Editor + "AdjustOrientationPanel/AdjustSizePanel/";
             player.Click(Good + "Name");
             player.Click(Good + "DeleteAndEditView/EditBtn");
-            player.WaitFor(Editor + "FunctionTag/Style");
+            string sizes = player.WaitFor(Size + "Length/Value/Text \"50cm\"");
+            Assert.Contains(Size + "Width/Value/Text \"39cm\"", sizes);
+            Assert.Contains(Size + "Heigh/Value/Text \"79cm\"", sizes);
             player.WaitUntilIdle();
             player.Click(Editor + "FunctionTag/Style");
             player.WaitFor(Materials + "BaseColorInput \"F2F0E6FF\"");
@@ -171,7 +174,10 @@ namespace Lanvafen.Tests
                 foreach (string step in new[] { "frames 30", "press", "frames 2", "release", "frames 30" })
                     player.Command(step);
             player.Click(Control + "button/more");
-            player.WaitFor(Control + "plane/scale/length/value \"50cm\"");
+            // The control rounds the config's size (the editor cuts 39.99 to 39).
+            string placed = player.WaitFor(Control + "plane/scale/length/value \"50cm\"");
+            Assert.Contains(Control + "plane/scale/width/value \"40cm\"", placed);
+            Assert.Contains(Control + "plane/scale/height/value \"80cm\"", placed);
         }
 
         [Fact]

@@ -9,7 +9,8 @@ public static class CombineMeshes
 {
     /// <summary>
     /// Merges the meshes below root into one mesh on root, one part per material, and takes the
-    /// mesh components off the pieces; the pieces' objects stay.
+    /// mesh components off the pieces; the pieces' objects stay. A root with no collider of its own
+    /// (a model wrapped by its config, a wall's skirting) is hit where its merged mesh is.
     /// </summary>
     public static void Combine(GameObject root)
     {
@@ -53,6 +54,10 @@ public static class CombineMeshes
         }
         root.AddComponent<MeshFilter>().sharedMesh = mesh;
         root.AddComponent<MeshRenderer>().sharedMaterials = byMaterial.Keys.ToArray();
+        if (!root.GetComponent<Collider>())
+        {
+            root.AddComponent<MeshCollider>();
+        }
     }
 
     /// <summary>

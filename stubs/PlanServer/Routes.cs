@@ -44,7 +44,7 @@ namespace PlanServer
             ["GetMaterialItems"] = Open(c => c.Page(c.Named(c.Where(c.CatalogueItems("MaterialItems"), "CategoryId", "categoryid"), "keyword"))),
             ["GetGoodsItems"] = Signed(c => c.Int("accessrange") == 1 ? OwnGoods(c) : c.Page(c.Named(c.Where(c.Where(c.Where(c.CatalogueItems("GoodsItems"), "FirstLevelId", "firstlevel"), "SecondLevelId", "secondevel"), "ThirdLevelId", "thirdlevel"), "keyword"))),
             ["GetGoodsDetail"] = Signed(c => c.CatalogueItem("GoodsDetails", "Id", c.Text("id"))),
-            ["GetGoodsModelConfig"] = Open(c => c.CatalogueItem("ModelConfigs", "Id", c.Text("id"))),
+            ["GetGoodsModelConfig"] = Open(c => c.Store.Find("ModelConfigs", c.Text("id")) ?? c.CatalogueItem("ModelConfigs", "Id", c.Text("id"))),
             ["GetSimilarGoodsItems"] = Open(SimilarGoods),
             ["GetPavingCell"] = Open(c => c.CatalogueItem("PavingCells", "Id", c.Text("id"))),
             ["GetPavingItems"] = Open(c => c.Page(c.Where(c.CatalogueItems("PavingItems"), "PavingWay", "pavingway"))),
@@ -612,7 +612,7 @@ namespace PlanServer
         /// Kept as the client's PersonalGoodsDetail, with GoodsDetail's Size and Status besides (the processing status that
         /// GetModelProcessingStatus answers: a model sent to be built is built at once (BuildBundle) and done, or fails
         /// when it holds no OBJ model; one sent ready is done; a change sent without a new package keeps the status it
-        /// had); answers a RecordId.
+        /// had); the config is kept besides under the assets folder as its Id, for GetGoodsModelConfig; answers a RecordId.
         /// </summary>
         static JsonNode AddPersonalGoods(Call c)
         {
@@ -630,15 +630,22 @@ namespace PlanServer
                 ["Styles"] = styles, ["Config"] = config, ["AssetsDir"] = c.Text("assetsdir"), ["SourceId"] = c.Int("sourceid"),
                 ["AllowCopying"] = c.Int("allowcopying") != 0, ["Status"] = build ? (built ? -1 : 2) : kept?["Status"]?.GetValue<int>() ?? -1, ["Tips"] = build ? (built ? string.Empty : NoModel) : kept?["Tips"]?.GetValue<string>() ?? string.Empty, ["UserID"] = Store.IdOf(c.Account)
             });
+            if (config is JsonObject)
+            {
+                JsonObject modelConfig = (JsonObject)config.DeepClone();
+                modelConfig["Id"] = c.Text("assetsdir");
+                c.Store.Save("ModelConfigs", modelConfig);
+            }
             return new JsonObject { ["Id"] = id };
         }
 
         /// <summary>
         /// Builds the good's bundle in the engine stand-in's form (stubs/UnityEngine/Core/AssetBundle.cs): the OBJ among the
-        /// config's Files, unpacked under the assets folder, becomes one prefab, its mesh in metres (the config's IntSize a
-        /// model unit), centred and standing on its base as the catalogue's goods do, with the name and colour (Kd) of its
-        /// first material from the MTL beside it and a box collider around it. The bundle is kept at the folder's own
-        /// address, the Bundle that the good's items give. False when no OBJ was sent.
+        /// config's Files, unpacked under the assets folder, becomes one prefab, its mesh ten times the OBJ's units (the
+        /// client takes a tenth of it into the model editor and places it scaled by the config's IntSize / 10), centred and
+        /// standing on its base, with the name and colour (Kd) of its first material from the MTL and no collider (the
+        /// client gives the placed good its own). The bundle is kept at the folder's own address, the Bundle that the
+        /// good's items give. False when no OBJ was sent.
         /// </summary>
         static bool BuildBundle(Call c, string folder, JsonNode config)
         {
@@ -648,7 +655,6 @@ namespace PlanServer
             {
                 return false;
             }
-            double scale = (double?)config["IntSize"] ?? 1;
             List<double[]> vertices = new List<double[]>();
             List<int> triangles = new List<int>();
             string library = null, material = null;
@@ -657,7 +663,7 @@ namespace PlanServer
             {
                 switch (words[0])
                 {
-                    case "v": vertices.Add(new[] { -Parse(words[1]) * scale, Parse(words[2]) * scale, Parse(words[3]) * scale }); break;
+                    case "v": vertices.Add(new[] { -Parse(words[1]) * 10, Parse(words[2]) * 10, Parse(words[3]) * 10 }); break;
                     case "f":
                         int[] corners = words.Skip(1).Select(w => int.Parse(w.Split('/')[0], CultureInfo.InvariantCulture)).Select(i => i < 0 ? vertices.Count + i : i - 1).ToArray();
                         for (int i = 2; i < corners.Length; i++) triangles.AddRange(new[] { corners[0], corners[i], corners[i - 1] });
@@ -691,8 +697,7 @@ namespace PlanServer
                     new JsonObject { ["type"] = "MeshRenderer", ["fields"] = new JsonObject { ["sharedMaterial"] = new JsonObject
                     {
                         ["name"] = material ?? "Default", ["shader"] = new JsonObject { ["name"] = "Standard" }, ["color"] = new JsonArray(colour[0], colour[1], colour[2], 1)
-                    } } },
-                    new JsonObject { ["type"] = "BoxCollider", ["fields"] = new JsonObject { ["center"] = new JsonArray(0, size[1] / 2, 0), ["size"] = new JsonArray(size[0], size[1], size[2]) } })
+                    } } })
             };
             JsonObject bundle = new JsonObject { ["assets"] = new JsonObject { ["Assets/Goods/" + Path.GetFileNameWithoutExtension(model) + ".prefab"] = prefab } };
             c.Store.SaveFile(folder, Encoding.UTF8.GetBytes(bundle.ToJsonString()));
@@ -747,8 +752,8 @@ namespace PlanServer
         }
 
         /// <summary>
-        /// A good as the catalogue's items give it: its category's ResType and Layer, its bundle and no model config (the
-        /// bundle holds the model as it is placed).
+        /// A good as the catalogue's items give it: its category's ResType and Layer, its bundle and, as its model config,
+        /// its assets folder, under which AddPersonalGoods keeps the config that GetGoodsModelConfig answers.
         /// </summary>
         static JsonObject GoodsItemOf(Call c, JsonObject goods, string styleId)
         {
@@ -759,7 +764,7 @@ namespace PlanServer
             {
                 ["Id"] = goods["Id"].DeepClone(), ["Name"] = goods["Name"].DeepClone(), ["ResType"] = level?["ResType"]?.DeepClone() ?? 0, ["StyleId"] = styleId, ["SortId"] = 0,
                 ["Thumb"] = style?["Thumb"]?.DeepClone(), ["Bundle"] = goods["AssetsDir"].DeepClone(), ["Layer"] = level?["Layer"]?.DeepClone() ?? string.Empty,
-                ["Size"] = goods["Size"].DeepClone(), ["ModelConfig"] = null, ["Parts"] = new JsonArray()
+                ["Size"] = goods["Size"].DeepClone(), ["ModelConfig"] = goods["AssetsDir"].DeepClone(), ["Parts"] = new JsonArray()
             };
         }
 
