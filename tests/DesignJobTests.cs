@@ -75,6 +75,8 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain(Bin + "ImageList/ImageGrid/work-plan-1/", screen);
             player.Command("click " + Bin + "Bar/Close");
             player.WaitFor(Rows + "work-plan-1/PlanName/Text \"客厅方案\"");
+            // A click is dropped while a view is still closing (UIManager.UIAnimation).
+            player.WaitUntilIdle();
 
             player.Command("file " + file);
             player.Click(Rows + "work-plan-1/Export");

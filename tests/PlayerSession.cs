@@ -69,7 +69,7 @@ namespace Lanvafen.Tests
         public string WaitFor(string text)
         {
             for (int i = 0; i < 40 && !Screen.Contains(text); i++) Command("frames 30");
-            Assert.True(Screen.Contains(text), "not shown: " + text + "\n" + Screen);
+            Assert.True(Screen.Contains(text), "not shown: " + text + "\n" + Screen + "\nthe Player's errors:\n" + string.Join("\n", Errors));
             return Screen;
         }
 
