@@ -65,7 +65,7 @@ namespace UnityEngine
         {
             Time.BeginFrame(deltaSeconds);
             Input.BeginFrame();
-            StartNew();
+            foreach (MonoBehaviour behaviour in Running()) if (!behaviour.started && behaviour.isRunning) behaviour.RunStart();
             SendMouseEvents();
             while (fixedTime + Time.fixedDeltaTime <= Time.time)
             {
@@ -115,12 +115,6 @@ namespace UnityEngine
         private static void SendToStarted(string message)
         {
             foreach (MonoBehaviour behaviour in Running()) if (behaviour.started && behaviour.isRunning) behaviour.CallMessage(message);
-        }
-
-        /// <summary>Start for each running behaviour that has not started: in Unity, before any Update, the event system's too.</summary>
-        internal static void StartNew()
-        {
-            foreach (MonoBehaviour behaviour in Running()) if (!behaviour.started && behaviour.isRunning) behaviour.RunStart();
         }
 
         private static MonoBehaviour[] Running()

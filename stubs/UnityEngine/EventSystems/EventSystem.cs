@@ -120,8 +120,6 @@ namespace UnityEngine.EventSystems
 
         public bool Click(GameObject target)
         {
-            // Unity's event system takes a click in its Update: the objects made in the frame before have started.
-            EngineLoop.StartNew();
             ClickedObject = null;
             if (target == null || !target.activeInHierarchy || !InputModuleEnabled())
                 return false;
