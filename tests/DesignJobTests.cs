@@ -75,7 +75,7 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain(Bin + "ImageList/ImageGrid/work-plan-1/", screen);
             player.Command("click " + Bin + "Bar/Close");
             player.WaitFor(Rows + "work-plan-1/PlanName/Text \"客厅方案\"");
-            // A click is dropped while a view is still closing (UIManager.UIAnimation).
+            // The list is read again as the bin closes: a new row takes a click once it has started, and none is taken while a view animates (UIManager.UIAnimation).
             player.WaitUntilIdle();
 
             player.Command("file " + file);
