@@ -195,8 +195,7 @@ namespace Lanvafen.Tests
             player.WaitFor("DecorationListView(Clone)/ScrollView/Content/TopBar/Price/TotalPrice \"" + price + "\"");
             player.WaitUntilIdle();
             player.Command("click UIRoot/UITop/DecorationListView(Clone)/Close");
-            for (int i = 0; i < 20 && player.Screen.Contains("DecorationListView"); i++)
-                player.Command("frames 30");
+            player.WaitWhile("DecorationListView");
         }
 
         private void Select(int x, int y)

@@ -70,9 +70,8 @@ namespace Lanvafen.Tests
             player.WaitFor(Bin + "ImageList/ImageGrid/work-plan-1/Text \"客厅方案\"");
             player.WaitUntilIdle();
             player.Click(Bin + "ImageList/ImageGrid/work-plan-1/BackGroud");
-            screen = player.Command("click " + Bin + "Bar/Restore");
-            for (int i = 0; i < 20 && screen.Contains(Bin + "ImageList/ImageGrid/work-plan-1/"); i++) screen = player.Command("frames 30");
-            Assert.DoesNotContain(Bin + "ImageList/ImageGrid/work-plan-1/", screen);
+            player.Command("click " + Bin + "Bar/Restore");
+            Assert.DoesNotContain(Bin + "ImageList/ImageGrid/work-plan-1/", player.WaitWhile(Bin + "ImageList/ImageGrid/work-plan-1/"));
             player.Command("click " + Bin + "Bar/Close");
             player.WaitFor(Rows + "work-plan-1/PlanName/Text \"客厅方案\"");
             // The list is read again as the bin closes: a new row takes a click once it has started, and none is taken while a view animates (UIManager.UIAnimation).

@@ -52,7 +52,7 @@ namespace Lanvafen.Tests
         public string Command(string command)
         {
             // As a user does, a click waits until a request's waiting panel, which would take it, has gone.
-            if (command.StartsWith("click ")) WaitWhileWaiting();
+            if (command.StartsWith("click ")) WaitWhile(Waiting);
             player.StandardInput.WriteLine(command);
             return ReadScreen();
         }
@@ -133,13 +133,17 @@ namespace Lanvafen.Tests
         /// <summary>Runs frames while the waiting panel of a request shows, which takes the clicks meanwhile.</summary>
         public string WaitUntilIdle()
         {
-            WaitWhileWaiting();
+            WaitWhile(Waiting);
             return Command("frames 40");
         }
 
-        private void WaitWhileWaiting()
+        private const string Waiting = "UIRoot/InfoTipsView/Waiting";
+
+        /// <summary>Runs frames while the screen shows the text; at most 20 times 30 frames. Returns the screen.</summary>
+        public string WaitWhile(string text)
         {
-            for (int i = 0; i < 20 && Screen != null && Screen.Contains("UIRoot/InfoTipsView/Waiting"); i++) Command("frames 30");
+            for (int i = 0; i < 20 && Screen.Contains(text); i++) Command("frames 30");
+            return Screen;
         }
 
         private void Post(HttpClient client, string route, params (string, string)[] fields)
