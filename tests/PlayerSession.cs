@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
 using Xunit;
@@ -40,6 +41,7 @@ namespace Lanvafen.Tests
         {
             Stop();
             Directory.Delete(dir, true);
+            AssertNoException("the end");
         }
 
         /// <summary>Quits the Player and starts it again on the same local data; with arguments, on that command line in place of /s.</summary>
@@ -54,8 +56,21 @@ namespace Lanvafen.Tests
             // As a user does, a click waits until a request's waiting panel, which would take it, has gone.
             if (command.StartsWith("click ")) WaitWhile(Waiting);
             player.StandardInput.WriteLine(command);
-            return ReadScreen();
+            ReadScreen();
+            AssertNoException(command);
+            return Screen;
         }
+
+        /// <summary>A step fails when the Player reports a script's exception on its error stream.</summary>
+        private void AssertNoException(string step)
+        {
+            int count = Errors.Count(line => line.StartsWith("Exception: "));
+            bool seen = count > exceptionsSeen;
+            exceptionsSeen = count;
+            Assert.False(seen, "an exception at or before: " + step + "\n" + string.Join("\n", Errors));
+        }
+
+        private int exceptionsSeen;
 
         /// <summary>Clicks the object at the path, which must take the click; returns the screen.</summary>
         public string Click(string path)
@@ -183,6 +198,8 @@ namespace Lanvafen.Tests
                 player.StandardInput.WriteLine("quit");
                 if (!player.WaitForExit(10000)) player.Kill(true);
             }
+            // What it wrote is all read once it has ended.
+            player.WaitForExit();
             player.Dispose();
             player = null;
         }

@@ -37,6 +37,9 @@ public static class Player
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", System.IO.Path.Combine(AppContext.BaseDirectory, "Player_Data"));
         // As Unity's player, the scripts' assembly is loaded before the scene names its behaviours.
         Assembly.Load("Lanvafen");
+        // As the host that catches a script's exception, the Player reports it on its error stream even while the
+        // application has turned its own log off.
+        EngineLoop.HostExceptionReport = exception => Console.Error.WriteLine("Exception: " + exception);
         // StorageHelper wakes first, as Unity's script execution order has it: the other scripts read local data with its Key
         // from their Awake on. UIManager looks up UIRoot when Driver wakes, so the UI comes next.
         LoadSceneObject("StorageHelper");

@@ -10,19 +10,18 @@ public class GlobalFunc {
     private static UnityAction awo;
 
     /// <summary>
-    /// With no plan open, the close button goes to the home page and clicks its Home button; on the
-    /// home page it opens search. With a plan open, it returns to the editor.
+    /// With no plan open, the close button goes to the home page and clicks the logo that selects its
+    /// tab; on the home page it opens search. With a plan open, it returns to the editor.
     /// </summary>
     public void UIPageCloseClick(GameObject go) {
 
         if (HousePlanHelper.PlanInfo == null || Singleton<MainModel>.Instance.planInfos.Count == 0)
         {
-            if (Singleton<UIManager>.Instance.currentUI != UIType.RichHomeView)
+            if (Singleton<UIManager>.Instance.currentUI != UIType.NewRichHomeView)
             {
                 Singleton<UIManager>.Instance.HideUI(Singleton<UIManager>.Instance.currentUI);
-                Singleton<UIManager>.Instance.ShowUI(UIType.RichHomeView);
-                GameObject button = Singleton<UIManager>.Instance.uiForward.GetComponentInChildren<PurePersonalView>().transform.Find("Home").gameObject;
-                UIClickListener.Get(button).OnClick();
+                Singleton<UIManager>.Instance.ShowUI(UIType.NewRichHomeView);
+                (Singleton<UIManager>.Instance.GetController(UIType.NewPurePersonalView) as NewPurePersonalController).HomeBtnClick();
             }
             else
             {

@@ -18,7 +18,11 @@ namespace UnityEngine
         /// <summary>How the engine reports an exception that a script let through, with the exception's own stack trace.</summary>
         public static void LogException(Exception exception)
         {
-            if (!logger.logEnabled) return;
+            if (!logger.logEnabled)
+            {
+                EngineLoop.HostExceptionReport?.Invoke(exception);
+                return;
+            }
             Console.Error.WriteLine("Exception: " + exception);
             Application.ReportLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
         }

@@ -11,7 +11,9 @@
 // LateUpdate, destruction of objects that Destroy was called on, the layout groups' layout, WaitForEndOfFrame coroutines, and destruction again.
 // EngineFixedUpdate (contact messages) and EngineUpdate (navigation agents) are for the stand-in's other parts.
 //   EngineLoop.QuitRequested          turns true when the application quits (Application.Quit, not cancelled);
-//   EngineLoop.OpenedUrls             the addresses Application.OpenURL was asked to open.
+//   EngineLoop.OpenedUrls             the addresses Application.OpenURL was asked to open;
+//   EngineLoop.HostExceptionReport    the host's own report of a script's exception, made while Debug.unityLogger.logEnabled
+//                                     is false (while it is true, Debug.LogException writes it).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,6 +52,8 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
 
         public static readonly List<string> OpenedUrls = new List<string>();
+
+        public static Action<Exception> HostExceptionReport;
 
         /// <summary>Seconds of game time that RunFrame() advances.</summary>
         public static float FrameSeconds = 1f / 60f;

@@ -146,14 +146,16 @@ namespace UnityEngine
             return ComponentsInChildren(type, includeInactive).ToArray();
         }
 
+        // As Unity's, the object it is called on is always searched; below it, a child that is itself inactive is left out
+        // with what lies under it.
         private IEnumerable<Component> ComponentsInChildren(Type type, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) yield break;
             foreach (Component component in components.ToArray())
                 if (type.IsInstanceOfType(component)) yield return component;
             foreach (Transform child in transform.children.ToArray())
-                foreach (Component component in child.owner.ComponentsInChildren(type, includeInactive))
-                    yield return component;
+                if (includeInactive || child.owner.activeSelf)
+                    foreach (Component component in child.owner.ComponentsInChildren(type, includeInactive))
+                        yield return component;
         }
 
         public T GetComponentInParent<T>() { return GetComponentsInParent<T>().FirstOrDefault(); }
@@ -187,9 +189,9 @@ namespace UnityEngine
         /// <summary>Finds an active scene object by name, or by path ("Parent/Child", "/Root/Child").</summary>
         public static GameObject Find(string name)
         {
-            string[] path = name.Split('/');
+            // As Unity's path lookup, an empty segment (a leading or trailing '/') names no object.
+            string[] path = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
             bool fromRoot = name.StartsWith("/");
-            if (fromRoot) path = path.Skip(1).ToArray();
             foreach (GameObject candidate in SceneObjects.All())
                 if (candidate.activeInHierarchy && MatchesPath(candidate.transform, path, fromRoot)) return candidate;
             return null;

@@ -1,4 +1,5 @@
 // Stand-in for Unity's UnityEngine.Transform: place in the hierarchy (parent, children in sibling order) and position, rotation, scale.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -245,7 +246,8 @@ namespace UnityEngine
         public Transform Find(string name)
         {
             Transform current = this;
-            foreach (string part in name.Split('/'))
+            // As Unity's path lookup, an empty segment (a trailing '/') names no child.
+            foreach (string part in name.Split('/', StringSplitOptions.RemoveEmptyEntries))
             {
                 current = current.FindDirectChild(part);
                 if (current == null) return null;
