@@ -4,19 +4,17 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types, a design's info
-    /// with its comments, the search view with an empty keyword, and plans opened for design (体验, the new plan dialog).
+    /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types, the home view
+    /// shown again after a tab, and plans opened for design (体验, the new plan dialog).
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class BrowseJobTests : IDisposable
     {
         private const string Estates = "UIRoot/UITop/NewEstatesView(Clone)/";
         private const string Layouts = Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/LayoutName ";
-        private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
-        private const string RichHome = "UIRoot/UIForward/RichHomeView(Clone)/";
-        private const string DesignInfo = "UIRoot/UIForward/DesignInfoView(Clone)/";
-        private const string Comments = DesignInfo + "Content/RightContent/";
-        private const string Search = "UIRoot/UIForward/SearchView(Clone)/Search/";
+        private const string Tabs = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/";
+        private const string Menu = Tabs + "MenuView/";
+        private const string ModelRoom = "UIRoot/UIForward/NewRichHomeView(Clone)/Background/ModelRoomPanel/RoomsModelGrid/RoomsItemView0/RoomName \"样板间一\"";
         private const string Main = "UIRoot/UIBack/MainView(Clone)/PlanBg/";
         private const string SelectType = "UIRoot/UIBack/SelectTypeView(Clone)/SelectView/";
 
@@ -33,7 +31,7 @@ namespace Lanvafen.Tests
         }
 
         [Fact]
-        public void EstateHouseTypesDesignCommentsAndAnEmptySearch()
+        public void EstateHouseTypesThenTheHomeViewBackFromTheGalleryAndTheDesignTab()
         {
             player.SignInBehindTheCheck("13914000001", "secret123");
 
@@ -54,33 +52,20 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain(Layouts + "\"A户型\"", screen);
             player.Command("click " + Estates + "Close/Image");
 
-            // 图库, and from its close the designs: one opens with its info; an empty comment is not sent.
+            // 图库's close, with no plan open, goes back to the home view, which lists its model rooms again. Closing the design
+            // tab shows the tab left, 图库, and closing that last tab the home view again.
             player.Command("click " + Menu + "MenuBtn/Button");
             player.Command("click " + Menu + "MenuDrowBox/ImageBtn/Button");
             player.WaitFor("/Button/Text \"卧室效果图\"");
             player.WaitUntilIdle();
             player.Command("click UIRoot/UIForward/PictureGallerysView(Clone)/Close/Image");
-            player.WaitFor(RichHome + "Background/ExDesignPanel/Grid/HouseItemView/DName \"现代客厅\"");
-            player.WaitUntilIdle();
-            player.Command("click " + RichHome + "Background/ExDesignPanel/Grid/HouseItemView/Picture");
-            player.WaitFor(Comments + "AllComment/CommentCountText \"全部评论(0)\"");
-            player.WaitUntilIdle();
-            player.Command("click " + Comments + "CommentInputField/SendComment/CommentButton");
-            Assert.Contains(Comments + "AllComment/CommentCountText \"全部评论(0)\"", player.WaitUntilIdle());
-            player.Command("type " + Comments + "CommentInputField/InputField 很好看");
-            player.Command("click " + Comments + "CommentInputField/SendComment/CommentButton");
-            screen = player.WaitFor(Comments + "AllComment/CommentCountText \"全部评论(1)\"");
-            Assert.Contains("FirstCommentRoot/DesignInfoViewCommentItem(Clone)/CommentContent \"很好看\"", screen);
-
-            // The search view, from the designs' close: an empty keyword lists every estate of the city.
-            player.WaitUntilIdle();
-            player.Command("click " + DesignInfo + "Bar/Close/Image");
-            player.WaitUntilIdle();
-            player.Command("click " + RichHome + "Background/Top/Mainclose/Image");
-            player.WaitUntilIdle();
-            player.Command("click " + Search + "InputField");
-            screen = player.WaitFor(Search + "List/Background/Label2 \"南山雅居\"");
-            Assert.Contains(Search + "List/Background/Label0 \"朝阳花园\"", screen);
+            player.WaitFor(ModelRoom);
+            player.StartDesign();
+            Assert.DoesNotContain(ModelRoom, player.Screen);
+            player.Command("click " + Tabs + "PlanDesign/Close");
+            player.WaitFor("PictureGallerysView(Clone)");
+            player.Command("click " + Tabs + "Gallery/Close");
+            player.WaitFor(ModelRoom);
         }
 
         [Fact]

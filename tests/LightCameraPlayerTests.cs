@@ -5,9 +5,9 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// Lights and cameras from the Player: a room drawn on the plan gets its lamp, which the light manager lists; its
-    /// intensity is changed in the lighting panel, the views switch from 2D to the bird view and back, and the saved
-    /// plan opens again with the changed lamp.
+    /// Lights and cameras from the Player: two rooms drawn on the plan, with a door, get their lamps, which the light
+    /// manager lists; one's intensity is changed in the lighting panel, the views switch from 2D to the bird view and
+    /// back, and the saved plan opens again with the changed lamp.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class LightCameraPlayerTests : IDisposable
@@ -37,8 +37,9 @@ namespace Lanvafen.Tests
             // The bird view needs a room to look at.
             Assert.Contains("方案中没有房间，不能装修", player.Command("click " + MiniView + "goDecorate"));
 
+            // Two rooms, a wall across one, and a door in the bottom wall: each room gets its lamp in 3D.
             player.Command("click UIRoot/UIBack/DrawView(Clone)/Draw/Line");
-            foreach (string point in new[] { "0 0", "4 0", "4 3", "0 3", "0 0" })
+            foreach (string point in new[] { "0 0", "4 0", "4 3", "0 3", "0 0", "2 0", "2 3" })
             {
                 player.Command("point " + point);
                 player.Command("press");
@@ -46,6 +47,12 @@ namespace Lanvafen.Tests
             }
             player.Command("press 1");
             player.Command("release 1");
+            player.Command("point 1 0");
+            player.Command("click UIRoot/UIBack/DrawView(Clone)/Widget/Door");
+            player.Command("point 1 0.05");
+            player.Command("frames 5");
+            player.Command("press");
+            player.Command("release");
 
             string lamp = OpenTheLamp();
             player.Command("type " + Intensity + " 3.5");
@@ -70,8 +77,8 @@ namespace Lanvafen.Tests
         }
 
         /// <summary>
-        /// Goes to the bird view, opens the light manager from the picture settings and picks the one lamp listed, which
-        /// opens its lighting panel; gives back the lamp's id.
+        /// Goes to the bird view, opens the light manager from the picture settings, finds the two rooms' lamps listed and
+        /// picks the first, which opens its lighting panel; gives back the lamp's id.
         /// </summary>
         private string OpenTheLamp()
         {
@@ -82,7 +89,9 @@ namespace Lanvafen.Tests
             player.Command("click UIRoot/UIBack/ToolsView(Clone)/UpTools/Menus/PostProcessing/Button");
             player.Command("frames 30");
             player.Command("click UIRoot/UIBack/PictureAdjustView(Clone)/Top/LightManToggle");
-            string lamp = Assert.Single(Regex.Matches(player.WaitFor(Lights), Regex.Escape(Lights) + @"([^/]+)/Name ""点光源""")).Groups[1].Value;
+            MatchCollection lamps = Regex.Matches(player.WaitFor(Lights), Regex.Escape(Lights) + @"([^/]+)/Name ""点光源""");
+            Assert.Equal(2, lamps.Count);
+            string lamp = lamps[0].Groups[1].Value;
             player.Command("click " + Lights + lamp + "/Name");
             player.WaitFor(Intensity);
             return lamp;

@@ -54,9 +54,12 @@ public class LightManager : ISingleton<LightManager>
 
     private IEnumerator EnablePlanLights(bool enable)
     {
-        // The light changes are delayed by one frame. Room lights are set to the opposite of the
-        // enable flag, so enabling the sun turns the room lights off.
+        // The light changes are delayed by one frame, and skipped when the plan has closed meanwhile.
+        // Room lights are set to the opposite of the enable flag, so enabling the sun turns the room
+        // lights off.
         yield return null;
+        if (!PlanLights.ContainsKey(curplan))
+            yield break;
         foreach (KeyValuePair<string, List<LightN>> pair in PlanLights[curplan])
         {
             if (pair.Key != "Sun")
