@@ -7,7 +7,7 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// The drawing job from the Player: 开始设计 opens the design tab, walls are drawn with the mouse on the 2D plan, a door
-    /// is dragged onto a wall, the plan is saved, and it opens again after a new start.
+    /// is dragged onto a wall and a flue into a room, the plan is saved, and it opens again after a new start.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class DrawJobTests : IDisposable
@@ -54,6 +54,14 @@ namespace Lanvafen.Tests
             player.Command("press");
             player.Command("release");
             Assert.Contains("[input] UIRoot/UIBack/DoorwayView/Width/InputField \"900\"", player.Command("frames 5"));
+
+            // A 烟道 dragged from the panel into a room is a flue.
+            player.Command("point 3 1.5");
+            player.Command("click " + DrawView + "Widget/Flue");
+            player.Command("frames 5");
+            player.Command("press");
+            player.Command("release");
+            Assert.Contains("UIRoot/UIBack/StructuralPartView/Title/Text \"烟道\"", player.Command("frames 5"));
 
             player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Save");
             player.Command("frames 20");

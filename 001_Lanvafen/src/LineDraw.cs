@@ -1103,11 +1103,11 @@ public class LineDraw : MonoBehaviour
             }
             if (id == 302)
             {
-                Singleton<StructuralPartManager>.Instance.CreateFlueOrColumn(guid, mousePos, StructuralPartType.柱子);
+                Singleton<StructuralPartManager>.Instance.CreateFlueOrColumn(guid, mousePos, StructuralPartType.烟道);
             }
             else if (id == 303)
             {
-                Singleton<StructuralPartManager>.Instance.CreateFlueOrColumn(guid, mousePos, StructuralPartType.烟道);
+                Singleton<StructuralPartManager>.Instance.CreateFlueOrColumn(guid, mousePos, StructuralPartType.柱子);
             }
             else if (id == 304)
             {

@@ -32,11 +32,15 @@ namespace UnityEngine
             set { materialSlots = value == null ? new Material[0] : (Material[])value.Clone(); }
         }
 
-        /// <summary>The first material, copied for this renderer alone the first time it is asked for.</summary>
+        /// <summary>
+        /// The first material, copied for this renderer alone the first time it is asked for; as Unity's, a renderer with no
+        /// material gets a copy of the default one.
+        /// </summary>
         public Material material
         {
             get
             {
+                if (sharedMaterial == null) sharedMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" };
                 InstantiateMaterials();
                 return sharedMaterial;
             }
