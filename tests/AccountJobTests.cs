@@ -20,7 +20,9 @@ namespace Lanvafen.Tests
         private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
         private const string Authentication = "UIRoot/UIForward/AuthenticationView(Clone)";
         private const string Designer = Authentication + "/Content/Grid/DesignerContent/";
+        private const string Company = Authentication + "/Content/Grid/CompanyContent/FoundedTimeDropdown/";
         private const string Files = "UIRoot/UITop/FileBrowserView(Clone)/";
+        private const string Home = "UIRoot/UITop/PersonalHomeView(Clone)/";
 
         private readonly PlanServerFixture server;
         private readonly string picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
@@ -50,6 +52,15 @@ namespace Lanvafen.Tests
 
             player.Command("type " + MyInfo + "/NameInputField Alice");
             Assert.Contains(PersonalInfo + "/AvatorName \"Alice\"", player.WaitUntilIdle());
+
+            // The personal home's working years are chosen from its drop-down's list, and saved.
+            player.Command("click " + MyInfo + "/Grid/PersonalHomeView");
+            player.WaitUntilIdle();
+            player.Click(Home + "Dropdown");
+            Assert.Contains(Home + "Dropdown/Label \"3年\"", player.Click(Home + "Dropdown/Dropdown List/Item 2: 3年"));
+            player.Command("click " + Home + "SubmitBtn");
+            player.WaitUntilIdle();
+            player.Command("click " + Home + "Close");
 
             // The new password comes with an SMS code; one too short is refused by the view before anything is sent.
             player.Command("click " + MyInfo + "/SetPwd");
@@ -93,6 +104,12 @@ namespace Lanvafen.Tests
             player.Click(MyInfo + "/Grid/SetAuthentic");
             player.WaitFor(Designer + "SelectLocationBtn/Button");
             player.WaitUntilIdle();
+            // A company's founding year is chosen from its drop-down's list.
+            string year = (DateTime.Now.Year - 3).ToString();
+            player.Command("click " + Authentication + "/Content/Grid/Taps/HGrid/Item(Clone)[1]");
+            player.Click(Company + "Dropdown");
+            Assert.Contains(Company + "Dropdown/Label \"" + year + "\"", player.Click(Company + "Dropdown/Dropdown List/Item 3: " + year));
+            player.Command("click " + Authentication + "/Content/Grid/Taps/HGrid/Item(Clone)");
             player.Command("type " + Designer + "NameInput/InputField 王小明");
             player.Command("click " + Designer + "SelectLocationBtn/Button");
             player.WaitFor("CitysGrid/Toggle(Clone)[1]/Label \"广州\"");

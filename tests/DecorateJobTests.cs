@@ -5,10 +5,10 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// The decorating job from the Player: in a room drawn in 2D, a skirting is dropped on a wall and undone (清单 prices
-    /// each), the 3D catalogue's goods are dropped on the floor, one scaled and moved; a wall is painted and the paint
-    /// undone, a good is replaced, another deleted and the delete undone, then shown close up (720); the ceiling gets a
-    /// board and loses it by undo, as a user clicks and types.
+    /// The decorating job from the Player: in a room drawn in 2D, a good of the 3D catalogue is commented on, a skirting is
+    /// dropped on a wall and undone (清单 prices each, 明细 keeps a changed count), the catalogue's goods are dropped on the
+    /// floor, one scaled and moved; a wall is painted and the paint undone, a good is replaced, another deleted and the
+    /// delete undone, then shown close up (720); the ceiling gets a board and loses it by undo, as a user clicks and types.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public sealed class DecorateJobTests : IDisposable
@@ -18,6 +18,10 @@ namespace Lanvafen.Tests
         private const string Control = "UIRoot/UIBack/DecorateControl/ObjectControl/";
         private const string Length = Control + "plane/scale/length/value";
         private const string Display = "UIRoot/UIBack/ModelDisplayView(Clone)/";
+        private const string Comment = "UIRoot/UIBack/CommentView(Clone)/InfoPanel/";
+        private const string Room = "UIRoot/UITop/DecorationListView(Clone)/ScrollView/Content/BottomBar/Scrollview/Grid/RoomItemOfDecorationList(Clone)/Title/";
+        private const string Detail = "UIRoot/UITop/RoomDecoDetailView(Clone)/";
+        private const string Goods = Detail + "BottomPanel/RoomDetails/ScrollView/Viewport/Content/JdPanel/";
         private const string Texture = "[input] UIRoot/UIBack/DecorateControl/TextureControl/Properties/Length/InputField";
         private readonly PlayerSession player;
 
@@ -52,6 +56,15 @@ namespace Lanvafen.Tests
             Assert.Contains("\"皮质三人沙发\"", catalogue);
             // The mask that covers the views while the camera goes to 3D goes away.
             player.Command("frames 150");
+            // A good's comment, from the button that shows as the mouse comes over it: refused empty, sent with text.
+            player.Command("mouse 70 690");
+            player.Click(Sort + "supScrollView/Viewport/Content/0/CommentBtn");
+            player.WaitFor(Comment + "TitleTxt \"评价：布艺三人沙发\"");
+            player.WaitUntilIdle();
+            Assert.Contains("评论内容不能为空", player.Command("click " + Comment + "SubmitBtn"));
+            player.Command("type " + Comment + "InputField 坐着很舒服");
+            player.Click(Comment + "SubmitBtn");
+            Assert.DoesNotContain(Comment, player.WaitWhile(Comment));
 
             // The oak skirting dropped on the far wall takes the room's own skirting's place: saved (named at the first
             // save), 清单 prices the room at the oak skirting's ¥35.00; undone and saved again, at nothing.
@@ -71,6 +84,20 @@ namespace Lanvafen.Tests
             player.Command("frames 60");
             player.Click(Tools + "DownTools/Save");
             Listed("¥0.00");
+            // 明细: a count changed to 2 and saved is read back when it opens again; 关闭 takes its click with 16 rows.
+            player.Click(Tools + "UpTools/Menus/DecoList");
+            OpenDetail();
+            player.Command("type " + Goods + "Content/InfoItem(Clone)/CountInput 2");
+            player.Click(Detail + "Top/Edit");
+            player.WaitUntilIdle();
+            player.Click(Detail + "Title/Close");
+            Assert.Contains(Goods + "Content/InfoItem(Clone)/CountInput \"2\"", OpenDetail());
+            for (int rows = player.Screen.Split('\n').Count(l => l.StartsWith("[input] " + Goods + "Content/") && l.Contains("/CountInput ")); rows < 16; rows++)
+                player.Click(Goods + "JdAddNewItem/Button");
+            player.Click(Detail + "Title/Close");
+            player.WaitWhile(Detail);
+            player.Command("click UIRoot/UITop/DecorationListView(Clone)/Close");
+            player.WaitWhile("DecorationListView");
             player.Command("click " + Sort + "FirstMenu/1_11");
             player.WaitFor("\"皮质三人沙发\"");
 
@@ -160,6 +187,16 @@ namespace Lanvafen.Tests
             player.WaitFor("\"石膏板吊顶\"");
             player.Click("UIRoot/UIBack/CameraNavView(Clone)/view/BottomView");
             DropOnSurfaceAndUndo(960, 560, "600", "1000");
+        }
+
+        /// <summary>Opens 明细 of the room that 清单 lists, once its list is in; returns the screen.</summary>
+        private string OpenDetail()
+        {
+            player.WaitFor(Room + "DetailButton");
+            player.WaitUntilIdle();
+            { string s = player.Command("click " + Room + "DetailButton"); Assert.False(s.Contains("nothing took"), s.Split((char)10)[0]); }
+            player.WaitFor(Goods + "Content/InfoItem(Clone)/CountInput");
+            return player.WaitUntilIdle();
         }
 
         /// <summary>The first good listed, clicked and put down at the screen point over the floor.</summary>

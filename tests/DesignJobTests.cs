@@ -13,7 +13,8 @@ namespace Lanvafen.Tests
     [Collection(PlanServerCollection.Name)]
     public class DesignJobTests : IDisposable
     {
-        private const string Menu = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/MenuView/";
+        private const string Tabs = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/";
+        private const string Menu = Tabs + "MenuView/";
         private const string Tools = "UIRoot/UIBack/ToolsView(Clone)/DownTools/";
         private const string Box = "UIRoot/MessageBoxView/";
         private const string List = "UIRoot/UIForward/NewMyDesignView(Clone)/";
@@ -58,6 +59,12 @@ namespace Lanvafen.Tests
             string copyId = Regex.Match(screen, Regex.Escape(Rows) + "([^/]+)/PlanName/Text \"客厅方案副本\"").Groups[1].Value;
             Assert.NotEmpty(copyId);
             player.WaitUntilIdle();
+            // The design's tab and the designs' tab lie apart, each taking its own clicks.
+            player.Click(Tabs + "PlanDesign/Label");
+            player.WaitFor(Tools + "Save");
+            player.Click(Tabs + "PlanList/Label");
+            player.WaitFor(Rows + "work-plan-1/Copy");
+            player.WaitUntilIdle();
 
             player.Command("click " + Rows + "work-plan-1/Copy");
             screen = player.WaitUntilIdle();
@@ -70,6 +77,11 @@ namespace Lanvafen.Tests
             player.WaitFor(Bin + "ImageList/ImageGrid/work-plan-1/Text \"客厅方案\"");
             player.WaitUntilIdle();
             player.Click(Bin + "ImageList/ImageGrid/work-plan-1/BackGroud");
+            // 彻底删除 asks in its own words; closed, the design stays.
+            Assert.Contains(Box + "Action/True/TrueAct/Button \"永久删除\"", player.Command("click " + Bin + "Bar/Delete"));
+            player.Command("frames 30");
+            player.Click(Box + "Close");
+            player.WaitWhile(Box);
             player.Command("click " + Bin + "Bar/Restore");
             Assert.DoesNotContain(Bin + "ImageList/ImageGrid/work-plan-1/", player.WaitWhile(Bin + "ImageList/ImageGrid/work-plan-1/"));
             player.Command("click " + Bin + "Bar/Close");

@@ -169,8 +169,8 @@ public class CompanyContent : ViewPresenter
                 companyNameInput.TextContent = c.CompanyName;
                 nameInput.TextContent = c.Contact;
                 phoneInput.TextContent = c.ContactPhone;
-                // Sets only the shown caption; year.value is unchanged, so a later Apply would
-                // still send the selected option.
+                // Sets the template item's text (itemText), not the caption nor year.value, so the
+                // caption keeps the selected option and a later Apply would still send it.
                 year.itemText.text = c.Established.ToString();
                 string[] area = c.ServedAreas.Split('_');
                 ToggleButton[] vals = zoneContent.GetComponentsInChildren<ToggleButton>();
