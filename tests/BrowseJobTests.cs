@@ -4,14 +4,15 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types, the home view
-    /// shown again after a tab, and plans opened for design (体验, the new plan dialog).
+    /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types and a house type's
+    /// works, the home view shown again after a tab, and plans opened for design (体验, the new plan dialog).
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class BrowseJobTests : IDisposable
     {
         private const string Estates = "UIRoot/UITop/NewEstatesView(Clone)/";
         private const string Layouts = Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/LayoutName ";
+        private const string Works = "UIRoot/UITop/NewLayoutWorksView(Clone)/SupScrollView/Viewport/Content/NewWorksView(Clone)/";
         private const string Tabs = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/";
         private const string Menu = Tabs + "MenuView/";
         private const string ModelRoom = "UIRoot/UIForward/NewRichHomeView(Clone)/Background/ModelRoomPanel/RoomsModelGrid/RoomsItemView0/RoomName \"样板间一\"";
@@ -42,6 +43,15 @@ namespace Lanvafen.Tests
             player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/SearchBtn/Button");
             string screen = player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/LayoutName \"B户型\"");
             Assert.Contains(Layouts + "\"A户型\"", screen);
+
+            // A house type's works, found by a keyword typed in.
+            player.Command("click " + Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/Info/Button");
+            player.WaitFor(Works + "WorkName \"现代客厅\"");
+            player.Command("type UIRoot/UITop/NewLayoutWorksView(Clone)/SearchBar/SearchInputField 北欧");
+            player.Command("click UIRoot/UITop/NewLayoutWorksView(Clone)/SearchBar/SearchBtn");
+            Assert.DoesNotContain(Works + "WorkName \"现代客厅\"", player.WaitFor(Works + "WorkName \"北欧小居\""));
+            player.Command("click UIRoot/UITop/NewLayoutWorksView(Clone)/CloseBtn");
+
             player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
             player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
             // The search box lists only the estate that matches what was typed, once its reply is in.

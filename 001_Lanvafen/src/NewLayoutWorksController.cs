@@ -59,10 +59,10 @@ public class NewLayoutWorksController : UIController
 
     private void BeginChangeScrollView()
     {
-        // The area, house type, rooms and search values are fixed at 0 or empty here. Only the
-        // style and the house layout narrow the results.
+        // The area, house type and rooms values are fixed at 0 or empty here. Only the style, the
+        // kept search keyword and the house layout narrow the results.
         APIHelper.GetDesignWorks(estatesID, Singleton<NewLayoutWorksModel>.Instance.selectId, 0, 0, 0, 
-            string.Empty, string.Empty, 
+            string.Empty, Singleton<NewLayoutWorksModel>.Instance.searchName, 
             newLayoutWorksView.supScrollView.CurCount, 16, houseLayout.Id, (list, status) =>
             {   
                 if (status == HTTPStatus.Ok && list.Count != 0)
@@ -107,7 +107,7 @@ public class NewLayoutWorksController : UIController
     private void FillScrollerItem()
     {
         APIHelper.GetDesignWorks(estatesID, Singleton<NewLayoutWorksModel>.Instance.selectId, 0, 0, 0,
-            string.Empty, string.Empty, 
+            string.Empty, Singleton<NewLayoutWorksModel>.Instance.searchName, 
             1, 16, houseLayout.Id, 
             (list, status) =>
             {
