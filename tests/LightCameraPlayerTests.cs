@@ -6,14 +6,16 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// Lights and cameras from the Player: two rooms drawn on the plan, with a door, get their lamps, which the light
-    /// manager lists; one's intensity is changed in the lighting panel, the views switch from 2D to the bird view and
-    /// back, and the saved plan opens again with the changed lamp.
+    /// manager lists; one's intensity is changed in the lighting panel, a virtual light is dropped in, the views switch
+    /// from 2D to the bird view and back, and the saved plan opens again with the changed lamp and the virtual light.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class LightCameraPlayerTests : IDisposable
     {
         private const string MiniView = "UIRoot/UIBack/MiniView(Clone)/displayPanel/";
-        private const string Lights = "UIRoot/UIBack/PictureAdjustView(Clone)/LightManageView(Clone)/BottomPanel/NorScrollView/Viewport/Content/";
+        private const string LightManager = "UIRoot/UIBack/PictureAdjustView(Clone)/LightManageView(Clone)/BottomPanel/";
+        private const string Lights = LightManager + "NorScrollView/Viewport/Content/";
+        private static readonly string VirtualLight = Regex.Escape(LightManager) + @"VirScrollView/Viewport/Content/[^/]+/Name ""点光源""";
         private const string Intensity = "UIRoot/UIBack/DecorateControl/LightingControl/Intensity/InputField";
 
         private readonly PlayerSession player;
@@ -58,6 +60,15 @@ namespace Lanvafen.Tests
             player.Command("type " + Intensity + " 3.5");
             Assert.Contains(Intensity + " \"3.5\"", player.Command("frames 10"));
 
+            // A virtual point light dragged from 虚拟灯光 into the view is listed beside the lamps.
+            player.Command("click " + LightManager + "TopToggleList/VirLightToggle");
+            player.Command("click " + LightManager + "VirScrollView/0");
+            player.Command("mouse 960 540");
+            player.Command("frames 5");
+            player.Command("press");
+            player.Command("release");
+            Assert.Matches(VirtualLight, player.WaitFor(LightManager + "VirScrollView/Viewport/Content/"));
+
             player.Command("click " + MiniView + "godraw");
             player.WaitFor(MiniView + "goDecorate");
             player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Save");
@@ -74,6 +85,7 @@ namespace Lanvafen.Tests
             player.WaitFor("RoomName(Clone)/Area");
             Assert.Equal(lamp, OpenTheLamp());
             Assert.Contains(Intensity + " \"3.5\"", player.Screen);
+            Assert.Matches(VirtualLight, player.Screen);
         }
 
         /// <summary>

@@ -746,9 +746,9 @@ public class DecorateManager
 			Size = Vector3.one,
 			Parts = new List<GoodsItem>()
 		};
-		// Lights are placed where the main camera's ray lands. PointInRoom is called before the
-		// hit check and does not depend on it.
-		PickerManager.RayHit(Camera.main, -268435969);
+		// Lights are placed where the main camera's ray lands, on the object it hits. PointInRoom
+		// is called before the hit check and does not depend on it.
+		PickerManager.HitObj = PickerManager.RayHit(Camera.main, -268435969);
 		Room room = this.PointInRoom(PickerManager.Hitpoint);
 		this.curhitpoint = PickerManager.Hitpoint;
 		if (!PickerManager.HitObj)
@@ -769,7 +769,7 @@ public class DecorateManager
 
 	internal DecorateItem CreateCopy(GoodsItem goods, string item, Vector3 pos)
 	{
-		PickerManager.RayHit(Camera.main, -268435969);
+		PickerManager.HitObj = PickerManager.RayHit(Camera.main, -268435969);
 		Room room = this.PointInRoom(PickerManager.Hitpoint);
 		// The copy's position is the camera hit point shifted by pos.
 		this.curhitpoint = PickerManager.Hitpoint + pos;
