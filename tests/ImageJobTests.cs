@@ -74,7 +74,7 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain(Share, player.WaitUntilIdle());
 
             // 录像: a new route can't be exported while it is empty; with two points drawn on the floor, its recording runs
-            // along it into the chosen folder and ends at its last point; closing goes back to the design.
+            // along it into the chosen folder, ends at its last point and opens the folder; closing goes back to the design.
             string folder = Directory.CreateTempSubdirectory("video").FullName;
             Click(Tools + "More/Items/VideoRecord");
             string route = Record + "VideoPlanPanel/PlanGroup/ItemPlan(Clone)/";
@@ -87,6 +87,7 @@ namespace Lanvafen.Tests
             Assert.Contains(Record + "RecordVideoPanel/PathPanel/Pathtxt \"" + folder + "\"", Click(Record + "RecordVideoPanel/PathPanel/BrowseBtn"));
             Assert.Contains(Record + "EndRecordBtn \"结束录制\"", Click(Record + "RecordVideoPanel/RecordBtn"));
             player.WaitFor(Record + "RecordVideoPanel/RecordBtn \"开始录制\"");
+            Assert.Contains("[open] " + folder + "/", player.Errors);
             string[] video = File.ReadAllLines(Assert.Single(Directory.GetFiles(folder)));
             Assert.Equal("size 1920x1080 format NORMAL", video[0]);
             Assert.True(video.Length > 10, string.Join("\n", video));

@@ -35,6 +35,8 @@ public static class Player
         // As Unity's player, the data folder lies beside the program, and so do the helpers that the application starts.
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_DATA_PATH")))
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", System.IO.Path.Combine(AppContext.BaseDirectory, "Player_Data"));
+        // A desktop opens a folder that the application hands to the shell; where the machine has no opener, the stand-in does.
+        Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH") + System.IO.Path.PathSeparator + System.IO.Path.Combine(AppContext.BaseDirectory, "Desktop"));
         // As Unity's player, the scripts' assembly is loaded before the scene names its behaviours.
         Assembly.Load("Lanvafen");
         // As the host that catches a script's exception, the Player reports it on its error stream even while the

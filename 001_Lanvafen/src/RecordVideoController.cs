@@ -293,7 +293,8 @@ public class RecordVideoController : UIController
     public void OpenBtnOnClick()
     {
         Debug.Log("打开文件夹");
-        System.Diagnostics.Process.Start(RecordManager.Instance.curPath);
+        // The desktop's shell opens the folder, as Process.Start(path) does under Unity's runtime.
+        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(RecordManager.Instance.curPath) { UseShellExecute = true });
 
     }
 
