@@ -5,7 +5,8 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types, a design's info
-    /// with its comments, the search view with an empty keyword, and plans opened for design (体验, the new plan dialog).
+    /// with its comments, the search view with an empty keyword, a sample room, and plans opened for design (体验, the new plan
+    /// dialog) with a house type's own works.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class BrowseJobTests : IDisposable
@@ -88,6 +89,24 @@ namespace Lanvafen.Tests
         {
             player.SignInBehindTheCheck("13914000002", "secret123");
 
+            // 样板间二's 进入 (under the pointer) opens it in a tab of its own; the tab closed, the home view is back.
+            const string Room = "UIRoot/UIForward/NewRichHomeView(Clone)/Background/ModelRoomPanel/RoomsModelGrid/RoomsItemView1/";
+            player.Click(Room + "RoomName");
+            player.Click(Room + "Eject/EnterBtn/Button");
+            player.WaitFor("TitleToggleGroup/SampleRoom/Label \"样板间二\"");
+            player.WaitUntilIdle();
+            player.Click("UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/SampleRoom/Close");
+
+            // 搜索户型: a house type's 方案 lists its own works, A户型's one and not its estate's other.
+            const string Works = "UIRoot/UITop/NewLayoutWorksView(Clone)/";
+            player.Click("UIRoot/UIForward/NewRichHomeView(Clone)/Background/SearchBtn/Button");
+            player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/LayoutName");
+            player.WaitUntilIdle();
+            player.Click(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/Info/Button");
+            Assert.DoesNotContain("NewWorksView(Clone)[1]", player.WaitFor(Works + "SupScrollView/Viewport/Content/NewWorksView(Clone)/WorkName \"北欧小居\""));
+            player.Click(Works + "CloseBtn");
+            player.Click(Estates + "Close/Image");
+
             // 体验 on a design of the home view opens its plan; the plan bar's + opens SelectTypeView, which a press on its
             // panel (its title) keeps and a press beside it closes.
             player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/ExDesignPanel/Grid/DesignItemView0/ExperBtn/Button");
@@ -104,12 +123,30 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain(SelectType, player.Command("frames 30"));
 
             // Its 搜索户型 lists the house types; 体验 on one (A户型) opens that house type's plan beside the first plan.
+            SearchHouseTypes();
+            player.Command("click " + Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/AddBtn");
+            player.WaitFor(Main + "HousePlans/Plan1/Text \"A户型\"");
+
+            // Another estate's C户型: 体验 opens its plan.
+            player.WaitUntilIdle();
+            SearchHouseTypes();
+            player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
+            player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
+            player.WaitFor(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑/Name");
+            player.Click(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑");
+            player.WaitFor(Layouts + "\"C户型\"");
+            player.WaitUntilIdle();
+            player.Click(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/AddBtn");
+            player.WaitFor(Main + "HousePlans/Plan2/Text \"C户型\"");
+        }
+
+        /// <summary>The plan bar's + and its 搜索户型: the first estate's house types, listed.</summary>
+        private void SearchHouseTypes()
+        {
             player.Command("click " + Main + "planAdd");
             player.Command("click " + SelectType + "Search");
             player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/AddBtn");
             player.WaitUntilIdle();
-            player.Command("click " + Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/AddBtn");
-            player.WaitFor(Main + "HousePlans/Plan1/Text \"A户型\"");
         }
     }
 }

@@ -8,7 +8,8 @@ namespace Lanvafen.Tests
     /// The decorating job from the Player: in a room drawn in 2D, a skirting is dropped on a wall and undone (清单 prices
     /// each), the 3D catalogue's goods are dropped on the floor, one scaled and moved; a wall is painted and the paint
     /// undone, a good is replaced, another deleted and the delete undone, then shown close up (720); the ceiling gets a
-    /// board and loses it by undo, as a user clicks and types.
+    /// board and loses it by undo; 筛选 filters by colour and a category's second page comes with 下一页, as a user clicks and
+    /// types.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public sealed class DecorateJobTests : IDisposable
@@ -160,6 +161,23 @@ namespace Lanvafen.Tests
             player.WaitFor("\"石膏板吊顶\"");
             player.Click("UIRoot/UIBack/CameraNavView(Clone)/view/BottomView");
             DropOnSurfaceAndUndo(960, 560, "600", "1000");
+
+            // 筛选 (once its panel has slid open): its colour 原木色, confirmed, leaves the leather sofa alone of the two.
+            player.Click(Sort + "FirstMenu/1_11");
+            player.WaitFor(Sort + "supScrollView/Viewport/Content/1/Name \"皮质三人沙发\"");
+            player.Click(Sort + "Title/ClassificationToggle");
+            player.Command("frames 20");
+            player.Click(Sort + "ClassificationView/ScrollView/Viewport/Content/ItemTableView(Clone)/table/tableToggle(Clone)[1]");
+            player.Click(Sort + "ClassificationView/sureBtn");
+            Assert.DoesNotContain("\"布艺三人沙发\"", player.WaitFor(Sort + "supScrollView/Viewport/Content/0/Name \"皮质三人沙发\""));
+
+            // 桌子, chosen once 筛选's panel has closed (which lifts the filter), holds more than a page of goods: 下一页 brings the
+            // second page.
+            player.WaitWhile(Sort + "ClassificationView/sureBtn");
+            player.Click(Sort + "FirstMenu/1_12");
+            player.WaitFor("\"实木餐桌\"");
+            player.Click(Sort + "downPageBtn");
+            player.WaitFor(Sort + "supScrollView/Viewport/Content/16/Name \"边桌\"");
         }
 
         /// <summary>The first good listed, clicked and put down at the screen point over the floor.</summary>

@@ -22,10 +22,12 @@ namespace Lanvafen.Tests
         private const string Sorting = "UIRoot/UITop/ThumbSortingView(Clone)/";
         private const string Record = "UIRoot/UIBack/RecordVideoView(Clone)/";
 
+        private readonly PlanServerFixture server;
         private readonly PlayerSession player;
 
         public ImageJobTests(PlanServerFixture server)
         {
+            this.server = server;
             player = new PlayerSession(server);
         }
 
@@ -64,6 +66,8 @@ namespace Lanvafen.Tests
             player.Command("click " + Tools + "More/Items/Panorama");
             player.WaitFor(Share + "startPanel/sendMessBtn");
             player.WaitUntilIdle();
+            // Its link, which its QR code carries too, is the panorama's full address on the server.
+            Assert.Contains("[url] " + server.Url + "Files/", player.Click(Share + "startPanel/openWebBtn"));
             player.Command("click " + Share + "startPanel/sendMessBtn");
             player.Command("click " + Share + "sendMessPanel/Action/sendBtn");
             player.WaitFor("UIRoot/InfoTipsView/Waiting/Text \"The phone number is empty.\"");

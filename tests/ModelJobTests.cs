@@ -6,8 +6,8 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// Models and brands: the model library from the menu, a model uploaded through the file dialog, renamed in the model
-    /// editor and found in the user's goods, a brand created with its logo, and the good placed in a plan; through the
-    /// Player's typed commands.
+    /// editor and found in the user's goods (not under a tag that it lacks), a brand created with its logo and under review,
+    /// and the good placed in a plan; through the Player's typed commands.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class ModelJobTests : IDisposable
@@ -141,6 +141,11 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain("StatusImg/StatusText", screen);
             Assert.DoesNotContain("小椅子", screen);
             player.WaitUntilIdle();
+            // The tag box's 客厅, which neither good has, lists none.
+            player.Click(Goods + "TopBar/TagDropBox/MainToggle");
+            player.WaitFor(Goods + "TopBar/TagDropBox/List/ItemToggle(Clone)[2]/Label \"客厅\"");
+            player.Click(Goods + "TopBar/TagDropBox/List/ItemToggle(Clone)[2]");
+            Assert.DoesNotContain("MyGood(Clone)", player.WaitFor(Goods + "NoDataText \"暂无模型\""));
 
             const string Brands = "UIRoot/UIForward/BrandManagerView(Clone)/";
             const string Apply = "UIRoot/UIForward/BrandApplyView(Clone)/";
@@ -158,7 +163,8 @@ namespace Lanvafen.Tests
             player.WaitFor("[button] " + Apply + "Buttons/CreateBrandButton");
             player.WaitUntilIdle();
             player.Command("click " + Apply + "TitleBar/back");
-            player.WaitFor("BrandSingleItem(Clone)/BrandName \"小林家具\"");
+            // The new brand waits for review.
+            Assert.Contains("BrandSingleItem(Clone)/Status \"审核中\"", player.WaitFor("BrandSingleItem(Clone)/BrandName \"小林家具\""));
 
             // The decorate catalogue's 个人 > 全部 lists both goods (GetGoodsItems for the user's own); the chair dropped in a
             // drawn room is clicked until it is there (its bundle loaded) and selected, with the size it was given.

@@ -183,12 +183,16 @@ namespace PlanServer
         /// </summary>
         public List<JsonObject> Where(List<JsonObject> items, string property, string field)
         {
-            string value = Text(field);
-            if (value.Length == 0 || value == "0" || value == "-1")
-            {
-                return items;
-            }
-            return items.Where(i => i[property]?.ToString() == value).ToList();
+            return items.Where(i => Passes(field, i[property])).ToList();
+        }
+
+        /// <summary>
+        /// Whether the value is the field's; any value is when the field is empty, 0 or -1.
+        /// </summary>
+        public bool Passes(string field, JsonNode value)
+        {
+            string wanted = Text(field);
+            return wanted.Length == 0 || wanted == "0" || wanted == "-1" || value?.ToString() == wanted;
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace PlanServer
             ["GetSimpleHouseLayouts"] = Open(c => Call.Array(c.Named(c.Where(c.CatalogueItems("HouseLayouts"), "EstateId", "estateid"), "keyword"))),
             ["GetHouseLayoutPlanInfo"] = Open(c => c.CatalogueItem("HousePlanInfos", "HouseLayoutId", c.Text("id"))),
             ["GetHouseLayoutPlan"] = Open(c => c.CatalogueItem("HousePlans", "Id", c.Text("id"))),
-            ["GetDesignWorks"] = Open(c => c.Page(c.Named(c.Where(c.Where(c.CatalogueItems("DesignWorks"), "StyleId", "styleid"), "EstateId", "estateid"), "keyword"))),
+            ["GetDesignWorks"] = Open(DesignWorks),
             ["GetDesignWork"] = Open(c => c.CatalogueItem("DesignWorks", "Id", c.Text("id"))),
             ["GetDesignWorkPlanInfo"] = Open(c => c.CatalogueItem("HousePlanInfos", "Id", c.CatalogueItem("DesignWorks", "Id", c.Text("id"))["PlanId"].ToString())),
             ["GetDesignWorkPlan"] = Open(c => c.CatalogueItem("HousePlans", "Id", c.Text("id"))),
@@ -42,7 +42,7 @@ namespace PlanServer
             ["GetDesigners"] = Open(c => c.Page(c.Named(c.CatalogueItems("Designers"), "keyword"))),
             ["GetBrands"] = Open(c => Call.Array(c.CatalogueItems("Brands").Where(b => c.Int("category") <= 0 || b["Categorys"].AsArray().Any(i => (int)i == c.Int("category"))))),
             ["GetMaterialItems"] = Open(c => c.Page(c.Named(c.Where(c.CatalogueItems("MaterialItems"), "CategoryId", "categoryid"), "keyword"))),
-            ["GetGoodsItems"] = Signed(c => c.Int("accessrange") == 1 ? OwnGoods(c) : c.Page(c.Named(c.Where(c.Where(c.Where(c.CatalogueItems("GoodsItems"), "FirstLevelId", "firstlevel"), "SecondLevelId", "secondevel"), "ThirdLevelId", "thirdlevel"), "keyword"))),
+            ["GetGoodsItems"] = Signed(c => c.Int("accessrange") == 1 ? OwnGoods(c) : CatalogueGoods(c)),
             ["GetGoodsDetail"] = Signed(c => c.CatalogueItem("GoodsDetails", "Id", c.Text("id"))),
             ["GetGoodsModelConfig"] = Open(c => c.Store.Find("ModelConfigs", c.Text("id")) ?? c.CatalogueItem("ModelConfigs", "Id", c.Text("id"))),
             ["GetSimilarGoodsItems"] = Open(SimilarGoods),
@@ -125,7 +125,7 @@ namespace PlanServer
 
             // Own goods and materials
             ["AddPersonalGoods"] = Signed(AddPersonalGoods),
-            ["GetPersonalGoodsItems"] = Signed(c => c.Page(c.Named(c.Where(c.Store.All(c.Mine("PersonalGoods")), "Category", "category"), "keyword"))),
+            ["GetPersonalGoodsItems"] = Signed(c => c.Page(c.Named(c.Where(c.Where(c.Where(c.Store.All(c.Mine("PersonalGoods")), "Category", "category"), "BrandId", "brandid"), "AccessLevel", "accessrange"), "keyword").Where(g => Tagged(c, g)).ToList())),
             ["GetPersonalGoodsDetail"] = Signed(PersonalGoodsDetail),
             ["GetModelProcessingStatus"] = Signed(ProcessingStatus),
             ["GetPersonalGoodsItem"] = Signed(PersonalGoodsItem),
@@ -154,7 +154,7 @@ namespace PlanServer
             ["CreateBrand"] = Signed(c => Keep(c, c.Mine("Brands"), NewId(c), new JsonObject
             {
                 ["BrandId"] = 0, ["Name"] = c.Text("name"), ["Logo"] = c.SaveFile("logo", string.Empty), ["Description"] = c.Text("description"),
-                ["Status"] = 0, ["ReviewFeedback"] = string.Empty, ["Categorys"] = new JsonArray(c.List("categorys").Select(i => (JsonNode)(int.TryParse(i, out int category) ? category : 0)).ToArray())
+                ["Status"] = 1, ["ReviewFeedback"] = string.Empty, ["Categorys"] = new JsonArray(c.List("categorys").Select(i => (JsonNode)(int.TryParse(i, out int category) ? category : 0)).ToArray())
             })),
             ["RemoveBrand"] = Signed(c => Remove(c, c.Mine("Brands"), c.Text("id"))),
 
@@ -321,6 +321,45 @@ namespace PlanServer
             return c.CatalogueItems("Citys")
                 .OrderBy(city => Math.Pow((double)city["Latitude"] - latitude, 2) + Math.Pow((double)city["Longitude"] - longitude, 2))
                 .First();
+        }
+
+        /// <summary>
+        /// The catalogue's goods by category and keyword, and by what 筛选 chooses: the style type and the colour of the good's
+        /// style (its StyleId among its detail's Styles) and its brand (which the detail names).
+        /// </summary>
+        static JsonNode CatalogueGoods(Call c)
+        {
+            List<JsonObject> details = c.CatalogueItems("GoodsDetails");
+            List<JsonObject> brands = c.CatalogueItems("Brands");
+            return c.Page(c.Named(c.Where(c.Where(c.Where(c.CatalogueItems("GoodsItems"), "FirstLevelId", "firstlevel"), "SecondLevelId", "secondevel"), "ThirdLevelId", "thirdlevel"), "keyword").Where(g =>
+            {
+                JsonObject detail = details.Find(d => d["Id"].ToString() == g["Id"].ToString());
+                JsonNode style = detail?["Styles"].AsArray().FirstOrDefault(t => t["Id"].ToString() == g["StyleId"].ToString());
+                return c.Passes("styleid", style?["StyleTypeId"]) && c.Passes("colorid", style?["ColorTypeId"])
+                    && c.Passes("brandid", brands.Find(b => b["Name"].ToString() == detail?["Brand"]?.ToString())?["Id"]);
+            }).ToList());
+        }
+
+        /// <summary>
+        /// The catalogue's design works by estate, style, keyword and house type (layoutid: the work's HouseLayoutId), and by what
+        /// the find-design views choose of that house type: its rooms (layout is their drop-down's index, 1 for 二居室: layout + 1
+        /// rooms; 0 or -1 for any), its area from minarea to maxarea (0 or -1 for no bound), and a room of the work's plan of
+        /// the room type withroom names (a name that is no room type, as an unnamed room's 未命名, narrows nothing).
+        /// </summary>
+        static JsonNode DesignWorks(Call c)
+        {
+            List<JsonObject> layouts = c.CatalogueItems("HouseLayouts");
+            List<JsonObject> plans = c.CatalogueItems("HousePlans");
+            bool roomType = c.CatalogueEntry("CategoryConfig")["RoomTypes"].AsArray().Any(t => t["Name"].ToString() == c.Text("withroom"));
+            return c.Page(c.Named(c.Where(c.Where(c.Where(c.CatalogueItems("DesignWorks"), "StyleId", "styleid"), "EstateId", "estateid"), "HouseLayoutId", "layoutid"), "keyword").Where(w =>
+            {
+                JsonObject layout = layouts.Find(l => l["Id"].ToString() == w["HouseLayoutId"]?.ToString());
+                double area = (double?)layout?["Area"] ?? 0;
+                JsonObject plan = plans.Find(p => p["Id"].ToString() == w["PlanId"].ToString());
+                return (c.Int("layout") <= 0 || layout?["Layout"].ToString().Split('-')[0] == (c.Int("layout") + 1).ToString())
+                    && (c.Int("minarea") <= 0 || area >= c.Int("minarea")) && (c.Int("maxarea") <= 0 || area <= c.Int("maxarea"))
+                    && (!roomType || plan?["Rooms"].AsArray().Any(r => r["Name"]?.ToString() == c.Text("withroom")) == true);
+            }).ToList());
         }
 
         static JsonNode SimilarGoods(Call c)
@@ -512,12 +551,14 @@ namespace PlanServer
         }
 
         /// <summary>
-        /// A new picture, or the one pictureid names (above 0) with its image replaced; answers the EffectPicture.
+        /// A new picture, or the one pictureid names (above 0) with its image replaced; answers the EffectPicture, its Picture
+        /// and Thumb relative to this server's address (the client prefixes them with PicturePath), its Link the full address
+        /// (the panorama's QR code and its link open it as it is), and a panorama's PanoLink the same.
         /// </summary>
         static JsonNode SavePicture(Call c, int panoType, JsonArray panoImgs)
         {
             string collection = c.Mine("EffectPictures");
-            JsonObject picture = c.Int("pictureid") > 0 ? c.Found(collection, c.Text("pictureid")) : new JsonObject { ["IsCover"] = false, ["PanoLink"] = string.Empty };
+            JsonObject picture = c.Int("pictureid") > 0 ? c.Found(collection, c.Text("pictureid")) : new JsonObject { ["IsCover"] = false };
             string link = c.SaveFile("picture", string.Empty) ?? picture["Picture"]?.ToString();
             picture["PlanId"] = c.Text("planid");
             picture["RoomId"] = c.Text("roomid");
@@ -525,7 +566,7 @@ namespace PlanServer
             picture["Description"] = c.Text("description");
             picture["Picture"] = link;
             picture["Thumb"] = link;
-            picture["Link"] = link;
+            picture["Link"] = link == null ? null : c.BaseUrl + link;
             picture["Position"] = c.Vector("position");
             picture["Angle"] = c.Vector("angle");
             picture["Local"] = c.Int("local") != 0;
@@ -534,6 +575,7 @@ namespace PlanServer
             picture["PanoImgs"] = panoImgs;
             int id = c.Int("pictureid") > 0 ? c.Int("pictureid") : c.Store.NextId();
             picture["PanoId"] = panoImgs.Count > 0 ? id : 0;
+            picture["PanoLink"] = panoImgs.Count > 0 ? picture["Link"]?.DeepClone() : string.Empty;
             return Keep(c, collection, id, picture, true);
         }
 
@@ -743,12 +785,20 @@ namespace PlanServer
 
         /// <summary>
         /// The caller's own built goods (accessrange 1, as the decorate catalogue's 个人 asks), as GoodsItems of their first
-        /// style, by third level, keyword and tag (the good's Tags are tag ids joined by '_'; -1 for all).
+        /// style, by third level, keyword and tag.
         /// </summary>
         static JsonNode OwnGoods(Call c)
         {
-            List<JsonObject> goods = c.Store.All(c.Mine("PersonalGoods")).Where(g => (int)g["Status"] == -1 && (c.Int("tag") < 0 || g["Tags"].ToString().Split('_').Contains(c.Text("tag")))).ToList();
+            List<JsonObject> goods = c.Store.All(c.Mine("PersonalGoods")).Where(g => (int)g["Status"] == -1 && Tagged(c, g)).ToList();
             return c.Page(c.Named(c.Where(goods, "Category", "thirdlevel"), "keyword").Select(g => GoodsItemOf(c, g, g["Styles"].AsArray().FirstOrDefault()?["Id"]?.ToString())).ToList());
+        }
+
+        /// <summary>
+        /// Whether the good has the tag field's tag (its Tags are tag ids joined by '_'); any good passes when the field is -1.
+        /// </summary>
+        static bool Tagged(Call c, JsonObject goods)
+        {
+            return c.Passes("tag", null) || goods["Tags"].ToString().Split('_').Contains(c.Text("tag"));
         }
 
         /// <summary>
@@ -769,7 +819,7 @@ namespace PlanServer
         }
 
         /// <summary>
-        /// An application waits for review: Status 0.
+        /// An application waits for review, as a new brand does: Status 1 (审核中); nobody reviews here.
         /// </summary>
         static JsonNode ApplyForBrand(Call c)
         {
@@ -777,7 +827,7 @@ namespace PlanServer
             return Keep(c, c.Mine("Brands"), c.Store.NextId(), new JsonObject
             {
                 ["BrandId"] = brand["Id"].DeepClone(), ["Name"] = brand["Name"].DeepClone(), ["Logo"] = brand["Logo"]?.DeepClone(),
-                ["Description"] = brand["Description"]?.DeepClone(), ["Status"] = 0, ["ReviewFeedback"] = string.Empty, ["Categorys"] = brand["Categorys"]?.DeepClone()
+                ["Description"] = brand["Description"]?.DeepClone(), ["Status"] = 1, ["ReviewFeedback"] = string.Empty, ["Categorys"] = brand["Categorys"]?.DeepClone()
             });
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine UI: UnityEngine.UI.ScrollRect, a viewport over a larger content; a drag or a normalized position moves
-// the content, kept within the viewport's range (no elastic overshoot, no inertia), and raises onValueChanged.
+// the content, kept within the viewport's range (no elastic overshoot, no inertia), and raises onValueChanged, as content moved
+// otherwise (a tween, a script) does after the frame's updates.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -21,6 +22,7 @@ namespace UnityEngine.UI
         [NonSerialized] private Vector2 m_PointerStartLocalCursor;
         [NonSerialized] private Vector2 m_ContentStartPosition;
         [NonSerialized] private bool m_Dragging;
+        [NonSerialized] private Vector2 m_PrevPosition;
 
         public RectTransform content
         {
@@ -67,7 +69,7 @@ namespace UnityEngine.UI
             set
             {
                 if (SetNormalizedPosition(value, 0))
-                    m_OnValueChanged.Invoke(normalizedPosition);
+                    ValueChanged();
             }
         }
 
@@ -77,7 +79,7 @@ namespace UnityEngine.UI
             set
             {
                 if (SetNormalizedPosition(value, 1))
-                    m_OnValueChanged.Invoke(normalizedPosition);
+                    ValueChanged();
             }
         }
 
@@ -137,6 +139,21 @@ namespace UnityEngine.UI
             contentSize = axis == 0 ? Math.Abs(oppositeCorner.x - corner.x) : Math.Abs(oppositeCorner.y - corner.y);
         }
 
+        /// <summary>
+        /// As Unity's ScrollRect does in its LateUpdate: content that moved since the last report raises onValueChanged.
+        /// </summary>
+        protected virtual void LateUpdate()
+        {
+            if (m_Content != null && m_Content.anchoredPosition != m_PrevPosition)
+                ValueChanged();
+        }
+
+        private void ValueChanged()
+        {
+            m_PrevPosition = m_Content.anchoredPosition;
+            m_OnValueChanged.Invoke(normalizedPosition);
+        }
+
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
             if (!IsActive() || m_Content == null)
@@ -177,7 +194,7 @@ namespace UnityEngine.UI
             if (m_Vertical)
                 SetNormalizedPosition(verticalNormalizedPosition, 1);
             if (m_Content.anchoredPosition != current)
-                m_OnValueChanged.Invoke(normalizedPosition);
+                ValueChanged();
         }
     }
 }
