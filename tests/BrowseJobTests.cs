@@ -4,15 +4,17 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types and a house type's
-    /// works, the home view shown again after a tab, and plans opened for design (体验, the new plan dialog).
+    /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types, the home view
+    /// shown again after a tab, a sample room, and plans opened for design (体验, the new plan dialog) with a house type's
+    /// own works, found by a keyword.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class BrowseJobTests : IDisposable
     {
         private const string Estates = "UIRoot/UITop/NewEstatesView(Clone)/";
         private const string Layouts = Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/LayoutName ";
-        private const string Works = "UIRoot/UITop/NewLayoutWorksView(Clone)/SupScrollView/Viewport/Content/NewWorksView(Clone)/";
+        private const string LayoutWorks = "UIRoot/UITop/NewLayoutWorksView(Clone)/";
+        private const string Works = LayoutWorks + "SupScrollView/Viewport/Content/NewWorksView(Clone)/";
         private const string Tabs = "UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/";
         private const string Menu = Tabs + "MenuView/";
         private const string ModelRoom = "UIRoot/UIForward/NewRichHomeView(Clone)/Background/ModelRoomPanel/RoomsModelGrid/RoomsItemView0/RoomName \"样板间一\"";
@@ -43,15 +45,6 @@ namespace Lanvafen.Tests
             player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/SearchBtn/Button");
             string screen = player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/LayoutName \"B户型\"");
             Assert.Contains(Layouts + "\"A户型\"", screen);
-
-            // A house type's works, found by a keyword typed in.
-            player.Command("click " + Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/Info/Button");
-            player.WaitFor(Works + "WorkName \"现代客厅\"");
-            player.Command("type UIRoot/UITop/NewLayoutWorksView(Clone)/SearchBar/SearchInputField 北欧");
-            player.Command("click UIRoot/UITop/NewLayoutWorksView(Clone)/SearchBar/SearchBtn");
-            Assert.DoesNotContain(Works + "WorkName \"现代客厅\"", player.WaitFor(Works + "WorkName \"北欧小居\""));
-            player.Command("click UIRoot/UITop/NewLayoutWorksView(Clone)/CloseBtn");
-
             player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
             player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
             // The search box lists only the estate that matches what was typed, once its reply is in.
@@ -83,6 +76,27 @@ namespace Lanvafen.Tests
         {
             player.SignInBehindTheCheck("13914000002", "secret123");
 
+            // 样板间二's 进入 (under the pointer) opens it in a tab of its own; the tab closed, the home view is back.
+            const string Room = "UIRoot/UIForward/NewRichHomeView(Clone)/Background/ModelRoomPanel/RoomsModelGrid/RoomsItemView1/";
+            player.Click(Room + "RoomName");
+            player.Click(Room + "Eject/EnterBtn/Button");
+            player.WaitFor("TitleToggleGroup/SampleRoom/Label \"样板间二\"");
+            player.WaitUntilIdle();
+            player.Click("UIRoot/UITop/NewPurePersonalView(Clone)/TitleToggleGroup/SampleRoom/Close");
+
+            // 搜索户型: a house type's 方案 lists its own works, A户型's one and not its estate's other; a keyword that it doesn't
+            // hold lists none.
+            player.Click("UIRoot/UIForward/NewRichHomeView(Clone)/Background/SearchBtn/Button");
+            player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/LayoutName");
+            player.WaitUntilIdle();
+            player.Click(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/Info/Button");
+            Assert.DoesNotContain("NewWorksView(Clone)[1]", player.WaitFor(Works + "WorkName \"北欧小居\""));
+            player.Command("type " + LayoutWorks + "SearchBar/SearchInputField 现代");
+            player.Click(LayoutWorks + "SearchBar/SearchBtn");
+            Assert.DoesNotContain(Works, player.WaitWhile(Works));
+            player.Click(LayoutWorks + "CloseBtn");
+            player.Click(Estates + "Close/Image");
+
             // 体验 on a design of the home view opens its plan; the plan bar's + opens SelectTypeView, which a press on its
             // panel (its title) keeps and a press beside it closes.
             player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/ExDesignPanel/Grid/DesignItemView0/ExperBtn/Button");
@@ -99,12 +113,30 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain(SelectType, player.Command("frames 30"));
 
             // Its 搜索户型 lists the house types; 体验 on one (A户型) opens that house type's plan beside the first plan.
+            SearchHouseTypes();
+            player.Command("click " + Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/AddBtn");
+            player.WaitFor(Main + "HousePlans/Plan1/Text \"A户型\"");
+
+            // Another estate's C户型: 体验 opens its plan.
+            player.WaitUntilIdle();
+            SearchHouseTypes();
+            player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
+            player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
+            player.WaitFor(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑/Name");
+            player.Click(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑");
+            player.WaitFor(Layouts + "\"C户型\"");
+            player.WaitUntilIdle();
+            player.Click(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/AddBtn");
+            player.WaitFor(Main + "HousePlans/Plan2/Text \"C户型\"");
+        }
+
+        /// <summary>The plan bar's + and its 搜索户型: the first estate's house types, listed.</summary>
+        private void SearchHouseTypes()
+        {
             player.Command("click " + Main + "planAdd");
             player.Command("click " + SelectType + "Search");
             player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/AddBtn");
             player.WaitUntilIdle();
-            player.Command("click " + Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/AddBtn");
-            player.WaitFor(Main + "HousePlans/Plan1/Text \"A户型\"");
         }
     }
 }
