@@ -212,7 +212,7 @@ namespace Lanvafen.Tests
         {
             player.WaitFor(Room + "DetailButton");
             player.WaitUntilIdle();
-            { string s = player.Command("click " + Room + "DetailButton"); Assert.False(s.Contains("nothing took"), s.Split((char)10)[0]); }
+            player.Click(Room + "DetailButton");
             player.WaitFor(Goods + "Content/InfoItem(Clone)/CountInput");
             return player.WaitUntilIdle();
         }

@@ -21,6 +21,7 @@ namespace Lanvafen.Tests
         private readonly PlanServerFixture server;
         private BlockingCollection<string> lines;
         private Process player;
+        private int exceptionsSeen;
 
         public PlayerSession(PlanServerFixture server)
         {
@@ -69,8 +70,6 @@ namespace Lanvafen.Tests
             exceptionsSeen = count;
             Assert.False(seen, "an exception at or before: " + step + "\n" + string.Join("\n", Errors));
         }
-
-        private int exceptionsSeen;
 
         /// <summary>Clicks the object at the path, which must take the click; returns the screen.</summary>
         public string Click(string path)

@@ -189,7 +189,7 @@ namespace UnityEngine
         /// <summary>Finds an active scene object by name, or by path ("Parent/Child", "/Root/Child").</summary>
         public static GameObject Find(string name)
         {
-            // As Unity's path lookup, an empty segment (a leading or trailing '/') names no object.
+            // As Unity's path lookup, an empty segment (after a trailing '/') names no object; a leading '/' starts at the roots.
             string[] path = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
             bool fromRoot = name.StartsWith("/");
             foreach (GameObject candidate in SceneObjects.All())
