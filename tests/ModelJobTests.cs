@@ -97,6 +97,10 @@ namespace Lanvafen.Tests
             player.WaitUntilIdle();
             player.Click(Materials + "MaterialEditorView/VerticalTableView/Viewport/Content/2");
             player.WaitFor(Materials + "BaseColorInput \"F2F0E6FF\"");
+            // 基本信息's access: 公开 chosen from its bar shows on its button.
+            player.Command("click " + Editor + "FunctionTag/Information");
+            player.Click(Editor + "BasicInfoPanel/JurisdictionBtn");
+            Assert.Contains(Editor + "BasicInfoPanel/JurisdictionBtn/Text \"公开（只允许使用）\"", player.Click(Editor + "BasicInfoPanel/AuthorityBar/Public"));
             Submit("小椅子", null);
             Assert.Contains(Editor + "SubmitPanle/infoSizeTx \"500*390*790 mm\"", player.Screen);
             Submit("大椅子", null);
