@@ -45,14 +45,7 @@ namespace Lanvafen.Tests
             player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/SearchBtn/Button");
             string screen = player.WaitFor(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)[1]/LayoutName \"B户型\"");
             Assert.Contains(Layouts + "\"A户型\"", screen);
-            player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
-            player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
-            // The search box lists only the estate that matches what was typed, once its reply is in.
-            string matches = Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑/Name \"海珠新苑\"\n" + Estates + "ItemGroup/";
-            player.WaitFor(matches);
-            player.Click(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑");
-            screen = player.WaitFor(Layouts + "\"C户型\"");
-            Assert.DoesNotContain(Layouts + "\"A户型\"", screen);
+            Assert.DoesNotContain(Layouts + "\"A户型\"", PickTheSecondEstate());
             player.Command("click " + Estates + "Close/Image");
 
             // 图库's close, with no plan open, goes back to the home view, which lists its model rooms again. Closing the design
@@ -120,14 +113,23 @@ namespace Lanvafen.Tests
             // Another estate's C户型: 体验 opens its plan.
             player.WaitUntilIdle();
             SearchHouseTypes();
-            player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
-            player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
-            player.WaitFor(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑/Name");
-            player.Click(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑");
-            player.WaitFor(Layouts + "\"C户型\"");
+            PickTheSecondEstate();
             player.WaitUntilIdle();
             player.Click(Estates + "ItemGroup/SupScrollView/Viewport/Content/LayoutItem(Clone)/AddBtn");
             player.WaitFor(Main + "HousePlans/Plan2/Text \"C户型\"");
+        }
+
+        /// <summary>
+        /// 海珠 typed in the estates' search box, which lists only the estate that matches once its reply is in; that estate
+        /// picked, its house types are listed. Returns the screen.
+        /// </summary>
+        private string PickTheSecondEstate()
+        {
+            player.Command("type " + Estates + "Search/InputFieldPanel/InputField 海珠");
+            player.Command("click " + Estates + "Search/InputFieldPanel/InputField");
+            player.WaitFor(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑/Name \"海珠新苑\"\n" + Estates + "ItemGroup/");
+            player.Click(Estates + "Search/InputFieldPanel/EstateItemGroups/海珠新苑");
+            return player.WaitFor(Layouts + "\"C户型\"");
         }
 
         /// <summary>The plan bar's + and its 搜索户型: the first estate's house types, listed.</summary>
