@@ -7,7 +7,8 @@ namespace Lanvafen.Tests
     /// <summary>
     /// Lights and cameras from the Player: two rooms drawn on the plan, with a door, get their lamps, which the light
     /// manager lists; one's intensity is changed in the lighting panel, a virtual light is dropped in, the views switch
-    /// from 2D to the bird view and back, and the saved plan opens again with the changed lamp and the virtual light.
+    /// from 2D to the bird view and back, and the saved plan opens again with the changed lamp and the virtual light;
+    /// the lamp is deleted, and the walking and layout views frame the plan as the bird view does.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class LightCameraPlayerTests : IDisposable
@@ -86,18 +87,37 @@ namespace Lanvafen.Tests
             Assert.Equal(lamp, OpenTheLamp());
             Assert.Contains(Intensity + " \"3.5\"", player.Screen);
             Assert.Matches(VirtualLight, player.Screen);
+
+            // The picked lamp deleted: the plan keeps no lighting for it, so the light manager lists the other alone.
+            player.Command("key Delete");
+            Assert.Single(Regex.Matches(player.Command("frames 30"), Regex.Escape(Lights) + @"[^/]+/Name ""点光源"""));
+            Assert.DoesNotContain(Lights + lamp, player.Screen);
+
+            // The walking view (漫游 of the nav view) stands a metre short of the centre of the larger room (the first
+            // of the two of a size), looking at it; the bird view stays behind it.
+            player.Command("click UIRoot/UIBack/CameraNavView(Clone)/view/RoamingView");
+            player.Command("frames 10");
+            Assert.Contains("camera Main/CameraControl/RoamingView/Camera at (3.0, 1.6, 0.5) looking (0.0, 0.0, 1.0)", Cameras());
+            // Back to 2D, the layout camera eases in over the layout's centre and looks straight down on it.
+            player.Command("click " + MiniView + "godraw");
+            player.Command("frames 90");
+            string[] cameras = Cameras();
+            Assert.Contains("camera Main/CameraControl/LayoutView at (2.0, 20.0, 1.5) looking (0.0, -1.0, 0.0)", cameras);
+            Assert.DoesNotContain(cameras, camera => camera.Contains("RoamingView"));
         }
 
         /// <summary>
-        /// Goes to the bird view, opens the light manager from the picture settings, finds the two rooms' lamps listed and
-        /// picks the first, which opens its lighting panel; gives back the lamp's id.
+        /// Goes to the bird view, which frames the plan, opens the light manager from the picture settings, finds the two
+        /// rooms' lamps listed and picks the first, which opens its lighting panel; gives back the lamp's id.
         /// </summary>
         private string OpenTheLamp()
         {
             player.Command("click " + MiniView + "goDecorate");
             player.WaitFor(MiniView + "godraw");
-            // The switch masks the UI until the camera has come round.
+            // The switch masks the UI until the camera has come round. The bird camera keeps its pitch (45°) and looks at
+            // the 4 x 3 layout's centre, half a storey up, from twice its half diagonal plus a tenth: 2.5 * 1.1 * 2.
             player.Command("frames 90");
+            Assert.Equal(new[] { "camera Main/CameraControl/BirdView/Camera at (2.0, 5.3, -2.4) looking (0.0, -0.7, 0.7)" }, Cameras());
             player.Command("click UIRoot/UIBack/ToolsView(Clone)/UpTools/Menus/PostProcessing/Button");
             player.Command("frames 30");
             player.Command("click UIRoot/UIBack/PictureAdjustView(Clone)/Top/LightManToggle");
@@ -107,6 +127,12 @@ namespace Lanvafen.Tests
             player.Command("click " + Lights + lamp + "/Name");
             player.WaitFor(Intensity);
             return lamp;
+        }
+
+        /// <summary>The cameras that view the scene, where each stands and looks, as the Player tells them.</summary>
+        private string[] Cameras()
+        {
+            return Array.FindAll(player.Command("cameras").Split('\n'), line => line.StartsWith("camera "));
         }
     }
 }

@@ -1,10 +1,4 @@
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using Xunit;
-using Xunit.Abstractions;
-
-[assembly: TestCollectionOrderer("Lanvafen.Tests.LightingCameraLast", "Lanvafen.Tests")]
 
 namespace Lanvafen.Tests
 {
@@ -43,18 +37,6 @@ namespace Lanvafen.Tests
             description.SetActive(true);
             made.name = name;
             made.SetActive(true);
-        }
-    }
-
-    /// <summary>
-    /// The lighting and camera tests build a house and a camera rig of their own in the one scene, so they run after
-    /// the tests that open plans the application's way.
-    /// </summary>
-    public class LightingCameraLast : ITestCollectionOrderer
-    {
-        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
-        {
-            return testCollections.OrderBy(collection => collection.DisplayName == LightingCameraJobTests.Name);
         }
     }
 }

@@ -15,6 +15,7 @@
 //   press [BUTTON]      presses a mouse button (0 left, the default, 1 right) where the mouse is
 //   release [BUTTON]    releases it
 //   chars TEXT          types TEXT as the keyboard's characters of the next frame (not into an input field)
+//   cameras             tells where each enabled camera of the scene's views (tagged MainCamera) stands and which way it looks
 //   file PATH           the next file dialog (FileBrowser) is answered with PATH, as a user picks it there
 //   quit
 using System;
@@ -85,7 +86,7 @@ public static class Player
     static string Run(string command)
     {
         string[] words = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        string verb = words.Length > 1 || command == "press" || command == "release" ? words[0] : string.Empty;
+        string verb = words.Length > 1 || command == "press" || command == "release" || command == "cameras" ? words[0] : string.Empty;
         string answer = string.Empty;
         if (verb == "frames" && int.TryParse(words[1], out int count))
         {
@@ -102,6 +103,12 @@ public static class Player
         {
             Texture texture = Find(words[1])?.GetComponent<RawImage>()?.texture;
             return texture == null ? "no picture at " + words[1] + "\n" : words[1] + " shows " + texture.width + "x" + texture.height + "\n";
+        }
+        if (verb == "cameras")
+        {
+            foreach (Camera camera in UnityEngine.Object.FindObjectsOfType<Camera>())
+                if (camera.CompareTag("MainCamera")) answer += "camera " + PathOf(camera.gameObject) + " at " + camera.transform.position + " looking " + camera.transform.forward + "\n";
+            return answer;
         }
         if (verb == "key" && Enum.TryParse(words[1], out KeyCode key))
         {
@@ -138,7 +145,7 @@ public static class Player
         }
         else
         {
-            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | mouse X Y | point X Z | press [BUTTON] | release [BUTTON] | chars TEXT | file PATH | picture PATH | quit\n";
+            answer = "commands: click PATH | type PATH TEXT | key KEY | frames N | mouse X Y | point X Z | press [BUTTON] | release [BUTTON] | chars TEXT | file PATH | picture PATH | cameras | quit\n";
         }
         RunFrames(1);
         return answer;
@@ -180,10 +187,14 @@ public static class Player
 
     static string Over(GameObject covering)
     {
-        if (covering == null) return string.Empty;
-        string path = covering.name;
-        for (Transform parent = covering.transform.parent; parent != null; parent = parent.parent) path = parent.name + "/" + path;
-        return ": " + path + " is over it";
+        return covering == null ? string.Empty : ": " + PathOf(covering) + " is over it";
+    }
+
+    static string PathOf(GameObject target)
+    {
+        string path = target.name;
+        for (Transform parent = target.transform.parent; parent != null; parent = parent.parent) path = parent.name + "/" + path;
+        return path;
     }
 
     static void RunFrames(int count)
