@@ -7,13 +7,15 @@ namespace Lanvafen.Tests
 {
     /// <summary>
     /// The drawing job from the Player: 开始设计 opens the design tab, walls are drawn with the mouse on the 2D plan, a door
-    /// is dragged onto a wall and a flue into a room, the plan is saved, and it opens again after a new start.
+    /// is dragged onto a wall and a flue into a room, a window on an outer wall goes to 3D with the rooms' lamps, the plan
+    /// is saved, and it opens again after a new start.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class DrawJobTests : IDisposable
     {
         private const string DrawView = "UIRoot/UIBack/DrawView(Clone)/";
         private const string RoomArea = "RoomName(Clone)";
+        private const string MiniView = "UIRoot/UIBack/MiniView(Clone)/displayPanel/";
 
         private readonly PlayerSession player;
 
@@ -47,21 +49,19 @@ namespace Lanvafen.Tests
             Assert.True(halves.Sum() < whole && halves.All(area => area > whole / 3), string.Join(" ", halves));
 
             // A door dragged from the panel onto the bottom wall docks there and opens its panel.
-            player.Command("point 1 0");
-            player.Command("click " + DrawView + "Widget/Door");
-            player.Command("point 1 0.05");
-            player.Command("frames 5");
-            player.Command("press");
-            player.Command("release");
-            Assert.Contains("[input] UIRoot/UIBack/DoorwayView/Width/InputField \"900\"", player.Command("frames 5"));
+            Assert.Contains("[input] UIRoot/UIBack/DoorwayView/Width/InputField \"900\"", Drop("Door", "1 0", "1 0.05"));
 
             // A 烟道 dragged from the panel into a room is a flue.
-            player.Command("point 3 1.5");
-            player.Command("click " + DrawView + "Widget/Flue");
-            player.Command("frames 5");
-            player.Command("press");
-            player.Command("release");
-            Assert.Contains("UIRoot/UIBack/StructuralPartView/Title/Text \"烟道\"", player.Command("frames 5"));
+            Assert.Contains("UIRoot/UIBack/StructuralPartView/Title/Text \"烟道\"", Drop("Flue", "3 1.5", "3 1.5"));
+
+            // A window on the left outer wall gets a fill light in 3D, and both rooms still get their lamps.
+            Drop("Window", "0 1.5", "0.05 1.5");
+            player.Command("click " + MiniView + "goDecorate");
+            player.WaitFor(MiniView + "godraw");
+            player.Command("frames 90");
+            Assert.Equal(2, Regex.Matches(player.ListTheLamps(), Regex.Escape(PlayerSession.Lamps) + @"[^/]+/Name ""点光源""").Count);
+            player.Command("click " + MiniView + "godraw");
+            player.WaitFor(MiniView + "goDecorate");
 
             player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Save");
             player.Command("frames 20");
@@ -88,6 +88,16 @@ namespace Lanvafen.Tests
                 screen = player.Command("release");
             }
             return screen;
+        }
+
+        /// <summary>Drags the panel's widget from the plan's point at and drops it at the point to; gives back the screen.</summary>
+        private string Drop(string widget, string at, string to)
+        {
+            player.Command("point " + at);
+            player.Command("click " + DrawView + "Widget/" + widget);
+            foreach (string step in new[] { "point " + to, "frames 5", "press", "release" })
+                player.Command(step);
+            return player.Command("frames 5");
         }
 
         private static float[] Areas(string screen)

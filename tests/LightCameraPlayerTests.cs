@@ -118,10 +118,7 @@ namespace Lanvafen.Tests
             // the 4 x 3 layout's centre, half a storey up, from twice its half diagonal plus a tenth: 2.5 * 1.1 * 2.
             player.Command("frames 90");
             Assert.Equal(new[] { "camera Main/CameraControl/BirdView/Camera at (2.0, 5.3, -2.4) looking (0.0, -0.7, 0.7)" }, Cameras());
-            player.Command("click UIRoot/UIBack/ToolsView(Clone)/UpTools/Menus/PostProcessing/Button");
-            player.Command("frames 30");
-            player.Command("click UIRoot/UIBack/PictureAdjustView(Clone)/Top/LightManToggle");
-            MatchCollection lamps = Regex.Matches(player.WaitFor(Lights), Regex.Escape(Lights) + @"([^/]+)/Name ""点光源""");
+            MatchCollection lamps = Regex.Matches(player.ListTheLamps(), Regex.Escape(Lights) + @"([^/]+)/Name ""点光源""");
             Assert.Equal(2, lamps.Count);
             string lamp = lamps[0].Groups[1].Value;
             player.Command("click " + Lights + lamp + "/Name");

@@ -144,6 +144,18 @@ namespace Lanvafen.Tests
             return WaitUntilIdle();
         }
 
+        /// <summary>The light manager's list of the plan's lamps.</summary>
+        public const string Lamps = "UIRoot/UIBack/PictureAdjustView(Clone)/LightManageView(Clone)/BottomPanel/NorScrollView/Viewport/Content/";
+
+        /// <summary>In 3D, opens the light manager from the picture settings and waits until it lists lamps; returns the screen.</summary>
+        public string ListTheLamps()
+        {
+            Command("click UIRoot/UIBack/ToolsView(Clone)/UpTools/Menus/PostProcessing/Button");
+            Command("frames 30");
+            Command("click UIRoot/UIBack/PictureAdjustView(Clone)/Top/LightManToggle");
+            return WaitFor(Lamps);
+        }
+
         /// <summary>Runs frames while the waiting panel of a request shows, which takes the clicks meanwhile.</summary>
         public string WaitUntilIdle()
         {

@@ -186,26 +186,30 @@ namespace UnityEngine
             return primitive;
         }
 
-        /// <summary>Finds an active scene object by name, or by path ("Parent/Child", "/Root/Child").</summary>
+        /// <summary>Finds an active scene object by name, or by path ("Parent/Child", "/Root/Child") from an active first object.</summary>
         public static GameObject Find(string name)
         {
             // As Unity's path lookup, an empty segment (after a trailing '/') names no object; a leading '/' starts at the roots.
             string[] path = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
             bool fromRoot = name.StartsWith("/");
             foreach (GameObject candidate in SceneObjects.All())
-                if (candidate.activeInHierarchy && MatchesPath(candidate.transform, path, fromRoot)) return candidate;
+                if (MatchesPath(candidate.transform, path, fromRoot)) return candidate;
             return null;
         }
 
+        // As Unity's path lookup, the path's first object must be active; the ones under it are found as Transform.Find
+        // finds them, active or not.
         private static bool MatchesPath(Transform candidate, string[] path, bool fromRoot)
         {
             Transform current = candidate;
+            Transform first = candidate;
             for (int i = path.Length - 1; i >= 0; i--)
             {
                 if (current == null || current.owner.name != path[i]) return false;
+                first = current;
                 current = current.parentTransform;
             }
-            return !fromRoot || current == null;
+            return first.owner.activeInHierarchy && (!fromRoot || current == null);
         }
 
         /// <summary>As in Unity, the whole hierarchy gets its OnDestroy calls before any of it counts as destroyed.</summary>
