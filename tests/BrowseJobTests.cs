@@ -4,9 +4,9 @@ using Xunit;
 namespace Lanvafen.Tests
 {
     /// <summary>
-    /// Browsing from the home view and the menu's 图库, behind the expiry check: an estate's house types, the home view
-    /// shown again after a tab, a sample room, and plans opened for design (体验, the new plan dialog) with a house type's
-    /// own works, found by a keyword.
+    /// Browsing from the home view and the menu's 图库, behind the expiry check: designs found by area and house type, an
+    /// estate's house types, the home view shown again after a tab, a sample room, and plans opened for design (体验, the
+    /// new plan dialog) with a house type's own works, found by a keyword.
     /// </summary>
     [Collection(PlanServerCollection.Name)]
     public class BrowseJobTests : IDisposable
@@ -40,6 +40,22 @@ namespace Lanvafen.Tests
 
             // A link at the foot of the home view opens its page outside the application.
             Assert.Contains("[url] http://homedesign.example/jc.html", player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/DownLine/AboutUs"));
+
+            // 优秀设计's 更多 lists the designs; 面积 50-80㎡ lists C户型's (75㎡) alone, and then 房型 一居室, which no house type
+            // has, none.
+            const string Find = "UIRoot/UITop/NewFindDesignView(Clone)/";
+            const string Found = Find + "SupScrollView/Viewport/Content/NewWorksView(Clone)";
+            player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/ExDesignPanel/EXDesignMore/Text");
+            player.WaitFor(Found + "[3]/WorkName");
+            player.Click(Find + "Filters/AreaDropBox/MainToggle");
+            player.Click(Find + "Filters/AreaDropBox/List/ItemToggle(Clone)[1]");
+            string found = player.WaitWhile(Found + "[1]/");
+            Assert.Contains(Found + "/WorkName \"新中式书房\"", found);
+            Assert.DoesNotContain(Found + "[1]/", found);
+            player.Click(Find + "Filters/HouseTypeDropBox/MainToggle");
+            player.Click(Find + "Filters/HouseTypeDropBox/List/ItemToggle(Clone)[1]");
+            Assert.DoesNotContain(Found, player.WaitWhile(Found));
+            player.Command("click " + Find + "Close");
 
             // 搜索户型: the first estate's house types, then another estate picked from the search box.
             player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/Background/SearchBtn/Button");

@@ -145,6 +145,13 @@ namespace Lanvafen.Tests
             Assert.DoesNotContain("StatusImg/StatusText", screen);
             Assert.DoesNotContain("小椅子", screen);
             player.WaitUntilIdle();
+            // 分类's 沙发 lists the chair, kept under its third level (三人沙发), and not the table.
+            player.Click(Goods + "TopBar/ClassifyDropBox/MainToggle");
+            player.Click(Goods + "TopBar/ClassifyDropBox/List/ItemToggle(Clone)[1]");
+            player.WaitUntilIdle();
+            string sofas = player.WaitWhile("餐桌");
+            Assert.Contains(Good + "Name \"大椅子\"", sofas);
+            Assert.DoesNotContain("餐桌", sofas);
             // The tag box's 客厅, which neither good has, lists none.
             player.Click(Goods + "TopBar/TagDropBox/MainToggle");
             player.WaitFor(Goods + "TopBar/TagDropBox/List/ItemToggle(Clone)[2]/Label \"客厅\"");

@@ -137,7 +137,7 @@ public class NewFindDesignController : UIController
     }
 
     /// <summary>
-    /// The leading "全部" entry keeps the default id, and entry i of infos gets id i.
+    /// The leading "全部" entry keeps the default id 0, and entry i of infos gets id i + 1.
     /// </summary>
     private List<DropBoxItemInfo> CreateDropBoxInfo(string [] infos )
     {
@@ -149,7 +149,7 @@ public class NewFindDesignController : UIController
         {
             item = new DropBoxItemInfo();
             item.name = infos[i];
-            item.id = i;
+            item.id = i + 1;
             ret.Add(item);
         }
 

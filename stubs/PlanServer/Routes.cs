@@ -125,7 +125,7 @@ namespace PlanServer
 
             // Own goods and materials
             ["AddPersonalGoods"] = Signed(AddPersonalGoods),
-            ["GetPersonalGoodsItems"] = Signed(c => c.Page(c.Named(c.Where(c.Where(c.Where(c.Store.All(c.Mine("PersonalGoods")), "Category", "category"), "BrandId", "brandid"), "AccessLevel", "accessrange"), "keyword").Where(g => Tagged(c, g)).ToList())),
+            ["GetPersonalGoodsItems"] = Signed(c => c.Page(c.Named(c.Where(c.Where(c.Store.All(c.Mine("PersonalGoods")), "BrandId", "brandid"), "AccessLevel", "accessrange"), "keyword").Where(g => InCategory(c, g) && Tagged(c, g)).ToList())),
             ["GetPersonalGoodsDetail"] = Signed(PersonalGoodsDetail),
             ["GetModelProcessingStatus"] = Signed(ProcessingStatus),
             ["GetPersonalGoodsItem"] = Signed(PersonalGoodsItem),
@@ -342,8 +342,8 @@ namespace PlanServer
 
         /// <summary>
         /// The catalogue's design works by estate, style, keyword and house type (layoutid: the work's HouseLayoutId), and by what
-        /// the find-design views choose of that house type: its rooms (layout is their drop-down's index, 1 for 二居室: layout + 1
-        /// rooms; 0 or -1 for any), its area from minarea to maxarea (0 or -1 for no bound), and a room of the work's plan of
+        /// the find-design views choose of that house type: its bedrooms (layout, from their drop-down: 2 for 二居室; 0 or -1 for
+        /// any), its area from minarea to maxarea (0 or -1 for no bound), and a room of the work's plan of
         /// the room type withroom names (a name that is no room type, as an unnamed room's 未命名, narrows nothing).
         /// </summary>
         static JsonNode DesignWorks(Call c)
@@ -356,7 +356,7 @@ namespace PlanServer
                 JsonObject layout = layouts.Find(l => l["Id"].ToString() == w["HouseLayoutId"]?.ToString());
                 double area = (double?)layout?["Area"] ?? 0;
                 JsonObject plan = plans.Find(p => p["Id"].ToString() == w["PlanId"].ToString());
-                return (c.Int("layout") <= 0 || layout?["Layout"].ToString().Split('-')[0] == (c.Int("layout") + 1).ToString())
+                return (c.Int("layout") <= 0 || layout?["Layout"].ToString().Split('-')[0] == c.Int("layout").ToString())
                     && (c.Int("minarea") <= 0 || area >= c.Int("minarea")) && (c.Int("maxarea") <= 0 || area <= c.Int("maxarea"))
                     && (!roomType || plan?["Rooms"].AsArray().Any(r => r["Name"]?.ToString() == c.Text("withroom")) == true);
             }).ToList());
@@ -799,6 +799,16 @@ namespace PlanServer
         static bool Tagged(Call c, JsonObject goods)
         {
             return c.Passes("tag", null) || goods["Tags"].ToString().Split('_').Contains(c.Text("tag"));
+        }
+
+        /// <summary>
+        /// Whether the good's third-level category is the category sent, or lies under it when a second level is sent.
+        /// </summary>
+        static bool InCategory(Call c, JsonObject goods)
+        {
+            JsonNode second = c.CatalogueEntry("CategoryConfig")["Categorys"].AsArray().SelectMany(f => f["SecondLevels"].AsArray())
+                .FirstOrDefault(s => s["Id"].ToString() == c.Text("category"));
+            return c.Passes("category", goods["Category"]) || second?["ThirdLevels"].AsArray().Any(t => t["Id"].ToString() == goods["Category"].ToString()) == true;
         }
 
         /// <summary>
