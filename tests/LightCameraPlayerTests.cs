@@ -15,7 +15,7 @@ namespace Lanvafen.Tests
     {
         private const string MiniView = "UIRoot/UIBack/MiniView(Clone)/displayPanel/";
         private const string LightManager = "UIRoot/UIBack/PictureAdjustView(Clone)/LightManageView(Clone)/BottomPanel/";
-        private const string Lights = LightManager + "NorScrollView/Viewport/Content/";
+        private const string Lights = PlayerSession.Lamps;
         private static readonly string VirtualLight = Regex.Escape(LightManager) + @"VirScrollView/Viewport/Content/[^/]+/Name ""点光源""";
         private const string Intensity = "UIRoot/UIBack/DecorateControl/LightingControl/Intensity/InputField";
 
