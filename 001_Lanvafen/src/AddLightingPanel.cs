@@ -701,7 +701,7 @@ public class AddLightingPanel : MonoBehaviour
             Vector2 mousepos = Input.mousePosition;
             rawRect.anchoredPosition = new Vector2(mousepos.x / Screen.width * 2048 - 1024, mousepos.y / Screen.height * 1536 - 768 + rawRect.sizeDelta.y / 2f);
 
-            // This is set while the replace-surface prompt is pending, so extra clicks do not
+            // This is set while a prompt is pending, so extra clicks do not
             // place more elements.
             if (isUiClick)
             {
@@ -728,6 +728,7 @@ public class AddLightingPanel : MonoBehaviour
                     // confirm replacing everything (action) or cancel.
                     if (oldElementType != elementType && elements.Count > 0)
                     {
+                        isUiClick = true;
                         MessageBoxView.DisplayWithContent(MessageInfoStr.Prompt, MessageInfoStr.Element_Inequality, MessageInfoStr.Replace_ALL, MessageInfoStr.Cancel_Add, string.Empty, action, CloseAdd);
                         return;
                     }
@@ -741,6 +742,7 @@ public class AddLightingPanel : MonoBehaviour
                     point = Vector3.zero;
                     if (oldElementType != elementType && elements.Count > 0)
                     {
+                        isUiClick = true;
                         MessageBoxView.DisplayWithContent(MessageInfoStr.Prompt, MessageInfoStr.Element_Inequality, MessageInfoStr.Replace_ALL, MessageInfoStr.Cancel_Add, string.Empty, action, CloseAdd);
                         return;
                     }
@@ -763,6 +765,7 @@ public class AddLightingPanel : MonoBehaviour
     void CloseAdd()
     {
         UnityEngine.Debug.Log(222222222);
+        isUiClick = false;
         SetElementImage(false);
         elementType = ElementType.None;
     }
@@ -919,6 +922,10 @@ public class AddLightingPanel : MonoBehaviour
         }
         GameObject element = elements[id];
         elements.Remove(element);
+        if (Mouldelement == element && elements.Count > 0)
+        {
+            Mouldelement = elements[elements.Count - 1];
+        }
         if (element.GetComponent<UnityEngine.Video.VideoPlayer>())
         {
             // Deleting a TV copy shows its replaced original surface again.
@@ -1030,6 +1037,7 @@ public class AddLightingPanel : MonoBehaviour
         }
         elements.Clear();
         items.Clear();
+        isUiClick = false;
         SetElement(point);
     }
 
