@@ -83,6 +83,7 @@ public class AddTagPanel : MonoBehaviour
                 // Throws if the server returns an Id already in TagList.
                 TagList.Add(r.Id, item);
                 UIClickListener.Get(tag).ClickHandler += OnTagClick;
+                tag.SetActive(true);
                 addTagBtn.GetComponent<InputField>().text = string.Empty;
                 addTagBtn.transform.SetParent(content, false);
             }
