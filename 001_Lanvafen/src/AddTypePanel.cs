@@ -1222,6 +1222,7 @@ public class AddTypePanel : MonoBehaviour {
             yield return null;
         }
         if (www.error != null) {
+            progressObj.SetActive(false);
             yield break;
         }
 
@@ -1485,9 +1486,9 @@ public class AddTypePanel : MonoBehaviour {
         Vector2 screenCoord = rectTransform.anchoredPosition - new Vector2(0, 77.5f);
         Vector2 outputSize = rectTransform.sizeDelta;
         Rect regionToCapture = new Rect(screenCoord.x + outputSize.x / 4f - 65, screenCoord.y + outputSize.y / 4f - 50, outputSize.x, outputSize.y);
-        // The render target matches the capture region, so ReadPixels reads inside the rendered
+        // The render target matches the screen, so ReadPixels reads the region inside the rendered
         // image.
-        RenderTexture renderTexture = new RenderTexture((int)regionToCapture.width, (int)regionToCapture.height, 32);
+        RenderTexture renderTexture = new RenderTexture(Screen.width, Screen.height, 32);
 
         Color backgroundColor = activeCamera.backgroundColor;
         // A clear background leaves everything except the model transparent in the ARGB32
@@ -3156,12 +3157,12 @@ public class AddTypePanel : MonoBehaviour {
     }
 
     /// <summary>
-    /// The "#" prefix is added here, so the input must be entered without it. Text such as
-    /// "#FF0000" gets a second "#" and falls back to white.
+    /// The "#" prefix is added here; a leading "#" in the input is dropped first. Text that cannot
+    /// be parsed falls back to white.
     /// </summary>
     Color HexToRGB(string hex) {
         Color newCol;
-        if (ColorUtility.TryParseHtmlString("#" + hex, out newCol)) {
+        if (ColorUtility.TryParseHtmlString("#" + hex.TrimStart('#'), out newCol)) {
             return newCol;
         }
 
