@@ -173,16 +173,16 @@ public class AssignMaterial
         // when none did.
         bool isSame = false;
         int actionNumber=0;
+        int matchNumber = StyleMas.Materials.Count(record => masList.ContainsKey(record.Name));
         for (int j = 0; j < StyleMas.Materials.Count; j++)
         {
             string name = StyleMas.Materials[j].Name;
             if (masList.ContainsKey(name))
             {
-                // Counts against the full record count, so if some records have no matching
-                // material, matAction is never raised.
+                // Counts against the number of records that have a matching material.
                 InfoToMaterial(masList[name].mat, StyleMas.Materials[j], texList,myMats,(Material mat) => {
                       actionNumber++;    
-                    if(actionNumber.Equals(StyleMas.Materials.Count)){
+                    if(actionNumber.Equals(matchNumber)){
                         matAction();
                     }
                 });
@@ -215,19 +215,19 @@ public class AssignMaterial
             }
         }
         int actionNumber=0;
+        int expectedNumber = masList.Values.Count(entry => entry.meshName.Values.Any(rend => materialList.ContainsKey(rend.name)));
         foreach (var item in masList.Values)
         {
-            // The cast to MeshRenderer throws if masList holds a SkinnedMeshRenderer or other
-            // renderer type.
-            foreach (MeshRenderer mesh in item.meshName.Values)
+            // Any renderer type is accepted, since masList may hold skinned mesh renderers.
+            foreach (Renderer mesh in item.meshName.Values)
             {
                 if (materialList.ContainsKey(mesh.name))
                 {
-                    InfoToMaterial(mesh.sharedMaterial, materialList[mesh.name], texList, myMats,(Material mat)=>{
+                    InfoToMaterial(item.mat, materialList[mesh.name], texList, myMats,(Material mat)=>{
                         actionNumber++;
-                        // Counts one completion per masList entry; an entry whose meshes match no
-                        // record keeps the count short and matAction never fires.
-                        if(actionNumber.Equals(masList.Count)){
+                        // Counts one completion per masList entry that has a mesh listed in a
+                        // record.
+                        if(actionNumber.Equals(expectedNumber)){
                             matAction();
                         }
                     });
@@ -595,14 +595,13 @@ public class AssignMaterial
             meshList[j].sharedMaterials = sitignMats;
         }
         int actionNubmer = 0;
+        // Set once any record matched, so the index 0 check sees every record tried before it.
+        bool isAction = false;
         // Walked from last to first so the fallback check at index 0 runs after every record has
         // been tried.
         for (int i = materials.Count - 1; i >= 0; i--)
         {
             MaterialInfo info = materials[i];
-            // Reset on every pass, so the index 0 check only sees whether record 0 itself matched,
-            // not earlier ones.
-            bool isAction = false;
             if (matDics.ContainsKey(info.Name))
             {
                 Material mat = matDics[info.Name];
@@ -624,6 +623,10 @@ public class AssignMaterial
                 // Unmatched records are counted here as done, so matched callbacks can reach
                 // materials.Count.
                 actionNubmer++;
+                if (isAction && actionNubmer.Equals(materials.Count))
+                {
+                    matAction();
+                }
                 if (i.Equals(0) && !isAction)
                 {
                     // Fallback: mesh-name matching on the clones now on the model.
