@@ -151,6 +151,7 @@ public class BrandApplyView : PersonalNextView
     /// </summary>
     private void OnInputValueChanged(string s)
     {
+        selectedBrandID = -1;
         if (selectedLevelID == -1)
         {
             return;
