@@ -35,6 +35,7 @@ public class ButtonScrollView : ScrollView
     /// 自适应间距
     /// </summary>
     private float textSpace = 20f;
+    private bool textSpaceApplied = false;
     public Action<GameObject> SelectAction;
 
     private ToggleButton[] buttons;
@@ -71,8 +72,12 @@ public class ButtonScrollView : ScrollView
         }
         itemCount = texts.Length;
         buttons= new ToggleButton[itemCount];
-        // Accumulates on every fill, so each reassignment of Texts widens the gaps by another 20.
-        space += new Vector2(textSpace, textSpace);
+        // Added to the spacing only on the first fill, so reassigning Texts keeps the same gaps.
+        if (!textSpaceApplied)
+        {
+            space += new Vector2(textSpace, textSpace);
+            textSpaceApplied = true;
+        }
         base.Excute();
     }
     protected override void FillItemEnd()
