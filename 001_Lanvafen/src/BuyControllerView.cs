@@ -182,17 +182,23 @@ public class BuyControllerView : MonoBehaviour, IGUIControl
                 size.text =
                     "尺寸：" + detail.Size.X + " * " + detail.Size.Y + " * " + detail.Size.Z + "cm";
                 var price = string.Empty;
-                // A price of 0 leaves the label blank. The opening price always comes from the
-                // first style, even when another style is selected.
-                if (detail.Styles[0].Price != 0)
+                // A price of 0 leaves the label blank. The opening price comes from the selected
+                // style.
+                if (curSelectGoodItem.Price != 0)
                 {
-                    price = "¥  " + detail.Styles[0].Price;
+                    price = "¥  " + curSelectGoodItem.Price;
                 }
                 infoPrice.text = price;
 
 
-                // Thumbnails are added to content on every call, without first clearing any
-                // earlier ones.
+                // Earlier thumbnails are cleared from content before this product's are added.
+                foreach (Transform child in content)
+                {
+                    if (child.gameObject != item)
+                    {
+                        Destroy(child.gameObject);
+                    }
+                }
                 for (int i = 0; i < detail.Styles.Count; i++)
                 {
                     var ins = Instantiate(item, content);
