@@ -445,8 +445,8 @@ public class CameraControl : MonoBehaviour
             NavObj.SetActive(true);
         }
 
-        OnStartSwitchCamera(lastView, currentView);
-        OnEndSwitchCamera(lastView, currentView);
+        if (OnStartSwitchCamera != null) OnStartSwitchCamera(lastView, currentView);
+        if (OnEndSwitchCamera != null) OnEndSwitchCamera(lastView, currentView);
     }
     #endregion
     /// <summary>
@@ -475,6 +475,15 @@ public class CameraControl : MonoBehaviour
         if (OnStartSwitchCamera != null)
             OnStartSwitchCamera(lastView, currentView);
 
+        // A new switch during a transition stops the running easing and finishes it at once.
+        // OnEndSwitchCamera is suppressed for the interrupted switch.
+        if (easing)
+        {
+            StopAllCoroutines();
+            CameraEasingFinished(lastView, (CameraView)System.Enum.Parse(typeof(CameraView), viewObject.name), true);
+            lastView = CurrentView;
+            Singleton<UIManager>.Instance.UIMask(true);
+        }
         Camera currentCamera;
         // Leaving BirdView has no transition; the target view is shown immediately.
         if (lastView == CameraView.BirdView)
@@ -485,9 +494,6 @@ public class CameraControl : MonoBehaviour
         }
         else
         {
-            // A new switch during a transition stops the running easing and finishes it at once.
-            // OnEndSwitchCamera is suppressed for the interrupted switch.
-            if (easing) { StopAllCoroutines(); CameraEasingFinished(lastView, currentView, true); }
             // 取出对象
             Transform lastController = transform.Find(lastView.ToString());
             viewObject = transform.Find(currentView.ToString());
