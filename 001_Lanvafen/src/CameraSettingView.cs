@@ -182,9 +182,10 @@ public class CameraSettingView : ViewPresenter
         if (float.Parse(arg0) > height + 0.1f)
         {
             Debug.Log("超过房屋的高度");
-            // The clamped text re-enters this handler; this pass still continues with the
-            // unclamped value.
-            this.hightInputField.text = (height + 0.1f).ToString();
+            // The clamped text re-enters this handler; this pass also continues with the
+            // clamped value.
+            arg0 = (height + 0.1f).ToString();
+            this.hightInputField.text = arg0;
         }
         // Inverse of RoofSliderChanged: with height 2.6, input 1.4 gives (1.4 - 0.1) / 2.6 = 0.5.
         this.roofSlider.value = (float.Parse(arg0) - 0.1f) / height;
