@@ -300,6 +300,7 @@ public class ChatView : PersonalNextView
 
                 go.transform.Find("Name").GetComponent<Text>().text = userName.text;
                 go.transform.Find("Icon").GetComponent<RawImage>().texture = userHead.texture;
+                UIClickListener.Get(go).ClickHandler = OnAddressbookFriendSingleItemClick;
             }
         });
     }
@@ -431,6 +432,7 @@ public class ChatView : PersonalNextView
 
         if (accumulatedGroupItemClickCount <= 1)
         {
+            DestroyAllChilds(groupGrid);
             SendGroupInfoRequest();
         }
     }
