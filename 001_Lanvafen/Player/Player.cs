@@ -38,6 +38,8 @@ public static class Player
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", System.IO.Path.Combine(AppContext.BaseDirectory, "Player_Data"));
         // A desktop opens a folder that the application hands to the shell; where the machine has no opener, the stand-in does.
         Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH") + System.IO.Path.PathSeparator + System.IO.Path.Combine(AppContext.BaseDirectory, "Desktop"));
+        // Unity's runtime carries the code pages (GB2312) that the friend search spells names with.
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
         // As Unity's player, the scripts' assembly is loaded before the scene names its behaviours.
         Assembly.Load("Lanvafen");
         // As the host that catches a script's exception, the Player reports it on its error stream even while the

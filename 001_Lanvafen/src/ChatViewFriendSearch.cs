@@ -36,7 +36,7 @@ public class ChatViewFriendSearch
     /// </summary>
     public static string getSpell(string cnChar)
     {
-        byte[] arrCN = Encoding.UTF8.GetBytes(cnChar);
+        byte[] arrCN = Encoding.GetEncoding("GB2312").GetBytes(cnChar);
         if (arrCN.Length > 1)
         {
             int area = (short)arrCN[0];
