@@ -154,6 +154,12 @@ namespace Lanvafen.Tests
             player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Undo");
             player.Command("frames 120");
             Assert.Equal("140cm", SelectedLength(1103, 542));
+            // The leather sofa deleted next: the redo button then has nothing to redo, and the table stays.
+            Assert.Equal("154cm", SelectedLength(720, 542));
+            player.Command("key Delete");
+            player.Command("click UIRoot/UIBack/ToolsView(Clone)/DownTools/Redo");
+            player.Command("frames 60");
+            Assert.Equal("140cm", SelectedLength(1103, 542));
 
             // One-key decorate opens the design works (方案搭配), whose first one is named under the pointer.
             player.Command("click UIRoot/UIBack/MiniView(Clone)/displayPanel/onekey");

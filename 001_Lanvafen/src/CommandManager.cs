@@ -44,6 +44,7 @@ public class CommandManager  {
     public void OnPush(Command command)
     {
         UndoCommands.Push(command);
+        RedoCommands.Clear();
     }
     internal  void OnUndo()
     {
