@@ -169,9 +169,9 @@ public class CompanyContent : ViewPresenter
                 companyNameInput.TextContent = c.CompanyName;
                 nameInput.TextContent = c.Contact;
                 phoneInput.TextContent = c.ContactPhone;
-                // Sets the template item's text (itemText), not the caption nor year.value, so the
-                // caption keeps the selected option and a later Apply would still send it.
-                year.itemText.text = c.Established.ToString();
+                // Shows the stored year in the caption; year.value is left as is, since the form
+                // is locked in this state.
+                year.captionText.text = c.Established.ToString();
                 string[] area = c.ServedAreas.Split('_');
                 ToggleButton[] vals = zoneContent.GetComponentsInChildren<ToggleButton>();
                 for (int j = 0; j < area.Length; j++)
