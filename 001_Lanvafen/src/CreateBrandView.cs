@@ -327,8 +327,9 @@ public class CreateBrandView : PersonalNextView
         {
             applyButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, -603f, 0f);
         }
-        // Counts 3 to 6 move the apply button up 100, undoing the step taken when a row was added.
-        if (classifyGrid.transform.childCount >= 3 && classifyGrid.transform.childCount <= 6)
+        // Otherwise counts 3 to 5 move the apply button up 100, undoing the step taken when a row
+        // was added.
+        else if (classifyGrid.transform.childCount >= 3 && classifyGrid.transform.childCount <= 6)
         {
             posY += 100f;
             applyButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, posY, 0f);
@@ -344,8 +345,11 @@ public class CreateBrandView : PersonalNextView
 
 
         //调整整个滚动矩形框容器的大小
-        float height2 = content.GetComponent<RectTransform>().rect.height - 100f;
-        content.GetComponent<RectTransform>().sizeDelta = new Vector2(1868f, height2);
+        if (classifyGrid.transform.childCount >= 6)
+        {
+            float height2 = content.GetComponent<RectTransform>().rect.height - 100f;
+            content.GetComponent<RectTransform>().sizeDelta = new Vector2(1868f, height2);
+        }
     }
 
 
