@@ -95,6 +95,6 @@ public class Cube : IEquatable<Cube>
     }
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return center.GetHashCode() ^ (extents.GetHashCode() << 2);
     }
 }
