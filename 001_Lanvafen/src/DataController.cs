@@ -224,6 +224,7 @@ public class DataController : Singleton<DataController>
             SetDataParent();
             MoveInfoClear();
             GlobalValue.JZ = null;
+            floorParent = null;
         }
     }
 
@@ -1341,7 +1342,7 @@ public class DataController : Singleton<DataController>
                 }
                 // Only the first room containing the vertex has its mesh refreshed.
                 Room movedRoom = HousePlanHelper.Plan.Rooms.Find(r => r.VertexIds.Contains(move.Id));
-                if (Singleton<RoomManager>.Instance.rooms[HousePlanHelper.Plan.Id].ContainsKey(movedRoom.Id))
+                if (movedRoom != null && Singleton<RoomManager>.Instance.rooms[HousePlanHelper.Plan.Id].ContainsKey(movedRoom.Id))
                 {
                     Singleton<RoomManager>.Instance.rooms[HousePlanHelper.Plan.Id][movedRoom.Id].UpdateMesh();
                 }
@@ -1524,7 +1525,8 @@ public class DataController : Singleton<DataController>
             currentEdge.Intersection(edgeMoveCross[1], ref offsetValue[1]);
 
             // Only entries sitting on one of the two original endpoints are kept. Any other vertex
-            // prepared with the edge is dropped from oriPos so that it stays where it is.
+            // prepared with the edge is dropped from oriPos and moveParms so that it stays where it
+            // is.
             for (int i = 0; i < oriPos.Count; i++)
             {
                 if (oriPos[i] == oriPos[0])
@@ -1538,6 +1540,7 @@ public class DataController : Singleton<DataController>
                 else
                 {
                     oriPos.RemoveAt(i);
+                    moveParms.RemoveAt(i);
                     --i;
                     continue;
                 }
@@ -2555,7 +2558,7 @@ public class DataController : Singleton<DataController>
                 if (!maxWall.Obj.GetComponent<MeshRenderer>().enabled)
                 {
                     maxWall.Obj.GetComponent<MeshRenderer>().enabled = true;
-                    for (int j = minWall.Obj.transform.childCount, k = 2; k < j; k++)
+                    for (int j = maxWall.Obj.transform.childCount, k = 2; k < j; k++)
                     {
                         maxWall.Obj.transform.GetChild(k).GetComponent<MeshRenderer>().enabled = true;
                     }
