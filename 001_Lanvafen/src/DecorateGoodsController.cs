@@ -243,13 +243,14 @@ public class DecorateGoodsController : UIController
         keyword = (((DecorateGoodView)view).search).TextContent;
         // A category chosen in the dropdown overrides the category that was passed in. -1 in a
         // slot means "all".
+        int categoryId = thirdid;
         if (goodDropdown.selectArray[0] != -1)
         {
-            thirdid = goodDropdown.selectArray[0];
+            categoryId = goodDropdown.selectArray[0];
         }
         // Search always starts again from page 1. Note the argument order: style (2), colour (3),
         // then brand (1).
-        DecorateMenuModel.Instance.GetGoods(firstId, secondId, thirdid, 1,
+        DecorateMenuModel.Instance.GetGoods(firstId, secondId, categoryId, 1,
             goodDropdown.selectArray[2], goodDropdown.selectArray[3],
             goodDropdown.selectArray[1], keyword, list =>
             {
@@ -322,12 +323,13 @@ public class DecorateGoodsController : UIController
         }
         if (replaceGoodId == -1)
         {
+            int categoryId = thirdid;
             if (goodDropdown.selectArray[0] != -1)
             {
-                thirdid = goodDropdown.selectArray[0];
+                categoryId = goodDropdown.selectArray[0];
             }
 
-            DecorateMenuModel.Instance.GetGoods(firstId, secondId, thirdid, nextpage,
+            DecorateMenuModel.Instance.GetGoods(firstId, secondId, categoryId, nextpage,
                 goodDropdown.selectArray[2], goodDropdown.selectArray[3],
                 goodDropdown.selectArray[1], keyword,
                 list =>
@@ -362,11 +364,12 @@ public class DecorateGoodsController : UIController
     {
         if (replaceGoodId == -1)
         {
+            int categoryId = thirdid;
             if (goodDropdown.selectArray[0] != -1)
             {
-                thirdid = goodDropdown.selectArray[0];
+                categoryId = goodDropdown.selectArray[0];
             }
-            DecorateMenuModel.Instance.GetGoods(firstId, secondId, thirdid, 1,
+            DecorateMenuModel.Instance.GetGoods(firstId, secondId, categoryId, 1,
              goodDropdown.selectArray[2], goodDropdown.selectArray[3],
              goodDropdown.selectArray[1], keyword,
              list =>
