@@ -147,7 +147,8 @@ public class DecorateItem : DecorateBase
         if (IsLight())
         {
             itemlight = new LightItem(this, write);
-            ISingleton<LightManager>.Instance.AddRoomLightitem(decorateplan.room.roomname, itemlight);
+            if (decorateplan != null)
+                ISingleton<LightManager>.Instance.AddRoomLightitem(decorateplan.room.roomname, itemlight);
         }
 
         if (itemgameobj.transform.childCount > 0)
@@ -692,9 +693,10 @@ public class DecorateItem : DecorateBase
         Vector3 sizeB=Vector3.zero;
 
         sizeA = decorateplan.room.maxrectarea._size;
+        sizeB = sizeA;
         // One-key decorate maps from the sample room size, and a renewed room maps from its old
-        // max rectangle. Both map onto the current max rectangle. Other item types keep sizeB at
-        // zero, so the side factor is 0 or infinite if an edge is reached.
+        // max rectangle. Both map onto the current max rectangle. Other item types keep sizeB
+        // equal to sizeA, so the side factor is 1.
         if (decorateplan.AKeyDecorate)
         {
             sizeA = decorateplan.room.samplesize;
