@@ -102,6 +102,10 @@ namespace Lanvafen.Tests
             player.Command("click " + Sort + "FirstMenu/1_11");
             player.WaitFor("\"皮质三人沙发\"");
 
+            // Dropped on the ground before the room's near wall, outside every room, the fabric sofa is placed nowhere.
+            Drop(960, 200);
+            Assert.DoesNotContain(Control, player.Screen);
+
             // The fabric sofa, then the table after its category, land where they are dropped.
             Drop(888, 542);
             Assert.Equal("210cm", SelectedLength(888, 542));

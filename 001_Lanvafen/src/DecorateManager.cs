@@ -216,8 +216,8 @@ public class DecorateManager
 				PickerManager.RayHit(1024, this.curhitpoint, Vector3.down * 10f);
 				this.curhitpoint = PickerManager.Hitpoint;
 				transform = PickerManager.HitTram;
-				// Assumes the downward ray hit something. HitTram would be null here if it missed.
-				if (transform.name == "floor")
+				// A miss leaves HitTram null, and like the bare floor it places nothing.
+				if (!transform || transform.name == "floor")
 				{
 					return string.Empty;
 				}
@@ -349,7 +349,7 @@ public class DecorateManager
 				PickerManager.RayHit(1024, this.curhitpoint, Vector3.down * 10f);
 				this.curhitpoint = PickerManager.Hitpoint;
 				transform = PickerManager.HitTram;
-				if (transform.name == "floor")
+				if (!transform || transform.name == "floor")
 				{
 					return string.Empty;
 				}
@@ -358,7 +358,12 @@ public class DecorateManager
 		}
 		// FindRoom(text) can return null when the point lies in no room and nothing overrides
 		// text.
-		this.DecorateCommandGenerator(arg1, transform.gameObject, this.roomsmanager.FindRoom(text), false);
+		room = this.roomsmanager.FindRoom(text);
+		if (room == null)
+		{
+			return "error";
+		}
+		this.DecorateCommandGenerator(arg1, transform.gameObject, room, false);
 		return "sucess";
 	}
 
@@ -418,12 +423,17 @@ public class DecorateManager
 			DataManager.ShowInfo(string.Format("请将该商品拖放到{0}上!", this.layername[goodslayer - 10]));
 			return "error";
 		}
+		Room room = this.roomsmanager.FindRoom(decorateItem.itemroomname);
+		if (room == null)
+		{
+			return "error";
+		}
 		// Under scheme 1 a placeholder box is shown first, and the real command is generated 300
 		// later through Common.Coroutine. The decorateItem, attchob and replace captured here are
 		// the values used at that time.
 		if (Global.OperationScheme == 1)
 		{
-			DecorateManager.NewPickedObj.PickTest(arg1, this.curhitpoint, this.roomsmanager.FindRoom(decorateItem.itemroomname));
+			DecorateManager.NewPickedObj.PickTest(arg1, this.curhitpoint, room);
 			Common.Coroutine(300, delegate()
 			{
 				this.DecorateCommandGenerator1(decorateItem, attchob, replace);
@@ -443,7 +453,7 @@ public class DecorateManager
 		DecorateManager.GetLayer(goods, ref attchob, ref num, ref itemwf);
 		DecorateItem decorateItem = DecoratePlan.DecorateFactory(DecorateManager.GetGoodstype(goods.ResType), num);
 		// A true PreBuild means attchob is not acceptable. Only floor goods (layer 10) recover, by
-		// re-casting down onto the floor; all others yield null.
+		// re-casting down onto the floor; all others, and a re-cast that misses, yield null.
 		if (decorateItem.PreBuild(attchob, num))
 		{
 			if (num != 10)
@@ -452,6 +462,10 @@ public class DecorateManager
 			}
 			PickerManager.RayHit(1024, this.curhitpoint, Vector3.down * 10f);
 			this.curhitpoint = PickerManager.Hitpoint;
+			if (!PickerManager.HitTram)
+			{
+				return null;
+			}
 			attchob = PickerManager.HitTram.gameObject;
 		}
 		// PointInRoom never returns null. Outside every room it returns a new Room, whose roomname
