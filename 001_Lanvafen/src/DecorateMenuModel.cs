@@ -144,16 +144,17 @@ public class DecorateMenuModel : Singleton<DecorateMenuModel>
         else
         {
             int tempPage = page;
+            int version = requestVersion;
             APIHelper.GetGoodsItems(this.firstId, this.secondId, this.thirdId, tempPage, pageSize, keywork, this.styleId, this.colorId, this.brandId, 0, -1, (list, status) =>
             {
-                if (status == HTTPStatus.SUCCEEDED && list != null)
+                if (status == HTTPStatus.SUCCEEDED && list != null && version == requestVersion)
                 {
                     callback(list);
                     // maxPage is the reply's total Count divided by six, rounded up, e.g. 13 goods
                     // give 3 pages.
                     maxPage = Mathf.CeilToInt(list.Count * 1f / pageSize);
-                    // Add throws if the page was already stored by a prefetch that finished first.
-                    CacheGoods.Add(tempPage, list);
+                    // Overwrites the page if a prefetch that finished first already stored it.
+                    CacheGoods[tempPage] = list;
                     for (int i= 0, length=list.Items.Count; i<length; i++)
                     {
                         CacheTex(tempPage, list.Items[i].Thumb);
@@ -166,6 +167,7 @@ public class DecorateMenuModel : Singleton<DecorateMenuModel>
 
     public void Release()
     {
+        requestVersion++;
         CacheGoods.Clear();
         needCachePages.Clear();
         Singleton<RawImageManager>.Instance.DestroyCacheTex(RawImageFlag.Goods);
@@ -207,6 +209,8 @@ public class DecorateMenuModel : Singleton<DecorateMenuModel>
     private int maxPage;
     private int low;
     private int hight;
+    private int requestVersion;
+    private int chainVersion;
     public const int pageSize = 6;
     //以缓存清单页图片　当前屏幕前后两屏
     private void CachePages(int first,int second,int third,int curPage,int maxPage)
@@ -234,6 +238,7 @@ public class DecorateMenuModel : Singleton<DecorateMenuModel>
         }
         for (int i = 0; i < pages.Count; i++) { CacheGoods.Remove(pages[i]);Release(pages[i]); }
         // Clearing the queue first drops any prefetch still pending from an earlier window.
+        chainVersion++;
         needCachePages.Clear();
         for (int i = low; i <=hight; i++)
         {
@@ -253,18 +258,19 @@ public class DecorateMenuModel : Singleton<DecorateMenuModel>
                 WaitCacheGoods();
                 return;
             }
-            APIHelper.GetGoodsItems(firstId, secondId, thirdId, needCachePages[0], pageSize, keywork, styleId, colorId, brandId, 0, -1, (list, status) =>
+            int cachePage = needCachePages[0];
+            int version = requestVersion, chain = chainVersion;
+            APIHelper.GetGoodsItems(firstId, secondId, thirdId, cachePage, pageSize, keywork, styleId, colorId, brandId, 0, -1, (list, status) =>
             {
                 // Pages are fetched one at a time in order; a failed request stops the chain,
                 // leaving the rest of the queue unfetched.
-                if (status == HTTPStatus.SUCCEEDED && list != null && needCachePages.Count > 0)
+                if (status == HTTPStatus.SUCCEEDED && list != null && needCachePages.Count > 0 && version == requestVersion && chain == chainVersion)
                 {
-                    // needCachePages[0] is read after the reply, so if the queue was rebuilt
-                    // meanwhile, the list is stored under whatever page now heads it.
-                    CacheGoods.Add(needCachePages[0], list);
+                    // A reply from a queue that was rebuilt meanwhile is dropped above.
+                    CacheGoods[cachePage] = list;
                     for (int i = 0, length = list.Items.Count; i < length; i++)
                     {
-                        CacheTex(needCachePages[0], list.Items[i].Thumb);
+                        CacheTex(cachePage, list.Items[i].Thumb);
                     }
                     needCachePages.RemoveAt(0);
                     WaitCacheGoods();
