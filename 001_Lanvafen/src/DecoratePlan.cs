@@ -281,7 +281,7 @@ public class DecoratePlan
     }
 
     /// <summary>
-    /// isread stays true until LoadsFinished completes. errorcound is not reset here, only after a
+    /// isread stays true until LoadsFinished completes. errorcound is reset here and again after a
     /// finished load.
     /// </summary>
     public void ReadConfig(List<Lanvafen.MelvoVio.Models.Goods> decoratelist)
@@ -289,6 +289,7 @@ public class DecoratePlan
         isread = true;
 
         loadedcound = 0;
+        errorcound = 0;
         for (int i = 0; i < decoratelist.Count; i++)
         {
             //加载装饰物物件
@@ -1193,7 +1194,7 @@ public class DecoratePlan
         foreach (var item in decorateitems)
         {
             DataManager.DeleteAItem(item.itemid);
-            WriteConfig(item, string.Empty);
+            WriteConfig(item, "write");
         }
     }
 
@@ -1232,15 +1233,23 @@ public class DecoratePlan
         type = 0;
         wf = string.Empty;
 
-        // Unlike the single-good overload, this one treats any id containing "doorbox" as
+        // Like the single-good overload, only an id containing "doorbox," is treated as
         // comma-separated.
         if (frame.Contains("doorbox"))
         {
-            frame = frame.Split(',')[1];
-            attach = DataManager.FindWallface(frame).gameObject;
-            if (attach)
+            if (frame.Contains("doorbox,"))
             {
-                type = GameObject.Find(HouseType.House+ "/Walls/" + frame + "/doors").transform.GetChild(0).gameObject.layer;
+                frame = frame.Split(',')[1];
+                attach = DataManager.FindWallface(frame).gameObject;
+                if (attach)
+                {
+                    type = GameObject.Find(HouseType.House+ "/Walls/" + frame + "/doors").transform.GetChild(0).gameObject.layer;
+                }
+            }
+            else
+            {
+                attach = GameObject.Find(frame);
+                type = attach.layer;
             }
         }
         else
