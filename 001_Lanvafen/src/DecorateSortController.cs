@@ -280,9 +280,9 @@ public class DecorateSortController : UIController
             pageindex = scrollView.CurPageIndex + 1;
             if (pageindex > scrollView.MaxPageCount) return;
         }
-        // Asks for six items per page, matching pageSize in DecorateSortView. The keyword is not
-        // passed here, so later pages are not filtered by search.
-        APIHelper.GetDesignWorks(0, curStyleId, 0, 0, 0,GetWithRoom(), string.Empty, pageindex, 6, 0, (list, status) =>
+        // Asks for six items per page, matching pageSize in DecorateSortView. The keyword is
+        // passed here too, so later pages stay filtered by search.
+        APIHelper.GetDesignWorks(0, curStyleId, 0, 0, 0,GetWithRoom(), keyword, pageindex, 6, 0, (list, status) =>
         {
             if (status == HTTPStatus.Success)
             {
