@@ -592,9 +592,9 @@ public class DecorationListView : PersonalNextView
         room.Find("Title/Classify").GetComponent<Text>().text = LanguageHelper.Lang(roomName);
         room.Find("Title/AreaText").GetComponent<Text>().text = roomArea;
         Text t = room.Find("Title/DetailButton/ChildCount").GetComponent<Text>();
-        // The label's current text is used as the format template, and {0} receives the item
+        // The room template's label text is used as the format template, and {0} receives the item
         // count.
-        t.text = string.Format(t.text, childCount.ToString());
+        t.text = string.Format(roomTemplate.transform.Find("Title/DetailButton/ChildCount").GetComponent<Text>().text, childCount.ToString());
         //add image 添加家装界面icon
 
         if (this.imageIconDict.ContainsKey(roomName))
