@@ -73,6 +73,11 @@ public class DelaunayHelper
         else
         {
             //点位置正常 计算出点
+            if (m1 == m2)
+            {
+                Debug.Log("CircumCircle: Points are collinear.");
+                return null;
+            }
             xc = (m1 * mx1 - m2 * mx2 + my2 - my1) / (m1 - m2);
             yc = m1 * (xc - mx1) + my1;
         }
@@ -292,9 +297,11 @@ public class DelaunayHelper
     /// </summary>
     private static bool PointCmp(Vector2 a, Vector2 b, Vector2 center)
     {
-        if (a.x >= 0 && b.x < 0)
+        if (a.x - center.x >= 0 && b.x - center.x < 0)
             return true;
-        if (a.x == 0 && b.x == 0)
+        if (a.x - center.x < 0 && b.x - center.x >= 0)
+            return false;
+        if (a.x - center.x == 0 && b.x - center.x == 0)
             return a.y > b.y;
         // Cross product of a and b relative to center; its sign tells which point comes first
         // going around.
@@ -317,10 +324,9 @@ public class DelaunayHelper
             x += vPoints[i].x;
             y += vPoints[i].y;
         }
-        // The sum is truncated to an int before dividing, so the center is rounded toward zero; an
-        // empty list divides by zero.
-        center.x = (int)x / vPoints.Count;
-        center.y = (int)y / vPoints.Count;
+        // The center is the mean of the points; an empty list gives NaN.
+        center.x = (float)(x / vPoints.Count);
+        center.y = (float)(y / vPoints.Count);
         // Bubble sort, in place and O(n squared); that is fine for the small quads it is meant
         // for.
         for (int i = 0; i < vPoints.Count - 1; i++)
