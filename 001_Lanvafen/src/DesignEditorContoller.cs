@@ -16,6 +16,7 @@ public class DesignEditorContoller : UIController
 
 
     private List<string> texts;
+    private List<EffectPicture> shownPics;
     private string[] images;
     private string[] style;
 
@@ -165,6 +166,7 @@ public class DesignEditorContoller : UIController
         }
         // HouseLayout is rebuilt from the parsed counts, skipping zeros: 3,2,1,0 becomes "3室2厅1卫"
         // with no kitchen part.
+        string rawLayout = info.HouseLayout;
         info.HouseLayout = string.Empty;
         if (intLayout[0] > 0)
         {
@@ -192,6 +194,10 @@ public class DesignEditorContoller : UIController
                 if (status == HTTPStatus.Success)
                 {
                     Back(null);
+                }
+                else
+                {
+                    info.HouseLayout = rawLayout;
                 }
             }
         );
@@ -331,6 +337,7 @@ public class DesignEditorContoller : UIController
             // only appear under the all tab.
             list = Singleton<PhotoEditorModel>.Instance.pics.FindAll(p => { return p.Name == name; });
         }
+        shownPics = list;
         images = new string[list.Count];
         for (int i = 0; i < list.Count; i++)
         {
@@ -342,9 +349,8 @@ public class DesignEditorContoller : UIController
 
     private void RawImageScrollClick(GameObject go)
     {
-        // The sibling index is used against the full pics list even when a filtered tab is shown,
-        // so under a filter it can pick a different picture than the one clicked.
-        Singleton<PhotoEditorModel>.Instance.curPic = Singleton<PhotoEditorModel>.Instance.pics[go.transform.GetSiblingIndex()];
+        // The sibling index is used against the list shown by the selected tab.
+        Singleton<PhotoEditorModel>.Instance.curPic = (shownPics ?? Singleton<PhotoEditorModel>.Instance.pics)[go.transform.GetSiblingIndex()];
         UIManager.Instance.ShowUI(UIType.PhotoEditorView);
     }
 
