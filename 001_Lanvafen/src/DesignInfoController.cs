@@ -11,6 +11,7 @@ public class DesignInfoController : UIController
 	private DesignWorkInfo designInfo;//当前作品详情数据
     private Dictionary<int, Texture> dicThumb = new Dictionary<int, Texture>();
     private int styleID;
+    private int currentIndex = -1;
     private string houseType;
     
 	/// <summary> 
@@ -30,6 +31,7 @@ public class DesignInfoController : UIController
 		if (view != null && args != null && args.Length > 0)
 		{
 			designInfo = (DesignWorkInfo)args[0];
+			dicThumb.Clear();
 			//将作品数据在此展示
 			FillInfo(designInfo);
             (view as DesignInfoView).designWorkInfo = designInfo;
@@ -145,6 +147,8 @@ public class DesignInfoController : UIController
     private void RawImageScrollClick(GameObject obj)
     {
         int index = obj.transform.GetSiblingIndex();
+        currentIndex = index;
+        DesignWorkInfo work = designInfo;
         (view as DesignInfoView).picname.TextContent = designInfo.Gallerys[index].Name;
         // Full pictures are cached by gallery index until Back clears the cache; the loader
         // callback fills both the view and the cache when the download finishes.
@@ -156,7 +160,10 @@ public class DesignInfoController : UIController
         {
             (view as DesignInfoView).picture.RawImageTexture = texLoader[ConfigHelper.WebConfig.PicturePath + designInfo.Gallerys[index].Picture, 
                 (x)=>{
-                    (view as DesignInfoView).picture.RawImageTexture = x;
+                    if (work != designInfo)
+                        return;
+                    if (index == currentIndex)
+                        (view as DesignInfoView).picture.RawImageTexture = x;
                     dicThumb[index] = x;
                     }];
         }
