@@ -586,11 +586,12 @@ public class DesignInfoView : ViewPresenter
                 }
                 else
                 {
-                    // The first reply is offset by the lines of ReplyDesignText, as counted by the
-                    // 26-char rule.
-                    var secondCommentRootHeight = GetAndSetSecondCommentText(go.transform.parent.parent.Find("ReplyDesignText").GetComponent<Text>());
+                    // The first reply is offset by the extra lines of the parent comment text, as
+                    // in ShowComments.
+                    var parentCommentContent = go.transform.parent.parent.GetComponent<DesignInfoViewCommentItem>().commentContent;
+                    var secondCommentRootHeight = GetAndSetTextHeight(parentCommentContent);
                     //计算第一个回复的位置Y值
-                    newSecondCommentItemPosY = secondCommentInitialPosY - (secondCommentRootHeight - 1) * 33;
+                    newSecondCommentItemPosY = secondCommentInitialPosY - (secondCommentRootHeight - 1) * parentCommentContent.fontSize * wordHeightOfUnitSize;
                 }
 
                 //修改锚点位置
