@@ -221,8 +221,10 @@ public class DesignerContent : ViewPresenter
         if (pic.rawImage.texture != firstInitialIDPic)
             fb = (pic.rawImage.texture as Texture2D).EncodeToJPG();
 
-        // Either photo still showing its captured starting texture counts as missing.
-        if (firstInitialIDPic == pic.rawImage.texture || secondInitialIDPic == antiIndentiPic.texture)
+        // Either photo still showing its captured starting texture, or the back photo showing
+        // nonePic, counts as missing.
+        if (firstInitialIDPic == pic.rawImage.texture || secondInitialIDPic == antiIndentiPic.texture
+            || (nonePic != null && antiIndentiPic.texture == nonePic.texture))
         {
             HTTPEvents.ErrorHandle(-1, InfoStr.Empty_Idnumber_Pic);
             return;
@@ -293,8 +295,8 @@ public class DesignerContent : ViewPresenter
                     texPath = c.IDFrontal;
                     Singleton<RawImageManager>.Instance.SetRawImage(RawImageFlag.None, texPath, pic.rawImage, false, null, PlaceHolderType.X1x1);
 
-                    // With no stored back photo, nonePic is shown; it differs from the captured
-                    // placeholder, so Apply treats it as provided.
+                    // With no stored back photo, nonePic is shown; Apply treats it as missing
+                    // until a photo is chosen.
                     if (string.IsNullOrEmpty(c.IdNegative))
                     {
                         antiIndentiPic.texture = nonePic.texture;
