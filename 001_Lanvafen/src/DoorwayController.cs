@@ -176,7 +176,7 @@ public class DoorwayController : ISelect
             case (int)DoorwayType.双开门:
             case (int)DoorwayType.飘窗:
                 // AngleRotate counts half turns, so an odd count flips the icon 180 degrees.
-                angle += Model.AngleRotate * 180f;
+                angle = Model.AngleRotate * 180f;
                 m_Transform.localRotation = Quaternion.Euler(90f, 0f, angle + wall_angle);
                 break;
         }
@@ -184,7 +184,7 @@ public class DoorwayController : ISelect
         // Only type 0 can be mirrored. A negative x scale on the icon is the stored mirror state.
         if (Model.Mirror && Model.Type == 0)
         {
-            children.localScale = new Vector3(-children.localScale.x, children.localScale.y, children.localScale.z);
+            children.localScale = new Vector3(-Mathf.Abs(children.localScale.x), children.localScale.y, children.localScale.z);
         }
     }
 
@@ -971,17 +971,17 @@ public class DoorwayController : ISelect
                 return true;
             if (type == 11)
             {
-                if (Model.Size.Y != 2.4f && Model.Distance != 0)
+                if (Model.Size.Y != 2.4f || Model.Distance != 0)
                     return true;
             }
             else if (type == 12)
             {
-                if (Model.Size.Y != 1.8f && Model.Distance != 0.6f)
+                if (Model.Size.Y != 1.8f || Model.Distance != 0.6f)
                     return true;
             }
             else
             {
-                if (Model.Size.Y != 1.5f && Model.Distance != 0.9f)
+                if (Model.Size.Y != 1.5f || Model.Distance != 0.9f)
                     return true;
             }
         }
