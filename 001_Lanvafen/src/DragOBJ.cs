@@ -60,10 +60,9 @@ public class DragOBJ : MonoBehaviour
         worldPoint = Vector2.zero;
 
         Ray ray = cam.ScreenPointToRay(screenPoint);
-        // The drag plane faces along Z and passes through the press point, so movement stays at
-        // that depth. On the press itself the plane uses the point from the previous press, or the
-        // origin on the first one.
-        Plane plane = new Plane(Vector3.back, originalPointerPosition);
+        // The drag plane faces along Z and passes through the target's position at the press, so
+        // movement stays at that depth.
+        Plane plane = new Plane(Vector3.back, originalTargetPosition);
         float distance;
         // A ray parallel to the plane or pointing away from it misses, and the target is left
         // where it is.
