@@ -320,6 +320,14 @@ public class DrawBox : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        if (clickMat != null)
+            Destroy(clickMat);
+        if (Click != null)
+            Destroy(Click);
+    }
+
     internal static void StopDraw()
     {
         foreach (var item in Instances)
