@@ -98,7 +98,7 @@ public class DrawController : UIController {
             else if (go1.index == 1)//十字线
             {
                 LineDraw.State = DrawState.drawline;
-                LineDraw.isCrossDraw = false;
+                LineDraw.isCrossDraw = true;
             }
             else if (go1.index == 2)//画房间
             {
