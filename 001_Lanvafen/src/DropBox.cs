@@ -202,12 +202,12 @@ public class DropBox : ViewPresenter
             RectTransform openbtnrt = openbtn.GetComponent<RectTransform>();
 
             // Height uses the button's y with the last item's height, so the button is assumed as
-            // tall as an item. An empty infoList leaves rectTransform null and throws.
-            list.GetComponent<RectTransform>().sizeDelta = new Vector2(list.GetComponent<RectTransform>().sizeDelta.x, Mathf.Abs(openbtnrt.anchoredPosition.y - rectTransform.sizeDelta.y) + padding_Bottom);
+            // tall as an item. An empty infoList sizes by the button's position alone.
+            list.GetComponent<RectTransform>().sizeDelta = new Vector2(list.GetComponent<RectTransform>().sizeDelta.x, Mathf.Abs(openbtnrt.anchoredPosition.y - (rectTransform != null ? rectTransform.sizeDelta.y : 0f)) + padding_Bottom);
         }
         else
         {
-            list.GetComponent<RectTransform>().sizeDelta = new Vector2(list.GetComponent<RectTransform>().sizeDelta.x, Mathf.Abs(rectTransform.anchoredPosition.y - rectTransform.sizeDelta.y) + padding_Bottom);
+            list.GetComponent<RectTransform>().sizeDelta = new Vector2(list.GetComponent<RectTransform>().sizeDelta.x, rectTransform != null ? Mathf.Abs(rectTransform.anchoredPosition.y - rectTransform.sizeDelta.y) + padding_Bottom : padding_Top + padding_Bottom);
         }
     }
 
