@@ -23,12 +23,12 @@ public class Edge : IEquatable<Edge>
     }
 
     /// <summary>
-    /// Hashing uses object identity while Equals uses the id, so two separate edges with the same
-    /// id are equal but usually hash differently.
+    /// Hashing uses the id, as Equals does, so two separate edges with the same
+    /// id are equal and hash alike.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return id == null ? 0 : id.GetHashCode();
     }
 
     public override string ToString()

@@ -237,14 +237,13 @@ public class Line2D : System.IEquatable<Line2D>
 
     public bool Equals(Line2D other)
     {
-        // Equality ignores direction, but GetHashCode is by reference, so equal lines can still
-        // hash differently in sets.
+        // Equality ignores direction, and so does GetHashCode.
         return (a == other.a && b == other.b) || (a == other.b && b == other.a);
     }
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return a.GetHashCode() ^ b.GetHashCode();
     }
 
     //打印a指向b

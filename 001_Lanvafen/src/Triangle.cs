@@ -47,12 +47,11 @@ public class Triangle : System.IEquatable<Triangle>
     }
 
     /// <summary>
-    /// The hash is by reference and does not agree with Equals, so equal triangles can still miss
-    /// each other in hashed collections.
+    /// The hash ignores vertex order, as Equals does.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return vertex[0].GetHashCode() ^ vertex[1].GetHashCode() ^ vertex[2].GetHashCode();
     }
 
     public override string ToString()
