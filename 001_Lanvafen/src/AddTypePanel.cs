@@ -1685,6 +1685,10 @@ public class AddTypePanel : MonoBehaviour {
         EventDispatcher.RemoveListener<string, int, Material>(ModelEventType.MatLibraryClick, MatLibraryClick);
     }
 
+    private void OnDestroy() {
+        EventDispatcher.RemoveListener<string>(ModelEventType.GoRendering, GoRendering);
+    }
+
     /// <summary>
     /// When StyleId was changed elsewhere while the panel was hidden, the new style is marked and
     /// its info reloaded. Both ids must be set for this.

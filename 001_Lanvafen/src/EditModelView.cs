@@ -119,6 +119,7 @@ public class EditModelView : ViewPresenter
             directoryInfo.Delete(true);
         }
         UploadModelManager.Instance.CleanObj();
+        EventDispatcher.RemoveListener<string>(ModelEventType.GoRendering, GoRendering);
     }
 
     /// <summary>
