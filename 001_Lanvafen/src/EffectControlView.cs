@@ -42,9 +42,9 @@ public class EffectControlView : MonoBehaviour {
 		} else {
 			configQuality = Quality.Medium;
 		}
-		// Low uses the "Beautiful" level in SetQuality, yet startup always picks "Fantastic", so a
-		// saved Low opens with Medium's level and Low's effects.
-		string qualityLevel = "Fantastic";
+		// Low uses the "Beautiful" level in SetQuality, and startup picks the same level for a
+		// saved Low.
+		string qualityLevel = configQuality == Quality.Low ? "Beautiful" : "Fantastic";
 		foreach (string level in QualitySettings.names) {
 			if (level == qualityLevel) {
 				// If no level has this name, the quality level stays unchanged.
