@@ -155,7 +155,7 @@ public class ElementDataReduction
                     if (go.GetComponent<VideoPlayer>())
                     {
                         //为了模型拷贝出新得到的预置体中的动态电视平面命名特殊处理
-                        if (!go.name.Contains("Tv1") || !go.Equals("AssistPlane"))
+                        if (!go.name.Contains("Tv1") && !go.name.Equals("AssistPlane"))
                         {
                             VideoPlayer vp = go.GetComponent<VideoPlayer>();
                             bool enable = vp.enabled;
