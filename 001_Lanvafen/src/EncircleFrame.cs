@@ -241,8 +241,8 @@ public class EncircleFrame
             f2 = Mathf.Abs(side2.vertex1.y - side2.vertex2.y);
         }
         float length_max;
-        // The span is taken from whichever cross pairing of endpoints is farther apart, which
-        // assumes both segments point the same way.
+        // The span is taken from whichever pairing of endpoints across the two segments is
+        // farthest apart, so either segment may point either way.
         if (Vector3.Distance(v1, side2.vertex2) < Vector3.Distance(side2.vertex1, v2))
         {
             length_max = Vector3.Distance(side2.vertex1, v2);
@@ -251,6 +251,7 @@ public class EncircleFrame
         {
             length_max = Vector3.Distance(v1, side2.vertex2);
         }
+        length_max = Mathf.Max(length_max, Vector3.Distance(v1, side2.vertex1), Vector3.Distance(v2, side2.vertex2));
         if (f2 + f1 > length_max + 0.0001f)
         {
             return true;
