@@ -30,6 +30,10 @@ public class EnvironmentSettingView : ViewPresenter
     /// builds the scene list.
     /// </summary>
     int lastTime = -1;
+    /// <summary>
+    /// Counts sky choices and time changes, so a download only applies if nothing newer came.
+    /// </summary>
+    int skyboxRequest;
 
     CanvasGroup sunGroup;
     Slider skyboxRotationSlider;
@@ -186,6 +190,7 @@ public class EnvironmentSettingView : ViewPresenter
     /// </summary>
     void ChooseTime(int index)
     {
+        skyboxRequest++;
         EnvironmentConfig environment = ConfigHelper.EnvironmentProfile.Environments[index];
         HousePlanHelper.Plan.SunLight.Time = environment.Time;
         environmentSetting = HousePlanHelper.Plan.EnvironmentSettings.Find(m => m.Time == environment.Time);
@@ -280,6 +285,7 @@ public class EnvironmentSettingView : ViewPresenter
     /// </summary>
     void ChooseSkybox(Cubemap cubemap, int id)
     {
+        skyboxRequest++;
         if (environmentConfig.Time != 21)
         {
             foreach (EnvironmentSetting env in HousePlanHelper.Plan.EnvironmentSettings)
@@ -303,6 +309,7 @@ public class EnvironmentSettingView : ViewPresenter
     /// </summary>
     IEnumerator WaitDownLoad(string bundle, int id)
     {
+        int request = ++skyboxRequest;
         while (AssetBundleManager.Progress(bundle) < 1)
         {
             yield return null;
@@ -311,7 +318,10 @@ public class EnvironmentSettingView : ViewPresenter
         {
             AssetBundleManager.LoadAsset<Cubemap>(bundle, HousePlanHelper.Plan.Id, (cubmap) =>
             {
-                ChooseSkybox(cubmap, id);
+                if (request == skyboxRequest)
+                {
+                    ChooseSkybox(cubmap, id);
+                }
             });
         }
     }
