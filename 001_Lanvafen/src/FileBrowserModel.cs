@@ -147,12 +147,17 @@ public class FileBrowserModel
     public void SelectDirectory()
     {
         #region 逻辑
-        // With no folder chosen, OK returns the selected drive or shortcut path, if there is one.
+        // With no folder chosen, OK returns the selected drive or shortcut path, if there is one,
+        // or else the folder being shown.
         if (m_selectedDirectory == -1)
         {
             if (m_selectDrives != -1)
             {
                 m_callback.Invoke(m_drives[m_selectDrives]);
+            }
+            else if (!isRootPath && m_currentDirectory != null)
+            {
+                m_callback.Invoke(m_currentDirectory);
             }
             return;
         }
@@ -248,9 +253,23 @@ public class FileBrowserModel
         // current directory to the it and clear all the GUI selections.
         if (m_newDirectory != null && m_currentDirectory != m_newDirectory)
         {
+            string previousDirectory = m_currentDirectory;
             m_currentDirectory = m_newDirectory;
-            m_selectedDirectory = m_selectedNonMatchingDirectory = m_selectedFile = -1;
-            ReadDirectoryContents();
+            m_selectedDirectory = m_selectedNonMatchingDirectory = m_selectedFile = m_selectDrives = -1;
+            try
+            {
+                ReadDirectoryContents();
+            }
+            catch (Exception)
+            {
+                m_currentDirectory = previousDirectory;
+                m_newDirectory = null;
+                if (previousDirectory != null)
+                {
+                    ReadDirectoryContents();
+                }
+                throw;
+            }
         }
     }
 
