@@ -214,18 +214,23 @@ public class EstatesController : UIController
 
     void CacheTex(string url)
     {
-        if (!cacheTex.Contains(url) && !Singleton<RichHomeModel>.Instance.designWorkPic.Contains(url))
+        // A url shown again moves to the newest end.
+        if (!Singleton<RichHomeModel>.Instance.designWorkPic.Contains(url))
+        {
+            cacheTex.Remove(url);
             cacheTex.Add(url);
-        // Over the limit, the first 36 cached textures are released, but their URLs stay in the
-        // list.
+        }
+        // Over the limit, the oldest cached textures beyond 36 are released and their URLs
+        // dropped, so the newest 36 stay.
         if (cacheTex.Count > cacheMax)
         {
-            string[] urls = new string[cacheMax];
+            string[] urls = new string[cacheTex.Count - cacheMax];
             for (int i = 0; i < urls.Length; i++)
             {
                 urls[i] = cacheTex[i];
             }
             Singleton<RawImageManager>.Instance.DestroyTex(urls);
+            cacheTex.RemoveRange(0, urls.Length);
         }
     }
 

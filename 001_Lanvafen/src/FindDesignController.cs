@@ -24,7 +24,7 @@ public class FindDesignController : UIController {
 
     private List<string> cacheTex;
     /// <summary>
-    /// When more thumbnails than this are held, the oldest 36 are destroyed together.
+    /// When more thumbnails than this are held, the oldest beyond this count are destroyed.
     /// </summary>
     private const int cacheMax = 36;
 
@@ -295,19 +295,21 @@ public class FindDesignController : UIController {
     private void CacheTex(string url) {
         // Thumbnails the home page also shows (designWorkPic) are never added, so they are never
         // destroyed here.
-        if (!cacheTex.Contains(url) && !Singleton<RichHomeModel>.Instance.designWorkPic.Contains(url)) {
+        // A url shown again moves to the newest end.
+        if (!Singleton<RichHomeModel>.Instance.designWorkPic.Contains(url)) {
+            cacheTex.Remove(url);
             cacheTex.Add(url);
         }
 
-        // Removes the oldest cacheMax urls at once, leaving only the newest.
+        // Removes the oldest urls beyond cacheMax, leaving only the newest cacheMax.
         if (cacheTex.Count > cacheMax) {
-            string[] str = new string[cacheMax];
+            string[] str = new string[cacheTex.Count - cacheMax];
             for (int i = 0; i < str.Length; i++) {
                 str[i] = cacheTex[i];
             }
 
             Singleton<RawImageManager>.Instance.DestroyTex(str);
-            cacheTex.RemoveRange(0, cacheMax);
+            cacheTex.RemoveRange(0, str.Length);
         }
     }
 }
