@@ -16,9 +16,9 @@ public class GUIManager
     public static IGUIControl Load(string path, params object[] args)
     {
         IGUIControl ctrl = null;
-        if (uiObjects.ContainsKey(path))
+        if (uiObjects.ContainsKey(path) && uiObjects[path])
         {
-            // A destroyed object tests false, which leaves the key in place, so null is returned.
+            // A destroyed object tests false, so the else branch makes a new instance for the key.
             if (uiObjects[path])
             {
                 if (!uiObjects[path].activeSelf)
