@@ -391,8 +391,11 @@ public partial class GameobjectManager : MonoBehaviour
     {
         if (Furniture is ITransenable && !(Furniture.decitem is GroupItem))
         {
-            drawdata = new DrawData();
-            drawdata.Init();
+            if (drawdata == null || !drawdata.distext)
+            {
+                drawdata = new DrawData();
+                drawdata.Init();
+            }
 
             drawdata.DrawEnable();
         }
