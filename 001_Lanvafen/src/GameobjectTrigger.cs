@@ -33,7 +33,7 @@ public class GameobjectTrigger : MonoBehaviour
                     name = name + ",R";
                 }
 
-                if (ClickedEvent != null && ClickedEvent.GetInvocationList().Length > 0)
+                if (ClickedEvent != null && ClickedEvent.GetInvocationList().Length > 0 && name.IndexOf('_') >= 0)
                 {
                     // The name needs an underscore; "a_b" becomes "a_b,L" and yields ("a", "b,L").
                     ClickedEvent(name.Split('_')[0], name.Split('_')[1]);
