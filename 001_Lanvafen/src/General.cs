@@ -19,7 +19,8 @@ public class General : MonoBehaviour
 			{
 				GameObject go = GameObject.Find("Main");
 				// Needs a GameObject named Main in the scene.
-				instance = go.GetComponent<General>() ?? go.AddComponent<General>();
+				instance = go.GetComponent<General>();
+				if (instance == null) instance = go.AddComponent<General>();
 			}
 			return instance;
 		}
