@@ -44,6 +44,8 @@ public class GetCode : MonoBehaviour
 
                 //开始计时
                 button.interactable = false;
+                // Stop any countdown still running so only one drives the shared time.
+                MJSingleton<MiniMonoBehaviour>.Instance.StopCoroutine(routine);
                 // A fresh iterator each time, since a finished one cannot be restarted.
                 routine = TimeCount();
                 // Runs on a shared host object, so OnDestroy stops it explicitly.
