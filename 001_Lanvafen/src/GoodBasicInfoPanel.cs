@@ -246,9 +246,10 @@ public class GoodBasicInfoPanel : UnityEngine.MonoBehaviour
 
 	private void BrandClick(GameObject obj)
     {
+		int brandId = int.Parse(obj.name);
 		brandInputField.text = obj.GetComponent<Text>().text;
         Singleton<UploadModelManager>.Instance.BrandName = brandInputField.text;
-        addGoodsDto.BrandId = int.Parse(obj.name);
+        addGoodsDto.BrandId = brandId;
 		brandPanel.SetActive(false);
 	}
 
