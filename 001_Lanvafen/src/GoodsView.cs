@@ -51,8 +51,7 @@ public class GoodsView : PersonalNextView
 
     void OnEnable()
     {
-        // Runs on every enable, and instantiates new cells without clearing the grid first, so
-        // existing children stay in place.
+        // Runs on every enable; the grid's existing cells are replaced once the goods arrive.
         ShowMyGoods();
     }
 
@@ -334,6 +333,8 @@ public class GoodsView : PersonalNextView
             APIHelper.DoWaiting();
             if (status == HTTPStatus.OK)
             {
+                DestroyAllChild();
+                dicSelectedGoods.Clear();
                 for (int i = 0; i < result.Items.Count; i++)
                 {
                     // The ID is stored on the cell because select mode uses it as the dictionary
@@ -349,7 +350,7 @@ public class GoodsView : PersonalNextView
                     image.texture = loader[ConfigHelper.WebConfig.PicturePath + result.Items[i].Thumb, t => { image.texture = t; }];
                     UIClickListener.Get(went).ClickHandler = OnGoodClickOfNonSelectMode;
                 }
-                AdjustGridSize();
+                AdjustGridSize(result.Items.Count);
             }
         });
     }
