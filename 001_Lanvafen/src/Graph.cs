@@ -138,10 +138,17 @@ public class Graph : System.ICloneable
     //删除顶点
     public int DeleteVertex(int index)
     {
-        if (index < 0 || index > size)
+        if (index < 0 || index >= size)
         {
             Debug.LogError("超出索引");
             return 0;
+        }
+        for (int x = 0; x < size; x++)
+        {
+            if (matrix[index, x] != 0)
+            {
+                numOfEdges--;
+            }
         }
         //处理矩阵
         //删除点对应referMatrix数组中的当行和这一列
@@ -213,9 +220,9 @@ public class Graph : System.ICloneable
     //增
     public int AddEdge(Vertex v1, Vertex v2, int w)
     {
-        // IsEdge returns false for an unknown vertex, and GetVertexIndex would then give -1 and
-        // the matrix index throws.
-        if (IsEdge(v1, v2))   //重复添加
+        // IsEdge returns false for an unknown vertex, so unknown vertices are rejected before the
+        // matrix is indexed.
+        if (!ContainVertex(v1) || !ContainVertex(v2) || IsEdge(v1, v2))   //重复添加
         {
             return 0;
         }
