@@ -75,7 +75,7 @@ public class HTTPRequest
         while (www != null && !www.isDone)
         {
             yield return null;
-            if (progress != null)
+            if (progress != null && www != null)
             {
                 progress(www.uploadProgress, www.progress);
             }
