@@ -25,11 +25,19 @@ public class HeadsetCollision : MonoBehaviour
     {
         if (ValidTarget(collider.transform))
         {
-            // Each physics step inside a wall pushes the rig 0.2 back along the flat view
-            // direction; y is zeroed so the player never sinks or rises.
-            Vector3 movement = Camera.main.transform.forward.normalized * 0.2f;
+            // Each physics step inside a wall pushes the rig 0.2 out of the wall along the flat
+            // penetration direction; y is zeroed so the player never sinks or rises.
+            Vector3 direction;
+            float distance;
+            if (!Physics.ComputePenetration(GetComponent<BoxCollider>(), transform.position, transform.rotation,
+                collider, collider.transform.position, collider.transform.rotation, out direction, out distance))
+            {
+                return;
+            }
+            Vector3 movement = direction;
             movement.y = 0;
-            rootObj.transform.position -= movement;
+            movement = movement.normalized * 0.2f;
+            rootObj.transform.position += movement;
 
         }
     }

@@ -83,6 +83,36 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        /// <summary>
+        /// Whether the two colliders' boxes, each moved to the given position, overlap; if so, the way (along the axis of least
+        /// overlap) and distance that colliderA must move to leave colliderB. Rotations are taken as the colliders' own.
+        /// </summary>
+        public static bool ComputePenetration(Collider colliderA, Vector3 positionA, Quaternion rotationA, Collider colliderB, Vector3 positionB, Quaternion rotationB, out Vector3 direction, out float distance)
+        {
+            Bounds a = colliderA.bounds;
+            a.center += positionA - colliderA.transform.position;
+            Bounds b = colliderB.bounds;
+            b.center += positionB - colliderB.transform.position;
+            direction = Vector3.zero;
+            distance = Mathf.Infinity;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float overlap = Mathf.Min(AxisValue(a.max, axis), AxisValue(b.max, axis)) - Mathf.Max(AxisValue(a.min, axis), AxisValue(b.min, axis));
+                if (overlap <= 0f)
+                {
+                    direction = Vector3.zero;
+                    distance = 0f;
+                    return false;
+                }
+                if (overlap < distance)
+                {
+                    distance = overlap;
+                    direction = Axis(axis) * (AxisValue(a.center, axis) < AxisValue(b.center, axis) ? -1f : 1f);
+                }
+            }
+            return true;
+        }
+
         private static IEnumerable<Collider> Colliders(int layerMask)
         {
             return Object.FindObjectsOfType<Collider>().Where(collider => collider.isActive && (layerMask & (1 << collider.gameObject.layer)) != 0);
