@@ -102,7 +102,8 @@ namespace House.Wall
             }
             doorframe = DataManager.Doorway2Frame(doorway1);
             mside.wpm.doorways.Add(doorframe);
-            wpm.doorways.Add(doorframe);
+            if (wpm.doorways != mside.wpm.doorways)
+                wpm.doorways.Add(doorframe);
             InitDoorway(doorframe);
             // InitDoorway has just appended the new DoorWay, so the last entry is the one to shape
             // and light.
@@ -118,7 +119,8 @@ namespace House.Wall
             }
             doorframe = DoorWay2Frame(doorway1);
             mside.wpm.doorways.Add(doorframe);
-            wpm.doorways.Add(doorframe);
+            if (wpm.doorways != mside.wpm.doorways)
+                wpm.doorways.Add(doorframe);
             InitDoorway(doorframe);
             doors[doors.Count - 1].InitDoorWay();
             SetAddslight(doors[doors.Count - 1]);
@@ -212,6 +214,7 @@ namespace House.Wall
         {
             if (doors.Count > 0)
             {
+                walltype = WinDoorType.WallWin;
                 foreach (var d in doors)
                 {
                     if (d.doortype < DoorType.PXWin)
@@ -243,12 +246,13 @@ namespace House.Wall
             {
                 var path = Global.FilllightPath;
                 GameObject go;
-                // The light is named by the wall's current doorid. An existing one is moved and
+                var lightid = door.doorwayid.Split('_')[1];
+                // The light is named by the opening's own id. An existing one is moved and
                 // re-aimed instead of duplicated.
-                if (!GameObject.Find(HouseType.House + file).transform.Find(doorid))
+                if (!GameObject.Find(HouseType.House + file).transform.Find(lightid))
                 {
                     go = Common.Instantiate(path);
-                    go.name = doorid;
+                    go.name = lightid;
                     go.transform.position = pos;
                     float angle = WELDAREX.Extand.ExVector.Angle(go.transform.forward, d);
                     // Yaw is the angle from the light's forward to the facing direction, plus 90
@@ -259,7 +263,7 @@ namespace House.Wall
                 }
                 else
                 {
-                    go = GameObject.Find(HouseType.House + file).transform.Find(doorid).gameObject;
+                    go = GameObject.Find(HouseType.House + file).transform.Find(lightid).gameObject;
                     go.transform.position = pos;
                     float angle = WELDAREX.Extand.ExVector.Angle(go.transform.forward, d);
                     go.transform.localEulerAngles = new Vector3(0, angle + 90, 0);
