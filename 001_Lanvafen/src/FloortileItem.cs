@@ -61,6 +61,7 @@ internal class FloortileItem : TextureItem, IReplaceable
         // Properties are copied into this item's material rather than swapping the material, so
         // the floor keeps its own instance.
         this.itemmat.CopyPropertiesFromMaterial(decorateItem.itemmat);
+        this.itemtex = this.itemmat.mainTexture;
         this.itemscale = decorateItem.itemscale;
         this.decorateplan.room.mfloor.SetFloorTexture(this.itemtex, this.itemsize.Mul(this.itemscale), this.decorateplan.room.roomsize);
         this.itempos = decorateItem.itempos;

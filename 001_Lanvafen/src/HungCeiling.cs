@@ -53,6 +53,7 @@ internal class HungCeiling : TextureItem, IReplaceable
         }
         DecorateItem decorateItem = GameobjectManager.Furniture.decitem;
         this.itemmat.CopyPropertiesFromMaterial(decorateItem.itemmat);
+        this.itemtex = this.itemmat.mainTexture;
         this.itemscale = decorateItem.itemscale;
         this.decorateplan.room.mceiling.SetFloorTexture(this.itemtex, this.itemsize.Mul(this.itemscale), this.decorateplan.room.roomsize);
         this.itempos = decorateItem.itempos;

@@ -64,6 +64,7 @@ internal class WallpaperItem : TextureItem, IReplaceable
 
         DecorateItem decorateItem = GameobjectManager.Furniture.decitem;
         this.itemmat.CopyPropertiesFromMaterial(decorateItem.itemmat);
+        this.itemtex = this.itemmat.mainTexture;
         this.itemscale = decorateItem.itemscale;
         // The material is set before the texture, since SetWallMaterial also sets itemframe and
         // itemdir.
