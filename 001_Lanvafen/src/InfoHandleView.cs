@@ -70,10 +70,12 @@ public class InfoHandleView : PersonalNextView
     string modelLink;
     float uploadProgress;
     bool isUploadingModel;
+    float baseContentHeight;
 
     protected override void WhenAwake()
     {
         base.WhenAwake();
+        baseContentHeight = viewContent.GetComponent<RectTransform>().sizeDelta.y;
 
         fileBrowserDic = new Dictionary<GameObject, int>();
         fileBrowserDic.Add(selectImageButton, 0);
@@ -150,9 +152,11 @@ public class InfoHandleView : PersonalNextView
             ShowOldGoodInfo();
         }
 
-        // In modify mode oldTags is set inside an asynchronous callback, so this may run while it
-        // is still null, showing only the add slot.
-        ShowGoodTag(oldTags);
+        // In modify mode the tags are shown from the detail callback, once oldTags is set.
+        if (operatingType != (int)InfoHandleOperatingType.OperatingType_Modify)
+        {
+            ShowGoodTag(oldTags);
+        }
         CacheMyTags();
     }
 
@@ -561,6 +565,7 @@ public class InfoHandleView : PersonalNextView
             }
         }
 
+        addTagList.Clear();
         AdjustHomeTagView();
         AdjustContentView();
     }
@@ -577,6 +582,8 @@ public class InfoHandleView : PersonalNextView
         currentInputField.interactable = true;
         currentInputField.ActivateInputField();
 
+        currentInputField.onValueChanged.RemoveAllListeners();
+        currentInputField.onEndEdit.RemoveAllListeners();
         //标签字数限制
         currentInputField.onValueChanged.AddListener(delegate (string currentStr)
         {
@@ -616,10 +623,10 @@ public class InfoHandleView : PersonalNextView
                     currentInputField.GetComponent<InputField>().interactable = false;
 
                     GameObject singleTagToggle = Instantiate(Resources.Load("UI/Prefabs/TagOfTagSelectView")) as GameObject;
-                    singleTagToggle.transform.SetParent(tagGrid.transform, false);
+                    singleTagToggle.transform.SetParent(currentInputField.transform.parent, false);
                     // Places the new tag just before the last child, which keeps the trailing slot
                     // last.
-                    singleTagToggle.transform.SetSiblingIndex(tagGrid.transform.childCount - 2);
+                    singleTagToggle.transform.SetSiblingIndex(currentInputField.transform.parent.childCount - 2);
                     singleTagToggle.GetComponent<ToggleButton>().ClickAction += OnTagClickOfSelectTagView;
                     singleTagToggle.transform.Find("Content").GetComponent<Text>().text = currentInputField.text;
 
@@ -627,7 +634,7 @@ public class InfoHandleView : PersonalNextView
                     currentInputField.interactable = false;
                     currentInputField.gameObject.transform.Find("AddTagButton").gameObject.SetActive(true);
 
-                    AdjustHomeTagView();
+                    AdjustTagSelectView(currentInputField.transform.parent.gameObject);
                 }
             });
         });
@@ -705,6 +712,7 @@ public class InfoHandleView : PersonalNextView
                 if (status == HTTPStatus.OK)
                 {
                     oldTags = result.Tags;
+                    ShowGoodTag(oldTags);
 
                     nameInputField.text = result.Name;
                     brandInputField.text = result.BrandName;
@@ -760,6 +768,8 @@ public class InfoHandleView : PersonalNextView
                     UIClickListener.Get(singleItem1.GetComponentInChildren<Button>().gameObject).ClickHandler = OnAddClassifyButtonClick;
 
                     AdjustClassifyView();
+                    AdjustTagPosition();
+                    AdjustContentView();
 
                     MJTextureLoader loader = new MJTextureLoader(null, false);
                     rawImage.texture = loader[
@@ -875,10 +885,11 @@ public class InfoHandleView : PersonalNextView
     void AdjustContentView()
     {
         // Counts every classify and tag row except the two trailing "add" placeholders, at 104 per
-        // row. The result is added to the current content height, not assigned, so each call makes
-        // the content taller.
+        // row. The result is added to the content's starting height, so repeated calls give the
+        // same height for the same rows.
         float newHeight = (classifyGrid.transform.childCount + tagGrid.transform.childCount - 2) * 104;
-        viewContent.GetComponent<RectTransform>().sizeDelta += new Vector2(0, newHeight);
+        RectTransform contentRect = viewContent.GetComponent<RectTransform>();
+        contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, baseContentHeight + newHeight);
     }
 
     void AdjustTagPosition()
