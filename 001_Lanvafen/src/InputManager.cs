@@ -571,6 +571,7 @@ public class InputManager : MonoBehaviour
         internal static void PickedGroup(GameObject curobj)
         {
             groupobj = curobj;
+            groupitem = curobj ? curobj.GetComponent<BaseItemComponent>().decitem as GroupItem : null;
         }
     }
 
