@@ -10,6 +10,7 @@ public class InputNavigation : MonoBehaviour,ISelectHandler,IDeselectHandler
 {
     EventSystem system;
     bool _isSelect;
+    static int _tabFrame = -1;
 
     void Start()
     {
@@ -22,15 +23,16 @@ public class InputNavigation : MonoBehaviour,ISelectHandler,IDeselectHandler
         // selected input acts on Tab.
         if (Input.GetKeyDown(KeyCode.Tab))//按了tab键
         {
-            if (_isSelect)//当前页面有处于选中状态的Input
+            if (_isSelect && _tabFrame != Time.frameCount)//当前页面有处于选中状态的Input
             {
                 //获得当前选中项的下一项
                 Selectable next = system.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnDown();
             
                 if (next != null)//如果存在当前选中项的下一项
                 {
-                    // Selecting the next object deselects this one, so _isSelect clears and the
-                    // key press is not handled twice.
+                    // Selecting the next object deselects this one; the frame is recorded so the
+                    // newly selected input does not handle the same key press again.
+                    _tabFrame = Time.frameCount;
                     system.SetSelectedGameObject(next.gameObject, new BaseEventData(system));//把当前选中项改为下一项
                 }
             }
