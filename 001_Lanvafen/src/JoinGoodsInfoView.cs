@@ -29,6 +29,8 @@ public class JoinGoodsInfoView : MonoBehaviour {
 
     private RectTransform content;
 
+    private Vector2 contentStartPos;
+
     private GoodsItem info;
 
     private System.Action<RawImage, GoodsItem> ItemClickAction;
@@ -45,6 +47,7 @@ public class JoinGoodsInfoView : MonoBehaviour {
         rightBtn = transform.Find ("RightBtn").GetComponent<Button> ();
         mask = transform.Find ("RawImage/Mask").gameObject;
         content = transform.Find ("StyleItemList/Content").GetComponent<RectTransform> ();
+        contentStartPos = content.anchoredPosition;
         UIClickListener.Get (leftBtn.gameObject).ClickHandler = LeftBtnClick;
         UIClickListener.Get (rightBtn.gameObject).ClickHandler = RightBtnXClick;
         UIClickListener.Get (goodImage.gameObject).MouseEnterHandler = RawImageMouseEnter;
@@ -108,6 +111,7 @@ public class JoinGoodsInfoView : MonoBehaviour {
                     leftBtn.gameObject.SetActive (false);
                     rightBtn.gameObject.SetActive (false);
                     (content.transform.parent as RectTransform).anchoredPosition = new Vector2 (-35, -127);
+                    content.anchoredPosition = contentStartPos;
                 }else {
                     leftBtn.gameObject.SetActive (true);
                     rightBtn.gameObject.SetActive (true);
