@@ -29,7 +29,7 @@ public class LampAxis : MonoBehaviour
         CameraControl.Instance.EnableBehaviour = false;
         // Keeps the distance from the grab point to the lamp, so the lamp does not jump to the
         // cursor when the drag starts.
-        offset = UploadModelManager.Instance.lamp.transform.position - transform.position;
+        offset = transform.parent.parent.position - transform.position;
         isUpdate = true;
     }
     private void OnMouseUp()
@@ -40,7 +40,7 @@ public class LampAxis : MonoBehaviour
 
     void UpdateLampPos()
     {
-        Vector3 lamppos = UploadModelManager.Instance.lamp.transform.position;
+        Vector3 lamppos = transform.parent.parent.position;
         // Using the handle's screen depth keeps the cursor point on a plane through the handle
         // that faces the camera.
         Vector3 mouseWorldPos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.WorldToScreenPoint(this.transform.position).z));
@@ -63,7 +63,8 @@ public class LampAxis : MonoBehaviour
             targetPos.x = lamppos.x;
             targetPos.y = lamppos.y;
         }
-        // This moves the handle's parent, not the handle itself.
-        transform.parent.position = targetPos;
+        // The handle's parent is the axis gizmo, and the gizmo's parent is the lamp that
+        // LampController made it for, so this moves that lamp, not the handle itself.
+        transform.parent.parent.position = targetPos;
     }
 }
