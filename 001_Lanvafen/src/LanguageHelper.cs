@@ -211,8 +211,8 @@ public static class LanguageHelper
         if (match.Index > 0)
         {
             char[] s = match.Groups[0].ToString().ToCharArray();
-            // Only piece 1 is reattached, so text after a second separator is dropped.
-            string[] strings = cache.Split(s[0]);
+            // Split only at the first separator so everything after it is reattached whole.
+            string[] strings = cache.Split(new char[] { s[0] }, 2);
             strings[0] = "MessageInfoStrView." + strings[0];
             string strValue = Singleton<LanguageManager>.Instance.GetInfoStr(strings[0]);
             if (string.IsNullOrEmpty(strValue))
