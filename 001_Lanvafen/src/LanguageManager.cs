@@ -232,10 +232,7 @@ public class LanguageManager : Singleton<LanguageManager>
         {
             _lauguaType = value;
             //缓存当前切换的语言的字符串，
-            if (_lauguaType != LauguageType.Chinese)
-            {
-                InitLauguageCache();
-            }
+            InitLauguageCache();
 
         }
     }
