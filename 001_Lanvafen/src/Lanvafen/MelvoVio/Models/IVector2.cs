@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Lanvafen.MelvoVio.Models
 {
     /// <summary>
-    /// Equality compares the coordinates, but GetHashCode stays reference-based, so equal vectors
-    /// can hash differently in sets and dictionaries.
+    /// Equality compares the coordinates, and GetHashCode is built from the same coordinates, so equal vectors
+    /// hash alike in sets and dictionaries.
     /// </summary>
     public class IVector2 : System.IEquatable<IVector2>
     {
@@ -49,7 +49,7 @@ namespace Lanvafen.MelvoVio.Models
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (x.GetHashCode() * 397) ^ y.GetHashCode(); }
         }
 
         public override string ToString()
