@@ -31,12 +31,12 @@ namespace Lanvafen.MelvoVio.Models
             return this.id == other.id;
         }
         /// <summary>
-        /// The hash is reference-based while Equals compares ids, so hashed collections treat
-        /// copies with the same id as different.
+        /// The hash is based on the id, matching Equals, so hashed collections treat
+        /// copies with the same id as equal.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return id == null ? 0 : id.GetHashCode();
         }
 
         public override string ToString()
