@@ -49,9 +49,17 @@ public class LayoutItem : ViewPresenter
                             else
                             {
                                 // Otherwise the stored plan opens without its decorations, rooms
-                                // decide the last argument, and default decorations are added.
-                                _plan.DecorateList.Clear();
-                                GlobalFunc.NewPlan(info, _plan, _plan.Rooms.Count != 0);
+                                // decide the last argument, and default decorations are added. If no
+                                // plan exists one is made, as above.
+                                if (_plan == null)
+                                {
+                                    HousePlanHelper.Create(info);
+                                }
+                                else
+                                {
+                                    _plan.DecorateList.Clear();
+                                }
+                                GlobalFunc.NewPlan(info, _plan, _plan != null && _plan.Rooms.Count != 0);
                                 Singleton<DefaultDecorateManager>.Instance.AddDefaultLayoutDecorate();
                             }
                         }
