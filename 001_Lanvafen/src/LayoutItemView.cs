@@ -86,8 +86,16 @@ public class LayoutItemView : ViewPresenter
                         else
                         {
                             // The plan's decorations are cleared before it is loaded as a new
-                            // plan, and defaults are added after that.
-                            _plan.DecorateList.Clear();
+                            // plan, and defaults are added after that. If no plan exists an empty
+                            // one is made.
+                            if (_plan == null)
+                            {
+                                HousePlanHelper.Create(info);
+                            }
+                            else
+                            {
+                                _plan.DecorateList.Clear();
+                            }
                             (Singleton<UIManager>.Instance.GetController(UIType.NewPurePersonalView) as NewPurePersonalController).AddTitle(Tabpage.PlanDesign, null, true);
                             //更换模型
                             GlobalFunc.NewPlan(info, _plan, true);
