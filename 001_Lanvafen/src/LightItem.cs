@@ -71,7 +71,7 @@ public class LightItem : LightN
     {
         if (mlightpoint.childCount == 0)
         {
-            CreateLight("1", Vector3.zero, mlightpoint.localEulerAngles);
+            CreateLight("1", Vector3.zero, Vector3.zero);
 
             if (mlightpoint.GetComponent<Light>())
             {
