@@ -195,6 +195,9 @@ namespace Lanvafen.Tests
             string placed = player.WaitFor(Control + "plane/scale/length/value \"50cm\"");
             Assert.Contains(Control + "plane/scale/width/value \"40cm\"", placed);
             Assert.Contains(Control + "plane/scale/height/value \"80cm\"", placed);
+            // The light manager opened from the picture settings while the chair is selected (no lamp, its model a child of
+            // the placed object) lists the room's lamp.
+            player.ListTheLamps();
         }
 
         [Fact]

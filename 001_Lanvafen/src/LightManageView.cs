@@ -573,6 +573,7 @@ public class LightManageView : ViewPresenter
         // Destroys the item objects but leaves lightingDict in place; it is replaced on the next
         // ShowInventory.
         ClearContent();
+        noSelectList = new List<LightManItem>();
         EventDispatcher.RemoveListener<string, int>(MyEventType.ModifyLighting, ModifyLigthHandle);
         CameraControl.Instance.EnableLightView = false;
         CameraControl.Instance.lightManageBehaviour.DestoryAllLight();
@@ -588,8 +589,8 @@ public class LightManageView : ViewPresenter
         {
             List<string> idList = new List<string>();
             // If the chosen object is itself a light, only it is selected; otherwise its children
-            // are taken as a group of lights, and every child name must be a key in lightingDict
-            // or the indexer throws.
+            // are taken as a group of lights, and only child names that are keys in lightingDict
+            // are kept.
             if (lightingDict.ContainsKey(choicedObj.name))
             {
                 idList.Add(choicedObj.name);
@@ -598,7 +599,8 @@ public class LightManageView : ViewPresenter
             {
                 foreach (Transform item in choicedObj.transform)
                 {
-                    idList.Add(item.name);
+                    if (lightingDict.ContainsKey(item.name))
+                        idList.Add(item.name);
                 }
             }
             // Two or more ids show the multi-select panel and select each without the
