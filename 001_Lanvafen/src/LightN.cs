@@ -55,7 +55,7 @@ public class LightN
         // 14 get shadows, and all others have theirs cleared.
         if (this.mlight != null && this.mlight.transform.parent.gameObject.layer == 14)
             this.EnableShadow(true);
-        else
+        else if (mlight)
         {
             var lights = mlight.GetComponentsInChildren<Light>();
             foreach (var light in lights)
