@@ -25,6 +25,7 @@ public class LightingControlUI : MonoBehaviour, IPointerDownHandler, IPointerCli
     private Lighting lighting;
     private bool colorEditor = false;
     private bool inputFieldEditor = false;
+    private bool sliderEditor = false;
     private Tweener tweener;
 
     public event ObjectBehaviour<Lighting> OnLightingBehaviour;
@@ -246,7 +247,14 @@ public class LightingControlUI : MonoBehaviour, IPointerDownHandler, IPointerCli
                 // Raised around the slider write so InitColorPlane skips rewriting the RGB fields
                 // that are being typed into.
                 colorEditor = true;
-                hubSlider.value = color.Hue;
+                if (hubSlider.value == color.Hue)
+                {
+                    HubChanged(color.Hue);
+                }
+                else
+                {
+                    hubSlider.value = color.Hue;
+                }
                 colorEditor = false;
             }
             // The picker position follows the typed RGB, using the same 330 by 246 mapping as the
@@ -277,7 +285,9 @@ public class LightingControlUI : MonoBehaviour, IPointerDownHandler, IPointerCli
             {
                 // Shows the slider's value after its own clamping, so out-of-range text is
                 // replaced by the limit.
+                sliderEditor = true;
                 inputField.text = slider.value.ToString("0.0");
+                sliderEditor = false;
             }
 
             callback(value);
@@ -286,6 +296,10 @@ public class LightingControlUI : MonoBehaviour, IPointerDownHandler, IPointerCli
         });
         inputField.onValueChanged.AddListener(delegate (string value)
         {
+            if (sliderEditor)
+            {
+                return;
+            }
             // Must be set before writing slider.value, because that write raises onValueChanged
             // synchronously and reads this flag.
             inputFieldEditor = true;
