@@ -9,6 +9,7 @@ public class LightingControlView : MonoBehaviour, IGUIControl
 {
     private Lighting lighting;
     private Tweener tweener;
+    private bool nameListenerAdded;
 
     public event ObjectBehaviour<Lighting> OnLightingBehaviour;
 
@@ -43,13 +44,16 @@ public class LightingControlView : MonoBehaviour, IGUIControl
             powerSwitch.GetComponentInChildren<Text>().text = "关灯";
         }
 
-        // A listener is added on every call, so after several calls one edit runs the handler once
-        // for each call made.
-        nameField.onEndEdit.AddListener(delegate (string value)
+        // The listener is added only on the first call; it reads the current lighting field.
+        if (!nameListenerAdded)
         {
-            lighting.Name = value;
-            EventDispatcher.TriggerEvent<string, int>(MyEventType.ModifyLighting, lighting.Id, (int)AttributeType.Name);
-        });
+            nameListenerAdded = true;
+            nameField.onEndEdit.AddListener(delegate (string value)
+            {
+                lighting.Name = value;
+                EventDispatcher.TriggerEvent<string, int>(MyEventType.ModifyLighting, lighting.Id, (int)AttributeType.Name);
+            });
+        }
 
         #region 滑动条
         if (lighting.Type == (int)LightingType.Point)
