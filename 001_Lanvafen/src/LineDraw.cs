@@ -483,6 +483,8 @@ public class LineDraw : MonoBehaviour
             }
 
             Singleton<DataController>.Instance.MoveInfoClear();
+            dragDraw = false;
+            go = null;
             State = DrawState.none;
             return;
         }
