@@ -294,6 +294,7 @@ public class LowPolyController
                 mesh.triangles = triangle1;
                 mesh.uv = uvs;
             }
+            mesh.RecalculateNormals();
             UpdateCollider(boundMesh[f].transform);
         }
     }
