@@ -345,10 +345,10 @@ public class LowPolyMade : MonoBehaviour
     {
         Done();
         Ray ray = m_Camera.ScreenPointToRay(Input.mousePosition);
-        // Only the 2D floor layer is hit, within 100 units. A miss leaves hit.transform null and
-        // the log line throws.
-        Physics.Raycast(ray, out hit, 100, 1 << GlobalValue.layerTo2D);
-        Debug.Log(hit.transform.name);
+        // Only the 2D floor layer is hit, within 100 units. A miss leaves hit.transform null, so
+        // the name is logged only on a hit.
+        if (Physics.Raycast(ray, out hit, 100, 1 << GlobalValue.layerTo2D))
+            Debug.Log(hit.transform.name);
         // localPosition takes a world point here. The two only match while the parent adds no
         // transform.
         obj.transform.localPosition = hit.point;
