@@ -63,7 +63,7 @@ public class MainModel : Singleton<MainModel> {
         // If the deleted plan was selected, selectIndex becomes -1 until the caller selects
         // another one. Otherwise a plan before the selection shifts it down by one. For example,
         // deleting 0 while 2 is selected gives 1.
-        if (selectLastPlan) {
+        if (selectLastPlan || index == selectIndex) {
             selectIndex = -1;
         } else {
             if (index < selectIndex) {
