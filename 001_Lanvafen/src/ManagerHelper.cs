@@ -69,13 +69,12 @@ public static class ManagerHelper
             CameraParameters[planid].Clear();
         }
         Singleton<OperationHandler>.Instance.HandleDic[planid].Clear();
-        // These clear the outer dictionaries, dropping every plan's entry, not just planid's;
-        // AddPlan must run again before those managers are used for any plan.
-        Singleton<StructuralPartManager>.Instance.parts.Clear();
-        Singleton<PavingAreaManager>.Instance.areas.Clear();
-        Singleton<PavingAreaManager>.Instance.changeAreas.Clear();
-        Singleton<PavingVertexManager>.Instance.pavingVertexs.Clear();
-        Singleton<LineSegManager>.Instance.lineSegs.Clear();
+        // These clear only planid's entries, leaving other plans' registries in place.
+        Singleton<StructuralPartManager>.Instance.parts[planid].Clear();
+        Singleton<PavingAreaManager>.Instance.areas[planid].Clear();
+        Singleton<PavingAreaManager>.Instance.changeAreas[planid].Clear();
+        Singleton<PavingVertexManager>.Instance.pavingVertexs[planid].Clear();
+        Singleton<LineSegManager>.Instance.lineSegs[planid].Clear();
     }
 
 
