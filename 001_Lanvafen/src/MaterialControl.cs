@@ -200,6 +200,10 @@ public class MaterialControl : ISelect
 				// The loaded object is placed with the scene object's world position, rotation and
 				// scale so the camera frames it where the original stands.
 				GameObject clonedObj = obj as GameObject;
+				if (clonedObj == null)
+				{
+					return;
+				}
 				clonedObj.transform.parent = HousePlanHelper.PlanRoot;
 				clonedObj.transform.position = goodsObj.transform.position;
 				clonedObj.transform.eulerAngles = goodsObj.transform.eulerAngles;
@@ -513,7 +517,8 @@ public class MaterialControl : ISelect
 		{
 			all_Materials.Add(itemMat);
 		}
-		// Find returns null when no style has this id; both branches below then dereference it.
+		// Find returns null when no style has this id; a material load then stops without calling
+		// instanceObject, while a model keeps its own materials (DataConversion ignores a null style).
 		ModelStyle mstyle = modelConfig.Styles.Find((m) =>
 		{
 			return m.Id == styleId;
@@ -522,6 +527,11 @@ public class MaterialControl : ISelect
 		// material entry, not a GameObject.
 		if (resType < 10)
 		{
+			if (mstyle == null)
+			{
+				AssetBundleManager.UnloadBundle(path);
+				return;
+			}
 			Material mat = new Material(Shader.Find("Standard"));
 			AssignMaterial.InfoToMaterial(mat, mstyle.Materials.Last(), all_Textures, all_Materials, (m) =>
 			{
