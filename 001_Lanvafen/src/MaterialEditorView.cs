@@ -97,18 +97,24 @@ public class MaterialEditorView : ViewPresenter {
     private void ValueChangeCheck(Vector2 vec)
     {
         
-        // _isAdd blocks further requests until the current page arrives; if a request fails it
-        // stays false and paging stops.
+        // _isAdd blocks further requests until the current page arrives; if a request fails the
+        // page number is stepped back so the same page is requested again on the next scroll.
         if(vec.y <=0 && _isAdd)
         {
             _isAdd = false;
             _curPage = _curPage + 1;
+            int viewID = curViewID;
             APIHelper.GetMaterialItems(materialKey,_curPage, 20, keyWords, colorKey, (result, status) => {
+                if (viewID != curViewID) {
+                    return;
+                }
                 if (status == HTTPStatus.Success) {
                     int count = result.Items.Count;
                     AddScrollViewItemList(count, result);
-                    _isAdd = true;
+                } else {
+                    _curPage = _curPage - 1;
                 }
+                _isAdd = true;
             });
         }
     }
@@ -256,6 +262,8 @@ public class MaterialEditorView : ViewPresenter {
     {
         // Resets paging so the next scroll load fetches page 2 of the new filter.
         _curPage = 1;
+        ChangeViewID();
+        _isAdd = true;
         keyWords = KeyWords;
         APIHelper.GetMaterialItems(material, 1, 20, KeyWords, colorid, (r, s) => {
             if (s == HTTPStatus.Success)
