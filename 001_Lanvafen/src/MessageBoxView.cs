@@ -126,9 +126,9 @@ public class MessageBoxView : ViewPresenter
         {
             Instance.group.padding = new RectOffset(52, 52, 0, 0);
         }
+        Instance.canvas.interactable = true;
         Instance.gameObject.SetActive(true);
-        // Close only fades out once alpha reaches exactly 1, so a click during this 0.2 s fade-in
-        // is ignored.
+        // Close stops this 0.2 s fade-in if a button is clicked before it finishes.
         Instance.canvas.DOFade(1, 0.2f).Play();
 
     }
@@ -166,8 +166,10 @@ public class MessageBoxView : ViewPresenter
     /// </summary>
     private void Close()
     {
-        if (canvas.alpha == 1)
+        if (canvas.interactable)
         {
+            canvas.interactable = false;
+            canvas.DOKill();
             canvas.DOFade(0, 0.2f).OnComplete(() =>
             {
                 context.TextContent = string.Empty;

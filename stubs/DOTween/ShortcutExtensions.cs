@@ -8,7 +8,15 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            return DOTween.To(() => target.alpha, value => target.alpha = value, endValue, duration);
+            Tweener tween = DOTween.To(() => target.alpha, value => target.alpha = value, endValue, duration);
+            tween.target = target;
+            return tween;
+        }
+
+        /// <summary>Kills the tweens made on this target by the shortcuts that record it (the canvas group's fade); returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return TweenUpdater.Kill(target, complete);
         }
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)

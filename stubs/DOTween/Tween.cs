@@ -15,6 +15,8 @@ namespace DG.Tweening
         internal int loops = 1;
         internal int completedLoops;
         internal TweenCallback onComplete;
+        /// <summary>What a shortcut tweens, so that DOKill finds it.</summary>
+        internal object target;
 
         protected Tween()
         {

@@ -1,5 +1,6 @@
 // Stand-in for DOTween's hidden [DOTween] object: a MonoBehaviour on a DontDestroyOnLoad GameObject that moves the playing tweens each frame.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -23,6 +24,16 @@ namespace DG.Tweening
                 DontDestroyOnLoad(holder);
                 instance = holder.AddComponent<TweenUpdater>();
             }
+        }
+
+        internal static int Kill(object target, bool complete)
+        {
+            Tween[] found = tweens.Where(tween => tween.active && tween.target == target).ToArray();
+            foreach (Tween tween in found)
+            {
+                tween.Kill(complete);
+            }
+            return found.Length;
         }
 
         private void Update()
