@@ -302,7 +302,6 @@ public class ModelDisplayView : ViewPresenter
 			Singleton<UploadModelManager>.Instance.personalGoodsDetail.Config.ModelType = 1;
 		}
 		Singleton<UIManager>.Instance.HideUI(UIType.MyGoodView);
-		Singleton<UIManager>.Instance.ShowUI(UIType.EditModelView, null, Singleton<UploadModelManager>.Instance.personalGoodsDetail.Id);
 		(Singleton<UIManager>.Instance.GetController(UIType.NewPurePersonalView) as NewPurePersonalController).AddTitle(Tabpage.ModelLibrary);
 		CameraControl.Instance.EnableBehaviour = true;
 	}
