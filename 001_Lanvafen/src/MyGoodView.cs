@@ -329,7 +329,7 @@ public class MyGoodView : PersonalNextView
         Debug.Log("开始的页数:" + page + " 结束的页数" + endPage);
 
         APIHelper.DoWaiting();
-        APIHelper.GetPersonalGoodsItems(curClassify, page, pageSize, _curKeywrod, -1, curTag, -1, (result, status) =>
+        APIHelper.GetPersonalGoodsItems(curClassify, page, pageSize, _curKeywrod, -1, curTag, curRange, (result, status) =>
         {
             if (status == HTTPStatus.OK)
             {
@@ -352,7 +352,7 @@ public class MyGoodView : PersonalNextView
                     APIHelper.DoWaiting();
                     // Runs only after the first page is written, so both pages are in the cache
                     // before the view is redrawn.
-                    APIHelper.GetPersonalGoodsItems(curClassify, endPage, pageSize, _curKeywrod, -1, curTag, -1, (r, s) =>
+                    APIHelper.GetPersonalGoodsItems(curClassify, endPage, pageSize, _curKeywrod, -1, curTag, curRange, (r, s) =>
                         {
                             int endCount = (endPage - 1) * pageSize;
 
@@ -448,7 +448,7 @@ public class MyGoodView : PersonalNextView
     private void BeginCHnagePage()
     {
         Debug.Log("当前页码:" + supScrollView.CurPage);
-        APIHelper.GetPersonalGoodsItems(curClassify, supScrollView.CurPage, pageSize, _curKeywrod, -1, curTag, -1, (result, status) =>
+        APIHelper.GetPersonalGoodsItems(curClassify, supScrollView.CurPage, pageSize, _curKeywrod, -1, curTag, curRange, (result, status) =>
       {
           // An empty result leaves CurCount unchanged, so the view adds no cells.
           if (status == HTTPStatus.OK && result.Count != 0)
@@ -614,6 +614,11 @@ public class MyGoodView : PersonalNextView
                         }
                     }
                     // FbxObj stays null when a model bundle contains no GameObject.
+                    if (FbxObj == null)
+                    {
+                        isSuccess = false;
+                        return;
+                    }
                     GoToEditModelView(FbxObj);
                 }, false, false);
             }
@@ -649,7 +654,7 @@ public class MyGoodView : PersonalNextView
         supScrollView.CurCount = Singleton<MyGoodModel>.Instance.GoodsDetailDict.Count;
         Debug.Log("请求的页面：" + curPage + " 目前的总数量:" + supScrollView.CurCount);
         {
-            APIHelper.GetPersonalGoodsItems(curClassify, supScrollView.CurPage, pageSize, _curKeywrod, -1, curTag, -1, (result, status) =>
+            APIHelper.GetPersonalGoodsItems(curClassify, supScrollView.CurPage, pageSize, _curKeywrod, -1, curTag, curRange, (result, status) =>
             {
                 if (status == HTTPStatus.OK)
                 {
