@@ -82,7 +82,7 @@ public class NavigationViewBehaviour : MonoBehaviour
         // offset at its default of 420, w is 0 and the map is hidden.
         var h = height * Screen.height / 1536;
         var w = (width - offset) / height * h;
-        navCamera.rect = new Rect((Screen.width - w) / Screen.width, (Screen.height - h) / Screen.height, 1, 1 - (Screen.height - width * Screen.height / 1536) / Screen.height);
+        navCamera.rect = new Rect((Screen.width - w) / Screen.width, (Screen.height - h) / Screen.height, 1, 1 - (Screen.height - height * Screen.height / 1536) / Screen.height);
         screenWidth = Screen.width;
         screenHeight = Screen.height;
         
