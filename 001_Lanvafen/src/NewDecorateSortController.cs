@@ -100,6 +100,7 @@ public class NewDecorateSortController : UIController
         {
             UIClickListener.Get(newDecorateSortView.softTwoToggleList[i].gameObject).ClickHandler = SuitTwoToggleClick;
         }
+        curStyleId = -1;
         Debug.Log(GetWithRoom() + "获取房屋");
         APIHelper.GetDesignWorks(0, -1, 0, 0, 0, GetWithRoom(), keyword, 1, 8, 0, (list, status) =>
         {
@@ -295,7 +296,7 @@ public class NewDecorateSortController : UIController
     /// </summary>
     private void SuitSupScrollBeginChangePage()
     {
-        APIHelper.GetDesignWorks(0, curStyleId, 0, 0, 0, GetWithRoom(), string.Empty,newDecorateSortView.suitSupScrollView.CurPage, 8, 0, (list, status) =>
+        APIHelper.GetDesignWorks(0, curStyleId, 0, 0, 0, GetWithRoom(), keyword,newDecorateSortView.suitSupScrollView.CurPage, 8, 0, (list, status) =>
         {
             // An empty page (Count 0) is ignored, so scrolling past the last page adds nothing and
             // leaves CurCount unchanged.
@@ -415,9 +416,9 @@ public class NewDecorateSortController : UIController
         if (Singleton<NewDecorateMenuModel>.Instance.GoodsItemDict.ContainsKey(index))
         {
             bool isShowDelete = false;
-            // firstId -1 is set only by the favourites-style branch, so the delete button shows in
-            // that list; secondId -2 marks the favourites view and hides the other control.
-            if (firstId == -1)
+            // secondId -2 marks the favourites view, so the delete button shows in that list and
+            // the other control is hidden.
+            if (secondId == -2)
             {
                 isShowDelete = true;
             }
@@ -453,10 +454,9 @@ public class NewDecorateSortController : UIController
         Singleton<NewDecorateMenuModel>.Instance.GoodsItemDict = dict;
         newDecorateSortView.supScrollView.CurPage = page;//检测当前为第几页数据
         newDecorateSortView.supScrollView.CurCount = Singleton<NewDecorateMenuModel>.Instance.GoodsItemDict.Count;
-        // This model fetch and the direct API fetch below both target the same page; GetThreeItem
-        // rebuilds the dictionary from 0 while the API callback appends at Count, so the final
-        // contents depend on which reply arrives last.
-        Singleton<NewDecorateMenuModel>.Instance.GetFavoriteGoodsItems(keyword, newDecorateSortView.supScrollView.CurPage, GetThreeItem);
+        // This model fetch and the direct API fetch below both target the same page; only the API
+        // callback changes the list, appending at Count.
+        Singleton<NewDecorateMenuModel>.Instance.GetFavoriteGoodsItems(keyword, newDecorateSortView.supScrollView.CurPage, items => { });
 
         APIHelper.GetFavoriteGoodsItems(keyword, newDecorateSortView.supScrollView.CurPage, 16, (result, status) =>
         {
@@ -532,6 +532,7 @@ public class NewDecorateSortController : UIController
 
     private void TableViewCloseClick()
     {
+        newDecorateSortView.classificationToggle.isOn = false;
         tween = newDecorateSortView.classificationView.GetComponent<RectTransform>().DOSizeDelta(
            new Vector2(newDecorateSortView.classificationView.GetComponent<RectTransform>().sizeDelta.x, 0), 0.2f)
             .OnComplete(() =>
@@ -664,9 +665,8 @@ public class NewDecorateSortController : UIController
         if (secondId == -2)
         {
             Debug.Log("当前为收藏页面搜索");
-            // The favourites search reuses the current page number, while the goods search
-            // restarts at page 1.
-            Singleton<NewDecorateMenuModel>.Instance.GetFavoriteGoodsItems(keyword, newDecorateSortView.supScrollView.CurPage, GetThreeItem);
+            // The favourites search, like the goods search, restarts at page 1.
+            Singleton<NewDecorateMenuModel>.Instance.GetFavoriteGoodsItems(keyword, 1, GetThreeItem);
         }
         else
         {
@@ -779,6 +779,8 @@ public class NewDecorateSortController : UIController
             secondId = int.Parse(par[1]);
             thirdid = int.Parse(obj.transform.name);
             keyword = string.Empty;
+            tag = -1;
+            accessrange = 0;
 
             Singleton<NewDecorateMenuModel>.Instance.GetGoods(firstId, secondId, thirdid, 1, styleID, colorID, brandID, keyword, -1, accessrange,
                GetThreeItem);
