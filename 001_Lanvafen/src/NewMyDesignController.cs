@@ -54,6 +54,7 @@ public class NewMyDesignController : UIController
         housePlanDict = new Dictionary<int, HousePlanInfo>();
         var designLists = new List<HousePlanInfo>();
         Singleton<PersonalModel>.Instance.ScreenInfo(NewMyDesignView.designStyleId, NewMyDesignView.isSort, NewMyDesignView.designLimitId, designLists);
+        if (!NewMyDesignView.isSort) designLists.Sort((x, y) => y.ModifyTime.CompareTo(x.ModifyTime));
         for (int i = 0; i < designLists.Count; i++)
         {
             housePlanDict.Add(i, designLists[i]);
@@ -66,6 +67,7 @@ public class NewMyDesignController : UIController
         housePlanDict = new Dictionary<int, HousePlanInfo>();
         var designLists = new List<HousePlanInfo>();
         Singleton<PersonalModel>.Instance.ScreenInfo(NewMyDesignView.designStyleId, NewMyDesignView.isSort, NewMyDesignView.designLimitId, designLists);
+        if (!NewMyDesignView.isSort) designLists.Sort((x, y) => y.ModifyTime.CompareTo(x.ModifyTime));
         for (int i = 0; i < designLists.Count; i++)
         {
             housePlanDict.Add(i, designLists[i]);
