@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows the filterable design list. The filter state is static, so it persists across instances
-/// and the controller reads it directly.
+/// Shows the filterable design list. The filter state is static so the controller reads it
+/// directly; each new instance resets it to the defaults its controls show.
 /// </summary>
 public class NewMyDesignView : PersonalNextView
 {
@@ -90,6 +90,10 @@ public class NewMyDesignView : PersonalNextView
         ViewGroup.alpha = 0;
 
         Singleton<NewRecycleBinModel>.Instance.isChange = false;
+        // Reset here, before the controller's first fill reads them.
+        isSort = true;
+        designStyleId = 0;
+        designLimitId = 0;
     }
 
     protected override void WhenStart()
@@ -134,9 +138,8 @@ public class NewMyDesignView : PersonalNextView
         limitDropBox.FillItem(item);
 
         labelDropBox = m_transform.Find("CentreTitle/DesignLabel").GetComponent<DropBox>();
-        // The label box uses plain assignment and reuses OnLimit, so choosing a tag sets
-        // designLimitId.
-        labelDropBox.selectObjAction = OnLimit;
+        // The label box uses plain assignment and its own OnLabel handler.
+        labelDropBox.selectObjAction = OnLabel;
         labelDropBox.BtnClickAction = OpenTagView;
         labelDropBox.MainToggleAction = MainToggleHandler;
         MainToggleHandler();
