@@ -71,7 +71,7 @@ public class NewRichHomeView : ViewPresenter {
     public void SetExDesignGrid(int count) {
         // The items are looked up again on every call, so the array always matches the grid's
         // current children.
-        DesignItemView = m_transform.Find("Background/ExDesignPanel/Grid").GetComponentsInChildren<DesignItemView>();
+        DesignItemView = m_transform.Find("Background/ExDesignPanel/Grid").GetComponentsInChildren<DesignItemView>(true);
         for (int i = 0; i < DesignItemView.Length; i++) {
             if (i < count) {
                 DesignItemView[i].gameObject.SetActive(true);
@@ -82,9 +82,9 @@ public class NewRichHomeView : ViewPresenter {
         }
     }
     public void SetRoomsModelGridView(int count) {
-		// GetComponentsInChildren skips inactive children by default, so slots hidden by an
-		// earlier call are not found again.
-		roomsItemView = m_transform.Find("Background/ModelRoomPanel/RoomsModelGrid").GetComponentsInChildren<RoomsItemView>();
+		// GetComponentsInChildren includes inactive children here, so slots hidden by an
+		// earlier call are found again.
+		roomsItemView = m_transform.Find("Background/ModelRoomPanel/RoomsModelGrid").GetComponentsInChildren<RoomsItemView>(true);
 		for (int i = 0; i < roomsItemView.Length; i++) {
 			if (i < count) {
 				roomsItemView[i].gameObject.SetActive(true);
