@@ -123,9 +123,14 @@ public class PaletteSubView : MonoBehaviour, IPointerDownHandler, IDragHandler, 
 
                 colorPicker.anchoredPosition = new Vector2(this.color.Hue / 359 * width, this.color.Saturation * height);
                 // When the parsed brightness equals the current value the slider does not fire, so
-                // hexColorChange stays set and the next ColorChanged skips one hex refresh.
+                // ColorChanged is raised here instead.
                 brightnessSlider.value = this.color.Brightness;
                 brightnessGraphic.color = this.color;
+                if (hexColorChange)
+                {
+                    hueSaturationGraphic.color = this.color;
+                    ColorChanged();
+                }
 
             }
         });
@@ -235,8 +240,8 @@ public class PaletteSubView : MonoBehaviour, IPointerDownHandler, IDragHandler, 
         Color32 get = _color;
         //初始化 h s 
         HSBColor colorHSB = get;
-        // This may fire the slider listener before color is assigned below, so that callback
-        // carries the old hue and saturation with the new brightness.
+        // color is assigned first so a slider listener fired here carries the new colour.
+        color = get;
         brightnessSlider.value = colorHSB.Brightness;
         // Uses width and height from Start; called before Start, the picker lands at the origin.
         colorPicker.anchoredPosition = new Vector2(colorHSB.Hue / 359 * width, colorHSB.Saturation * height);
