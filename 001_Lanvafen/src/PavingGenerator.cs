@@ -103,14 +103,14 @@ public partial class PavingGenerator : Singleton<PavingGenerator>
                 if (l.Rad != 0)
                 {
                     //获得圆各边
+                    circleVertexs.Clear();
                     Vector3[] points = AreaDraw.CirclePoints((Vector2) l.Center, v1);
                     foreach (Vector3 p in points)
                     {
                         circleVertexs.Add(Helper.Vec3ToVec2(p));
                     }
 
-                    // circleVertexs is never cleared, so a second circle in the same pass loops
-                    // over the points of every earlier circle as well; each ring closes back on
+                    // circleVertexs holds only this circle's points, so each ring closes back on
                     // its own index 0 through the modulo.
                     for (int i = 0, length = circleVertexs.Count; i < length; i++)
                     {
@@ -163,6 +163,7 @@ public partial class PavingGenerator : Singleton<PavingGenerator>
                     if (l.Rad != 0)
                     {
                         //如果是圆形 获得圆的顶点
+                        circleVertexs.Clear();
                         Vector3[] points = AreaDraw.CirclePoints((Vector2) l.Center, v1);
                         foreach (Vector3 pp in points)
                         {
@@ -671,8 +672,8 @@ public partial class PavingGenerator : Singleton<PavingGenerator>
             deList.AddRange(sideList);
         }
 
-        // Only the first segment whose crossing point is found decides the result. A crossing
-        // within 0.03 of either segment's end counts as touching, and touching is allowed.
+        // The first segment whose crossing point is found and is not a touch decides the result. A
+        // crossing within 0.03 of either segment's end counts as touching, and touching is allowed.
         int length = deList.Count;
         for (int i = 0; i < length; i++)
         {
@@ -681,12 +682,12 @@ public partial class PavingGenerator : Singleton<PavingGenerator>
             {
                 if (Vector2.Distance(point, side.x) < 0.03f || Vector2.Distance(point, side.y) < 0.03f)
                 {
-                    return false;
+                    continue;
                 }
 
                 if (Vector2.Distance(point, deList[i].x) < 0.03f || Vector2.Distance(point, deList[i].y) < 0.03f)
                 {
-                    return false;
+                    continue;
                 }
 
                 return true;
