@@ -22,7 +22,7 @@ public class PavingVertexController : ISelect
 
     void ISelect.Select()
     {
-        OnSelect(false);
+        OnSelect(true);
     }
 
     void ISelect.UnSelect()
