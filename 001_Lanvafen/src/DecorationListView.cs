@@ -390,10 +390,11 @@ public class DecorationListView : PersonalNextView
         // A CityId of 0 or less falls back to the default city name.
         if (planInfo.CityId > 0)
         {
-            cityName = ConfigHelper.Citys.Find(delegate (City m)
+            City city = ConfigHelper.Citys.Find(delegate (City m)
             {
                 return m.Id == planInfo.CityId;
-            }).Name;
+            });
+            if (city != null) cityName = city.Name;
         }
         else
         {

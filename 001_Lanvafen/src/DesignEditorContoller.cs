@@ -215,10 +215,11 @@ public class DesignEditorContoller : UIController
         }
         string cityName = string.Empty;
         // A CityId of 0 or less falls back to a fixed default city. A positive id missing from
-        // ConfigHelper.Citys makes Find return null and the .Name access throws.
+        // ConfigHelper.Citys leaves the name empty.
         if (info.CityId > 0)
         {
-            cityName = ConfigHelper.Citys.Find(c => { return c.Id == info.CityId; }).Name;
+            City city = ConfigHelper.Citys.Find(c => { return c.Id == info.CityId; });
+            if (city != null) cityName = city.Name;
         }
         else
         {
