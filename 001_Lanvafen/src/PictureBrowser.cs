@@ -68,11 +68,11 @@ public class PictureBrowser : MonoBehaviour {
                 UIUtility.ImageResize(rawImage);
             }, PlaceHolderType.X16x9);
             dots.GetChild(nextidnex).GetComponent<Image>().sprite = dotSprite[1];
-            scrollViewPage.MaxPageCount = texPath.Length;
             // Page indexes are 1-based; when the current page falls past the new end it wraps to
-            // the first page.
-            if (scrollViewPage.curPageIndex == texPath.Length)
+            // the first page. Checked before MaxPageCount, whose setter clamps the index.
+            if (scrollViewPage.curPageIndex > texPath.Length)
                 scrollViewPage.curPageIndex = 1;
+            scrollViewPage.MaxPageCount = texPath.Length;
         }
     }
 
