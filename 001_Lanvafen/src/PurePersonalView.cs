@@ -35,10 +35,13 @@ public class PurePersonalView : ViewPresenter
 
     public override void Show(System.Action callback = null)
     {
-        // If the view already rests at x = 0, skip the tween so a repeated show does not jump back
-        // to -180.
+        // If the view already rests at x = 0, skip the slide so a repeated show does not jump back
+        // to -180, and only fade in.
         if (m_transform.anchoredPosition.x == TO)
         {
+            ShowTween = DOTween.Sequence();
+            (ShowTween as Sequence).Append(ViewGroup.DOFade(1, 0.5f));
+            base.Show(callback);
             return;
         }
 
