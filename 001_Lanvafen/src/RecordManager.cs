@@ -641,6 +641,7 @@ public class RecordManager : MonoBehaviour
         {
             videoCapture.customPathFolder = path;
         }
+        InitCameraValue(videoCapture);
     }
     /// <summary>
     /// 结束控制状态
