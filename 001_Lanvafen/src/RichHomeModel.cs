@@ -39,19 +39,25 @@ public class RichHomeModel : Singleton<RichHomeModel>
     /// <param name="callback"></param>
     public void GetCompany(int index, Action<Company> callback)
     {
-        if (index >= companys.Count)
+        if (index >= companys.Count || companys[index] == null)
         {
             // Companies load in pages of 8, e.g. index 9 → page 2.
             int page = (index / 8) + 1;
             APIHelper.GetCompanys(string.Empty, page,8, (Companys c, HTTPStatus s) =>
             {
-                // Appends assuming pages arrive in order; a failed or empty response never calls
-                // back.
+                // Writes each page at its own offset; a failed or empty response, or an index past
+                // the last company, never calls back.
                 if (s == HTTPStatus.Success && c.Count > 0)
                 {
                     maxCompany = c.Count;
-                    companys.AddRange(c.Items);
-                    callback(companys[index]);
+                    int pos = (page - 1) * 8;
+                    foreach (Company item in c.Items)
+                    {
+                        while (companys.Count <= pos) companys.Add(null);
+                        companys[pos++] = item;
+                    }
+                    if (index < companys.Count && companys[index] != null)
+                        callback(companys[index]);
                 }
             });
         }
