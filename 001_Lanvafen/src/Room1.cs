@@ -862,9 +862,9 @@ public class Area {
         }
     }
     public void DrawRect(GameObject attch,int i) {
-        // The ?? test on a Unity component uses the C# null check, not Unity's overloaded one, so
-        // a destroyed but not-yet-collected component is not replaced.
-        DrawLines d = attch.GetComponent<DrawLines>() ??  attch.AddComponent<DrawLines>();
+        // Unity's overloaded null check is used, so a missing or destroyed component is replaced.
+        DrawLines d = attch.GetComponent<DrawLines>();
+        if (d == null) d = attch.AddComponent<DrawLines>();
         d.RectPoints(V3A);
     }
     private void DrawRect(Vector3[] v3s, GameObject attch) {
