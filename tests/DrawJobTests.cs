@@ -48,6 +48,13 @@ namespace Lanvafen.Tests
             Assert.Equal(2, halves.Length);
             Assert.True(halves.Sum() < whole && halves.All(area => area > whole / 3), string.Join(" ", halves));
 
+            // Delete pressed while editing a room's custom name is for the field: the room stays on the plan with its panel.
+            Draw(3, 1);
+            player.Click("UIRoot/UIBack/RoomView/Type/Custom");
+            string screen = player.Command("key Delete");
+            Assert.Equal(halves, Areas(screen));
+            Assert.Contains("UIRoot/UIBack/RoomView/Title/Text \"房间\"", screen);
+
             // A door dragged from the panel onto the bottom wall docks there and opens its panel.
             Assert.Contains("[input] UIRoot/UIBack/DoorwayView/Width/InputField \"900\"", Drop("Door", "1 0", "1 0.05"));
 

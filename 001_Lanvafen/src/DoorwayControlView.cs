@@ -69,7 +69,7 @@ public class DoorwayControlView : MonoBehaviour, IControlView
     private void Update()
     {
         //按下删除按键
-        if (Input.GetKeyUp(KeyCode.Delete))
+        if (Input.GetKeyUp(KeyCode.Delete) && !UIUtility.IsFocusOnInputField)
         {
             ViewHelper.Execute("Delete");
         }

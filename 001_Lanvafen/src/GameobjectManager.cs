@@ -113,8 +113,9 @@ public partial class GameobjectManager : MonoBehaviour
                     TransBehaviour();
         }
 
-        // The Delete key bypasses the Forbit gate and always pushes a Remove command at once.
-        if (Input.GetKeyDown(KeyCode.Delete))
+        // The Delete key bypasses the Forbit gate and pushes a Remove command at once, unless an
+        // input field has focus.
+        if (Input.GetKeyDown(KeyCode.Delete) && !UIUtility.IsFocusOnInputField)
         {
             objbehaviour = ObjBehaviour.Remove;
             SwitchBehaviour("Remove");

@@ -290,7 +290,7 @@ public class PavingAreaView : MonoBehaviour, IControlView
     }
     void Update()
     {
-        if (Input.GetKeyUp(KeyCode.Delete))
+        if (Input.GetKeyUp(KeyCode.Delete) && !UIUtility.IsFocusOnInputField)
         {
             ViewHelper.Execute("Delete");
         }

@@ -105,7 +105,7 @@ public class SingleWallControlView : MonoBehaviour, IControlView
 
     private void Update()
     {
-        if (Input.GetKeyUp(KeyCode.Delete))
+        if (Input.GetKeyUp(KeyCode.Delete) && !UIUtility.IsFocusOnInputField)
         {
             ViewHelper.Execute("Delete");
         }

@@ -137,7 +137,7 @@ public class WallControlView : MonoBehaviour, IControlView
     void Update()
     {
         // The Delete key does the same as the title's Delete button.
-        if (Input.GetKeyUp(KeyCode.Delete))
+        if (Input.GetKeyUp(KeyCode.Delete) && !UIUtility.IsFocusOnInputField)
         {
             ViewHelper.Execute("Delete");
         }
