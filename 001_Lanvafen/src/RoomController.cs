@@ -485,8 +485,8 @@ public class RoomController : ISelect
         mesh.triangles = TrianglesOri(meshVertex, mesh.triangles);
         mesh.RecalculateNormals();
         mesh.RecalculateBounds();
-        // CalArea runs before the label position updates and requires areaText, so it throws when
-        // no label was built.
+        // CalArea runs before the label position updates and only writes areaText when a label
+        // was built.
         CalArea();
 
         Vector2 size, minVert, maxVert;
@@ -642,7 +642,10 @@ public class RoomController : ISelect
             points.Add(Helper.Vec3ToVec2(wall.wallVertArray[1]));
         }
         area = MyMathf.Ploygon_Area(points.ToArray());
-        areaText.text = area.ToString("F2") + "m²";
+        if (areaText)
+        {
+            areaText.text = area.ToString("F2") + "m²";
+        }
     }
 
     //减去墙体占用的面积
