@@ -903,7 +903,7 @@ public class RoomDecoDetailController : UIController
         bool hideOn = (view as RoomDecoDetailView).showHide.isOn;
         if (!hideOn)
         {
-            if (decoitem.Category == "家装主材")
+            if (decoitem.Category.Contains("家装主材"))
             {
                 OpenBtnInfo(mainItemList, decoitem, ref mainShowCount, ref mainTolPrice);
             }
@@ -1011,6 +1011,16 @@ public class RoomDecoDetailController : UIController
             (view as RoomDecoDetailView).mainAddBtn.gameObject.SetActive(true);
             (view as RoomDecoDetailView).auxAddBtn.gameObject.SetActive(true);
             (view as RoomDecoDetailView).jdAddBtn.gameObject.SetActive(true);
+        }
+        if (!ShowMainPanel())
+        {
+            mainShowCount = 0;
+            mainTolPrice = 0.0f;
+        }
+        if (!ShowJdPanel())
+        {
+            jdShowCount = 0;
+            jdTolPrice = 0;
         }
         ChangeCaiPos(mainShowCount, jdShowCount, auxShowCount);
         SetMainPrice(mainShowCount, mainTolPrice);
