@@ -25,6 +25,10 @@ public class RoomItemDragHelper : MonoBehaviour, IDragHandler, IEndDragHandler
                 List<RaycastResult> resultList = new List<RaycastResult>();
                 EventSystem.current.RaycastAll(eventData, resultList);
                 GameObject obj = eventData.pointerCurrentRaycast.gameObject;
+                if (obj == null)
+                {
+                    return;
+                }
                 // Remembers the grid's starting y once per drag so later moves are offsets from
                 // it, not cumulative.
                 if (isFirstScroll)
