@@ -173,11 +173,11 @@ public class RoomsManager
 
     public void RemoveRooms()
     {
-        // DeleteRoom removes each room from Rooms while this loop moves forward, so the count
-        // shrinks and items shift; the second loop then destroys whatever is still in the list.
-        for (int i = 0; i < Rooms.Count; i++)
+        // DeleteRoom removes each room from Rooms, so the loop walks a copy of the list; the second
+        // loop then destroys whatever is still in the list.
+        foreach (Room r in Rooms.ToList())
         {
-            DeleteRoom(Rooms[i]);
+            DeleteRoom(r);
         }
         for (int i = 0; i < Rooms.Count; i++)
         {
@@ -486,8 +486,9 @@ internal class Parquer
         ob.GetComponent<Renderer>().materials = _materials;
         Vector3[] vecs = ob.GetComponent<MeshFilter>().mesh.vertices;
         // tesize is in centimetres; dividing by 100 gives metres, e.g. 250 becomes 2.5. The
-        // Vector3 is cast to Vector2, which keeps x and y, and y here is only the object's height.
-        tesizeuv = TransVec2UV(vecs, (Vector2)(new Vector3(tesize.x / 100, 0, tesize.y / 100) + ob.transform.position));
+        // point's x and z are passed on, matching the x and z used for the mesh bounds.
+        Vector3 tilepoint = new Vector3(tesize.x / 100, 0, tesize.y / 100) + ob.transform.position;
+        tesizeuv = TransVec2UV(vecs, new Vector2(tilepoint.x, tilepoint.z));
         SidesArray = GetSideArrayFromUV(ob);
         anglesarray = GetAngleArray(ob, vecs);
         SetShaderParm(ob);
