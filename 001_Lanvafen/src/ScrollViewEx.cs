@@ -380,7 +380,7 @@ public class ScrollViewEx : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDra
         int originEndRowIndex = 0;
         // A non-zero remainder means the last row is partial. The index then points at its last
         // filled item rather than at the row end.
-        int tempFloat = grid.childCount % perRowChildCount;
+        int tempFloat = (grid.childCount - childPool.Count) % perRowChildCount;
         if (tempFloat == 0)
         {
             originEndRowIndex = (endRowIndex + 1) * perRowChildCount - 1;
@@ -489,7 +489,7 @@ public class ScrollViewEx : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDra
 	/// 移除最后一排
 	/// </summary>
 	void RemoveEndRow() {
-		int childLastIndex = grid.childCount;
+		int childLastIndex = grid.childCount - childPool.Count;
 		// The last row may be partial: with 7 children and 3 per row, only 1 is removed.
 		int tempInt = childLastIndex % perRowChildCount > 0? childLastIndex % perRowChildCount: perRowChildCount;
 		nextEndChildX = 0f;
@@ -548,12 +548,13 @@ public class ScrollViewEx : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDra
         return firstRowIndex * perRowChildCount+child.GetSiblingIndex();
     }
     /// <summary>
-    /// This path moves children to poolRoot under an inactive parent without deactivating them. The
+    /// This path keeps children under grid as inactive last siblings without calling childToPoolAction. The
     /// Contains check keeps a child from being listed twice.
     /// </summary>
     void PutChildIntoPool(GameObject child)
     {
-        child.transform.SetParent(poolRoot, false);
+        child.SetActive(false);
+        child.transform.SetAsLastSibling();
         if (!childPool.Contains(child))
             childPool.Add(child);
     }
@@ -567,6 +568,7 @@ public class ScrollViewEx : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDra
         } else {
             newChild = Instantiate(child);
         }
+        newChild.SetActive(true);
         return newChild;
     }
     #endregion
