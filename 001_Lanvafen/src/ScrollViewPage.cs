@@ -233,9 +233,9 @@ public class ScrollViewPage : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         GridLayoutGroup grid = curObjScrollView.GetChild(0).GetComponent<GridLayoutGroup>();
         // Items are cleared before cloning, so the next page starts empty and is filled later
         // through CheckItem.
-        foreach (Transform trans in grid.transform)
+        for (int i = grid.transform.childCount - 1; i >= 0; i--)
         {
-            DestroyImmediate(trans.gameObject);
+            DestroyImmediate(grid.transform.GetChild(i).gameObject);
         }
         grid.padding = padding;
         grid.cellSize = cellSize;
@@ -292,8 +292,8 @@ public class ScrollViewPage : MonoBehaviour, IPointerDownHandler, IPointerUpHand
             //设置第一页
             RectTransform obj = curObjScrollView.GetChild(0) as RectTransform;
             obj.pivot = new Vector2(0.5f, 1);
-            obj.offsetMax = new Vector2(-width * 0.5f, 0);
-            obj.offsetMin = new Vector2(width * 0.5f, 0);
+            obj.offsetMax = new Vector2(width * 0.5f, 0);
+            obj.offsetMin = new Vector2(-width * 0.5f, 0);
 
             //克隆下一页
             nextObjScrollView = GameObject.Instantiate(curObjScrollView.gameObject).transform as RectTransform;
@@ -436,6 +436,7 @@ public class ScrollViewPage : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     {
         // Runs once per gesture; beginHasExcute stays set until HideNextObjScrollView clears it.
         if (isAnim || beginHasExcute) return;
+        delta = Vector2.zero;
 
 
         if (direction == Direction.Honrizontal)
@@ -547,8 +548,8 @@ public class ScrollViewPage : MonoBehaviour, IPointerDownHandler, IPointerUpHand
                 FixPosition();
             }
         }
-        // Not reached on the boundary returns above, so drag travel from that gesture carries over
-        // into the next one.
+        // Not reached on the boundary returns above; OnBeginDrag also clears the travel for the
+        // next gesture.
         delta = Vector2.zero;
     }
     public void OnPointerDown(PointerEventData eventData)
@@ -641,6 +642,7 @@ public class ScrollViewPage : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         // The index changes as soon as the slide starts, so ChangePage and EndChangePage handlers
         // see the new page number.
         isAnim = true;
+        this.forward = forward;
         if (forward)
         {
             curPageIndex--;
@@ -702,7 +704,7 @@ public class ScrollViewPage : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     {
         if (direction == Direction.Honrizontal)
         {
-            curObjScrollView.DOAnchorPos(new Vector2(curPageIndex, 0), 0.4f).Play();
+            curObjScrollView.DOAnchorPos(new Vector2(0, 0), 0.4f).Play();
             // The parked page returns to whichever side it is currently on.
             float toX = nextObjScrollView.anchoredPosition.x > 0 ? nextPagePos : prePagePos;
             nextObjScrollView.DOAnchorPos(new Vector2(toX, 0), 0.4f).OnComplete(() =>
@@ -712,7 +714,7 @@ public class ScrollViewPage : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         }
         else
         {
-            curObjScrollView.DOAnchorPos(new Vector2(0, curPageIndex), 0.4f).Play();
+            curObjScrollView.DOAnchorPos(new Vector2(0, 0), 0.4f).Play();
             float toY = nextObjScrollView.anchoredPosition.y < 0 ? nextPagePos : prePagePos;
             nextObjScrollView.DOAnchorPos(new Vector2(0, toY), 0.4f).OnComplete(() =>
             {
