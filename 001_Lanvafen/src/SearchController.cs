@@ -320,7 +320,7 @@ public class SearchModel
                 }
 
                 if (estateNames != null)
-                    EstateCallback(estateNames);
+                    EstateCallback?.Invoke(estateNames);
             }
         });
     }
