@@ -245,6 +245,7 @@ public class SetOrientationPanel : MonoBehaviour
             case AssistPlaneType.Wall:
                 // The wall plane is turned upright and pushed back to the model's rear face, using
                 // the size and center from the manager.
+                attachPlane.transform.rotation = Quaternion.identity;
                 attachPlane.transform.Rotate(new Vector3(90, 0, 0));
                 attachPlane.transform.position -= new Vector3(0, 0, (Singleton<UploadModelManager>.Instance.modelSize.z / 2 - Singleton<UploadModelManager>.Instance.Center.z));
                 break;
