@@ -61,6 +61,11 @@ public class SetSunView : ViewPresenter,IPointerDownHandler{
         }
         // A drag only starts after the pointer moves more than one pixel from the press, so a
         // plain click leaves the sun where it is.
+        if (down && Input.GetMouseButtonUp(0))
+        {
+            down = false;
+            tipGroup.DOFade(0, 0.2f).Play().OnComplete(()=>tipGroup.gameObject.SetActive(false));
+        }
         if (down && Vector3.Distance(Input.mousePosition, lastMouseDownPos) > 1)
         {
             OnBeginDrag();
@@ -84,6 +89,7 @@ public class SetSunView : ViewPresenter,IPointerDownHandler{
         if (clampPos == GlobalValue.initVec2)
         {
             m_Transform.anchoredPosition = clampPos;
+            return;
         }
         for (int i = 0; i < clamp.Length; i++) {
             if (clamp[i] == clampPos)
