@@ -100,6 +100,10 @@ public class SingleDesignView : ViewPresenter
 		{
 			Singleton<RawImageManager>.Instance.SetRawImage(RawImageFlag.Picture, info.Thumb, pic.rawImage, false, null, PlaceHolderType.X1x1);
 		}
+		else if (noPic != null)
+		{
+			pic.rawImage.texture = noPic;
+		}
 		planName.TextContent = this.info.Name;
 		content.TextContent = (this.info.HouseLayout + "   " + this.info.InnerArea.ToString("F2")) + " ㎡";
 		City city = ConfigHelper.Citys.Find(c => c.Id == info.CityId);
