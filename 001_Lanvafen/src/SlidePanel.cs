@@ -157,7 +157,7 @@ public class SlidePanel : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         if (scrEndDragPos - scrBeginDragPos > 0)
         {
             // Stops at the last page or when the highlighted thumbnail is already the last one.
-            if (horizontalNormalizedIndex == horizontalNormalizedPosArrayLength - 1 || editPlanView.currentDisplayingThumb.GetSiblingIndex() == thumbPicGrid.transform.childCount - 1)
+            if (horizontalNormalizedIndex == horizontalNormalizedPosArrayLength - 1 || (editPlanView.currentDisplayingThumb != null && editPlanView.currentDisplayingThumb.GetSiblingIndex() == thumbPicGrid.transform.childCount - 1))
             {
                 return;
             }
@@ -180,7 +180,7 @@ public class SlidePanel : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         }
         else
         {
-            if (horizontalNormalizedIndex == 0 || editPlanView.currentDisplayingThumb.GetSiblingIndex() == 0)
+            if (horizontalNormalizedIndex == 0 || (editPlanView.currentDisplayingThumb != null && editPlanView.currentDisplayingThumb.GetSiblingIndex() == 0))
             {
                 return;
             }
