@@ -67,6 +67,7 @@ public class SliderGroup
         // Clears listeners left on the slider so rebuilding a group on the same widget does not
         // fire old callbacks as well.
         slider.onValueChanged.RemoveAllListeners();
+        input.onEndEdit.RemoveAllListeners();
 
         //加按钮事件
         var plusTrans = target.Find("Plus");
@@ -75,6 +76,7 @@ public class SliderGroup
         if (plusTrans)
         {
             plus = plusTrans.GetComponent<Button>();
+            plus.onClick.RemoveAllListeners();
 
             plus.onClick.AddListener(
                 delegate ()
@@ -92,6 +94,7 @@ public class SliderGroup
         if (minusTrans)
         {
             minus = minusTrans.GetComponent<Button>();
+            minus.onClick.RemoveAllListeners();
 
             minus.onClick.AddListener(
                 delegate ()
@@ -179,6 +182,7 @@ public class SliderGroup
         input.contentType = InputField.ContentType.DecimalNumber;
 
         slider.onValueChanged.RemoveAllListeners();
+        input.onEndEdit.RemoveAllListeners();
 
 
         //加按钮事件
@@ -188,6 +192,7 @@ public class SliderGroup
         if (plusTrans)
         {
             plus = plusTrans.GetComponent<Button>();
+            plus.onClick.RemoveAllListeners();
 
             plus.onClick.AddListener(
                 delegate ()
@@ -202,6 +207,7 @@ public class SliderGroup
         if (minusTrans)
         {
             minus = minusTrans.GetComponent<Button>();
+            minus.onClick.RemoveAllListeners();
 
             minus.onClick.AddListener(
                 delegate ()
