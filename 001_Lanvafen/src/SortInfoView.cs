@@ -27,6 +27,7 @@ public class SortInfoView : ViewPresenter
     private RectTransform content;
     private Lanvafen.MelvoVio.Models.GoodsItem info;
     private string styleID;
+    private int detailRequestVersion;
 
     void Awake()
     {
@@ -68,6 +69,7 @@ public class SortInfoView : ViewPresenter
     {
         this.info = info;
         styleID = info.StyleId;
+        int requestVersion = ++detailRequestVersion;
         float posY = obj.transform.position.y;
         // Clamps the panel height so it never goes below a world Y of -4.5; an item at -6 still
         // puts the panel at -4.5.
@@ -90,7 +92,7 @@ public class SortInfoView : ViewPresenter
         {
             // On a failed status or a null detail the old texts stay in place over an empty style
             // list.
-            if (status == HTTPStatus.OK)
+            if (status == HTTPStatus.OK && requestVersion == detailRequestVersion)
             {
                 if (detail != null)
                 {
