@@ -177,6 +177,7 @@ public class SortItemView : ViewPresenter, IDragHandler, IEndDragHandler, IPoint
     public void FillItem(GoodsItem item,int index, bool isAll, bool isCollect, Action<GameObject, GoodsItem, bool> action, Action<int> deleteAction)
     {
         collectBtn.transform.Find("Image").GetComponent<Image>().color = new Color(1f,1f,1f,1f);
+        show = true;
         this.index = index;
         this.deleteAction = deleteAction;
         InfoViewAction = action;
