@@ -382,7 +382,7 @@ public class StructuralPartController : ISelect
         {
             // Type-3 parts at 90 degrees in the same room can cut the span short, so the beam
             // stops at their faces.
-            List<StructuralPart> tempList = HousePlanHelper.Plan.StructuralParts.FindAll((s) => { return s.AttachId == Model.AttachId; });
+            List<StructuralPart> tempList = HousePlanHelper.Plan.StructuralParts.FindAll((s) => { return s.AttachId == room.Id; });
 
             float ypos = pos.y;
 
@@ -461,7 +461,7 @@ public class StructuralPartController : ISelect
 
         if (yLimit_L != float.MinValue && yLimit_R != float.MaxValue)
         {
-            List<StructuralPart> tempList = HousePlanHelper.Plan.StructuralParts.FindAll((s) => { return s.AttachId == Model.AttachId; });
+            List<StructuralPart> tempList = HousePlanHelper.Plan.StructuralParts.FindAll((s) => { return s.AttachId == room.Id; });
 
             float xpos = pos.x;
 
@@ -501,6 +501,9 @@ public class StructuralPartController : ISelect
     {
         // Example: a 0.4 x 0.4 part gives sqrt(0.04 + 0.04) * 1.5, about 0.42.
         float underLimit = Mathf.Sqrt(Model.Size.X * Model.Size.X * 0.25f + Model.Size.Y * Model.Size.Y * 0.25f) * 1.5f;
+        bool alongX = Model.Angle % 180 == 0;
+        float halfX = (alongX ? Model.Size.X : Model.Size.Y) * 0.5f;
+        float halfY = (alongX ? Model.Size.Y : Model.Size.X) * 0.5f;
         List<Vector2> L1List, L2List;
         foreach (Room item in HousePlanHelper.Plan.Rooms)
         {
@@ -521,22 +524,22 @@ public class StructuralPartController : ISelect
                     {
                         if (item1.y >= pos.y)
                         {
-                            return new Vector2(item1.x - Model.Size.X * 0.5f, item1.y - Model.Size.Y * 0.5f);
+                            return new Vector2(item1.x - halfX, item1.y - halfY);
                         }
                         else
                         {
-                            return new Vector2(item1.x - Model.Size.X * 0.5f, item1.y + Model.Size.Y * 0.5f);
+                            return new Vector2(item1.x - halfX, item1.y + halfY);
                         }
                     }
                     else
                     {
                         if (item1.y >= pos.y)
                         {
-                            return new Vector2(item1.x + Model.Size.X * 0.5f, item1.y - Model.Size.Y * 0.5f);
+                            return new Vector2(item1.x + halfX, item1.y - halfY);
                         }
                         else
                         {
-                            return new Vector2(item1.x + Model.Size.X * 0.5f, item1.y + Model.Size.Y * 0.5f);
+                            return new Vector2(item1.x + halfX, item1.y + halfY);
                         }
                     }
                 }
@@ -549,22 +552,22 @@ public class StructuralPartController : ISelect
                     {
                         if (item1.y >= pos.y)
                         {
-                            return new Vector2(item1.x - Model.Size.X * 0.5f, item1.y - Model.Size.Y * 0.5f);
+                            return new Vector2(item1.x - halfX, item1.y - halfY);
                         }
                         else
                         {
-                            return new Vector2(item1.x - Model.Size.X * 0.5f, item1.y + Model.Size.Y * 0.5f);
+                            return new Vector2(item1.x - halfX, item1.y + halfY);
                         }
                     }
                     else
                     {
                         if (item1.y >= pos.y)
                         {
-                            return new Vector2(item1.x + Model.Size.X * 0.5f, item1.y - Model.Size.Y * 0.5f);
+                            return new Vector2(item1.x + halfX, item1.y - halfY);
                         }
                         else
                         {
-                            return new Vector2(item1.x + Model.Size.X * 0.5f, item1.y + Model.Size.Y * 0.5f);
+                            return new Vector2(item1.x + halfX, item1.y + halfY);
                         }
                     }
                 }
