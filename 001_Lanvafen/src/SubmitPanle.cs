@@ -168,8 +168,7 @@ public class SubmitPanle : MonoBehaviour {
                 stylePriceTx.text = materialDto.Styles[index].Price.ToString() + "元";
             }
         }
-        // Remembers the factor the size text was built with, so SwitchUnit can rescale by the
-        // ratio of the new factor to this one.
+        // Remembers the factor the size text was built with.
         oldFactor = ConfigHelper.Unit.Factor;
     }
     /// <summary>
@@ -277,9 +276,8 @@ public class SubmitPanle : MonoBehaviour {
     }
     void SwitchUnit()
     {
-        // Rescales the size text by the new factor divided by the factor stored in oldFactor by
-        // ShowInfo.
-        infoSizeTx.text = ((GetSize(addGoodsDto.Length) * ConfigHelper.Unit.Factor) / oldFactor).ToString() + "*" + ((GetSize(addGoodsDto.Width) * ConfigHelper.Unit.Factor) / oldFactor).ToString() + "*" + ((GetSize(addGoodsDto.Height) * ConfigHelper.Unit.Factor) / oldFactor).ToString() + " " + ConfigHelper.Unit.Unit;
+        // Rebuilds the size text. GetSize already applies the current unit factor.
+        infoSizeTx.text = GetSize(addGoodsDto.Length).ToString() + "*" + GetSize(addGoodsDto.Width).ToString() + "*" + GetSize(addGoodsDto.Height).ToString() + " " + ConfigHelper.Unit.Unit;
     }
     private void OnDestroy()
     {
@@ -534,13 +532,14 @@ public class SubmitPanle : MonoBehaviour {
             goods.Thumb = materialDto.Styles[item].Thumb;
             goodsStyle.Add(goods);
         }
+        int length = addGoodsDto.Length, width = addGoodsDto.Width;
         // For mould types "MD" and "CK", length and width are swapped before sending. addGoodsDto
-        // keeps the swapped values afterwards.
+        // keeps its own values.
         if (Singleton<UploadModelManager>.Instance.mouldType.Equals("MD") || Singleton<UploadModelManager>.Instance.mouldType.Equals("CK"))
         {
-            int num = addGoodsDto.Length;
-            addGoodsDto.Length = addGoodsDto.Width;
-            addGoodsDto.Width = num;
+            int num = length;
+            length = width;
+            width = num;
         }
         string MaterialJsonDto = MJLitJson.JsonMapper.ToJson(goodsStyle);
         string materialPath = MJPath.TemporaryCacheFilePath + "/MaterialInfo.json";
@@ -555,7 +554,7 @@ public class SubmitPanle : MonoBehaviour {
             goodId = Singleton<UploadModelManager>.Instance.FbxInfo.id;
             Singleton<UploadModelManager>.Instance.FbxInfo.id = -1;
         }
-        APIHelper.AddPersonalGoods(Singleton<UploadModelManager>.Instance.FbxInfo.id, addGoodsDto.Name, addGoodsDto.Category, addGoodsDto.Length, addGoodsDto.Width, addGoodsDto.Height, addGoodsDto.BrandId, addGoodsDto.Tags, addGoodsDto.AccessLevel, isPack, MaterialJsonDto, matbytes, zipPath, goodId, addGoodsDto.AllowCopying, (r, s) =>
+        APIHelper.AddPersonalGoods(Singleton<UploadModelManager>.Instance.FbxInfo.id, addGoodsDto.Name, addGoodsDto.Category, length, width, addGoodsDto.Height, addGoodsDto.BrandId, addGoodsDto.Tags, addGoodsDto.AccessLevel, isPack, MaterialJsonDto, matbytes, zipPath, goodId, addGoodsDto.AllowCopying, (r, s) =>
         {
             if (s == 0)
             {
@@ -694,7 +693,7 @@ public class SubmitPanle : MonoBehaviour {
                     }
                 }
             }
-            Md5List = chartletList;
+            Md5List = new List<string>(chartletList);
             if (chartletList.Count > 0)
             {
                 fileNameList = chartletList[0];
@@ -793,6 +792,8 @@ public class SubmitPanle : MonoBehaviour {
     /// </summary>
     void GetFileName()
     {
+        Md5List.Clear();
+        imageList.Clear();
         string path = MJPath.TemporaryCacheFilePath + "/" + strModel;
         if (Directory.Exists(path))
         {
@@ -848,6 +849,11 @@ public class SubmitPanle : MonoBehaviour {
                      UpLoadTx(idList[second]);
                  }
 
+             }
+             else
+             {
+                 second = 0;
+                 idList.Clear();
              }
          });
     }
