@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 using Lanvafen.MelvoVio.Models;
@@ -279,7 +280,7 @@ public class ModelScaleTool : MonoBehaviour
             string[] values = target.name.Split('.');
             
             // float.Parse throws when a name has no '-' or nothing numeric after it.
-            float speed = float.Parse(target.name.Split('-')[1]);
+            float speed = float.Parse(target.name.Split('-')[1], CultureInfo.InvariantCulture);
 
             float seint = 0;
             if (!isAnimation)
@@ -305,7 +306,7 @@ public class ModelScaleTool : MonoBehaviour
             }
             else if (values[1].StartsWith("F"))
             {
-                target.localPosition -= new Vector3(0, axis.z,speed);
+                target.localPosition -= new Vector3(0, axis.z + speed, 0);
                 seint = ((oldAxis.z + speed) / speed) * this.speed;
             }
             else if (values[1].StartsWith("B"))
@@ -434,8 +435,8 @@ public class ModelScaleTool : MonoBehaviour
         // The first child's name must hold the unscaled size as three numbers joined by '_';
         // float.Parse throws on any other format.
         string[] strs = obj.transform.GetChild(0).name.Split('_');
-        Vector3 newBoundsSize = new Vector3(float.Parse(strs[0]), float.Parse(strs[1]), float.Parse(strs[2]));
-        SkinnedMeshRenderer[] skins = obj.GetComponentsInChildren<SkinnedMeshRenderer>();
+        Vector3 newBoundsSize = new Vector3(float.Parse(strs[0], CultureInfo.InvariantCulture), float.Parse(strs[1], CultureInfo.InvariantCulture), float.Parse(strs[2], CultureInfo.InvariantCulture));
+        SkinnedMeshRenderer[] skins = obj.GetComponentsInChildren<SkinnedMeshRenderer>(true);
 
         float finenessRatio = 0.375f;
         // Example: scale (2,1,1.5) becomes (2,1.5,1). With a base size of 1_0.8_0.5, size is
@@ -507,7 +508,7 @@ public class ModelScaleTool : MonoBehaviour
             Destroy(target.gameObject);
         }
 
-        if (!target.GetComponentInChildren<SkinnedMeshRenderer>())
+        if (!target.GetComponentInChildren<SkinnedMeshRenderer>(true))
         {
             return;
         }
