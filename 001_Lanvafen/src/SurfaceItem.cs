@@ -51,8 +51,8 @@ internal class SurfaceItem : TextureItem, IReplaceable
 
                     GetFaceSize(fuwus[i].gameObject);
 
-                    // The x and y of itemsize are used swapped here, unlike SetTexture below.
-                    fuwus[i].material.mainTextureScale = new Vector2(this.facesize.x / this.itemsize.y, this.facesize.y / this.itemsize.x) * 100;
+                    // The x and y of itemsize are used on the same axes as in SetTexture below.
+                    fuwus[i].material.mainTextureScale = new Vector2(this.facesize.x / this.itemsize.x, this.facesize.y / this.itemsize.y) * 100;
                 }
                 return null;
             });
