@@ -75,6 +75,21 @@ namespace Lanvafen.Tests
             Assert.Contains("ItemToggle(Clone)[1]/Label \"书房\"", box);
             Assert.DoesNotContain("卧室", box);
             player.Click(Goods + "TopBar/TagDropBox/MainToggle");
+            // 标签管理: the blank cell's add, left empty by a click on the title, comes back; added again and given a tag,
+            // the tag is kept once, with one new blank cell after it.
+            const string Manager = "UIRoot/UIForward/TagManagerView(Clone)/";
+            const string Cells = Manager + "ScrollView/Grid/TagItem(Clone)";
+            player.Click(Goods + "TopBar/MoreOptionList/TagManage");
+            player.WaitFor(Cells + "[2] \"\"");
+            player.WaitUntilIdle();
+            player.Click(Cells + "[2]/AddTagButton");
+            player.Click(Manager + "TitleBar/Title");
+            player.Click(Cells + "[2]/AddTagButton");
+            player.Command("type " + Cells + "[2] 玄关");
+            string cells = player.WaitFor(Cells + "[3] \"\"");
+            Assert.Contains(Cells + "[2] \"玄关\"", cells);
+            Assert.DoesNotContain(Cells + "[4]", player.WaitUntilIdle());
+            player.Click(Manager + "TitleBar/back");
             player.Command("click " + Goods + "TopBar/AddGoodBtn");
             player.WaitFor(Upload + "classification/FirstLevelsBg/Grid/0/Text \"沙发\"");
             player.WaitUntilIdle();

@@ -56,9 +56,11 @@ public class TagManagerView : PersonalNextView
         go.gameObject.SetActive(false);
         InputField currentInputField = go.transform.parent.GetComponent<InputField>();
         currentInputField.interactable = true;
+        // Listeners from an earlier click on this cell are cleared before new ones are added, so
+        // each check runs once.
+        currentInputField.onValueChanged.RemoveAllListeners();
+        currentInputField.onEndEdit.RemoveAllListeners();
         currentInputField.ActivateInputField();
-        // Listeners are added on every click and never removed, so a cell clicked again runs each
-        // check more than once.
         currentInputField.onValueChanged.AddListener((string currentStr) =>
         {
             if (currentInputField.text.Length > tagCharLimitCount)
