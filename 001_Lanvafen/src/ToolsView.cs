@@ -249,12 +249,12 @@ public class ToolsView : ViewPresenter
 
         if (Input.GetKey(KeyCode.LeftControl))
         {
-            if (Input.GetKeyDown(KeyCode.S))
+            if (Input.GetKeyDown(KeyCode.S) && !Input.GetKey(KeyCode.LeftShift))
             {
                 MenuBarBehaviour.Save();
             }
-            // Ctrl+Shift+S also matches the plain Ctrl+S check above, so save runs before save-as
-            // on the same frame.
+            // Ctrl+Shift+S is excluded from the plain Ctrl+S check above, so only save-as runs
+            // on that frame.
             if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.S))
             {
                 MenuBarBehaviour.PlanSaveAs();
