@@ -19,6 +19,7 @@ public class UIChiCun : MonoBehaviour
     Text label;
     float height;
     Vector2 offset;
+    Matrix4x4 lastViewProj;
 
     void Awake()
     {
@@ -33,9 +34,11 @@ public class UIChiCun : MonoBehaviour
 
     void Update()
     {
-        // The position is recomputed only on frames with scroll input, because zoom changes the
-        // projected length.
-        update = MJInput.GetAxisScrollWheel() != 0;
+        // The position is recomputed only on frames with scroll input or a changed camera view or
+        // projection, because zoom and panning change the projected length and position.
+        Matrix4x4 viewProj = m_Camera.projectionMatrix * m_Camera.worldToCameraMatrix;
+        update = MJInput.GetAxisScrollWheel() != 0 || viewProj != lastViewProj;
+        lastViewProj = viewProj;
         if (showChicun && m_Camera.enabled)
         {
             if(update)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine type UnityEngine.Matrix4x4: a 4x4 transformation matrix, element mRC at row R, column C,
 // applied to column vectors.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -61,6 +62,26 @@ namespace UnityEngine
                 m20 = c[8], m21 = c[9], m22 = c[10], m23 = c[11],
                 m30 = c[12], m31 = c[13], m32 = c[14], m33 = c[15]
             };
+        }
+
+        public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
+        {
+            return lhs.Elements().SequenceEqual(rhs.Elements());
+        }
+
+        public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs)
+        {
+            return !(lhs == rhs);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Matrix4x4 matrix && this == matrix;
+        }
+
+        public override int GetHashCode()
+        {
+            return Elements().Aggregate(0, (hash, element) => hash * 31 + element.GetHashCode());
         }
 
         private float[] Elements()

@@ -86,6 +86,21 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>World to camera space: the inverse of the camera's placement, with z turned to point backwards (OpenGL style).</summary>
+        public Matrix4x4 worldToCameraMatrix
+        {
+            get
+            {
+                Quaternion inverse = Quaternion.Inverse(transform.rotation);
+                Matrix4x4 matrix = Matrix4x4.TRS(-(inverse * transform.position), inverse, Vector3.one);
+                matrix.m20 = -matrix.m20;
+                matrix.m21 = -matrix.m21;
+                matrix.m22 = -matrix.m22;
+                matrix.m23 = -matrix.m23;
+                return matrix;
+            }
+        }
+
         public void CopyFrom(Camera other)
         {
             fieldOfView = other.fieldOfView;
