@@ -497,8 +497,8 @@ public class UIManager : Singleton<UIManager>
     public void IsNeedJudgeClose(System.Action action)
     {
         // If the current screen asks for confirmation, the action runs only through that screen's
-        // prompt callback. Otherwise it runs at once. currentUI must be a registered type here.
-        if (uiControllerDic[currentUI].IsJudgeClose)
+        // prompt callback. Otherwise, or when currentUI has no registered controller, it runs at once.
+        if (uiControllerDic.ContainsKey(currentUI) && uiControllerDic[currentUI].IsJudgeClose)
         {
             uiControllerDic[currentUI].NeedJudgeView(() => { action(); });
             return;
