@@ -49,7 +49,7 @@ public class UndoRedo
         Singleton<WallManager>.Instance.CloseAB();
         Singleton<VertexManager>.Instance.CloseView();
         // The view is closed even when there is nothing to undo.
-        if (_history.Count == 0) return;
+        if (_history.Count == 0) { rollback = false; return; }
         IStep step = _history.Pop();
         step.Rollback();
         _forward.Push(step);
