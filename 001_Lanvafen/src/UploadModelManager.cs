@@ -101,7 +101,7 @@ public class UploadModelManager : Singleton<UploadModelManager>
     {
         materialDto.Styles = new Dictionary<string, MaterialList>();
         modelInfo = new ModelInfo();
-        modelInfo.ModelSize = new Vector3(personalGoodsDetail.Length, personalGoodsDetail.Width, personalGoodsDetail.Width);
+        modelInfo.ModelSize = new Vector3(personalGoodsDetail.Length, personalGoodsDetail.Height, personalGoodsDetail.Width);
         for (int i = 0; i < personalGoodsDetail.Styles.Count; i++)
         {
             MaterialList materialList = new MaterialList();
