@@ -475,10 +475,15 @@ public class UploadModelView : PersonalNextView
         APIHelper.ProgressAction((upload, download) => { progressTx.text = ((int) (upload * 100)) + "%"; });
         APIHelper.UploadGoodsFile(ConfigHelper.WebConfig.AssetPath, fileData, extension, (data, status) =>
         {
-            // The panel closes only on OK. On any other status it stays open.
+            // The panel closes on any status. A status other than OK is already reported by the
+            // request layer (MJAPIHelper.Post).
             if (status == HTTPStatus.OK)
             {
                 AddPersonalGood(data.Link);
+                uploadPanel.SetActive(false);
+            }
+            else
+            {
                 uploadPanel.SetActive(false);
             }
         });
