@@ -301,7 +301,10 @@ public class WallFace
     }
     public void GetNormal(Vector3 _center)
     {
-        var MF = faceobj.GetComponent<MeshFilter>();
+        // A face without its own object points away from the opposite face centre.
+        if (faceobj == null)
+            normal = (facecenter - _center).normalized;
+        var MF = faceobj != null ? faceobj.GetComponent<MeshFilter>() : null;
         if (MF && MF.mesh.normals.Length != 0)
         {
             // The first non-zero mesh normal is taken as the face normal. When none is found,
