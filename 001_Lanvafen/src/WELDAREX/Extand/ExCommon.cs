@@ -3,6 +3,7 @@ using Lanvafen.MelvoVio.Models;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using Object = UnityEngine.Object;
 using UnityEngine.Rendering;
 using UnityEngine.Events;
@@ -20,7 +21,7 @@ namespace WELDAREX.Extand
         /// </summary>
         public static string Vec2Str(this Vector3 v3)
         {
-            string vec = string.Format("{0:F3},{1:F3},{2:F3}", v3.x, v3.y, v3.z);
+            string vec = string.Format(CultureInfo.InvariantCulture, "{0:F3},{1:F3},{2:F3}", v3.x, v3.y, v3.z);
             return vec;
         }
 
@@ -30,7 +31,7 @@ namespace WELDAREX.Extand
         /// </summary>
         public static Vector3 Str2Vec(this Vector3 v3, string  v) {
             string[] strings = v.Split(',');
-            v3 = new Vector3(float.Parse(strings[0]), float.Parse(strings[1]), float.Parse(strings[2]));
+            v3 = new Vector3(float.Parse(strings[0], CultureInfo.InvariantCulture), float.Parse(strings[1], CultureInfo.InvariantCulture), float.Parse(strings[2], CultureInfo.InvariantCulture));
             return v3;
         }
 
@@ -303,26 +304,26 @@ namespace WELDAREX.Extand
                         {
                             return true;
                         }
-                        else if (i == P3)
+                    }
+                    if (i == P3)
+                    {
+                        if (Vector3.Angle(points[P1].v - points[P3].v, points[j].v - points[i].v) == 0)
                         {
-                            if (Vector3.Angle(points[P1].v - points[P3].v, points[j].v - points[i].v) == 0)
-                            {
-                                return true;
-                            }
-                            else if (j == P1)
-                            {
-                                if (Vector3.Angle(points[P3].v - points[P1].v, points[i].v - points[j].v) == 0)
-                                {
-                                    return true;
-                                }
-                                else if (j == P3)
-                                {
-                                    if (Vector3.Angle(points[P1].v - points[P3].v, points[i].v - points[j].v) == 0)
-                                    {
-                                        return true;
-                                    }
-                                }
-                            }
+                            return true;
+                        }
+                    }
+                    if (j == P1)
+                    {
+                        if (Vector3.Angle(points[P3].v - points[P1].v, points[i].v - points[j].v) == 0)
+                        {
+                            return true;
+                        }
+                    }
+                    if (j == P3)
+                    {
+                        if (Vector3.Angle(points[P1].v - points[P3].v, points[i].v - points[j].v) == 0)
+                        {
+                            return true;
                         }
                     }
                 }
