@@ -103,8 +103,8 @@ namespace WELDAREX.Extand
             }
             foreach (var tm in ts)
             {
-                // The children move to this object's own parent, not to the parent argument.
-                tm.parent = go.transform.parent;
+                // The children move to the parent argument.
+                tm.parent = parent;
             }
         }
 
@@ -169,10 +169,10 @@ namespace WELDAREX.Extand
         /// <returns></returns>
         public static T ExRenewComponent<T>(this GameObject go) where T : Component
         {
-            // The old component is still attached when AddComponent runs because Destroy is
-            // deferred, so a type that allows only one per object may fail to add.
+            // The old component is removed at once, so a type that allows only one per object
+            // can be added again.
             if (go.GetComponent<T>())
-                UnityEngine.Object.Destroy(go.GetComponent<T>());
+                UnityEngine.Object.DestroyImmediate(go.GetComponent<T>());
             return go.AddComponent<T>();
         }
 
@@ -241,9 +241,8 @@ namespace WELDAREX.Extand
         /// <returns></returns>
         public static Rect SetRectPos(this Rect r1, Rect r2)
         {
-            r1 = r2;
-            r1.x = 0;
-            r1.y = 0;
+            r1.x = r2.x;
+            r1.y = r2.y;
             return r1;
         }
         /// <summary>
