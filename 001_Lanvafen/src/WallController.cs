@@ -1163,9 +1163,8 @@ public class WallController : ISelect
             {
                 luv = Singleton<DataController>.Instance.PrepareEdgeAdjustLength(new string[] { luw[0].EndId, luw[0].StartId });
             }
-            vertexMoves = luv;
             Singleton<DataController>.Instance.EdgeAdjustLength(new Vector2[] { start, end });
-            Singleton<DataController>.Instance.FollowLength(vertexMoves, new List<Vector2>() { start - originStart, end - originEnd }, luw[0]);
+            Singleton<DataController>.Instance.FollowLength(luv, new List<Vector2>() { start - originStart, end - originEnd }, luw[0]);
 
         }
 
@@ -1462,6 +1461,7 @@ public class WallController : ISelect
     [ActionName("Thickness")]
     public void Thickness(float value)
     {
+        value = Mathf.Clamp(value, 0.01f, 0.4f);
         string valueStr = value.ToString("F2");
         List<Wall> list = DataController.GetWall(new MyVector2<Vector2>(HousePlanHelper.Plan.GetVertexData(Model.StartId), HousePlanHelper.Plan.GetVertexData(Model.EndId)));
         // The check happens before rounding, so a value equal once rounded to two decimals, but
