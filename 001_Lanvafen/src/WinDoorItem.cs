@@ -143,7 +143,7 @@ internal class WinDoorItem : DecorateItem, IReplaceable
         // Doors round size down to whole tens, e.g. 2.07 gives bs.z 20.7 and a height of 20. A
         // height excess over 3 keeps the unrounded value. Windows scale by the raw size.
         int finalheight = (int)bs.z / 10 * 10;
-        if (item.itemsize.z - finalheight > 3) { finalheight = (int)bs.z; }
+        if (bs.z - finalheight > 3) { finalheight = (int)bs.z; }
         int finalwidth = (int)bs.y / 10 * 10;
         int finaldept = (int)bs.x;
         Vector3 ls = item.itemtype == ItemType.im_door
