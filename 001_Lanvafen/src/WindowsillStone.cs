@@ -56,9 +56,10 @@ internal class WindowsillStone : DecorateItem, IReplaceable, IDoorBelongto
 
     public override void RenewDecorate()
     {
+        float silly = itemgameobj.transform.position.y;
         base.RenewDecorate();
         Vector3 pos = itemgameobj.transform.position;
-        pos.y = Common.CurPlan.housetype.storeyheight;
+        pos.y = silly;
         itemgameobj.transform.position = pos;
     }
 
