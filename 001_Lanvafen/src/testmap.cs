@@ -253,7 +253,7 @@ class PolygonWithRect : ISingleton<PolygonWithRect>
     /// <param name="_sides"></param>
     internal void Init(List<BaseSide> _sides)
     {
-        Sides.Clear();
+        Sides = new List<BaseSide>();
         // The list is taken by reference, so FormatSides reorders the caller's side vertices in
         // place.
         Sides = _sides;
@@ -269,7 +269,7 @@ class PolygonWithRect : ISingleton<PolygonWithRect>
     internal void Init(List<Map_Side> insides)
     {
         inSides = insides;
-        this.Sides.Clear();
+        this.Sides = new List<BaseSide>();
         foreach (Map_Side ms in insides)
         {
             // Copies into new BaseSide objects so the scan's vertex changes never touch the
@@ -290,8 +290,8 @@ class PolygonWithRect : ISingleton<PolygonWithRect>
     {
         foreach (BaseSide bs in Sides)
         {
-            // Only an exact 90 is ordered by y; every other angle, including 270, is ordered by x.
-            if (bs.sideangle == 90)
+            // Only an exact 90 or 270 is ordered by y; every other angle is ordered by x.
+            if (bs.sideangle == 90 || bs.sideangle == 270)
             {
                 if (bs.vertex1.y > bs.vertex2.y)
                 {
@@ -340,8 +340,8 @@ class PolygonWithRect : ISingleton<PolygonWithRect>
     {
         for (int i = 0; i < Sides.Count; i++)
         {
-            // Anything not at exactly 0 counts as vertical, so 180 walls land in vsides.
-            if (Sides[i].sideangle == 0)
+            // Anything not at exactly 0 or 180 counts as vertical.
+            if (Sides[i].sideangle == 0 || Sides[i].sideangle == 180)
             {
                 hsides.Add(Sides[i]);
             }
