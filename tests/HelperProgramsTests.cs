@@ -19,9 +19,9 @@ namespace Lanvafen.Tests
             Directory.Delete(dir, true);
         }
 
-        private static void Run(string program, params string[] args)
+        private void Run(string program, params string[] args)
         {
-            var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, program));
+            var info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, program)) { WorkingDirectory = dir };
             foreach (var arg in args) info.ArgumentList.Add(arg);
             using (var p = Process.Start(info))
             {
@@ -82,6 +82,11 @@ namespace Lanvafen.Tests
 
             Assert.Equal("new version", File.ReadAllText(unpacked));
             Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(dir), "escaped.txt")));
+
+            // An archive named without its folder is unpacked in the current one.
+            File.Delete(unpacked);
+            Run("AutoUpdate", Path.GetFileName(archive));
+            Assert.Equal("new version", File.ReadAllText(unpacked));
         }
 
         [Fact]

@@ -18,9 +18,9 @@ public static class ZipUtility
         if (string.IsNullOrEmpty(targetDir))
         {
             // Both separators are checked because the path may use either. A path with no
-            // separator gives -1, and Substring then throws.
+            // separator names a file in the current folder, which is then used.
             int separatorIndex = Math.Max(zipPath.LastIndexOf('/'), zipPath.LastIndexOf('\\'));
-            targetDir = zipPath.Substring(0, separatorIndex);
+            targetDir = separatorIndex >= 0 ? zipPath.Substring(0, separatorIndex) : ".";
         }
         if (!Directory.Exists(targetDir))
         {
