@@ -36,7 +36,7 @@ public class GoodsControlView : MonoBehaviour, IGUIControl {
 			// The emitted scale is value divided by base size. With all three linked, dragging
 			// length from 2 to 4 gives a scale of 2, so width and height become twice their base
 			// size.
-			var v = new Vector3((float)value / sizeValue.x, width.Value / sizeValue.y, height.Value / sizeValue.z);
+			var v = new Vector3(value / sizeValue.x, width.Value / sizeValue.y, height.Value / sizeValue.z);
 			if (lengthToggle.isOn) {
 				if (widthToggle.isOn) {
 					v.y = value / sizeValue.x;
@@ -56,7 +56,7 @@ public class GoodsControlView : MonoBehaviour, IGUIControl {
 			UpdateConstraintState();
 		});
 		width = new SliderGroup(transform.Find("Properties/Width"), sizeValue.y * scaleValue.y, sizeValue.y * 0.25f, sizeValue.y * 3, 0.01f, (float value) => {
-			var v = new Vector3(length.Value / sizeValue.x, (float)value / sizeValue.y, height.Value / sizeValue.z);
+			var v = new Vector3(length.Value / sizeValue.x, value / sizeValue.y, height.Value / sizeValue.z);
 			if (widthToggle.isOn) {
 				if (lengthToggle.isOn) {
 					v.x = value / sizeValue.y;
@@ -74,7 +74,7 @@ public class GoodsControlView : MonoBehaviour, IGUIControl {
 			UpdateConstraintState();
 		});
 		height = new SliderGroup(transform.Find("Properties/Height"), sizeValue.z * scaleValue.z, sizeValue.z * 0.25f, sizeValue.z * 3, 0.01f, (float value) => {
-			var v = new Vector3(length.Value / sizeValue.x, width.Value / sizeValue.y, (float)value / sizeValue.z);
+			var v = new Vector3(length.Value / sizeValue.x, width.Value / sizeValue.y, value / sizeValue.z);
 			if (heightToggle.isOn) {
 				if (lengthToggle.isOn) {
 					v.x = value / sizeValue.z;
