@@ -139,7 +139,7 @@ public class DecorateSortController : UIController
                         "-1",
                         "-1",
                         (List<ThirdLevel>)null,
-                        (int)-1,
+                        -1,
                         keyword);
                 });
             }
@@ -240,7 +240,7 @@ public class DecorateSortController : UIController
                         secondid,
                         thirdid,
                         thirdmenu,
-                        (int)-1,
+                        -1,
                         string.Empty);
         });
     }

@@ -1168,7 +1168,7 @@ public class DoorwayController : ISelect
             source = JsonMapper.ToJson(Model);
             // The menu's length maximum is the inner wall length minus 0.2, the same cap
             // SetWidgetLength enforces.
-            ViewHelper.Open(this, Model, (float)(dockWall.GetWallLengthInner() - .2f));
+            ViewHelper.Open(this, Model, dockWall.GetWallLengthInner() - .2f);
             SelectCheck(Model.Id);
             OnSelect();
             Singleton<VertexManager>.Instance.SetCollider(true);

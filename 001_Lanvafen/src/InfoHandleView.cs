@@ -262,7 +262,7 @@ public class InfoHandleView : PersonalNextView
                 APIHelper.DoWaiting();
 
                 APIHelper.AddGoods(
-                (int)oldGoodID,
+                oldGoodID,
                  nameInputField.text,
                  GetCategorysID(),
                  selectedStyleID,
@@ -706,7 +706,7 @@ public class InfoHandleView : PersonalNextView
         selectedCategorys.Clear();
 
         APIHelper.GetOwnGoodsDetail(
-            (int)oldGoodID,
+            oldGoodID,
             delegate (OwnGoodsDetail result, HTTPStatus status)
             {
                 if (status == HTTPStatus.OK)
