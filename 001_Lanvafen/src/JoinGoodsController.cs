@@ -39,8 +39,8 @@ public class JoinGoodsController : UIController {
         if (args.Length > 0) {
             // The first argument is "type|brickType", e.g. "0|X" gives type 0 and brickType "X"; a
             // second argument is also required and is read below as the pattern name.
-            var ss = ((string)args[0].ToString()).Split('|');
-            brickType = ((string)ss[1]).ToString();           
+            var ss = args[0].ToString().Split('|');
+            brickType = ss[1].ToString();           
             type = int.Parse(ss[0]);
             wasStr = args[1].ToString();
             // Must run after wasStr is set, since the toggle filtering reads it.
@@ -167,11 +167,11 @@ public class JoinGoodsController : UIController {
                     break;
                 }
             }
-            var ss = ((string)toggle.name).ToString ().Split ('|');           
-            curFirstSort = int.Parse (((string)ss [0]).ToString ());
-            curSecondSort = int.Parse (((string)ss [1]).ToString ());
-            curThirdLevel = int.Parse (((string)ss [2]).ToString ());
-            curType = int.Parse(((string)ss [3]).ToString ());
+            var ss = toggle.name.ToString ().Split ('|');           
+            curFirstSort = int.Parse (ss [0].ToString ());
+            curSecondSort = int.Parse (ss [1].ToString ());
+            curThirdLevel = int.Parse (ss [2].ToString ());
+            curType = int.Parse(ss [3].ToString ());
             // Always fetches page 1 with 16 items, clears the old thumbnails and rebuilds the
             // index-to-item map from 0.
             APIHelper.GetGoodsItems(curFirstSort,curSecondSort,curThirdLevel,1,16,string.Empty,-1,-1,-1,curType,-1,(list,status)=> {
