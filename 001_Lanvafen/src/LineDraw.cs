@@ -297,7 +297,7 @@ public class LineDraw : MonoBehaviour
 
                 else if (Input.GetMouseButtonUp(0))//弹起
                 {
-                    Vector2 pos2 = (Vector2)Helper.Vec3ToVec2(m_Camera.ScreenToWorldPoint(Input.mousePosition));
+                    Vector2 pos2 = Helper.Vec3ToVec2(m_Camera.ScreenToWorldPoint(Input.mousePosition));
                     if (showInfoObj)
                     {
                         // Release close to the press point counts as a click and selects the
@@ -491,7 +491,7 @@ public class LineDraw : MonoBehaviour
 
         if (showInfoObj)
         {
-            Vector2 pos2 = (Vector2)Helper.Vec3ToVec2(m_Camera.ScreenToWorldPoint(Input.mousePosition));
+            Vector2 pos2 = Helper.Vec3ToVec2(m_Camera.ScreenToWorldPoint(Input.mousePosition));
             Vector2 distance = pos2 - lastMousePos;
             if (State == DrawState.none)
             {
@@ -1069,7 +1069,7 @@ public class LineDraw : MonoBehaviour
         Vector3 point = m_Camera.ScreenToWorldPoint(mousePosition);
         Vector2 mousePos = new Vector2(point.x, point.z);
         string guid = GUIDUtility.GUID;
-        lastMousePos = (Vector2)Helper.Vec3ToVec2(m_Camera.ScreenToWorldPoint(Input.mousePosition));
+        lastMousePos = Helper.Vec3ToVec2(m_Camera.ScreenToWorldPoint(Input.mousePosition));
         if (id >= 101 && id < 200)
         {
             dragDraw = true;

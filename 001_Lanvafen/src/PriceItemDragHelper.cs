@@ -19,7 +19,7 @@ public class PriceItemDragHelper : MonoBehaviour, IDragHandler, IEndDragHandler
 	{
 		if (_pointList.Count > 1 && _isHorizontalDrag)
 		{
-			RectTransform itemRect = transform.parent.parent.GetComponent<RectTransform>() as RectTransform;
+			RectTransform itemRect = transform.parent.parent.GetComponent<RectTransform>();
 			// Moves 1.5 times the pointer travel from the first sample, measured from where the
 			// panel was when the drag began.
 			itemRect.DOAnchorPosX(pointerXOnFirstDrag + 1.5f * (Input.mousePosition.x - _pointList[0].x), 0.15f).SetEase(Ease.Linear).Play();
@@ -29,7 +29,7 @@ public class PriceItemDragHelper : MonoBehaviour, IDragHandler, IEndDragHandler
 			_pointList.Add(Input.mousePosition);
 			if (_pointList.Count == 1)
 			{
-				pointerXOnFirstDrag = (transform.parent.parent.GetComponent<RectTransform>() as RectTransform).anchoredPosition.x;
+				pointerXOnFirstDrag = transform.parent.parent.GetComponent<RectTransform>().anchoredPosition.x;
 			}
 			if (_pointList.Count > 1)
 			{
