@@ -296,15 +296,13 @@ public class SetOrientationPanel : MonoBehaviour
         float maxSide = EditModelManager.instance.GetModelMaxSide();
         // The plane is flattened to 0.00001 on Y and made 20% wider than the model's longest side,
         // so it extends past the model on every side.
-        Vector3 temp1 = new Vector3(1.2f * maxSide, 0.00001f, 1.2f * maxSide);
-        return temp1;
+        return new Vector3(1.2f * maxSide, 0.00001f, 1.2f * maxSide);
     }
     private Vector3 GetPointScale()
     {
         float maxSide = EditModelManager.instance.GetModelMaxSide();
         // The marker is 5% of the model's longest side, so it scales with the model.
-        Vector3 temp1 = new Vector3(0.05f * maxSide, 0.05f * maxSide, 0.05f * maxSide);
-        return temp1;
+        return new Vector3(0.05f * maxSide, 0.05f * maxSide, 0.05f * maxSide);
     }
     #endregion
 }
