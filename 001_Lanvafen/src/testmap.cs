@@ -776,14 +776,14 @@ class VertexToMesh
     Vector2[] RecountUV()
     {
         Vector2[] uv = new Vector2[vectors.Length];
-        Vector2[] vava = GetMinMaxXY();
+        Vector2[] minMax = GetMinMaxXY();
         // A polygon with no width in x or z divides by zero here and gives non-finite UVs.
-        float duan_x = vava[1].x - vava[0].x;
-        float duan_y = vava[1].y - vava[0].y;
+        float duan_x = minMax[1].x - minMax[0].x;
+        float duan_y = minMax[1].y - minMax[0].y;
         for (int i = 0; i < vectors.Length; i++)
         {
-            uv[i].x = (mesh.vertices[i].x - vava[0].x) / duan_x;
-            uv[i].y = (mesh.vertices[i].z - vava[0].y) / duan_y;
+            uv[i].x = (mesh.vertices[i].x - minMax[0].x) / duan_x;
+            uv[i].y = (mesh.vertices[i].z - minMax[0].y) / duan_y;
         }
         return uv;
     }
