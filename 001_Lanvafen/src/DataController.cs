@@ -2807,9 +2807,9 @@ public class DataController : Singleton<DataController>
         List<bool> mapV = new List<bool>();
         List<WallSurfacesController> wlO = new List<WallSurfacesController>();
 
-        List<List<string>> temp1 = new List<List<string>>();
-        List<string> temp2 = new List<string>();
-        List<bool> temp3 = new List<bool>();
+        List<List<string>> compareResults = new List<List<string>>();
+        List<string> maxWallIds = new List<string>();
+        List<bool> changeRooms = new List<bool>();
 
         foreach (var item in wallSurfaces)
         {
@@ -3024,9 +3024,9 @@ public class DataController : Singleton<DataController>
                         // intersection.
                         if (compareResult.Count > 0)
                         {
-                            temp1.Add(compareResult);
-                            temp2.Add(maxWall.Model.Id);
-                            temp3.Add(changeRoom);
+                            compareResults.Add(compareResult);
+                            maxWallIds.Add(maxWall.Model.Id);
+                            changeRooms.Add(changeRoom);
                             minMid.Intersection(maxParallel1, ref intersection);
                             v3temp = Helper.Vec2ToVec3(intersection, HousePlanHelper.FloorHeight);
                             maxWall.UpdateWallVertArray(v3temp);
@@ -3110,9 +3110,9 @@ public class DataController : Singleton<DataController>
 
         // Deferred patches. These run only after every vertex group has updated its faces, so the
         // neighbour arrays they read are already current.
-        for (int j = 0, length = temp1.Count; j < length; j++)
+        for (int j = 0, length = compareResults.Count; j < length; j++)
         {
-            WallSurFacesMeshSupplement(temp1[j], temp2[j], temp3[j]);
+            WallSurFacesMeshSupplement(compareResults[j], maxWallIds[j], changeRooms[j]);
         }
         foreach (var item in Singleton<WallManager>.Instance.wallSurfaces[HousePlanHelper.PlanInfo.Id])
         {
