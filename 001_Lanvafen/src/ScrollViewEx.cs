@@ -380,14 +380,14 @@ public class ScrollViewEx : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDra
         int originEndRowIndex = 0;
         // A non-zero remainder means the last row is partial. The index then points at its last
         // filled item rather than at the row end.
-        int tempFloat = (grid.childCount - childPool.Count) % perRowChildCount;
-        if (tempFloat == 0)
+        int lastRowCount = (grid.childCount - childPool.Count) % perRowChildCount;
+        if (lastRowCount == 0)
         {
             originEndRowIndex = (endRowIndex + 1) * perRowChildCount - 1;
         }
         else
         {
-            originEndRowIndex = endRowIndex * perRowChildCount + tempFloat - 1;
+            originEndRowIndex = endRowIndex * perRowChildCount + lastRowCount - 1;
         }
         List<Transform> targetList = new List<Transform>();
         GameObject newChild;
