@@ -49,20 +49,20 @@ public class LowPolyManager : Singleton<LowPolyManager>
         // Unlisted type codes leave poly null, and ExecuteAdd then fails on poly.Id.
         switch (type)
         {
-            case 0:
+            case LowPolyType.Cube:
                 poly = Cube(id);
                 break;
-            case 50:
+            case LowPolyType.Pane:
                 poly = Pane(id);
                 break;
-            case 60:
+            case LowPolyType.Cylinder:
                 poly = Pipe(id);
                 break;
-            case 10:
-            case 20:
-            case 30:
-            case 40:
-            case 70:
+            case LowPolyType.Capsule:
+            case LowPolyType.Band:
+            case LowPolyType.Cone:
+            case LowPolyType.Tube:
+            case LowPolyType.Triangular:
                 // These types start with no vertices. Their shape comes from later input, not from
                 // here.
                 poly = LowPolygon(id, type);
