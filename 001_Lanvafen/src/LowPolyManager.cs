@@ -37,10 +37,10 @@ public class LowPolyManager : Singleton<LowPolyManager>
     /// 创建低边形
     /// </summary>
     /// <param name="id">唯一标识</param>
-    /// <param name="hosueType">低边形类型</param>
-    public void CreatePoly(string id, int hosueType)
+    /// <param name="polyType">低边形类型</param>
+    public void CreatePoly(string id, int polyType)
     {
-        CreateLowPoly(id, hosueType);
+        CreateLowPoly(id, polyType);
     }
 
     void CreateLowPoly(string id, int type)
