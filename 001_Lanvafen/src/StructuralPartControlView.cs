@@ -54,7 +54,7 @@ public class StructuralPartControlView : MonoBehaviour, IControlView
 
         // Type 3 is the only one with rotation; it greys out Length, while every other type greys
         // out Height.
-        if (structural.Type == 3)
+        if (structural.Type == GlobalValue.BeamType)
         {
             rotateTrans.gameObject.SetActive(true);
 

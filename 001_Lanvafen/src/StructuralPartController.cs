@@ -66,7 +66,7 @@ public class StructuralPartController : ISelect
 
         // Type 3 sits its 2D child half a unit above the top face, every other type a full unit
         // above.
-        if (Model.Type == 3)
+        if (Model.Type == GlobalValue.BeamType)
         {
             go.transform.localPosition = new Vector3(0, 0.5f, 0);
         }
@@ -84,7 +84,7 @@ public class StructuralPartController : ISelect
             go = new GameObject(i.ToString(), typeof(MeshRenderer), typeof(MeshFilter));
             go.transform.parent = Obj.transform;
 
-            if (Model.Type == 3)
+            if (Model.Type == GlobalValue.BeamType)
             {
                 go.layer = GlobalValue.layerToDD;
             }
@@ -388,7 +388,7 @@ public class StructuralPartController : ISelect
 
             foreach (var item in tempList)
             {
-                if (item.Angle == 90 && item.Type == 3)
+                if (item.Angle == 90 && item.Type == GlobalValue.BeamType)
                 {
                     if (item.Position.Z + item.Size.X * 0.5f < ypos - Model.Size.Y * 0.5f ||
                         item.Position.Z - item.Size.X * 0.5f > ypos - Model.Size.Y * 0.5f)
@@ -467,7 +467,7 @@ public class StructuralPartController : ISelect
 
             foreach (var item in tempList)
             {
-                if (item.Angle == 0 && item.Type == 3)
+                if (item.Angle == 0 && item.Type == GlobalValue.BeamType)
                 {
                     if (item.Position.X + item.Size.X * 0.5f < xpos - Model.Size.Y * 0.5f ||
                         item.Position.X - item.Size.X * 0.5f > xpos - Model.Size.Y * 0.5f)
