@@ -63,7 +63,7 @@ public class NewBottomController : UIController
                             Singleton<RoomManager>.Instance.RenderEnable(true);
                             // 更新比例尺地址
                             if (HousePlanHelper.PlanInfo.Scale == 0f) {
-                                (CameraControl.Instance.GetCameraBehaviour(CameraView.LayoutView) as TopViewBehaviour).OrthographicSize = 6.5f;
+                                (CameraControl.Instance.GetCameraBehaviour(CameraView.LayoutView) as TopViewBehaviour).OrthographicSize = GlobalValue._2DCamera_Size;
                                 Singleton<UIManager>.Instance.ShowUI(UIType.PlottingScaleView, null, HousePlanHelper.PlanInfo.Picture);
                             } else {
                                 // Plane height is tex.height / (10 * Scale), and the width keeps

@@ -100,7 +100,7 @@ public class TakePic : MonoBehaviour
         // false.
         if (Camera.main && !isNewDesign)
         {
-            (CameraControl.Instance.GetCameraBehaviour(CameraView.LayoutView) as TopViewBehaviour).OrthographicSize = 6.5f;
+            (CameraControl.Instance.GetCameraBehaviour(CameraView.LayoutView) as TopViewBehaviour).OrthographicSize = GlobalValue._2DCamera_Size;
             Singleton<UIManager>.Instance.ShowUI(UIType.PlottingScaleView, param:texPath);
         }
         else
@@ -115,7 +115,7 @@ public class TakePic : MonoBehaviour
             // Waits one frame after creating the plan before the layout camera is adjusted and the
             // scale view opens.
             yield return null;
-            (CameraControl.Instance.GetCameraBehaviour(CameraView.LayoutView) as TopViewBehaviour).OrthographicSize = 6.5f;
+            (CameraControl.Instance.GetCameraBehaviour(CameraView.LayoutView) as TopViewBehaviour).OrthographicSize = GlobalValue._2DCamera_Size;
             Singleton<UIManager>.Instance.ShowUI(UIType.PlottingScaleView,param: texPath);
             isNewDesign = false;
         }

@@ -54,7 +54,7 @@ public class ToolsController : UIController
                             // the plotting-scale view is opened instead of sizing the plane.
                             if (HousePlanHelper.PlanInfo.Scale == 0)
                             {
-                                (CameraControl.Instance.GetCameraBehaviour(CameraView.LayoutView) as TopViewBehaviour).OrthographicSize = 6.5f;
+                                (CameraControl.Instance.GetCameraBehaviour(CameraView.LayoutView) as TopViewBehaviour).OrthographicSize = GlobalValue._2DCamera_Size;
                                 Singleton<UIManager>.Instance.ShowUI(UIType.PlottingScaleView, null, HousePlanHelper.PlanInfo.Picture);
                             }
                             else
