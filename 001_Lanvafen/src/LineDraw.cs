@@ -801,7 +801,7 @@ public class LineDraw : MonoBehaviour
     {
         // Tip markers sit at height 6.05 and are rotated to lie flat. Each is named by its
         // position text.
-        currentPoint = Instantiate(pointPrefab, Helper.Vec2ToVec3(position, 6.05f), Quaternion.Euler(new Vector3(90, 0, 0)));
+        currentPoint = Instantiate(pointPrefab, Helper.Vec2ToVec3(position, GlobalValue.pointYValue), Quaternion.Euler(new Vector3(90, 0, 0)));
         currentPoint.layer = GlobalValue.layerTo2D;
         currentPoint.transform.parent = drawVertexParent;
         currentPoint.name = position.ToString();

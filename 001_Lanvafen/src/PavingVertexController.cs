@@ -49,7 +49,7 @@ public class PavingVertexController : ISelect
     {
         // Fixed height 6.05 keeps the marker above the plan surface, unlike the paving-height
         // offset used at creation.
-        view.transform.position = new Vector3(model.Data.X, 6.05f, model.Data.Y);
+        view.transform.position = new Vector3(model.Data.X, GlobalValue.pointYValue, model.Data.Y);
     }
 
     private void OnSelect(bool select)

@@ -58,7 +58,7 @@ public class VertexController : ISelect
 
         // Plan X maps to world X and plan Y to world Z, at the same height used when the point is
         // created.
-        view.transform.position = new Vector3(model.Data.X, 6.05f, model.Data.Y);
+        view.transform.position = new Vector3(model.Data.X, GlobalValue.pointYValue, model.Data.Y);
     }
 
     private void OnSelect(bool select)

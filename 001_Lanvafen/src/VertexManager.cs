@@ -35,7 +35,7 @@ public class VertexManager : Singleton<VertexManager>
 
     public void InstantiateVertex(Vertex vertex)
     {
-        GameObject point = GameObject.Instantiate(this.pointPrefab, Helper.Vec2ToVec3(vertex.Data, 6.05f), Quaternion.Euler(new Vector3(90, 0, 0)));
+        GameObject point = GameObject.Instantiate(this.pointPrefab, Helper.Vec2ToVec3(vertex.Data, GlobalValue.pointYValue), Quaternion.Euler(new Vector3(90, 0, 0)));
         point.layer = GlobalValue.layerTo2D;
         point.AddComponent<VertexView>();
         point.transform.parent = DataController.Instance.VertexsParent;
