@@ -1713,11 +1713,11 @@ public class AddTypePanel : MonoBehaviour {
 
         for (int i = 0; i < StylesGrid.childCount; i++) {
             if (StylesGrid.GetChild(i).name.Equals(idStyle)) {
-                GameObject obj1 = StylesGrid.GetChild(i).gameObject;
-                obj1.transform.GetChild(0).gameObject.SetActive(true);
+                GameObject styleBtn = StylesGrid.GetChild(i).gameObject;
+                styleBtn.transform.GetChild(0).gameObject.SetActive(true);
                 oldStyleBtn.transform.GetChild(0).gameObject.SetActive(false);
 
-                oldStyleBtn = obj1;
+                oldStyleBtn = styleBtn;
                 oldID = idStyle;
                 break;
             }
