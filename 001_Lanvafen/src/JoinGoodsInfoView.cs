@@ -118,13 +118,13 @@ public class JoinGoodsInfoView : MonoBehaviour {
                     (content.transform.parent as RectTransform).anchoredPosition = new Vector2 (-2, -127);
                 }
                 for(int i = 0; i < detail.Styles.Count; i++) {
-                    var obj1 = GameObject.Instantiate (rawImage, conent.transform);
-                    obj1.gameObject.SetActive (true);
-                    var goodStyle = obj1.GetComponent<GoodItemStyle> ();
+                    var styleItem = GameObject.Instantiate (rawImage, conent.transform);
+                    styleItem.gameObject.SetActive (true);
+                    var goodStyle = styleItem.GetComponent<GoodItemStyle> ();
                     var r = goodStyle.transform.Find ("RawImage").GetComponent<RawImage> ();
                     goodStyle.goodsStyle = detail.Styles [i];
                     RawImageManager.Instance.SetRawImage (RawImageFlag.Goods, detail.Styles [i].Thumb, r);
-                    UIClickListener.Get (obj1).MouseEnterHandler = SytleItemMouseEnter;
+                    UIClickListener.Get (styleItem).MouseEnterHandler = SytleItemMouseEnter;
                 }
             }
         });
