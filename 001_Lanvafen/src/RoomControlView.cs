@@ -98,7 +98,7 @@ public class RoomControlView : MonoBehaviour, IControlView
 
     private void Update()
     {
-        if (Input.GetKeyUp(KeyCode.Delete) && !customCheckmark.transform.parent.GetComponent<InputField>().isFocused)
+        if (Input.GetKeyUp(KeyCode.Delete) && !UIUtility.IsFocusOnInputField)
         {
             ViewHelper.Execute("Delete");
         }
