@@ -9,7 +9,6 @@ public class LightingControlView : MonoBehaviour, IGUIControl
 {
     private Lighting lighting;
     private Tweener tweener;
-    private bool nameListenerAdded;
 
     public event ObjectBehaviour<Lighting> OnLightingBehaviour;
 
@@ -44,16 +43,13 @@ public class LightingControlView : MonoBehaviour, IGUIControl
             powerSwitch.GetComponentInChildren<Text>().text = "关灯";
         }
 
-        // The listener is added only on the first call; it reads the current lighting field.
-        if (!nameListenerAdded)
+        // The listener of an earlier call is removed first, so one edit runs the handler once.
+        nameField.onEndEdit.RemoveAllListeners();
+        nameField.onEndEdit.AddListener(delegate (string value)
         {
-            nameListenerAdded = true;
-            nameField.onEndEdit.AddListener(delegate (string value)
-            {
-                lighting.Name = value;
-                EventDispatcher.TriggerEvent<string, int>(MyEventType.ModifyLighting, lighting.Id, (int)AttributeType.Name);
-            });
-        }
+            lighting.Name = value;
+            EventDispatcher.TriggerEvent<string, int>(MyEventType.ModifyLighting, lighting.Id, (int)AttributeType.Name);
+        });
 
         #region 滑动条
         if (lighting.Type == (int)LightingType.Point)
