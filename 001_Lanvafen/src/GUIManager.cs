@@ -16,17 +16,14 @@ public class GUIManager
     public static IGUIControl Load(string path, params object[] args)
     {
         IGUIControl ctrl = null;
+        // A destroyed object tests false, so the else branch makes a new instance for the key.
         if (uiObjects.ContainsKey(path) && uiObjects[path])
         {
-            // A destroyed object tests false, so the else branch makes a new instance for the key.
-            if (uiObjects[path])
+            if (!uiObjects[path].activeSelf)
             {
-                if (!uiObjects[path].activeSelf)
-                {
-                    uiObjects[path].SetActive(true);
-                }
-                ctrl = uiObjects[path].GetComponent<IGUIControl>();
+                uiObjects[path].SetActive(true);
             }
+            ctrl = uiObjects[path].GetComponent<IGUIControl>();
             if (ctrl != null)
             {
                 ctrl.PassValue(args);
