@@ -480,12 +480,8 @@ public class UploadModelView : PersonalNextView
             if (status == HTTPStatus.OK)
             {
                 AddPersonalGood(data.Link);
-                uploadPanel.SetActive(false);
             }
-            else
-            {
-                uploadPanel.SetActive(false);
-            }
+            uploadPanel.SetActive(false);
         });
     }
 
