@@ -128,8 +128,7 @@ public class DoorwayManager : Singleton<DoorwayManager> {
 		// Doors stand on the floor, so their centre height is half their height. For a 2.1 door
 		// that is 1.05.
 		float y = doorway.Size.Y * 0.5f;
-		Wall temp = HousePlanHelper.Plan.Walls.Find(v => v.Id == doorway.WallId);
-		string wallFaceId = temp != null ? temp.WallFaceId : null;
+		string wallFaceId = HousePlanHelper.Plan.Walls.Find(v => v.Id == doorway.WallId)?.WallFaceId;
 		if (wallFaceId != null && Singleton<WallManager>.Instance.wallSurfaces[HousePlanHelper.PlanInfo.Id].ContainsKey(wallFaceId) && Singleton<WallManager>.Instance.walls[HousePlanHelper.PlanInfo.Id].ContainsKey(doorway.WallId)) {
 			WallController wall = Singleton<WallManager>.Instance.walls[HousePlanHelper.PlanInfo.Id][doorway.WallId];
 			WallSurfacesController line = Singleton<WallManager>.Instance.wallSurfaces[HousePlanHelper.PlanInfo.Id][wallFaceId];

@@ -186,7 +186,7 @@ public class PersonalHomeView : PersonalNextView
                                     {
                                         // An unknown CityId gives a null name, which is shown as
                                         // "未知", like the null check in the selection panel.
-                                        var cityName = model.CityId <= 0 ? "未知" : ConfigHelper.Citys.Where(x => x.Id == model.CityId).Select(x => x.Name).FirstOrDefault();
+                                        var cityName = model.CityId <= 0 ? "未知" : ConfigHelper.Citys.Find(x => x.Id == model.CityId)?.Name;
                                         obj.Find("Title").GetComponent<Text>().text = model.Name;
                                         obj.Find("Location").GetComponent<Text>().text = string.IsNullOrEmpty(cityName) ? "未知" : cityName + model.Name;
                                         obj.Find("HouseType").GetComponent<Text>().text = model.HouseLayoutName;
@@ -226,7 +226,7 @@ public class PersonalHomeView : PersonalNextView
 
                             if (ConfigHelper.WebConfig != null)
                             {
-                                var cityName = model.CityId <= 0 ? "未知" : ConfigHelper.Citys.Where(x => x.Id == model.CityId).Select(x => x.Name).FirstOrDefault();
+                                var cityName = model.CityId <= 0 ? "未知" : ConfigHelper.Citys.Find(x => x.Id == model.CityId)?.Name;
                                 obj.Find("Title").GetComponent<Text>().text = model.Name;
                                 obj.Find("Location").GetComponent<Text>().text = string.IsNullOrEmpty(cityName) ? "未知" : cityName + model.Name;
                                 obj.Find("HouseType").GetComponent<Text>().text = model.HouseLayoutName;
