@@ -56,10 +56,10 @@ internal class WindowsillStone : DecorateItem, IReplaceable, IDoorBelongto
 
     public override void RenewDecorate()
     {
-        float silly = itemgameobj.transform.position.y;
+        float sillHeight = itemgameobj.transform.position.y;
         base.RenewDecorate();
         Vector3 pos = itemgameobj.transform.position;
-        pos.y = silly;
+        pos.y = sillHeight;
         itemgameobj.transform.position = pos;
     }
 
