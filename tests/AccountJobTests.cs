@@ -62,7 +62,8 @@ namespace Lanvafen.Tests
             player.WaitUntilIdle();
             player.Command("click " + Home + "Close");
 
-            // The new password comes with an SMS code; one too short is refused by the view before anything is sent.
+            // The new password comes with an SMS code; one too short, or one that its confirmation doesn't repeat, is refused by
+            // the view before anything is sent.
             player.Command("click " + MyInfo + "/SetPwd");
             player.WaitUntilIdle();
             player.Command("click " + SetPassword + "/GetCode");
@@ -72,6 +73,9 @@ namespace Lanvafen.Tests
             player.Command("type " + SetPassword + "/PasswordInput/InputField abc");
             Assert.Contains("TipBar(Clone)/Text \"字母和数字组合密码限长6-20\"", player.Command("click " + SetPassword + "/SubmitBtn/Button"));
             player.Command("type " + SetPassword + "/PasswordInput/InputField newpass1");
+            player.Command("type " + SetPassword + "/ConfigPasswordInput/InputField newpass2");
+            Assert.Contains("/Text \"两次密码输入不一致\"", player.Command("click " + SetPassword + "/SubmitBtn/Button"));
+            player.Command("type " + SetPassword + "/ConfigPasswordInput/InputField newpass1");
             player.Command("click " + SetPassword + "/SubmitBtn/Button");
             Assert.DoesNotContain(SetPassword, player.WaitUntilIdle());
 

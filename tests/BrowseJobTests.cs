@@ -39,7 +39,7 @@ namespace Lanvafen.Tests
             player.SignInBehindTheCheck("13914000001", "secret123");
 
             // A link at the foot of the home view opens its page outside the application.
-            Assert.Contains("[url] http://homedesign.example/jc.html", player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/DownLine/AboutUs"));
+            Assert.Contains("[url] http://homedesign.example/about.html", player.Command("click UIRoot/UIForward/NewRichHomeView(Clone)/DownLine/AboutUs"));
 
             // 优秀设计's 更多 lists the designs; 面积 50-80㎡ lists C户型's (75㎡) alone, and then 房型 一居室, which no house type
             // has, none.

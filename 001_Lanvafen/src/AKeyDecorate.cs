@@ -29,8 +29,8 @@ class AKeyDecorate
 
     /// <summary>
     /// Recursive: each call where something is obscured rotates once. Past three rotations, the
-    /// angle is reset. If a door is still blocked, items are pushed out, then the plan is rotated
-    /// back (minoverlaptime-1) times to reach the best angle.
+    /// angle is reset. If a door is still blocked, the plan is rotated back (minoverlaptime-1) times
+    /// to reach the best angle, then items are pushed out.
     /// </summary>
     public void AKeyObscuredProc(int rotatetimes)
     {
@@ -42,11 +42,11 @@ class AKeyDecorate
             room.decorateplan.decorateangle = 0;
             if (DoorObscured)
             {
-                AvoidDoor();
                 for (int i = 0; i < minoverlaptime - 1; i++)
                 {
                     room.decorateplan.DecorateRotate();
                 }
+                AvoidDoor();
             }
 
             // Resets the search state so the next run starts fresh.

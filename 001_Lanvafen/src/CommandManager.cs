@@ -595,6 +595,11 @@ public class MacroCommand : Command
     }
     public override void ReExecuteCommand()
     {
-        ExecuteCommand();
+        // Redo goes in insertion order, each child with its own redo parameter.
+        foreach (ICommand command in Commands)
+        {
+            if (command != null)
+                ((Command)command).ReExecuteCommand();
+        }
     }
 }

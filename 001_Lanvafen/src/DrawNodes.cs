@@ -183,16 +183,16 @@ public class DrawNodes : MonoBehaviour
             for (int i = 0; i < navway.Nodes.Count; i++)
             {
                 // Nodes are matched to their marker objects by comparing the position's string
-                // form with the object's name. The name must therefore be rewritten below after
-                // every move, or the next drag will find no match.
+                // form with the object's name. The node keeps its recorded height, and the name
+                // is rewritten after every move, or the next drag would find no match.
                 if(navway.Nodes[i].Position.ToString() == game.name)
                 {
-                    navway.Nodes[i].Position = game.transform.position;
+                    navway.Nodes[i].Position = new Vector3(game.transform.position.x, navway.Nodes[i].Position.Y, game.transform.position.z);
                     curNavNode = navway.Nodes[i];
+                    game.name = navway.Nodes[i].Position.ToString();
                     break;
                 }
             }
-            game.name = ((IVector3)game.transform.position).ToString();
             ChangeObjColor(game);
         }
     }
@@ -301,9 +301,9 @@ public class DrawNodes : MonoBehaviour
 
             GameObject temp = CreateNode();
             // Markers and line points are drawn at a fixed height of 1.7, while the model node
-            // stores the recording height.
+            // stores the recording height; the marker is named after the node.
             temp.transform.position = new Vector3(v3.x, 1.7f, v3.z);
-            temp.name = ((IVector3)v3).ToString();
+            temp.name = (isRecord ? navway.Nodes[navway.Nodes.Count - 1].Position : (IVector3)v3).ToString();
             gameVector3.Add(temp);
             lineRenderer.SetPosition(lengthOfLineRenderer, new Vector3(v3.x, 1.7f, v3.z));
             lengthOfLineRenderer++;

@@ -243,6 +243,12 @@ public class Driver : MonoBehaviour
 
         UnityAction callback = () =>
         {
+            // The prompt's text is still there while it fades out; a wrong password leaves as its other button does.
+            if (!string.IsNullOrEmpty(planFile.Password) && MessageBoxView.Instance.input.TextContent != planFile.Password)
+            {
+                Application.Quit();
+                return;
+            }
             (Singleton<UIManager>.Instance.GetController(UIType.NewPurePersonalView) as NewPurePersonalController)
             .AddTitle(Tabpage.PlanDesign);
             string id = Guid.NewGuid().ToString();

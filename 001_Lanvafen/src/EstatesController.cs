@@ -129,11 +129,11 @@ public class EstatesController : UIController
     void LayoutClick(GameObject go)
     {
         HouseLayout newLayout = go.GetComponent<LayoutItem>().layout;
-        // Clicking the chosen plan again sets its Id to 0, which clears the plan filter. This is
-        // the same object the list holds.
+        // Clicking the chosen plan again clears the plan filter with an empty plan, whose Id is 0;
+        // the plan the list holds keeps its own Id.
         if (selectLayout == newLayout)
         {
-            selectLayout.Id = 0;
+            selectLayout = new HouseLayout();
         }
         else
         {

@@ -136,8 +136,7 @@ public class GoodsControlView : MonoBehaviour, IGUIControl {
 	#region IGUIControl
 	/// <summary>
 	/// obj[0] is unused; obj[1] to obj[3] must be a float, Vector3 and Vector3 or the casts throw.
-	/// Sliders are built only on the first call, so later calls change only the size bases, not the
-	/// slider ranges.
+	/// Sliders are built on the first call; later calls set their ranges and values for the new item.
 	/// </summary>
 	public void PassValue(params object[] obj) {
 		angleValue = (float)obj[1];
@@ -146,6 +145,14 @@ public class GoodsControlView : MonoBehaviour, IGUIControl {
 		if (!initialized) {
 			Init();
 			initialized = true;
+		} else {
+			angle.InitValue((int)angleValue);
+			length.SetRanges(sizeValue.x * 0.25f, sizeValue.x * 3);
+			length.InitValue(sizeValue.x * scaleValue.x);
+			width.SetRanges(sizeValue.y * 0.25f, sizeValue.y * 3);
+			width.InitValue(sizeValue.y * scaleValue.y);
+			height.SetRanges(sizeValue.z * 0.25f, sizeValue.z * 3);
+			height.InitValue(sizeValue.z * scaleValue.z);
 		}
 	}
 	#endregion

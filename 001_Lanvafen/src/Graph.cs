@@ -91,6 +91,7 @@ public class Graph : System.ICloneable
                 matrix[i, j] = 0;
             }
         }
+        numOfEdges = 0;
     }
 
     //通过索引获取顶点

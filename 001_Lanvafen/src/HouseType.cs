@@ -233,8 +233,8 @@ public class HouseType
         string doorboxid = "doorbox_" + doorway.Id;
         var walid = DataManager.GetWallfaceId(doorway.WallId);
         WinDoorWall wall = (WinDoorWall)walls.Find(w => w.wpm.id == walid);
-        wall.RemoveDoorWay(doorway.Id);
         DoorWay doorway1 = wall.FindDoorway(doorboxid);
+        wall.RemoveDoorWay(doorway.Id);
       
         Common.CurPlan.roomsmanager.FindRoomOfWall(walid).decorateplan.UpdateDoorway1(2, doorway1);
 

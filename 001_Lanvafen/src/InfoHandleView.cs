@@ -1019,6 +1019,13 @@ public class InfoHandleView : PersonalNextView
                     uploadProgress = u;
                     isUploadingModel = true;
                 });
+                APIHelper.UploadGoodsFile(ConfigHelper.WebConfig.AssetPath, modelFileByte, Path.GetExtension(path), delegate (WebFileAddress result, HTTPStatus status)
+                {
+                    if (status == HTTPStatus.OK)
+                    {
+                        modelLink = result.Link;
+                    }
+                });
             }
         }
     }

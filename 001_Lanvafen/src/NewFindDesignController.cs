@@ -73,12 +73,14 @@ public class NewFindDesignController : UIController
     /// </summary>
     private void BeginChangeScrollView()
     {
+        // A page that comes back after a filter change started a new list is dropped.
+        var works = DesignWorkDict;
         APIHelper.GetDesignWorks(0, styleId, minArea, maxArea, houseTypeId, rooms, newFindDesignView.searchInputField.text,
             newFindDesignView.supScrollView.CurPage, 16, -1, (list, status) =>
             {
                 // A failed request or one with list.Count of zero adds nothing and leaves CurCount
                 // unchanged.
-                if (status == HTTPStatus.Ok && list.Count != 0)
+                if (status == HTTPStatus.Ok && list.Count != 0 && works == DesignWorkDict)
                 {
                     int count = DesignWorkDict.Count;
                     for (int i = 0; i < list.Items.Count; i++)

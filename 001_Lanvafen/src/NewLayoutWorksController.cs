@@ -43,13 +43,8 @@ public class NewLayoutWorksController : UIController
         newLayoutWorksView.supScrollView.FillItem = FillItems;
     }
 
-    /// <summary>
-    /// Every fill first destroys the thumbnails of all works held by the model, then fills this
-    /// cell.
-    /// </summary>
     private void FillItems(int index ,Transform tra)
     {
-        Singleton<NewLayoutWorksModel>.Instance.ReleaseTexture();
         NewWorksView view = tra.GetComponent<NewWorksView>();
         if (Singleton<NewLayoutWorksModel>.Instance.designWorKDict.ContainsKey(index))
         {
@@ -60,12 +55,14 @@ public class NewLayoutWorksController : UIController
     private void BeginChangeScrollView()
     {
         // The area, house type and rooms values are fixed at 0 or empty here. Only the style, the
-        // kept search keyword and the house layout narrow the results.
+        // kept search keyword and the house layout narrow the results. A page that comes back after
+        // the list was filled anew is dropped.
+        var works = Singleton<NewLayoutWorksModel>.Instance.designWorKDict;
         APIHelper.GetDesignWorks(estatesID, Singleton<NewLayoutWorksModel>.Instance.selectId, 0, 0, 0, 
             string.Empty, Singleton<NewLayoutWorksModel>.Instance.searchName, 
-            newLayoutWorksView.supScrollView.CurCount, 16, houseLayout.Id, (list, status) =>
+            newLayoutWorksView.supScrollView.CurPage, 16, houseLayout.Id, (list, status) =>
             {   
-                if (status == HTTPStatus.Ok && list.Count != 0)
+                if (status == HTTPStatus.Ok && list.Count != 0 && works == Singleton<NewLayoutWorksModel>.Instance.designWorKDict)
                 {
                     // The new works are appended after the existing keys, so index lookups in
                     // FillItems stay contiguous.
@@ -113,6 +110,7 @@ public class NewLayoutWorksController : UIController
             {
                 if (status == HTTPStatus.Ok)
                 {
+                    Singleton<NewLayoutWorksModel>.Instance.ReleaseTexture();
                     Singleton<NewLayoutWorksModel>.Instance.designWorKDict =
                         new System.Collections.Generic.Dictionary<int, DesignWork>();
                     for (int i = 0; i < list.Items.Count; i++)

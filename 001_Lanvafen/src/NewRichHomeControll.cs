@@ -112,11 +112,11 @@ public class NewRichHomeControll : UIController
             });
             newRichHomeView.aboutUs.onClick.AddListener(() =>
             {
-                Application.OpenURL("http://homedesign.example/jc.html");
+                Application.OpenURL("http://homedesign.example/about.html");
             });
             newRichHomeView.videoCourse.onClick.AddListener(() =>
             {
-                Application.OpenURL("http://homedesign.example/about.html");
+                Application.OpenURL("http://homedesign.example/jc.html");
             });
         }
     }

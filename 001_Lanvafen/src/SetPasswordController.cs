@@ -74,6 +74,12 @@ public class SetPasswordController : UIController
             return;
         }
 
+        if (pwd != (view as SetPasswordView).configPasswordInput.TextContent)
+        {
+            HTTPEvents.ErrorHandle(-1, InfoStr.Pwd_Diff);
+            return;
+        }
+
         APIHelper.DoWaiting();
         APIHelper.ModifyPassword(code, pwd, (view as SetPasswordView).phoneContent.TextContent, (empty, status) =>
         {

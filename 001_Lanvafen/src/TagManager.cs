@@ -71,9 +71,8 @@ public class TagManager : Singleton<TagManager> {
                 tag.Id = item.Id;
                 tagsDict[type].Add(item);
                 action(item);
+                Debug.Log("增加完标签" + item.Id + " " + item.Name);
             }
-            // This log line runs on failure too and reads item, which may be null then.
-            Debug.Log("增加完标签" + item.Id + " " + item.Name);
         });
         return tag;
     }

@@ -935,6 +935,13 @@ namespace WELDAREX.Extand
 
         Vector3 GetInsidepos2()
         {
+            // No hit yet, so nothing is in the way and the move is accepted as it is.
+            if (vbound == null)
+            {
+                opos = transform.position;
+                return opos;
+            }
+
             Vector3 offset = transform.position - vbound.boundpos + temv;
             // Minimum center distance per axis, e.g. hit cube 1 and item 2 give 1.5.
             Vector3 size = (vbound.boundsize + itembound.boundsize) * 0.5f;
