@@ -243,12 +243,6 @@ public class Driver : MonoBehaviour
 
         UnityAction callback = () =>
         {
-            // The prompt's text is still there while it fades out; a wrong password leaves as its other button does.
-            if (!string.IsNullOrEmpty(planFile.Password) && MessageBoxView.Instance.input.TextContent != planFile.Password)
-            {
-                Application.Quit();
-                return;
-            }
             (Singleton<UIManager>.Instance.GetController(UIType.NewPurePersonalView) as NewPurePersonalController)
             .AddTitle(Tabpage.PlanDesign);
             string id = Guid.NewGuid().ToString();
@@ -259,7 +253,18 @@ public class Driver : MonoBehaviour
 
         if (!string.IsNullOrEmpty(planFile.Password))
         {
-            MessageBoxView.DisplayWithInput(MessageInfoStr.Access_Verification, "请输入访问密码", MessageInfoStr.Verification, MessageInfoStr.Sign_Out, string.Empty, callback, () =>
+            MessageBoxView.DisplayWithInput(MessageInfoStr.Access_Verification, "请输入访问密码", MessageInfoStr.Verification, MessageInfoStr.Sign_Out, string.Empty, () =>
+            {
+                // The prompt's text is still there while it fades out; a wrong password leaves as the other button does.
+                if (MessageBoxView.Instance.input.TextContent == planFile.Password)
+                {
+                    callback();
+                }
+                else
+                {
+                    Application.Quit();
+                }
+            }, () =>
             {
                 Application.Quit();
             });
