@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using Lanvafen.MelvoVio;
+using Lanvafen.MelvoVio.Models;
 using Xunit;
 
 namespace Lanvafen.Tests
@@ -38,10 +42,10 @@ namespace Lanvafen.Tests
         [Fact]
         public void UploadedModelIsRenamedInTheEditorAndListedAndABrandIsCreated()
         {
-            string model = Path.Combine(files, "chair.obj");
-            File.WriteAllText(model, "mtllib chair.mtl\no chair\nv 0 0 0\nv 50 0 0\nv 50 80 0\nv 0 80 0\nv 0 0 40\nv 50 0 40\nv 50 80 40\nv 0 80 40\n"
+            string model = Path.Combine(files, "office_chair.obj");
+            File.WriteAllText(model, "mtllib office_chair.mtl\no chair\nv 0 0 0\nv 50 0 0\nv 50 80 0\nv 0 80 0\nv 0 0 40\nv 50 0 40\nv 50 80 40\nv 0 80 40\n"
                 + "usemtl wood\nf 4 3 2 1\nf 6 7 8 5\nf 2 6 5 1\nf 8 7 3 4\nf 5 8 4 1\nf 3 7 6 2\n");
-            File.WriteAllText(Path.Combine(files, "chair.mtl"), "newmtl wood\nKd 0.6 0.4 0.2\n");
+            File.WriteAllText(Path.Combine(files, "office_chair.mtl"), "newmtl wood\nKd 0.6 0.4 0.2\n");
             File.WriteAllBytes(Path.Combine(files, "wood_main.png"), Convert.FromBase64String(Picture));
             string picture = Path.Combine(files, "logo.png");
             File.WriteAllBytes(picture, Convert.FromBase64String(Picture));
@@ -213,6 +217,20 @@ namespace Lanvafen.Tests
             // The light manager opened from the picture settings while the chair is selected (no lamp, its model a child of
             // the placed object) lists the room's lamp.
             player.ListTheLamps();
+
+            // The server keeps the chair's files whole, as the editor cached them: the model by its file's full MD5, the
+            // material library by the model's name with its underscore, and the model's information.
+            HTTPStatus? signedIn = null;
+            UserHelper.Login("13919000001", "secret123", string.Empty, status => signedIn = status);
+            PlanServerFixture.RunUntil(() => signedIn != null);
+            PersonalGoodsItems goods = null;
+            APIHelper.GetPersonalGoodsItems(0, 1, 10, string.Empty, 0, 0, 0, (result, status) => goods = result);
+            PlanServerFixture.RunUntil(() => goods != null);
+            PersonalGoodsDetail chair = null;
+            APIHelper.GetPersonalGoodsDetail(goods.Items.Single(g => g.Name == "大椅子").Id, (result, status) => chair = result);
+            PlanServerFixture.RunUntil(() => chair != null);
+            string hash = Convert.ToHexString(MD5.HashData(File.ReadAllBytes(model))).ToLowerInvariant();
+            Assert.Equal(new[] { hash + ".obj", "ModelInfo.json", "office_chair.mtl" }, chair.Config.Files.OrderBy(f => f));
         }
 
         [Fact]

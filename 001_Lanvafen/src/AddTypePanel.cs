@@ -2185,7 +2185,7 @@ public class AddTypePanel : MonoBehaviour {
             byte[] output = md5.ComputeHash(btFile);
             string fileMD5 = string.Empty;
             foreach (var VARIABLE in output) {
-                fileMD5 += Convert.ToString(VARIABLE, 16);
+                fileMD5 += VARIABLE.ToString("x2");
             }
 
             return fileMD5;

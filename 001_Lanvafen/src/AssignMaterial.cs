@@ -429,9 +429,7 @@ public class AssignMaterial
             string code = string.Empty;
             foreach (var item in codebytes)
             {
-                // Each byte is written in hex without padding, so bytes below 16 give one digit
-                // and the result can be shorter than 32 characters.
-                code += System.Convert.ToString(item, 16);
+                code += item.ToString("x2");
             }
             return code;
         }

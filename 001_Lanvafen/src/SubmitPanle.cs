@@ -579,8 +579,8 @@ public class SubmitPanle : MonoBehaviour {
             Singleton<UploadModelManager>.Instance.styleTexList[item].IsUpdata = false;
         }
         // fileList becomes the server-side file set for the next comparison in ContrastPicture,
-        // rebuilt from the '_'-joined fileNameList.
-        string[] texs = fileNameList.Split('_');
+        // taken from Md5List, the Files entry that went up with this submit.
+        string[] texs = Md5List.ToArray();
         if (Singleton<UploadModelManager>.Instance.fileList == null)
             Singleton<UploadModelManager>.Instance.fileList = new List<string>();
         else
